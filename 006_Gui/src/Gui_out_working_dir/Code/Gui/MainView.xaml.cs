@@ -1,0 +1,67 @@
+using System.Windows;
+using System.Windows.Controls;
+using MeldaRo.Global.Contracts.GUI.Extensions;
+using MeldaRo.Gui.Views.Dialog;
+using MeldaRo.Tools;
+
+
+namespace MeldaRo.Gui
+{
+    #region Class declarations
+
+    /// <summary>
+    ///     The XAML code behind class of the main view.
+    /// </summary>
+    public partial class MainView : UserControlBase
+    {
+        #region Public functions
+
+        /// <summary>
+        ///     Constructor
+        /// </summary>
+        public MainView()
+        {
+            InitializeComponent();
+            ToolTipService.ShowOnDisabledProperty.OverrideMetadata(
+               typeof(DependencyObject), new FrameworkPropertyMetadata(true));
+            ContextMenuService.ShowOnDisabledProperty.OverrideMetadata(
+               typeof(DependencyObject), new FrameworkPropertyMetadata(true));
+        }
+
+        #endregion Public functions
+
+        #region Event handling
+
+        private void MainViewOnLoaded(object sender, RoutedEventArgs e)
+        {
+          var dialogFactory = (GuiDialogs)Locator.GetService<IDialogFactory>();
+          dialogFactory.ShowBufferedMessaged();
+
+          if (GuiData.Instance.CurrentFileName == FileConstants.NewFileName && !Project.IsProjectDirty)
+          {
+            if (UserConfiguration.Instance.ShowStartDialog)
+            {
+              Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+              {
+                var startUpDialog = new StartUpDialog();
+                startUpDialog.ShowDialog();
+              }), System.Windows.Threading.DispatcherPriority.Normal);
+            }
+
+            if (UserConfiguration.Instance.ShowQuickstartDialog)
+            {
+              Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+              {
+                var quickstartDialog = new QuickStartDialog();
+                quickstartDialog.ShowDialog();
+              }), System.Windows.Threading.DispatcherPriority.Normal);
+            }
+
+          }
+        }
+
+        #endregion Event handling
+    }
+
+    #endregion Class declarations
+}

@@ -1,0 +1,7 @@
+namespace MeldaRo.Tools
+{
+    public interface IVisitor
+    {
+        void UpdateFilter();
+    }
+}

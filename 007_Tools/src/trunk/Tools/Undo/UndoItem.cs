@@ -1,0 +1,8 @@
+namespace MeldaRo.Tools.Undo
+{
+    public interface IUndoItem
+    {
+        void Redo();
+        void Undo();
+    }
+}

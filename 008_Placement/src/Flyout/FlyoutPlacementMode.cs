@@ -1,0 +1,10 @@
+namespace DORTELIN.Flyout
+{
+  public enum FlyoutPlacementMode
+  {
+    Top,
+    Bottom,
+    Left,
+    Right
+  }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace MeldaRo.ObjectRepository.Interfaces
+{
+    public interface IRepositoryItemContainer
+    {
+        List<IRepositoryItem> Items { get; }
+        bool HasMultipleItems { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace MeldaRo.Tools
+{
+    public interface IChildrenProvider<out T>
+    {
+        IEnumerable<T> GetChildren();
+    }
+}

@@ -1,0 +1,30 @@
+using MeldaRo.Global.Contracts;
+using MeldaRo.Gui.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
+using MeldaRo.ProjectConfiguration.Target;
+using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
+using MeldaRo.ProjectConfiguration.Target.Hardware;
+using MeldaRo.Tools;
+
+namespace MeldaRo.ProjectConfiguration.LogicConfiguration
+{
+    internal sealed class GatewayOutputBit : OutputLogic, IConfigurationItemGatewayOutputBit
+    {
+        #region ConstructorDestructor
+
+        public GatewayOutputBit()
+            : base(false)
+        {
+            Port.IoPin = new IoPin(IoTypes.GatewayOutputBit, 0, 0);
+        }
+
+        #endregion
+
+        #region Properties
+
+        public ICustomDataBit DataBit => (ICustomDataBit)Factory;
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows;
+
+namespace MeldaRo.ProjectConfiguration.Interfaces
+{
+    public interface IContextPathNode
+    {
+        bool IsWalkable();
+    }
+}

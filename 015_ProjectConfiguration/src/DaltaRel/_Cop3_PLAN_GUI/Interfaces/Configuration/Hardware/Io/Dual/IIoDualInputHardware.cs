@@ -1,0 +1,13 @@
+using NLog;
+using MeldaRo.Localization;
+using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.BitPatterns;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
+using MeldaRo.ProjectConfiguration.Target.Hardware;
+
+namespace MeldaRo.ProjectConfiguration.Interfaces
+{
+    public interface IIoDualInputHardware : IIoDualHardware
+    {
+        uint SyncTime { get; set; }
+    }
+}

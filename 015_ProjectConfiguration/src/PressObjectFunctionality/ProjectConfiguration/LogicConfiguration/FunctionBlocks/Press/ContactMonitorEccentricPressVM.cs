@@ -1,0 +1,105 @@
+using System.Linq;
+using MeldaRo.Gui.Interfaces;
+using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
+using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
+using MeldaRo.ProjectConfiguration.Undo;
+
+namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
+{
+    public sealed class ContactMonitorEccentricPressViewModel : FunctionBlockViewModelBase<ContactMonitorEccentricPressConfig>
+    {
+        private const int DynamicContactIndex = 4;
+        private const int ErrorIndex = 6;
+        private const int RestartIndex = 1;
+
+        public ContactMonitorEccentricPressViewModel()
+        {
+            AddInput("Start", true, "24_Something");
+            AddInput("Restart", true, "PortRisingFallingEdge");
+            AddInput("TDC");
+            AddInput("BDC");
+            AddInput("DynamicCam", true, "", true);
+            AddInput("ReleaseLimited");
+            Inputs.FirstOrDefault(n=> n.ElementType.Equals("ReleaseLimited")).IoPin.Invert = true;
+
+            AddOutput("Enable");
+            AddOutput("Top");
+            AddOutput("Up");
+            AddOutput("RestartRequired", true, "PortDisplay", true);
+            AddOutput("ContactError", true, "PortErrorSignal", true);
+            AddOutput("OverrunError", true, "PortErrorSignal", true);
+            AddOutput("PortErrorFlag",false, "PortErrorOutput", true);
+
+            UseDynamicContact = true;
+            UseRestartInput = true;
+
+            OnNumberOfIOsChanged();
+        }
+
+        [DisplayType(DisplayTypes.BoolCheckBox, 0)]
+        [DisplayCategory(DisplayCategoryAttribute.Categories.BasicSettings)]
+        public bool UseDynamicContact
+        {
+            get { return TargetConfig.UseDynamicContact; }
+            set
+            {
+                this.AddToUndoManagerAndCompile(nameof(UseDynamicContact), UseDynamicContact, value, () =>
+                {
+                    SetInputEnabled(DynamicContactIndex, value);
+                    TargetConfig.UseDynamicContact = value;
+                    OnNumberOfIOsChanged();
+                    OnPropertyAndProjectCrcChanged(nameof(UseDynamicContact));
+                });
+            }
+        }
+
+        [DisplayType(DisplayTypes.BoolCheckBox, 1)]
+        [DisplayCategory(DisplayCategoryAttribute.Categories.BasicSettings)]
+        public bool UseRestartInput
+        {
+            get { return TargetConfig.UseRestartInput; }
+            set
+            {
+                this.AddToUndoManagerAndCompile(nameof(UseRestartInput), UseRestartInput, value, () =>
+                {
+                    SetInputEnabled(RestartIndex, value);
+                    TargetConfig.UseRestartInput = value;
+                    OnNumberOfIOsChanged();
+                    OnPropertyAndProjectCrcChanged(nameof(UseRestartInput));
+                });
+            }
+        }
+
+        [DisplayType(DisplayTypes.BoolCheckBox, 1)]
+        [DisplayCategory(DisplayCategoryAttribute.Categories.Optional)]
+        public bool HasErrorOutput
+        {
+            get { return TargetConfig.UseFaultPresent; }            
+            set
+            {
+                this.AddToUndoManagerAndCompile(nameof(HasErrorOutput), HasErrorOutput, value, () =>
+                {
+                    SetOutputEnabled(ErrorIndex, value);
+                    TargetConfig.UseFaultPresent = value;
+                    OnNumberOfIOsChanged();
+                    OnPropertyAndProjectCrcChanged(nameof(HasErrorOutput));
+                });
+            }
+        }
+
+        [DisplayType(DisplayTypes.CustomIntComboBox, 2)]
+        [DisplayCategory(DisplayCategoryAttribute.Categories.BasicSettings)]
+        public FunctionBlock.PulseTimes RestartPulseTimeMinimum
+        {
+            get { return TargetConfig.RestartPulseTimeMinimum; }
+            set
+            {
+                this.AddToUndoManagerAndCompile(nameof(RestartPulseTimeMinimum), RestartPulseTimeMinimum, value, () =>
+                {
+                    TargetConfig.RestartPulseTimeMinimum = value;
+                    OnPropertyAndProjectCrcChanged(nameof(RestartPulseTimeMinimum));
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using MeldaRo.ProjectConfiguration.Interfaces;
+
+namespace MeldaRo.ProjectConfiguration.IoConfiguration
+{
+    internal class ConfigurationItemOutputDualHardware : ConfigurationItemOutputHardware, IIoDualHardware
+    {
+        public ConfigurationItemOutputDualHardware()
+        {
+            NumberOfInputs = 0;
+            NumberOfOutputs = 2;
+            OutputMode = Target.Shared.Output.OutputModes.DualChannel;
+        }
+    }
+}

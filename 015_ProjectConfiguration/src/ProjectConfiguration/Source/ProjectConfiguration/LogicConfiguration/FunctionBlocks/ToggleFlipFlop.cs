@@ -1,0 +1,55 @@
+#region Using Directives
+
+using MeldaRo.Communication.Interfaces;
+using MeldaRo.EventManagementSystem.Interfaces;
+using MeldaRo.Gui.Interfaces;
+using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
+using MeldaRo.ProjectConfiguration.Interfaces.Logic;
+using MeldaRo.ProjectConfiguration.Localization;
+using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
+using MeldaRo.ProjectConfiguration.LogicConfiguration.Services;
+using MeldaRo.ProjectConfiguration.LogicConfiguration.ViewModelsToDevice;
+using MeldaRo.ProjectConfiguration.Properties;
+using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
+using MeldaRo.Serialization;
+using MeldaRo.ThemeManager;
+using MeldaRo.Tools;
+using MeldaRo.Tools.Collections;
+using MeldaRo.Tools.WpfBinding;
+
+#endregion
+
+// ReSharper disable once CheckNamespace
+namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
+{
+    #region ToggleFlipFlopViewModel
+
+    /// <summary>
+    /// <see cref="FunctionBlockViewModelBase{T}"/> for Toggle FlipFlop function block
+    /// </summary>
+    public sealed class ToggleFlipFlopViewModel : FunctionBlockViewModelBase<ToggleFlipFlopConfig>
+    {
+
+        #region constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ToggleFlipFlopViewModel"/> class.
+        /// </summary>
+        public ToggleFlipFlopViewModel()
+        {
+
+            AddInput("PortToggle", true, "PortFlipFlopT");
+            AddInput("PortReset", true, "PortFlipFlopReset");
+
+            AddOutput("PortQ", true, "PortFlipFlopQOut", isEnabled: false);
+            AddOutput("PortnQ", true, "PortFlipFlopNotQOut", isEnabled: false);
+            OnNumberOfIOsChanged();
+        }
+
+        #endregion
+    }
+
+
+    #endregion
+}

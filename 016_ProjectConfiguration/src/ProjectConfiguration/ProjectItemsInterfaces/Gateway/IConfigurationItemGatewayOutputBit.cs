@@ -1,0 +1,17 @@
+namespace MeldaRo.ProjectConfiguration.Interfaces.Gateway
+{
+    public interface IConfigurationItemGatewayOutputBit
+    {
+        #region Public Properties
+
+        /// <summary>
+        /// Gets the data bit.
+        /// </summary>
+        /// <value>
+        /// The data bit that is associated with this item.
+        /// </value>
+        ICustomDataBit DataBit { get; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+
+namespace MeldaRo.ProjectConfiguration.Target
+{
+  public static class ConfigurationFileTagNames
+  {
+    public const double CfbLibraryVersionInformation = 1.0;
+    public const double ConfigurationVersionInformation = 2.1;
+    public const double IoLibraryVersionInformation = 0.0;
+
+    public const string IoModuleV2 = "IoV2";
+    public const string AnalogModuleData = "S4";
+
+    public const string Address = "Address";
+    public const string AnalogModule = "AnalogModuleV1";
+    public const string Arc = "Arc";
+    public const string ByteMapping = "ByteMapping";
+    public const string ByteMappings = "ByteMappings";
+    public const string Checksum = "Checksum";
+    public const string ChecksumVerified = "Verified";
+    public const string Company = "Company";
+    public const string Configuration = "Configuration";
+    public const string ConfigurationPart = "ConfigurationPart";
+    public const string ConfigurationVersion = "Version";
+    public const string Connection = "Connection";
+    public const string Connections = "Connections";
+    public const string Content = "Content";
+    public const string Count = "Count";
+    public const string CpuMarker = "CpuMarker";
+    public const string CpuModuleDataFastShutOff = "S52";
+    public const string CpuModuleDataInput = "S50";
+    public const string CpuModuleDataOutput = "S51";
+    public const string CpuModuleV2 = "CpuV2";
+    public const string CustomFunctionBlock = "CustomFunctionBlock";
+    public const string CustomIoTypes = "CustomIOTypes";
+    public const string DioModuleV1 = "DioV1";
+    public const string DummyModule = "DummyModule";
+    public const string DynamicResources = "DynamicResources";
+    public const string ElementType = "ElementType";
+    public const string Factory = "Factory";
+    public const string FactoryIndex = "FactoryIndex";
+    public const string FactoryType = "FactoryType";
+    public const string Filename = "Filename";
+    public const string FixedInputs = "FixedInputs";
+    public const string FontColor = "FontColor";
+    public const string FontSize = "FontSize";
+    public const string FrontPageSettigs = "FrontPageSettings";
+    public const string Image = "Image";
+    public const string FunctionBlock = "FunctionBlock";
+    public const string FunctionBlockLibraries = "FunctionBlockLibraries";
+    public const string FunctionBlockLibrary = "FunctionBlockLibrary";
+    public const string FunctionBlocks = "FunctionBlocks";
+    public const string Gateway = "Gateway";
+    public const string GatewayCan = "GatewayCan";
+    public const string GatewayData1 = "G4";
+    public const string GatewayData2 = "G98";
+    public const string GatewayDataBit = "GatewayDataBit";
+    public const string GatewayDataBlock = "GatewayDataBlock";
+    public const string GatewayDataByte = "GatewayDataByte";
+    public const string GatewayDataEthernet = "G97";
+    public const string GatewayDeviceName = "G95";
+    public const string GatewayEtherCat = "GatewayEtherCat";
+    public const string GatewayEthernetIp = "GatewayEtherNetIP";
+    public const string GatewayInputDataBlocks = "GatewayInputDataBlocks";
+    public const string GatewayMapping34 = "G104";
+    public const string GatewayModbus = "GatewayModbus";
+    public const string GatewayOutputDataBlocks = "GatewayOutputDataBlocks";
+    public const string GatewayProfiBus = "GatewayProfiBus";
+    public const string GatewayProfiNet = "GatewayProfinetIO";
+    public const string GatewayTagName = "G96";
+    public const string Hardware = "Hardware";
+    public const string HardwareAddress = "HardwareAddress";
+    public const string HardwareItem = "HardwareItem";
+    public const string HardwareModuleId = "HardwareModuleId";
+    public const string HardwarePortProviders = "HardwarePortProviders";
+    public const string Host = "Host";
+    public const string Id = "Id";
+    public const string IoItem = "IoItem";
+
+    public const string IoModuleCrc = "S5";
+    public const string IoModuleData1 = "S4";
+    public const string IoModuleData2 = "S98";
+
+    public const string Inputs = "Inputs";
+    public const string IoTypesLibrary = "IoTypesLibrary";
+    public const string IoTypesLibraries = "IO-TypesLibraries";
+    public const string JumpLabel = "JumpLabel";
+    public const string Key = "Key";
+    public const string Language = "Language";
+    public const string LargeFunctionblockConfig = "LFB";
+    public const string Library = "Library";
+    public const string Line = "Line";
+    public const string Logic = "Logic";
+
+    public const string LogicItemFactory = "LogicItemFactory";
+    public const string LogicPage = "LogicPage";
+    public const string LogicVersion = "Version";
+    public const string LogMessage = "LogGeneratorMessage";
+    public const string LogMessages = "LogGeneratorMessages";
+    public const string Metadata = "MetaData";
+    public const string Name = "Name";
+    public const string Note = "Note";
+    public const string Notes = "Notes";
+    public const string OutputMapping = "OutputMapping";
+    public const string OutputMappings = "OutputMappings";
+    public const string Outputs = "Outputs";
+    public const string Path = "Path";
+    public const string Paths = "Paths";
+    public const string Point = "Point";
+    public const string Points = "Points";
+    public const string Port = "Port";
+    public const string PortProviders = "PortProviders";
+    public const string Project = "Project";
+    public const string ProjectConfigDataMode = "ConfigDataMode";
+    public const string ProjectDescription = "ProjectDescription";
+    public const string ProjectHash = "ProjectHash";
+    public const string ProjectLibraries = "ProjectLibraries";
+    public const string ProjectNote = "ProjectNote";
+    public const string Properties = "Properties";
+    public const string References = "References";
+    public const string Resource = "Resource";
+    public const string SequenceNumber = "SequenceNumber";
+    public const string Settings = "Settings";
+    public const string SimulationSteps = "SimulationSteps";
+    public const string Station = "Station";
+    public const string Stations = "Stations";
+
+    public const string TagName = "TagName";
+    public const string TagNames = "TagNames";
+    public const string Target = "Target";
+    public const string ToolID = "ToolID";
+    public const string ToolVersion = "ToolVersion";
+    public const string TreeIcon = "TreeIcon";
+    public const string TypeName = "Class";
+    public const string User = "User";
+    public const string Users = "Users";
+    public const string UserDocumentation = "UserDocumentation";
+    public const string UserViewModel = "UserViewModel";
+  }
+}

@@ -1,0 +1,8 @@
+namespace MeldaRo.ProjectConfiguration.Target.Gateway
+{
+  public enum UpdateInitiators
+  {
+    Sps = 0,
+    Gateway = 1
+  };
+}

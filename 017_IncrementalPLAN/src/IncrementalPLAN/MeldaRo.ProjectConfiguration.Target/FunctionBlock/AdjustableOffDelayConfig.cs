@@ -1,0 +1,18 @@
+namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
+{
+    #region Usings
+
+    #endregion
+
+    public class AdjustableOffDelayConfig : AdjustableOnOffDelayBase
+    {
+        #region Constructors
+
+        public AdjustableOffDelayConfig()
+        {
+            Mode = OnOffDelayModes.SwitchOffDelay;
+        }
+
+        #endregion
+    }
+}

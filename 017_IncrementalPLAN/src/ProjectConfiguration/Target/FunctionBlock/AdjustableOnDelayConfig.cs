@@ -1,0 +1,12 @@
+using MeldaRo.Tools.Safe.Serialization;
+
+namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
+{
+    public class AdjustableOnDelayConfig : AdjustableOnOffDelayBase
+    {
+        public AdjustableOnDelayConfig()
+        {
+            Mode = OnOffDelayModes.SwitchOnDelay;
+        }
+    }
+}

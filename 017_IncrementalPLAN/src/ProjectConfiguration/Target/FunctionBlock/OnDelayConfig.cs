@@ -1,0 +1,12 @@
+using MeldaRo.Tools.Safe.Serialization;
+
+namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
+{
+    public class OnDelayConfig : OnOffDelayBase
+    {
+        public OnDelayConfig()
+        {
+            Mode = OnOffDelayModes.SwitchOnDelay;
+        }
+    }
+}

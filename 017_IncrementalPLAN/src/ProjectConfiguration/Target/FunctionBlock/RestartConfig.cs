@@ -1,0 +1,9 @@
+namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
+{
+    public class RestartConfig : RestartBase
+    {
+        public RestartConfig()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MeldaRo.ProjectConfiguration.Target.Sdo
+{
+  public enum OptionCodes
+  {
+    NONE = 0,
+    PRESS,
+    MOTION
+  }
+}

@@ -1,0 +1,18 @@
+namespace XControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Interaction logic for XDatePicker.xaml
+    /// </summary>
+    public class XDatePicker : System.Windows.Controls.DatePicker
+    {
+        /// <summary>
+        /// Initializes a new instance of the XDatePicker class.
+        /// </summary>
+        public XDatePicker()
+        {
+        }
+    }
+}
