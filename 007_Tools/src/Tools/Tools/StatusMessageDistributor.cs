@@ -59,7 +59,7 @@ namespace MeldaRo.Tools
         /// </summary>
         /// <param name="message"></param>
         public int DistributeAsyncMessage(string message, bool isBlocking = false, StatusMessageSeverity severity = StatusMessageSeverity.None,
-                                      StatusMessageImportance importance = StatusMessageImportance.Low)
+                                      StatusMessageImportance importance = StatusMessageImportance.Unimportant)
         {
             var id = -1;
             lock (myIdLock)
@@ -93,7 +93,7 @@ namespace MeldaRo.Tools
         /// </summary>
         /// <param name="message"></param>
         public void DistributeMessage(string message, StatusMessageSeverity severity = StatusMessageSeverity.None,
-                                      StatusMessageImportance importance = StatusMessageImportance.Low)
+                                      StatusMessageImportance importance = StatusMessageImportance.Unimportant)
         {
             var currentMessage = new StatusMessage(message, severity, importance, -1, false);
             lock (myReceiverLock)

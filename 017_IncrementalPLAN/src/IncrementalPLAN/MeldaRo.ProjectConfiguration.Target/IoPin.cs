@@ -129,7 +129,7 @@ namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
 
         public void SetInputFeed(IoPin ioPin)
         {
-            if (ioPin != null && ioPin.IoType != IoTypes.None)
+            if (ioPin != null && ioPin.IoType != IoTypes.Invalid)
             {
                 IoType = ioPin.IoType;
                 Index = ioPin.Index;
@@ -139,7 +139,7 @@ namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
 
         public void SetInputFeed(IoTypes ioType, uint index, uint bitPosition)
         {
-            if (ioType != IoTypes.None)
+            if (ioType != IoTypes.Invalid)
             {
                 IoType = ioType;
                 Index = index;

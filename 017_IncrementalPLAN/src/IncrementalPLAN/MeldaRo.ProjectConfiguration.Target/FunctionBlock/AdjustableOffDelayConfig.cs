@@ -1,3 +1,4 @@
+using static MeldaRo.ProjectConfiguration.Target.FunctionBlock.FunctionBlock;
 namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
 {
     #region Usings

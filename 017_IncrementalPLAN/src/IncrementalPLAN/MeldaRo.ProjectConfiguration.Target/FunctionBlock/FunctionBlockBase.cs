@@ -59,7 +59,7 @@ namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
 
                 for (uint pin=0; pin < Inputs.Count(); pin++)
                 {
-                    if (Inputs[pin].IoType != IoTypes.None)
+                    if (Inputs[pin].IoType != IoTypes.Invalid)
                     {
                         highest = pin + 1;
                     }

@@ -45,7 +45,7 @@ namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
         [SerializationMember(11, 8)]
         public uint InputNumberForSerialization
         {
-            get { return (uint) Inputs.Count(a => a.IoType != IoTypes.None); }
+            get { return (uint) Inputs.Count(a => a.IoType != IoTypes.Invalid); }
 
             set { }
         }

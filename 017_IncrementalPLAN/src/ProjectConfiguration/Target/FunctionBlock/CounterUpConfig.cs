@@ -1,3 +1,4 @@
+using static MeldaRo.ProjectConfiguration.Target.FunctionBlock.FunctionBlock;
 using MeldaRo.Tools.Safe.Serialization;
 
 namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock

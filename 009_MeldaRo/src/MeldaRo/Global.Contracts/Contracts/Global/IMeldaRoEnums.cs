@@ -5,6 +5,7 @@ namespace MeldaRo.Global.Contracts
         Info = 0,
         Warning = 1,
         Error = 2,
+        None = 3,
     }
 
     public enum StatusMessageImportance
@@ -42,5 +43,7 @@ namespace MeldaRo.Global.Contracts
         NoTerminal = 0,
         Screw = 1,
         Spring = 2,
+        TerminalB = 3,
+        ModularSafetyController_520C_3XP0 = 4,
     }
 }

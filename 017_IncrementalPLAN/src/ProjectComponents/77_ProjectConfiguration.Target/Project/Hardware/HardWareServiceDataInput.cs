@@ -1,4 +1,4 @@
-using MeldaRo.ProjectConfiguration.Target.Shared.ModuleDefs;
+using static MeldaRo.ProjectConfiguration.Target.Shared.ModuleDefs;
 using MeldaRo.Tools.Safe.Serialization;
 
 namespace MeldaRo.ProjectConfiguration.Target.Hardware

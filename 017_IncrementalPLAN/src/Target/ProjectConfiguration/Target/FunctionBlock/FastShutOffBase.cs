@@ -24,7 +24,7 @@ namespace MeldaRo.ProjectConfiguration.Target.FunctionBlock
         [SerializationMemberPadding(8)]
         public uint InputNumberForSerialization
         {
-            get { return (uint)Inputs.Count(a => a.IoType != ProjectConfiguration.Target.Hardware.IoTypes.EmptyPin); }
+            get { return (uint)Inputs.Count(a => a.IoType != ProjectConfiguration.Target.Hardware.IoTypes.Invalid); }
             set { }
         }
 

@@ -244,7 +244,7 @@ namespace MeldaRo.ProjectConfiguration.Target.Sdo
         /// </summary>
         public bool IsCPU
         {
-            get { return ModuleType == ModuleTypes.SPA02 || ModuleType == ModuleTypes.SPB01 || ModuleType == ModuleTypes.SPA01; }
+            get { return ModuleType == ModuleTypes.CpuWithEthernet || ModuleType == ModuleTypes.CpuWithEthernetAndIndustrialIp || ModuleType == ModuleTypes.CpuWithoutEthernet; }
         }
 
         /// <summary>
