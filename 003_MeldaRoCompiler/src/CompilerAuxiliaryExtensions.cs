@@ -39,7 +39,7 @@ namespace MeldaRo.Compiler
 
         internal static FunctionBlockErrorTypes IsInputPortConnected(this IConfigurationItemInputPort inputPort)
         {
-            FunctionBlockErrorTypes functionBlockErrorTypes = FunctionBlockErrorTypes.None;
+            FunctionBlockErrorTypes functionBlockErrorTypes = FunctionBlockErrorTypes.NoError;
             if (inputPort.IsEnabled)
             {
                 if (inputPort.NumberOfConnections == 1)
@@ -48,12 +48,12 @@ namespace MeldaRo.Compiler
                     IConfigurationItemPortProvider jumpLabelSource;
                     if (configurationItemOutputPort.PortProvider is IConfigurationItemJumpLabelSink && !configurationItemOutputPort.IsOutputPortResolvable(out jumpLabelSource))
                     {
-                        functionBlockErrorTypes |= FunctionBlockErrorTypes.InvalidConnection;
+                        functionBlockErrorTypes |= FunctionBlockErrorTypes.JumpLabelUnresolved;
                     }
                 }
                 else
                 {
-                    functionBlockErrorTypes |= FunctionBlockErrorTypes.NotConnected;
+                    functionBlockErrorTypes |= FunctionBlockErrorTypes.InputNotConnected;
                 }
             }
             return functionBlockErrorTypes;
@@ -117,7 +117,7 @@ namespace MeldaRo.Compiler
 
         internal static void SetOutputIoPinNumber(this IConfigurationItemFunctionBlock functionBlock)
         {
-            IoTypes ioTypes = (functionBlock.FunctionBlockBase.Number < 256) ? IoTypes.GenericOutputArray : IoTypes.FunctionBlockInputImage;
+            IoTypes ioTypes = (functionBlock.FunctionBlockBase.Number < 256) ? IoTypes.Temporary : IoTypes.Temporary2;
             uint index = (functionBlock.FunctionBlockBase.Number < 256) ? functionBlock.FunctionBlockBase.Number : (functionBlock.FunctionBlockBase.Number % 256u);
             functionBlock.IoType = ioTypes;
             foreach (IConfigurationItemOutputPort outputPort in functionBlock.OutputPorts)

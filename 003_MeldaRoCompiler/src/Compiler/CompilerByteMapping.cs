@@ -34,12 +34,12 @@ namespace MeldaRo.Compiler
     {
       get
       {
-        return Mapping.XmlSerialize();
+        return SerializationHelper.XmlSerialize(Mapping);
       }
 
       set
       {
-        Mapping.XmlDeserialize(value);
+        SerializationHelper.XmlDeserialize(Mapping, value);
       }
     }
 

@@ -104,17 +104,17 @@ namespace MeldaRo.Compiler
 
       if (PeerId.IsGateway1(moduleId))
       {
-        return isInput ? IoTypes.InputDataGateway1 : IoTypes.OutputDataGateway1;
+        return isInput ? IoTypes.InputGateway1 : IoTypes.OutputGateway1;
       }
 
       if (PeerId.IsGateway2(moduleId))
       {
-        return isInput ? IoTypes.InputDataGateway2 : IoTypes.OutputDataGateway2;
+        return isInput ? IoTypes.InputGateway2 : IoTypes.OutputGateway2;
       }
 
       if (PeerId.IsCpuModule(moduleId))
       {
-        return isInput ? IoTypes.InputDataCpuModule : IoTypes.OutputDataCpuModule;
+        return isInput ? IoTypes.InputNetNonsafe : IoTypes.OutputNetNonsafe;
       }
 
       throw new MeldaRoException("Module index {0} is neither a Gateway-Module nor the CPU-Module.", moduleId);

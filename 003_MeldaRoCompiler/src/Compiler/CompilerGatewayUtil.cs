@@ -60,7 +60,7 @@ namespace MeldaRo.Compiler
         }
         else
         {
-          dataByte.UpdateIoData(IoTypes.NotUsed, 0);
+          dataByte.UpdateIoData(IoTypes.Invalid, 0);
         }
 
         indexUnpacked++;

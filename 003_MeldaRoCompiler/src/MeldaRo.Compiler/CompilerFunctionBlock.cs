@@ -63,11 +63,11 @@ namespace MeldaRo.Compiler
         {
             if (null != FunctionBlock.InputPorts)
             {
-                return FunctionBlock.InputPorts.Aggregate(FunctionBlockErrorTypes.None, (errors, port) => errors | port.IsInputPortConnected());
+                return FunctionBlock.InputPorts.Aggregate(FunctionBlockErrorTypes.NoError, (errors, port) => errors | port.IsInputPortConnected());
             }
             else
             {
-                return FunctionBlockErrorTypes.None;
+                return FunctionBlockErrorTypes.NoError;
             }
         }
 

@@ -77,11 +77,11 @@ namespace MeldaRo.Compiler
         {
             get
             {
-                return Mapping.XmlSerialize();
+                return SerializationHelper.XmlSerialize(Mapping);
             }
             set
             {
-                Mapping.XmlDeserialize(value);
+                SerializationHelper.XmlDeserialize(Mapping, value);
             }
         }
 
@@ -108,7 +108,7 @@ namespace MeldaRo.Compiler
         private static void UpdateGatewayBit(ICustomDataBit parentBit, IoPin ioPin)
         {
             IGatewayDataByte parentByte = parentBit.DataByte;
-            ioPin.SetInputFeed(parentByte.IoType, parentByte.IoIndex, parentBit.Bit);
+            ioPin.SetInputFeed(parentByte.IoType, parentByte.IoIndex, (uint)parentBit.Bit);
         }
 
         #endregion

@@ -69,7 +69,7 @@ namespace MeldaRo.Compiler
                             IoPin dataBitHwIoPin = dataBit.HardwareItem.IoPin;
                             return ((dataBitHwIoPin.Index == firstDataBitHardwareIoPin.Index)
                                 && ((dataBitHwIoPin.IoType == firstDataBitHardwareIoPin.IoType)
-                                || ((IoTypes.PhaseAngleDigital == dataBitHwIoPin.IoType) && (IoTypes.Analog == firstDataBitHardwareIoPin.IoType))));
+                                || ((IoTypes.InputCpuFSI == dataBitHwIoPin.IoType) && (IoTypes.InputCpu == firstDataBitHardwareIoPin.IoType))));
                         };
                     if (false == dataBits.Cast<IHardwareDataBit>().All(equalIoConfiguration))
                     {
@@ -78,7 +78,7 @@ namespace MeldaRo.Compiler
 
                     myIoByteSource = new IoByte
                     {
-                        IoType = (IoTypes.PhaseAngleDigital == firstDataBitHardwareIoPin.IoType) ? IoTypes.Analog : firstDataBitHardwareIoPin.IoType,
+                        IoType = (IoTypes.InputCpuFSI == firstDataBitHardwareIoPin.IoType) ? IoTypes.InputCpu : firstDataBitHardwareIoPin.IoType,
                         Index = firstDataBitHardwareIoPin.Index
                     };
                     myIoByteDestination = new IoByte
