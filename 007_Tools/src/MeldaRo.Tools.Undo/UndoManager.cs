@@ -41,6 +41,16 @@ namespace MeldaRo.Tools.Undo
             }
         }
 
+        /// <summary>Adds the item; with <paramref name="redo"/> its change is carried out now by redoing it.</summary>
+        public void AddItem(IUndoItem item, bool redo)
+        {
+            if (redo)
+            {
+                Execute(item.Redo);
+            }
+            AddItem(item);
+        }
+
         public UndoMangerDisposableCollection CreateDisposableCollection()
         {
             return new UndoMangerDisposableCollection(this);

@@ -34,9 +34,9 @@ namespace MeldaRo.ObjectRepository
         {
             if(item == null || !item.IsVisibleForViews[(int)CurrentView])
             {
-                return FilterStatus.Disabled;
+                return FilterStatus.Failed;
             }
-            return FilterStatus.Passed;
+            return FilterStatus.Checked;
         }
     }
 
@@ -78,15 +78,15 @@ namespace MeldaRo.ObjectRepository
         {
             if(!IsEnabled)
             {
-                return FilterStatus.Passed;
+                return FilterStatus.Checked;
             }
 
             if (CurrentCpuId == 0 || item.IsCpuIdSupported(CurrentCpuId) || (CurrentModuleIds != null && CurrentModuleIds.Any(moduleId => item.IsCpuIdSupported(moduleId))))
             {
-                return FilterStatus.Passed;
+                return FilterStatus.Checked;
             }
 
-            return FilterStatus.Disabled;
+            return FilterStatus.Failed;
         }
     }
 
@@ -112,16 +112,16 @@ namespace MeldaRo.ObjectRepository
 
         public override FilterStatus Check(ITreeViewItem item)
         {
-            FilterStatus result = FilterStatus.Passed;
+            FilterStatus result = FilterStatus.Checked;
             if(!string.IsNullOrEmpty(FilterText))
             {
                 if(item.Name.IndexOf(FilterText, System.StringComparison.OrdinalIgnoreCase) >= 0 || item.Header.IndexOf(FilterText, System.StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    result = FilterStatus.FilterHit;
+                    result = FilterStatus.CheckedAll;
                 }
                 else
                 {
-                    result = FilterStatus.CompleteFiltered;
+                    result = FilterStatus.NotChecked;
                 }
             }
             return result;

@@ -9,7 +9,6 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.Tools.Safe;
 
-using ToolsText = MeldaRo.Tools.Text;
 
 #pragma warning disable 649,169
 

@@ -5,7 +5,6 @@ using System.Linq;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.Tools.Safe;
 
-using ToolsText = MeldaRo.Tools.Text;
 
 #pragma warning disable 649,169
 

@@ -235,7 +235,7 @@ namespace MeldaRo.ObjectRepository
         /// <param name="moduleID">The module Id to search the repository for</param>
         /// <param name="terminalType">The connecting method of the module</param>
         /// <returns>The order number of the item or empty string if not found</returns>
-        public string GetArticelNumber(string moduleID, TerminalTypes terminalType = TerminalTypes.None)
+        public string GetArticelNumber(string moduleID, TerminalTypes terminalType = TerminalTypes.NoTerminal)
         {
             if (string.IsNullOrEmpty(moduleID))
             {
@@ -257,7 +257,7 @@ namespace MeldaRo.ObjectRepository
         /// <param name="moduleID">The module Id to search the repository for</param>
         /// <param name="terminalType">The connecting method of the module</param>
         /// <returns>The type name or empty string, of the item is not found</returns>
-        public string GetTypeName(string moduleID, TerminalTypes terminalType = TerminalTypes.None)
+        public string GetTypeName(string moduleID, TerminalTypes terminalType = TerminalTypes.NoTerminal)
         {
             if (string.IsNullOrEmpty(moduleID))
             {
@@ -301,7 +301,7 @@ namespace MeldaRo.ObjectRepository
         /// <param name="terminalType">Optional terminal Type of the module</param>
         /// <param name="optionCode">Optional option code of the module</param>
         /// <returns>The number of the module or empty string if not found</returns>
-        public string GetTypeName(ModuleTypes moduleType, TerminalTypes terminalType = TerminalTypes.None, ushort optionCode = 0)
+        public string GetTypeName(ModuleTypes moduleType, TerminalTypes terminalType = TerminalTypes.NoTerminal, ushort optionCode = 0)
         {
             var items = GetItems(moduleType);
             if (items.Count() == 0)
@@ -678,7 +678,7 @@ namespace MeldaRo.ObjectRepository
                 typeName = item.PropertiesCollection["TypeName"];
             }
 
-            if (item.PropertiesCollection.ContainsKey("TypeExtensions") && terminalType != TerminalTypes.None)
+            if (item.PropertiesCollection.ContainsKey("TypeExtensions") && terminalType != TerminalTypes.NoTerminal)
             {
                 typeExtension = item.PropertiesCollection["TypeExtensions"];
                 if (typeExtension.Contains(","))

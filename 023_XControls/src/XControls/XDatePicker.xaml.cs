@@ -6,7 +6,7 @@ namespace XControls
     /// <summary>
     /// Interaction logic for XDatePicker.xaml
     /// </summary>
-    public class XDatePicker : System.Windows.Controls.DatePicker
+    public partial class XDatePicker : System.Windows.Controls.DatePicker
     {
         /// <summary>
         /// Initializes a new instance of the XDatePicker class.

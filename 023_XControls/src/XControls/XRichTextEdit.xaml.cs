@@ -6,7 +6,7 @@ namespace XControls
     /// <summary>
     /// Interaction logic for XRichTextEdit.xaml
     /// </summary>
-    public class XRichTextBox : System.Windows.Controls.RichTextBox
+    public partial class XRichTextBox : System.Windows.Controls.RichTextBox
     {
         /// <summary>
         /// Initializes a new instance of the XRichTextBox class.

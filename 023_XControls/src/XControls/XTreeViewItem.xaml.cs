@@ -6,7 +6,7 @@ namespace XControls
     /// <summary>
     /// Interaction logic for XTreeViewItem.xaml
     /// </summary>
-    public class XTreeViewItem : System.Windows.Controls.TreeViewItem
+    public partial class XTreeViewItem : System.Windows.Controls.TreeViewItem
     {
         /// <summary>
         /// Initializes a new instance of the XTreeViewItem class.

@@ -28,7 +28,7 @@ namespace MeldaRo.NativeMethods {
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate uint GetFunctionBlockExecutionTimeDelegate (
-            FunctionBlock.FunctionBlockTypes functionBlockType);
+            FunctionBlockTypes functionBlockType);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         private delegate void GetLogicEngineVersionDelegate(ref LogicVersionInfo pLogic);

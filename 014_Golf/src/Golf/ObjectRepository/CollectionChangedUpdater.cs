@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.Tools;
-using MeldaRo.Tools.CollectionChangedExtensionMethods;
+using static MeldaRo.Tools.CollectionChangedExtensionMethods;
 
 namespace MeldaRo.ObjectRepository
 {

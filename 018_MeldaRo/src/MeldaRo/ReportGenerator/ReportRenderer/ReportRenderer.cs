@@ -373,7 +373,7 @@ namespace MeldaRo.ReportGeneratorRenderer
 
             this.AddTextToTopPage(ResHeadlines.ReportToolName, ReportConfig.Colors.Headline, ReportConfig.Fonts.Big);
             this.AddSpace(20);
-            this.AddImage(general.FrontPage.Image, Alignments.Center);
+            this.AddImage(general.FrontPage.Image == null ? null : Image.FromStream(new System.IO.MemoryStream(general.FrontPage.Image)), Alignments.Center);
             this.AddSpace(10);
 
             var companyFont = new Font("Tahoma", (float)general.FrontPage.Company.FontSize, FontStyle.Bold);

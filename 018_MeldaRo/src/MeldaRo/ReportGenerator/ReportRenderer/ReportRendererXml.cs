@@ -2,6 +2,8 @@ namespace MeldaRo.ReportGeneratorRenderer
 {
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Drawing.Imaging;
+    using System.IO;
     using System.Xml.Linq;
 
     using MeldaRo.ReportGenerator;
@@ -22,7 +24,7 @@ namespace MeldaRo.ReportGeneratorRenderer
 
         private XElement myCurrentBodyElement;
 
-        private int myCurrentLevel;
+        private int myCurrentLevel = -1;
 
         private XElement myCurrentTocElement;
 
@@ -289,6 +291,12 @@ namespace MeldaRo.ReportGeneratorRenderer
         public void Save(string filename)
         {
             this.myDocument.Save(filename);
+
+            string folder = Path.GetDirectoryName(Path.GetFullPath(filename));
+            for (int i = 0; i < this.myImages.Count; i++)
+            {
+                this.myImages[i].Save(Path.Combine(folder, PictureFileName(i)), ImageFormat.Png);
+            }
         }
 
         #endregion

@@ -68,7 +68,7 @@ namespace DORTELIN.XControls.ElementPositioner
             get { return this.firstElement; }
             set
             {
-                if (this.firstElement != null)
+                if (this.firstElement != null && this.firstElement != this.lastElement)
                 {
                     firstElement._SetElementPosition(ElementPosition.Middle);
                 }
@@ -87,7 +87,7 @@ namespace DORTELIN.XControls.ElementPositioner
             get { return this.lastElement; }
             set 
             {
-                if (this.lastElement != null)
+                if (this.lastElement != null && this.lastElement != this.firstElement)
                 {
                     lastElement._SetElementPosition(ElementPosition.Middle);
                 }

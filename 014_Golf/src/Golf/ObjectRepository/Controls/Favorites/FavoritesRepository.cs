@@ -6,6 +6,7 @@ using System.Windows;
 using MeldaRo.Gui.Interfaces.DragDrop;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
+using IContainer = MeldaRo.ProjectConfiguration.Interfaces.IContainer;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
+using IContainer = MeldaRo.ProjectConfiguration.Interfaces.IContainer;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
 
