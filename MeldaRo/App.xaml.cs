@@ -1,6 +1,8 @@
 using System.Windows;
 using MeldaRo.Global.Contracts;
 using MeldaRo.Localization;
+using MeldaRo.ObjectRepository;
+using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.Tools;
 using NLog;
 
@@ -25,9 +27,14 @@ namespace MeldaRo
                 LocalizationManager.Culture = configuration.CultureInfo;
             }
 
+            // The order matters: the repository's filters are taken from the filter locator.
+            Locator.RegisterService<FilterLocator>(new FilterLocator());
             var distributor = new StatusMessageDistributor();
             distributor.RegisterClient(new LoggerBridge());
             Locator.RegisterService<IStatusMessageDistributor>(distributor);
+            var repository = new Repository();
+            Locator.RegisterService<IRepository>(repository);
+            repository.AddFilter();
 
             MainWindow = new MainWindow();
             MainWindow.Show();
