@@ -130,6 +130,48 @@ namespace MeldaRo.Tools
         /// SD-Karte fehlt im Gerät
         /// </summary>
         SdCardIsMissing = 0x10100018,
+
+        NotSentYet = 0x10100019,
+
+        DataLostTimeout = 0x1010001A,
+
+        TxBufferOverrun = 0x1010001B,
+
+        ProtocolError = 0x1010001C,
+
+        SocketException = 0x1010001D,
+
+        WinSockException = 0x1010001E,
+
+        WinSockNotFatal = 0x1010001F,
+
+        WinSockAccessDenied = 0x10100020,
+
+        WinSockAddrInUse = 0x10100021,
+
+        WinSockConnectionAborted = 0x10100022,
+
+        WinSockConnectionReset = 0x10100023,
+
+        WinSockHostUnreachable = 0x10100024,
+
+        WinSockNetDown = 0x10100025,
+
+        WinSockNetReset = 0x10100026,
+
+        WinSockNotConnected = 0x10100027,
+
+        WinSockNotInitialized = 0x10100028,
+
+        WinSockProtocolUninstalled = 0x10100029,
+
+        WinSockSystemResource = 0x1010002A,
+
+        WinSockTimedOut = 0x1010002B,
+
+        WinSockTooManyProcesses = 0x1010002C,
+
+        WinSockVersionNotSupported = 0x1010002D,
         #endregion
 
         #region Projekt Fehlermeldungen

@@ -69,6 +69,10 @@ namespace MeldaRo.ProjectConfiguration.Target.Sdo
 
     DiagnosisDataIncremental,
 
-    LogDelete
+    LogDelete,
+
+    KeysecChallenge,
+
+    KeysecResponse
   }
 }

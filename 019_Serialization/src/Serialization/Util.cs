@@ -49,16 +49,20 @@ namespace MeldaRo.Serialization
 
         public static IEnumerable<System.Reflection.PropertyInfo> GetPropertiesSortedBySerializationMemberAttributeOrder(System.Type type)
         {
-            if (!TypeCache.ContainsKey(type))
+            // The communication thread serializes SDOs while other threads serialize too.
+            lock (TypeCache)
             {
-                TypeCache[type] = (from x in
-                                       (from x in type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
-                                        select new { Property = x, Attribute = (SerializationMemberAttribute)Attribute.GetCustomAttribute(x, typeof(SerializationMemberAttribute), true) })
-                                   orderby (x.Attribute != null) ? x.Attribute.SequenceNo : -1
-                                   select x.Property
-                          ).ToArray();
+                if (!TypeCache.ContainsKey(type))
+                {
+                    TypeCache[type] = (from x in
+                                           (from x in type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                                            select new { Property = x, Attribute = (SerializationMemberAttribute)Attribute.GetCustomAttribute(x, typeof(SerializationMemberAttribute), true) })
+                                       orderby (x.Attribute != null) ? x.Attribute.SequenceNo : -1
+                                       select x.Property
+                              ).ToArray();
+                }
+                return TypeCache[type];
             }
-            return TypeCache[type];
         }
 
         public static T TryGetCustomAttribute<T>(object obj) where T : System.Attribute

@@ -11,16 +11,16 @@ namespace MeldaRo.Communication.CommunicationLayer
       {
          switch(cmdTargetState)
          {
-            case ControlIdentifiers.Shutdown:
-            case ControlIdentifiers.Reboot:
+            case ControlIdentifiers.SoftwareReset:
+            case ControlIdentifiers.ReadEmptyConfig:
                return new TargetStateDescriptor(false, 10 * 1000);
 
-            case ControlIdentifiers.Restart:
+            case ControlIdentifiers.ReadConfig:
                return new TargetStateDescriptor(false, 20 * 1000);
 
-            case ControlIdentifiers.Error:
-            case ControlIdentifiers.PilotError:
-            case ControlIdentifiers.SbOpen:
+            case ControlIdentifiers.Run:
+            case ControlIdentifiers.Stop:
+            case ControlIdentifiers.Force:
                return new TargetStateDescriptor(true, StateChangeTimeMin);
          }
 

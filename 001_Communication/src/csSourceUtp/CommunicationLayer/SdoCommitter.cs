@@ -98,7 +98,7 @@ namespace MeldaRo.Communication.CommunicationLayer.Sdo
       {
          SdoTypes sdoTypeMeta = SdoBlobUtil.GetMetaDataSdoType(sdoType);
 
-         if (sdoTypeMeta == SdoTypes.Noop)
+         if (sdoTypeMeta == SdoTypes.Unkown)
          {
             return null;
          }

@@ -36,7 +36,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 
 	   public static bool IsExecuting(this SystemOperatingState operatingState)
       {
-	      return operatingState.IsOperatingStateNonambiguous() && OperatingStates.EXECUTING == operatingState.OperatingStateSafetyController1;
+	      return operatingState.IsOperatingStateNonambiguous() && OperatingStates.Executing == operatingState.OperatingStateSafetyController1;
       }
 
       public static bool IsForce(this SystemOperatingState operatingState)
@@ -88,16 +88,16 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 	      var operatingStateSafetyController = operatingState.OperatingStateSafetyController1;
          switch (cmdTargetState)
          {
-            case ControlIdentifiers.ExecuteCmd:
-            case ControlIdentifiers.Submit:
+            case ControlIdentifiers.ReadEmptyConfig:
+            case ControlIdentifiers.ReadConfig:
 		         return !isPrequel && (OperatingStates.Idle == operatingStateSafetyController || OperatingStates.ConfigRequired == operatingStateSafetyController);
-	         case ControlIdentifiers.NormalInitCmd:
+	         case ControlIdentifiers.Stop:
 	            return OperatingStates.Idle == operatingStateSafetyController || OperatingStates.Init == operatingStateSafetyController;
-	         case ControlIdentifiers.ForceExecutionCmd:
-               return OperatingStates.EXECUTING == operatingStateSafetyController;
-            case ControlIdentifiers.ForceCmd:
+	         case ControlIdentifiers.Run:
+               return OperatingStates.Executing == operatingStateSafetyController;
+            case ControlIdentifiers.Force:
                return OperatingStates.Force == operatingStateSafetyController;
-            case ControlIdentifiers.SpecialInitCmd:
+            case ControlIdentifiers.SoftwareReset:
                // special: Idle is prequel of init
                return !isPrequel && OperatingStates.Init == operatingStateSafetyController;
             default:
@@ -110,16 +110,16 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 	      var operatingStateSafetyController = operatingState.OperatingStateSafetyController1;
          switch (cmdTargetState)
          {
-            case ControlIdentifiers.ExecuteCmd:
-            case ControlIdentifiers.SpecialInitCmd:
+            case ControlIdentifiers.ReadEmptyConfig:
+            case ControlIdentifiers.SoftwareReset:
                return operatingState.IsOperatingStateNonambiguous() && (OperatingStates.Idle == operatingStateSafetyController || OperatingStates.Init == operatingStateSafetyController || OperatingStates.ConfigRequired == operatingStateSafetyController);
-            case ControlIdentifiers.NormalInitCmd:
+            case ControlIdentifiers.Stop:
                return true;
-            case ControlIdentifiers.ForceExecutionCmd:
+            case ControlIdentifiers.Run:
                return operatingState.IsOperatingStateNonambiguous() && OperatingStates.Idle == operatingStateSafetyController;
-            case ControlIdentifiers.ForceCmd:
+            case ControlIdentifiers.Force:
                return operatingState.IsOperatingStateNonambiguous() && OperatingStates.Idle == operatingStateSafetyController && !isVerified;
-            case ControlIdentifiers.Submit:
+            case ControlIdentifiers.ReadConfig:
                return true;
             default:
                throw new System.ArgumentOutOfRangeException(nameof(cmdTargetState));
@@ -160,7 +160,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 
       public static bool IsWaitForBusOff(this SystemOperatingState operatingState)
       {
-         return operatingState.IsOperatingStateNonambiguous() && OperatingStates.BusoffPending == operatingState.OperatingStateSafetyController1;
+         return operatingState.IsOperatingStateNonambiguous() && OperatingStates.WaitForBusOff == operatingState.OperatingStateSafetyController1;
       }
 
       public static bool HasSystemConfigChanged(this SystemOperatingState operatingState)

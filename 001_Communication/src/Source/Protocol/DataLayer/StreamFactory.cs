@@ -59,7 +59,7 @@ namespace MeldaRo.Communication.DataLayer
             switch (station.CommunicationType)
             {
                 // SERIAL
-                case CommunicationTypes.Serial:
+                case CommunicationTypes.Usb:
                 {
                     SerialPort serialPort = new SerialPort(
                         station.ComPort, SerialBaudRate, SerialParity, SerialDataBits, SerialStopBits)
@@ -74,7 +74,7 @@ namespace MeldaRo.Communication.DataLayer
                 }
 
                     // TCP
-                case CommunicationTypes.Tcp:
+                case CommunicationTypes.Ethernet:
                 {
                     TcpClient tcpClient = new TcpClient(station.IpAddress, EthernetPortNumber);
                     tcpClient.ReceiveTimeout = EthernetReceiveTimeout;

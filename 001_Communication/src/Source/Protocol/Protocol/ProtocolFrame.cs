@@ -2,6 +2,7 @@ using System;
 
 using NLog;
 
+using MeldaRo.Communication.Interfaces;
 using MeldaRo.ProjectConfiguration.Target.Protocol;
 using MeldaRo.Serialization;
 using MeldaRo.Serialization.Tools;
@@ -46,7 +47,7 @@ namespace MeldaRo.Communication.Protocol
             ErrorTypes result;
             if (data.Length < 14)
             {
-                result = ErrorTypes.TargetFrameHeaderInvalid;
+                result = ErrorTypes.InvalidHeaderSize;
                 Logger.Error(
                     "The byte stream has not enough bytes for building a protocol header, bytes = {0}!", data.Length);
             }
@@ -63,7 +64,7 @@ namespace MeldaRo.Communication.Protocol
                 }
                 catch (Exception)
                 {
-                    result = ErrorTypes.ProtocolHeaderDeserializationFailed;
+                    result = ErrorTypes.CorruptFrameHeader;
                 }
 
                 if (result.IsOk())
@@ -82,7 +83,7 @@ namespace MeldaRo.Communication.Protocol
                     ushort crc16 = MeldaRo.Serialization.Tools.Crc16.ComputeChecksum(data, crc16Index, ChecksumStartValue);
                     if (crc16 != Crc16)
                     {
-                        result = ErrorTypes.ProtocolChecksumFailure;
+                        result = ErrorTypes.Crc16Mismatch;
                         Logger.Error("CRC-16 mismatch: actual = 0x{0:X}, calculated = 0x{1:X}!", Crc16, crc16);
                     }
                 }
@@ -103,7 +104,7 @@ namespace MeldaRo.Communication.Protocol
             Header.UserDataSize = (ushort)(UserData.Length + 2);
             ArrayBuilder array = new ArrayBuilder(14u + Header.UserDataSize);
 
-            bool isFrameOk = array.AddArray(Header.BinarySerialize());
+            bool isFrameOk = array.AddArray(SerializationHelper.BinarySerialize(Header));
             isFrameOk &= array.AddArray(UserData);
 
             Crc16 = MeldaRo.Serialization.Tools.Crc16.ComputeChecksum(array.Data, array.Length, ChecksumStartValue);

@@ -24,11 +24,11 @@ namespace MeldaRo.Communication.Protocol
 
         public static ErrorTypes CheckUserDataSize(ushort userDataSize)
         {
-            ErrorTypes result = ErrorTypes.Ok;
+            ErrorTypes result = ErrorTypes.NoError;
 
             if (userDataSize < 2 || userDataSize > 1000)
             {
-                result = ErrorTypes.ProtocolUserDataSizeInvalid;
+                result = ErrorTypes.InvalidUserDataSize;
                 Logger.Error("Invalid user data size {0} found!", userDataSize);
             }
 
@@ -61,7 +61,7 @@ namespace MeldaRo.Communication.Protocol
 
             bool isFrameOk = true;
 
-            if (ProtocolHeader.ProtocolVersion.One != responseHeader.Version)
+            if (ProtocolHeader.ProtocolVersion.V1 != responseHeader.Version)
             {
                 Logger.Error(
                     "Protocol version {0} not supported!", responseHeader.Version);
@@ -137,10 +137,10 @@ namespace MeldaRo.Communication.Protocol
 
             if (!isFrameOk)
             {
-                return ErrorTypes.TransactionMismatchRequestResponse;
+                return ErrorTypes.TargetResponseFrameDoesNotMatch;
             }
 
-            return ErrorTypes.Ok;
+            return ErrorTypes.NoError;
         }
 
         public static bool TryPeekUserDataSize(byte[] data, int range, out ushort userDataSize)

@@ -21,7 +21,7 @@ namespace MeldaRo.Communication.Protocol
                                                                  {
                                                                      SegmentationType =
                                                                          SegmentationTypes
-                                                                         .NoSegmentation,
+                                                                         .Unsegmented,
                                                                      Count = 0,
                                                                      Offset = 0,
                                                                      Data = new byte[0]
@@ -100,19 +100,19 @@ namespace MeldaRo.Communication.Protocol
                     int segmentSize = remainder >= mySegmentSize ? mySegmentSize : remainder;
                     
                     // Find segmentation type
-                    SegmentationTypes segmentationType = SegmentationTypes.NoSegmentation;
+                    SegmentationTypes segmentationType = SegmentationTypes.Unsegmented;
                     if (index == 0)
                     {
                         if (hasSegmentationOverflow)
                         {
-                            segmentationType = SegmentationTypes.FirstSegment;
+                            segmentationType = SegmentationTypes.SegmentBegin;
                         }
                     }
                     else
                     {
                         segmentationType = hasSegmentationOverflow
-                                               ? SegmentationTypes.IntermediateSegment
-                                               : SegmentationTypes.LastSegment;
+                                               ? SegmentationTypes.SegmentInner
+                                               : SegmentationTypes.SegmentEnd;
                     }
 
                     // Copy data

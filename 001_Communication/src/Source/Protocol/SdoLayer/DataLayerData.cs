@@ -32,7 +32,7 @@ namespace MeldaRo.Communication.SdoLayer
         /// <summary>
         /// The MeldaRo Tool.
         /// </summary>
-        public static readonly PeerId MeldaRo = new PeerId { Class = PeerId.ClassTypes.MeldaRoTool };
+        public static readonly PeerId MeldaRo = new PeerId { Class = PeerId.ClassTypes.MeldaRo };
 
         #endregion
 

@@ -240,12 +240,12 @@ namespace MeldaRo.Communication.SdoLayer
                             // Check end of trial phase
                         else if (myRetryInterval.IsElapsed)
                         {
-                            result = ErrorTypes.NackTransactionRetryFailed;
+                            result = ErrorTypes.MaximumRetryCountExceeded;
                         }
                     }
                     else
                     {
-                        result = ErrorTypes.NackTransactionFailed;
+                        result = ErrorTypes.NotAcknowledge;
                     }
                 }
             }

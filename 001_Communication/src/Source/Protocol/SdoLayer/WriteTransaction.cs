@@ -47,7 +47,7 @@ namespace MeldaRo.Communication.SdoLayer
 
             if (myIsEndOfWrite)
             {
-                SetFinishState(ErrorTypes.Ok);
+                SetFinishState(ErrorTypes.NoError);
             }
         }
 

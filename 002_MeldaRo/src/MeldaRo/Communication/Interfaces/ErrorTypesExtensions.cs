@@ -12,7 +12,7 @@ namespace MeldaRo.Communication.Interfaces
         /// <returns>Liefert Wahr, falls der Fehler OK ist.</returns>
         public static bool IsOk(this ErrorTypes error)
         {
-            return error == ErrorTypes.Ok;
+            return error == ErrorTypes.NoError;
         }
 
         /// <summary>Prüft, ob der aktuelle Fehler ein Grund für den Abbruch der Kommunikation ist.</summary>
@@ -22,11 +22,26 @@ namespace MeldaRo.Communication.Interfaces
         {
             switch (error)
             {
-                case ErrorTypes.Ok:
+                case ErrorTypes.NoError:
                 case ErrorTypes.DataLostTimeout:
-                case ErrorTypes.RxTimeout:
-                case ErrorTypes.TxTimeout:
+                case ErrorTypes.TimeoutReceiveFrame:
+                case ErrorTypes.TimeoutSendFrame:
                 case ErrorTypes.TxBufferOverrun:
+                case ErrorTypes.NotAcknowledge:
+                case ErrorTypes.MaximumRetryCountExceeded:
+                case ErrorTypes.Crc16Mismatch:
+                case ErrorTypes.InvalidHeaderSize:
+                case ErrorTypes.InvalidUserDataSize:
+                case ErrorTypes.InvalidTotalDataSize:
+                case ErrorTypes.SegmentedReadDataflowError:
+                case ErrorTypes.CorruptFrameHeader:
+                case ErrorTypes.TargetResponseFrameDoesNotMatch:
+                case ErrorTypes.InvalidSdo:
+                case ErrorTypes.CorruptSdo:
+                case ErrorTypes.InvalidPassword:
+                case ErrorTypes.TargetStateFailed:
+                case ErrorTypes.SdCardIsMissing:
+                case ErrorTypes.InternalError:
                     return false;
 
                 case ErrorTypes.WinSockAccessDenied:
@@ -47,7 +62,8 @@ namespace MeldaRo.Communication.Interfaces
                 case ErrorTypes.WinSockException:
                 case ErrorTypes.SocketException:
                 case ErrorTypes.ProtocolError:
-                case ErrorTypes.Unspecified:
+                case ErrorTypes.UnkownError:
+                case ErrorTypes.DataLayerConnectionFailure:
                     return true;
 
                 default:

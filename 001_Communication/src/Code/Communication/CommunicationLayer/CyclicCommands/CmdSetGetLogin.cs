@@ -57,7 +57,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 
 			this.CommunicationData.CurrentUser = login;
 
-			Logger.Info("User {0} login was done successfully.", login.UserName.ConvertFromSdoString());
+			Logger.Info("User {0} login was done successfully.", login.UserNameString);
 
 			return login;
 		}
@@ -70,7 +70,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 				Login login = this.SdoCommitter.Get<Login>(SdoTypes.Login);
 
 				// check, if the station sent an empty clear text password
-				if ((login.PasswordType != Login.PasswordTypes.ClearText) || (!login.IsPasswordEmpty))
+				if ((login.PasswordType != Login.PasswordTypes.NotUsed) || (!login.IsPasswordEmpty))
 				{
 					// report corrupt SDO
 					result = ProtocolErrorTypes.InvalidSdoContent;

@@ -31,7 +31,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 			if (this.IsFinishSuccessful)
 			{
 				Login login = this.ProcessLogin();
-				SerialNumber serialNumber = this.SdoCommitter.Get<SerialNumber>(SdoTypes.BaseboardSerialNumber);
+				SerialNumber serialNumber = this.SdoCommitter.Get<SerialNumber>(SdoTypes.SerialNumber);
 
                 this.CommunicationData.CommunicationLayerFeedback.OnGetStationCode(login, serialNumber);
 			}

@@ -15,18 +15,18 @@ namespace MeldaRo.Communication.CommunicationLayer.Sdo
 		/// </summary>
 		/// <param name="sdoType">Type of the SDO.</param>
 		/// <returns>Returns the SDO type.</returns>
-		public static SdoTypes GetMetaDataSdoType(SdoTypes sdoType)
+		public static SdoTypes GetMetaDataSdoType(this SdoTypes sdoType)
 		{
 			switch (sdoType)
 			{
-				case SdoTypes.SdoMappingTable:
-					return SdoTypes.SdoMappingTableMetaData;
+				case SdoTypes.ProjectConfig:
+					return SdoTypes.ProjectConfigMetaData;
 
-				case SdoTypes.SdoMultiJobList:
-					return SdoTypes.SdoMultiJobListMetaData;
+				case SdoTypes.CommunicationConfig:
+					return SdoTypes.CommunicationConfigMetaData;
 
 				default:
-					return SdoTypes.Undefined;
+					return SdoTypes.Unkown;
 			}
 		}
 

@@ -53,7 +53,7 @@ namespace MeldaRo.Communication.CommunicationLayer.Sdo
 
 			GatewayDeviceConfig sdoObject = new GatewayDeviceConfig();
 
-			return new SdoContainerSerializableObject(destinationClass, moduleIndex, SdoTypes.SdoCanOpenDeviceConfig, commandType, sdoObject);
+			return new SdoContainerSerializableObject(destinationClass, moduleIndex, SdoTypes.GatewayDeviceConfig, commandType, sdoObject);
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace MeldaRo.Communication.CommunicationLayer.Sdo
 
 			GatewayDeviceInfo sdoObject = new GatewayDeviceInfo();
 
-			return new SdoContainerSerializableObject(destinationClass, moduleIndex, SdoTypes.SdoGatewayDeviceInfo, commandType, sdoObject);
+			return new SdoContainerSerializableObject(destinationClass, moduleIndex, SdoTypes.GatewayDeviceInfo, commandType, sdoObject);
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace MeldaRo.Communication.CommunicationLayer.Sdo
 
 			ModuleVersionCodeExtended sdoObject = new ModuleVersionCodeExtended();
 
-			return new SdoContainerSerializableObject(destinationClass, 0, SdoTypes.ModuleOperationCodeExtended, commandType, sdoObject);
+			return new SdoContainerSerializableObject(destinationClass, 0, SdoTypes.ModuleVersionCodeExtended, commandType, sdoObject);
 		}
 
 		/// <summary>
@@ -170,7 +170,7 @@ namespace MeldaRo.Communication.CommunicationLayer.Sdo
 
 			SerialNumber sdoObject = new SerialNumber();
 
-			return new SdoContainerSerializableObject(destinationClass, moduleIndex, SdoTypes.BaseboardSerialNumber, commandType, sdoObject);
+			return new SdoContainerSerializableObject(destinationClass, moduleIndex, SdoTypes.SerialNumber, commandType, sdoObject);
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 namespace MeldaRo.Communication.CommunicationLayer.Sdo
 {
 	using System;
-	using MeldaRo.ProjectConfiguration.Target.EnumExtensions;
 	using MeldaRo.ProjectConfiguration.Target.Protocol;
 	using MeldaRo.ProjectConfiguration.Target.Sdo;
 	using MeldaRo.Serialization;

@@ -1,6 +1,5 @@
 using MeldaRo.Communication.CommunicationLayer.Sdo;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
-using MeldaRo.ProjectConfiguration.Target.Sdo.Unique;
 using MeldaRo.Tools;
 
 namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
@@ -38,9 +37,9 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
         {
             if (mySdoType == SdoTypes.KeysecChallenge || mySdoType == SdoTypes.KeysecResponse)
             {
-                if (result == ErrorTypes.ReceivedNegativeResponse)
+                if (result == ErrorTypes.NotAcknowledge)
                 {
-                    result = ErrorTypes.Ok;
+                    result = ErrorTypes.NoError;
                 }
             }
         }

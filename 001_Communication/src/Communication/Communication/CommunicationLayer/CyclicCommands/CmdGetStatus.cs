@@ -36,7 +36,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
                 var operatingStateSdo = SdoCommitter.Get<SystemOperatingState>(SdoTypes.SystemOperatingState);
                 if (!operatingStateSdo.IsSdCardPresent())
                 {
-                    result = ErrorTypes.SdCardMissing;
+                    result = ErrorTypes.SdCardIsMissing;
                 }
             }
         }

@@ -9,13 +9,18 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         
+        public CmdGetUserData(CommunicationData communicationData)
+            : base(communicationData, communicationData.CommunicationLayerFeedback.OnGetTargetUsersData)
+        {
+        }
+
         public override void HandleCommunicationFeedback()
         {
             if (IsFinishSuccessful)
             {
                 Logger.Info("Communication was established successfully.");
 
-                CommunicationData.CommunicationLayerFeedback.OnStateChanged(StateTypes.Communicating);
+                CommunicationData.CommunicationLayerFeedback.OnStateChanged(StateTypes.ConnectionEstablished);
                 
                 base.HandleCommunicationFeedback();
             }

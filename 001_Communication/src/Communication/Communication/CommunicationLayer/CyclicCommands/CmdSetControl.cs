@@ -1,7 +1,6 @@
 using NLog;
 using MeldaRo.Communication.CommunicationLayer.Sdo;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
-using MeldaRo.ProjectConfiguration.Target.Sdo.Unique;
 
 namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 {
@@ -20,7 +19,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
             if (IsFinishSuccessful)
             {
                 var control = SdoCommitter.Get<Control>(SdoTypes.Control);
-                if (control.IsCommand(ControlIdentifiers.Reset))
+                if (control.IsCommand(ControlIdentifiers.SoftwareReset))
                 {
                     Logger.Info("Target was reset, now restarting the data layer...");
 

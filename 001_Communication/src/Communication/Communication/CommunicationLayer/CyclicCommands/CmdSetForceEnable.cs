@@ -1,6 +1,5 @@
 using MeldaRo.Communication.CommunicationLayer.Sdo;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
-using MeldaRo.ProjectConfiguration.Target.Sdo.Unique;
 
 namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 {

@@ -1,7 +1,6 @@
 using NLog;
 using MeldaRo.Communication.CommunicationLayer.Sdo;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
-using MeldaRo.ProjectConfiguration.Target.Sdo.Unique;
 using MeldaRo.Tools;
 
 namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
@@ -42,7 +41,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
             {
                 Logger.Info("Skipping force value cause Force-Mode is not active, {0}.", ToString());
                 SkipFeedback = true;
-                SetFinishState(ErrorTypes.ForceModeNotActive);
+                SetFinishState(ErrorTypes.ForceModeIsNotActive);
             }
         }
     }

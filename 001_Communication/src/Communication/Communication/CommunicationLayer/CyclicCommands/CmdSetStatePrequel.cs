@@ -78,7 +78,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 
                     if (!operatingStateSdo.IsTargetStateAllowed(CmdTargetState, operatingStateSdo.IsVerified()))
                     {
-                        result = ErrorTypes.ErrorChangingIntoTargetState;
+                        result = ErrorTypes.TargetStateFailed;
 
                         Logger.Error("Changing into state '{0}' is not allowed from current state, operating state: SC1 = {1}, SC2 = {2}, is-verified = {3}.",
                             CmdTargetState,
@@ -89,7 +89,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
                 }
                 else
                 {
-                    result = ErrorTypes.InvalidOperatingState;
+                    result = ErrorTypes.CorruptSdo;
                 }
             }
         }
@@ -98,7 +98,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
         {
             CyclicCommandBase cmd;
 
-            if (ControlIdentifiers.ForceEnable == CmdTargetState)
+            if (ControlIdentifiers.Force == CmdTargetState)
             {
                 var forceEnableSdo = new ForceEnable
                     {

@@ -57,7 +57,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
                             operatingStateSdo.OperatingStateSafetyController2);
                     }
 
-                    result = ErrorTypes.ErrorChangingIntoTargetState;
+                    result = ErrorTypes.TargetStateFailed;
                     return;
                 }
 

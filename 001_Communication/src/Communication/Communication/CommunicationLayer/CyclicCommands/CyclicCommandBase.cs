@@ -85,7 +85,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
         {
             if (SdoCommitter.ProcessSdoResponse(sdoContainer))
             {
-                SetFinishState(ErrorTypes.Ok);
+                SetFinishState(ErrorTypes.NoError);
             }
             else
             {
@@ -108,7 +108,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 
             if (SdoCommitter.IsFullyAcknowledged)
             {
-                SetFinishState(ErrorTypes.Ok);
+                SetFinishState(ErrorTypes.NoError);
             }
         }
 
@@ -129,7 +129,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
             }
             catch (Exception)
             {
-                result = ErrorTypes.ExceptionOccured;
+                result = ErrorTypes.InternalError;
                 throw;
             }
             finally

@@ -116,7 +116,7 @@ namespace MeldaRo.Communication.CommunicationLayer
 			}
 
 			Logger.Info("Disabling force mode.");
-			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.PrequelSoftResetCyclic));
+			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.Stop));
 		}
 
 		public void Dispose()
@@ -158,9 +158,9 @@ namespace MeldaRo.Communication.CommunicationLayer
 
 			Logger.Info("Enabling force mode, force-bitmask = 0x{0:X}, force-active-time = {1}.", 65477590u, forceActiveTime);
 			this.myForceCommandManager.Init(this.myCommunicationData.CurrentOperatingState);
-			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.PrequelSoftResetCyclic));
+			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.Stop));
 			this.EnqueueCyclicCommand(
-				new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.PrequelForceMode) { ForceBitmask = 65477590, ForceActiveTime = forceActiveTime });
+				new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.Force) { ForceBitmask = 65477590, ForceActiveTime = forceActiveTime });
 		}
 
 		public void EnablePeriodicallyData()
@@ -186,7 +186,7 @@ namespace MeldaRo.Communication.CommunicationLayer
 				&& this.myCommunicationData.CurrentOperatingState.IsSdCardPresent()
 				&& !this.myCommunicationData.CurrentOperatingState.IsVoltageDropDetected())
 			{
-				this.EnqueueCyclicCommand(new CmdGetBlob(this.myCommunicationData, SdoTypes.Diagnostic));
+				this.EnqueueCyclicCommand(new CmdGetBlob(this.myCommunicationData, SdoTypes.DiagnosisDataFull));
 			}
 		}
 
@@ -201,7 +201,7 @@ namespace MeldaRo.Communication.CommunicationLayer
 		public void GetTargetConfig()
 		{
 			Logger.Info("Getting target configuration.");
-			this.EnqueueCyclicCommand(new CmdGetBlob(this.myCommunicationData, SdoTypes.Common));
+			this.EnqueueCyclicCommand(new CmdGetBlob(this.myCommunicationData, SdoTypes.ProjectConfig));
 		}
 
 		public void LoadCommunicationConfigToTarget(string configuration)
@@ -214,8 +214,8 @@ namespace MeldaRo.Communication.CommunicationLayer
 		public void LoadProjectToTarget(byte[] configuration)
 		{
 			Logger.Info("Loading project to target.");
-			this.EnqueueCyclicCommand(new CmdSetBlob(this.myCommunicationData, SdoTypes.Common, configuration));
-			var prequel = configuration.Length == 0 ? ControlIdentifiers.PrequelHardResetCyclic : ControlIdentifiers.PrequelStartCyclic;
+			this.EnqueueCyclicCommand(new CmdSetBlob(this.myCommunicationData, SdoTypes.ProjectConfig, configuration));
+			var prequel = configuration.Length == 0 ? ControlIdentifiers.ReadEmptyConfig : ControlIdentifiers.ReadConfig;
 			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, prequel));
 		}
 
@@ -230,15 +230,15 @@ namespace MeldaRo.Communication.CommunicationLayer
 
 			if (UserId.IsAnonymousOrLogout(userId))
 			{
-				this.EnqueueCyclicCommand(new CmdSetGetLoginEx(this.myCommunicationData, new Login { UserId = userId }));
+				this.EnqueueCyclicCommand(new CmdSetGetLogin(this.myCommunicationData, new Login { UserId = userId }));
 				return;
 			}
 
-			var login = new Login { UserId = userId, PasswordType = Login.PasswordTypes.SHA256 };
+			var login = new Login { UserId = userId, PasswordType = Login.PasswordTypes.Sha256 };
 			SdoUtil.ConvertToSdoString(userName, login.UserName);
 			Buffer.BlockCopy(password, 0, login.Password, 0, 32);
 			this.EnqueueCyclicCommand(startCyclicOperatingMode
-				? (CyclicCommandBase)new CmdSetGetLoginEx(this.myCommunicationData, login)
+				? (CyclicCommandBase)new CmdSetGetLogin(this.myCommunicationData, login)
 				: new CmdSetGetLogin(this.myCommunicationData, login));
 		}
 
@@ -285,7 +285,7 @@ namespace MeldaRo.Communication.CommunicationLayer
 
 		public void Reset()
 		{
-			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.PrequelResetCyclic));
+			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, ControlIdentifiers.SoftwareReset));
 		}
 
 		public void SetForceValue(IoTypes ioType, uint index, uint bitPosition, bool isForced, ushort value)
@@ -324,7 +324,7 @@ namespace MeldaRo.Communication.CommunicationLayer
 
 		public void SetRunningMode(bool doStart)
 		{
-			var nextState = doStart ? ControlIdentifiers.DownloadProject : ControlIdentifiers.PrequelSoftResetCyclic;
+			var nextState = doStart ? ControlIdentifiers.Run : ControlIdentifiers.Stop;
 			Logger.Info("Setting running mode to {0}.", nextState);
 			this.EnqueueCyclicCommand(new CmdSetStatePrequel(this.myCommunicationData, nextState));
 		}
@@ -410,10 +410,10 @@ namespace MeldaRo.Communication.CommunicationLayer
 
 						if (this.myPeriodicCommands.HasFlag(PeriodicCommands.OnlineData))
 						{
-							var enableMonitorUnits = this.myPeriodicCommands.HasFlag(PeriodicCommands.MonitorUnits);
+							var enableMonitorUnits = this.myPeriodicCommands.HasFlag(PeriodicCommands.OnlineTempVector);
 							this.EnqueuePeriodicCommand(new CmdGetOnlineData(this.myCommunicationData, enableMonitorUnits));
 						}
-						if (this.myPeriodicCommands.HasFlag(PeriodicCommands.Led))
+						if (this.myPeriodicCommands.HasFlag(PeriodicCommands.LedData))
 						{
 							this.EnqueuePeriodicCommand(new CmdGetLed(this.myCommunicationData));
 						}
