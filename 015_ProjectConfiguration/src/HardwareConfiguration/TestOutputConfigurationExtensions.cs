@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using MeldaRo.ProjectConfiguration.Target.Hardware.IoHardware;
+using static MeldaRo.ProjectConfiguration.Target.Hardware.IoHardware;
 using MeldaRo.Tools;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration

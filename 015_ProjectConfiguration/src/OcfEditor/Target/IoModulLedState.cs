@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using MeldaRo.ProjectConfiguration.Target.Gateway;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
-using MeldaRo.ProjectConfiguration.Target.Sdo.LedMonitorModule;
+using static MeldaRo.ProjectConfiguration.Target.Sdo.LedMonitorModule;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Safe;
 

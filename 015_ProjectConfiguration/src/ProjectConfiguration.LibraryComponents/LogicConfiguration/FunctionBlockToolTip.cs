@@ -9,7 +9,6 @@ using MeldaRo.Gui.Interfaces;
 using MeldaRo.Localization;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
-using MeldaRo.ProjectConfiguration.Logics;
 using MeldaRo.ProjectConfiguration.Resources;
 using MeldaRo.ProjectConfiguration.Target.Shared;
 

@@ -6,7 +6,6 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
-using MeldaRo.ProjectConfiguration.Target.Communication;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.Serialization;
 using MeldaRo.Tools.Safe;

@@ -1,5 +1,4 @@
 using MeldaRo.Global.Contracts;
-using MeldaRo.Global.Contracts.Target.Types;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;

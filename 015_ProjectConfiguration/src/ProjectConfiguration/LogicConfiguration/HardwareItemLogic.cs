@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
-using MeldaRo.ProjectConfiguration.Interfaces.Configuration.Pages;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.Tools;

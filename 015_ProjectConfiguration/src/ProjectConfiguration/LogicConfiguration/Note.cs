@@ -9,7 +9,6 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
    using Interfaces;
    using Interfaces.Configuration;
    using Interfaces.Logic;
-   using Logic;
    using Resources;
    using Tools;
 

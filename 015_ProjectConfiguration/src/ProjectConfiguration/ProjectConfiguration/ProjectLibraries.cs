@@ -7,7 +7,6 @@ namespace MeldaRo.ProjectConfiguration
     using System.Xml.Linq;
 
     using MeldaRo.Global.Contracts;
-    using MeldaRo.Global.Contracts.Communication.Hardware;
     using MeldaRo.Global.Contracts.GUI.Extensions;
     using MeldaRo.Gui.Interfaces.DragDrop;
     using MeldaRo.ObjectRepository;

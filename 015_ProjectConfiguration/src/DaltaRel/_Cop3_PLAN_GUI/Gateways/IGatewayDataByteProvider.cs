@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using NLog;
 
 using MeldaRo.ObjectRepository.Interfaces;
-using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.ReservedDataBytes;
+using static MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.ReservedDataBytes;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
 

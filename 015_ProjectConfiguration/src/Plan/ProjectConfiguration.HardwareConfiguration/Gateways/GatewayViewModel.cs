@@ -21,11 +21,10 @@ using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.Target.Gateway;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
-using MeldaRo.ProjectConfiguration.Target.Sdo.ModuleTypeCode;
+using static MeldaRo.ProjectConfiguration.Target.Sdo.ModuleTypeCode;
 using MeldaRo.Tools;
-using MeldaRo.Tools.CollectionChangedExtensionMethods;
+using static MeldaRo.Tools.CollectionChangedExtensionMethods;
 using MeldaRo.Tools.Safe;
-using MeldaRo.Tools.XmlHelper;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 {

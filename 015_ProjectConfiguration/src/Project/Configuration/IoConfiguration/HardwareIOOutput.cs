@@ -6,7 +6,7 @@ using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
-using MeldaRo.ProjectConfiguration.Target.Shared.Output;
+using static MeldaRo.ProjectConfiguration.Target.Shared.Output;
 
 namespace MeldaRo.ProjectConfiguration.IoConfiguration
 {

@@ -11,7 +11,6 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Safe;
 using MeldaRo.Tools.Safe.Serialization;
-using MeldaRo.ProjectConfiguration.HardwareConfiguration.Base;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
@@ -21,7 +20,6 @@ using MeldaRo.ProjectConfiguration.Resources;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.ProjectConfiguration.Target.Shared;
-using MeldaRo.Tools.Safe.Attributes;
 using FunctionBlocks = MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs

@@ -1,7 +1,6 @@
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
-using MeldaRo.ProjectConfiguration.Localization;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.Tools.Safe;
 using OverrunConfig = MeldaRo.ProjectConfiguration.Target.FunctionBlock.OverrunConfig;

@@ -1,6 +1,5 @@
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
-using MeldaRo.ProjectConfiguration.Localization;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.Tools;
 using RemanentMemoryConfig = MeldaRo.ProjectConfiguration.Target.FunctionBlock.RemanentMemoryConfig;

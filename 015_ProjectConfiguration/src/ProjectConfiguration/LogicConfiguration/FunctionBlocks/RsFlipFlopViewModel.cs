@@ -1,5 +1,4 @@
 using MeldaRo.ObjectRepository.Interfaces;
-using MeldaRo.ProjectConfiguration.Localization;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks

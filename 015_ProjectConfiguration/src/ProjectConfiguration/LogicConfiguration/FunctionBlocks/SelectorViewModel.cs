@@ -2,7 +2,6 @@ using MeldaRo.Gui.Interfaces;
 using MeldaRo.Tools.Safe;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
-using MeldaRo.ProjectConfiguration.Localization;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks

@@ -1,6 +1,6 @@
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
-using MeldaRo.ProjectConfiguration.Target.Shared.Output;
+using static MeldaRo.ProjectConfiguration.Target.Shared.Output;
 using MeldaRo.Tools.Safe;
 using MeldaRo.Tools.Safe.Serialization;
 

@@ -9,7 +9,6 @@ using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.Tools;
-using MeldaRo.Tools.Value;
 
 namespace MeldaRo.ProjectConfiguration.IoConfiguration
 {

@@ -14,8 +14,6 @@ using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.Tools;
-using MeldaRo.Tools.License;
-using MeldaRo.Tools.Value;
 using PropertyChangedDetails = MeldaRo.ProjectConfiguration.Resources.PropertyChangedDetails;
 
 namespace MeldaRo.ProjectConfiguration.IoConfiguration

@@ -20,7 +20,6 @@ using MeldaRo.ProjectConfiguration.Undo;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Safe;
 using MeldaRo.Tools.Safe.Serialization;
-using MeldaRo.Tools.Safe.TypeConverter;
 using MeldaRo.Tools.Undo;
 using NLog;
 

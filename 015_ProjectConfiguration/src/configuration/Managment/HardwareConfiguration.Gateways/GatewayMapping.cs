@@ -6,7 +6,6 @@ using MeldaRo.ObjectRepository;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
-using MeldaRo.ProjectConfiguration.ReservedDataBytes;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
 {

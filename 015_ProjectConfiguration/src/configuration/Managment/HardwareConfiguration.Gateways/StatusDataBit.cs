@@ -5,7 +5,7 @@ using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Gateway;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
-using MeldaRo.ProjectConfiguration.Target.Hardware.IoHardware;
+using static MeldaRo.ProjectConfiguration.Target.Hardware.IoHardware;
 using MeldaRo.Tools.Safe;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways

@@ -6,9 +6,7 @@ using System.Windows;
 using System.Xml.Linq;
 using NLog;
 using MeldaRo.Global.Contracts;
-using MeldaRo.Global.Contracts.Compiler;
 using MeldaRo.Global.Contracts.GUI.Extensions;
-using MeldaRo.Global.Contracts.ObjectRepository;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
@@ -19,7 +17,6 @@ using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
 using MeldaRo.ProjectConfiguration.Resources;
 using MeldaRo.Tools;
-using MeldaRo.Tools.Compiler;
 using MeldaRo.Tools.Safe.Serialization;
 using MeldaRo.Tools.Undo;
 

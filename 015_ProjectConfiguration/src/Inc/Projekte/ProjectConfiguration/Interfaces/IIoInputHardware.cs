@@ -2,7 +2,7 @@ namespace MeldaRo.ProjectConfiguration.Interfaces
 {
     using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
     using MeldaRo.ProjectConfiguration.HardwareConfiguration;
-    using MeldaRo.ProjectConfiguration.Target.Shared.ModuleDefs;
+    using static MeldaRo.ProjectConfiguration.Target.Shared.ModuleDefs;
 
     public interface IIoInputHardware : IConfigurationItemIo
     {

@@ -5,7 +5,7 @@ namespace MeldaRo.ProjectConfiguration.Interfaces
     using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
     using MeldaRo.ProjectConfiguration.Interfaces.Logic;
     using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
-    using MeldaRo.ProjectConfiguration.Target.Shared.Output;
+    using static MeldaRo.ProjectConfiguration.Target.Shared.Output;
 
     public interface IIoOutputHardware : IConfigurationItemIo
     {

@@ -5,7 +5,6 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
-using MeldaRo.ProjectConfiguration.Properties;
 using MeldaRo.Tools.Safe;
 using MeldaRo.Tools.Safe.Serialization;
 

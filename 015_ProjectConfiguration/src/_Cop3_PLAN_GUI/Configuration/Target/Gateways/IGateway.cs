@@ -4,7 +4,6 @@ using MeldaRo.Localization;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
-using MeldaRo.ProjectConfiguration.Interfaces.Filtering;
 using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.Tools;

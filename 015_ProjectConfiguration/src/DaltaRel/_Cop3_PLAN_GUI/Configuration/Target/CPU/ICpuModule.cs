@@ -8,12 +8,9 @@ using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
-using MeldaRo.ProjectConfiguration.HardwareConfiguration.Modules;
-using MeldaRo.ProjectConfiguration.Interfaces.Target.GUI;
 using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.Tools;
-using MeldaRo.ProjectConfiguration.Attributes;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 
 #endregion

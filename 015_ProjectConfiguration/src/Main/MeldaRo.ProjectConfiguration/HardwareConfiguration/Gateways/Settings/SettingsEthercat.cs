@@ -1,5 +1,3 @@
-using MeldaRo.ProjectConfiguration.HardwareConfiguration.Devices;
-using MeldaRo.ProjectConfiguration.Properties;
 using MeldaRo.ProjectConfiguration.Resources;
 using MeldaRo.ProjectConfiguration.Target.Gateway;
 using MeldaRo.Tools.Safe;

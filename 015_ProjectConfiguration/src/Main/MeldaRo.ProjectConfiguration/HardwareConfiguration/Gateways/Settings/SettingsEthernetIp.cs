@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MeldaRo.ProjectConfiguration.Properties;
 using MeldaRo.ProjectConfiguration.Resources;
 using MeldaRo.ProjectConfiguration.Target.Gateway;
 using MeldaRo.Tools;

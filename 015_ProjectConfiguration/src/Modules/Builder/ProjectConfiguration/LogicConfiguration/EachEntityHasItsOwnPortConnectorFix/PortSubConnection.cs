@@ -17,7 +17,6 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
   using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
   using MeldaRo.ProjectConfiguration.Interfaces.Logic;
   using MeldaRo.ProjectConfiguration.LogicConfiguration.RoutingAlgorithm;
-  using MeldaRo.ProjectConfiguration.LogicConfiguration.RoutingAlgorithm.Comparer;
   using MeldaRo.Tools;
   using MeldaRo.Tools.Safe;
   using MeldaRo.Tools.Safe.Serialization;

@@ -1,11 +1,8 @@
 using System.Linq;
 using MeldaRo.Gui.Interfaces;
-using MeldaRo.ProjectConfiguration.LogicConfiguration.DevicesVMs;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
-using MeldaRo.ProjectConfiguration.Mvvm;
 using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
-using MeldaRo.ProjectConfiguration.Target.IOTerminal;
 using MeldaRo.ProjectConfiguration.Undo;
 
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press

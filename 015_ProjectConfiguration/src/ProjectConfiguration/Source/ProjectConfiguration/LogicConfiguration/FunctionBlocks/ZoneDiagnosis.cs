@@ -1,23 +1,15 @@
 #region Using Directives
 
 using MeldaRo.Communication.Interfaces;
-using MeldaRo.EventManagementSystem.Interfaces;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
-using MeldaRo.ProjectConfiguration.Localization;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
-using MeldaRo.ProjectConfiguration.LogicConfiguration.Services;
-using MeldaRo.ProjectConfiguration.LogicConfiguration.ViewModelsToDevice;
-using MeldaRo.ProjectConfiguration.Properties;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Shared;
 using MeldaRo.Serialization;
-using MeldaRo.ThemeManager;
 using MeldaRo.Tools;
-using MeldaRo.Tools.Collections;
-using MeldaRo.Tools.WpfBinding;
 
 #endregion
 

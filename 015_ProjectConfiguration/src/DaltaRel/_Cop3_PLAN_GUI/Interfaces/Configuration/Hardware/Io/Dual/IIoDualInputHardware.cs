@@ -1,6 +1,5 @@
 using NLog;
 using MeldaRo.Localization;
-using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.BitPatterns;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 
