@@ -96,7 +96,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
         public bool IsStandardMappingSupported
         {
-            get { return Project.CurrentProject.Stations[0].Modules[0].Version > MsSpsProjectCompilerModuleVersionCode.ModuleVersion.B; }
+            get { return Project.CurrentProject.Stations[0].Modules[0].Version > ModuleVersionCodeExtensions.ModuleVersion.B; }
         }
         #endregion
 

@@ -14,6 +14,7 @@ using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Shared;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Safe;
+using FastShutOffBase = MeldaRo.ProjectConfiguration.Target.FunctionBlock.FastShutOffBase;
 using static MeldaRo.Tools.CollectionChangedExtensionMethods;
 using Resource = MeldaRo.ProjectConfiguration.Resources.Resource;
 

@@ -71,8 +71,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.RoutingAlgorithm
 
     public IEnumerable<PathNode> CalculateRouting(IConnection connection)
     {
-      MovePortProvider(connection.Source.PortProvider);
-      MovePortProvider(connection.Sink.PortProvider);
+      MovePortProvider((IPortProvider)connection.Source.PortProvider);
+      MovePortProvider((IPortProvider)connection.Sink.PortProvider);
 
       var completeConnections = connection.Source.Connections.SelectMany(c => c.SubConnections).Distinct().Where(guiConnection => myConnections.ContainsKey(guiConnection)).ToList();
 
@@ -85,8 +85,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.RoutingAlgorithm
         }
       }
 
-      var start = ConvertToGridPoint(connection.Source.Position);
-      var end = ConvertToGridPoint(connection.Sink.Position) - new Size(1, 0);
+      var start = ConvertToGridPoint((System.Windows.Point)connection.Source.Position);
+      var end = ConvertToGridPoint((System.Windows.Point)connection.Sink.Position) - new Size(1, 0);
 
       var outputPorts = connection.Source.PortProvider.OutputPorts.ToList();
       var indexOfSourcePort = outputPorts.IndexOf(connection.Source);
@@ -266,7 +266,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.RoutingAlgorithm
         return null;
       }
 
-      var result = new EndPoints { Direction = isVertical ? Direction.LeftDown : Direction.RightDown, StartNode = leftNode, EndNode = rightNode };
+      var result = new EndPoints { Direction = isVertical ? Direction.Vertical : Direction.Horizontal, StartNode = leftNode, EndNode = rightNode };
 
       foreach (var dir in new[] { true, false })
       {

@@ -15,7 +15,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         /// </summary>
         public static void Deselect()
         {
-            Project.CurrentProject.CurrentStation.CurrentLogicPage.PortProviders.SelectMany(portProvider => portProvider.Outputs.Union(portProvider.Inputs)).ForEach(port => port.IsConnectionAllowed = false);
+            Project.CurrentProject.CurrentStation.CurrentLogicPage.PortProviders.SelectMany(portProvider => portProvider.Outputs.Union<PortBase>(portProvider.Inputs)).ForEach(port => port.IsConnectionAllowed = false);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             if (inputPort != null)
             {
                 RemoveAllFunctionBlocksThatAreConnectedToOutputs(portProviders, (IPortProvider)inputPort.PortProvider);
-                SelectAllPorts(port, portProviders.SelectMany(portProvider => portProvider.Outputs.Where(output => output.PortProvider == portProvider)));
+                SelectAllPorts((IPort)port, portProviders.SelectMany(portProvider => portProvider.Outputs.Where(output => output.PortProvider == portProvider)));
             }
 
             // Then removes all function blocks that must be removed and gets all inputs that have not been removed and therefore are allowed to connect to the specified output and sets selection.
@@ -40,7 +40,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             if (outputPort != null)
             {
                 RemoveAllFunctionBlocksThatAreConnectedToInputs(portProviders, (IPortProvider)outputPort.PortProvider);
-                SelectAllPorts(port, portProviders.SelectMany(portProvider => portProvider.Inputs.Where(input => input.PortProvider == portProvider)));
+                SelectAllPorts((IPort)port, portProviders.SelectMany(portProvider => portProvider.Inputs.Where(input => input.PortProvider == portProvider)));
             }
         }
 
@@ -67,8 +67,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             RemoveAllFunctionBlocksThatAreConnectedToInputs(portProviders, (IPortProvider)outputPort.PortProvider);
 
             // And checks if by adding the connection the input state configuration method yields true for both port providers and the resulting collection contains the specified input because it is guaranteed to be collected in the end.
-            return ((IPortProvider)inputPort.PortProvider).IsPortConnectionAllowed(inputPort, outputPort) &&
-                   ((IPortProvider)outputPort.PortProvider).IsPortConnectionAllowed(outputPort, inputPort) &&
+            return ((IPortProvider)inputPort.PortProvider).IsPortConnectionAllowed((IPort)inputPort, (IPort)outputPort) &&
+                   ((IPortProvider)outputPort.PortProvider).IsPortConnectionAllowed((IPort)outputPort, (IPort)inputPort) &&
                    portProviders.Contains(inputPort.PortProvider);
         }
 

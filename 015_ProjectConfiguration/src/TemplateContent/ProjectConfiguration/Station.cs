@@ -32,6 +32,7 @@ using MeldaRo.Tools;
 using MeldaRo.Tools.Safe;
 using MeldaRo.Tools.Safe.Serialization;
 using MeldaRo.Tools.Undo;
+using static MeldaRo.Tools.CollectionChangedExtensionMethods;
 using MeldaRo.Gui.Interfaces;
 
 namespace MeldaRo.ProjectConfiguration

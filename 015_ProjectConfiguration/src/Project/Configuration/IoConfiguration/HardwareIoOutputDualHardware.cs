@@ -2,7 +2,7 @@ using MeldaRo.ProjectConfiguration.Interfaces;
 
 namespace MeldaRo.ProjectConfiguration.IoConfiguration
 {
-    internal class ConfigurationItemOutputDualHardware : ConfigurationItemOutputHardware, IIoDualHardware
+    internal class ConfigurationItemOutputDualHardware : ConfigurationItemOutputHardware, IIoDualOutputHardware
     {
         public ConfigurationItemOutputDualHardware()
         {

@@ -2,6 +2,7 @@ using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration.IoConfiguration;
 
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 {

@@ -1,4 +1,5 @@
 using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration.IoConfiguration;
 
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 {

@@ -6,6 +6,7 @@ using MeldaRo.ObjectRepository;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
+using static MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.ReservedDataBytes;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
 {

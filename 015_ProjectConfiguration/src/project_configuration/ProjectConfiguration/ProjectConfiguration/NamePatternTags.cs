@@ -2,21 +2,7 @@ namespace MeldaRo.ProjectConfiguration
 {
     using Tools;
 
-    /// <summary>
-    /// Describes all valid configurable tags for tag generation.
-    /// </summary>
-    public enum NamePatternTags
-    {
-        Tag,
-        ModuleName,
-        IO,
-        ModuleAddr,
-        ByteNr,
-        BitNr,
-        Channel,
-        Type,
-        DataType
-    }
+    // The enum NamePatternTags itself is the fuller one in _Cop3_PLAN_GUI/Configuration/Basic/Common/Enums.cs.
 
     /// <summary>
     /// Extension class for tag options.

@@ -3,6 +3,7 @@
 using System;
 
 using MeldaRo.Tools.Undo;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
 
 #endregion
 

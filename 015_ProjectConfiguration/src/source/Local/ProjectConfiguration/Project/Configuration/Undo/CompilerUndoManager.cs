@@ -7,6 +7,7 @@ using System.Linq;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Safe;
 using MeldaRo.Tools.Undo;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
 
 #endregion
 
