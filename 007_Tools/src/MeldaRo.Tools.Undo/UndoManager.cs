@@ -51,6 +51,21 @@ namespace MeldaRo.Tools.Undo
             AddItem(item);
         }
 
+        /// <summary>Adds an <see cref="UndoItem"/> of the given actions and arguments; with <paramref name="redo"/> it is carried out now.</summary>
+        public void AddItem(System.Action<object, System.EventArgs> undoAction, System.Action<object, System.EventArgs> redoAction,
+            object undoSender, object redoSender, System.EventArgs undoEventArgs, System.EventArgs redoEventArgs, bool redo)
+        {
+            AddItem(new UndoItem(undoAction, redoAction, undoSender, redoSender, undoEventArgs, redoEventArgs), redo);
+        }
+
+        /// <summary>Carries out the change to <paramref name="redoParameter"/> now and adds its undo to <paramref name="undoParameter"/>
+        /// (both passed on as <see cref="EventArgs{T}"/>).</summary>
+        public void AddItem<T>(System.Action<object, System.EventArgs> undoAction, System.Action<object, System.EventArgs> redoAction,
+            object undoSender, object redoSender, T undoParameter, T redoParameter)
+        {
+            AddItem(undoAction, redoAction, undoSender, redoSender, new EventArgs<T>(undoParameter), new EventArgs<T>(redoParameter), true);
+        }
+
         public UndoMangerDisposableCollection CreateDisposableCollection()
         {
             return new UndoMangerDisposableCollection(this);

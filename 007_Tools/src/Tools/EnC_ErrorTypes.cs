@@ -345,6 +345,16 @@ namespace MeldaRo.Tools
         /// Fehlermeldung für einen fehlgeschlagenen Import eines Platzhaltermoduls.
         /// </summary>
         DummyModuleImportError = 0x1070000D,
+
+        /// <summary>
+        /// Fehlermeldung, wenn die importierte Datei zu einem anderen Gateway-Typ gehört.
+        /// </summary>
+        GatewayImportWrongType = 0x1070000E,
+
+        /// <summary>
+        /// Fehlermeldung, wenn Namen einer Bibliothek in den Projektbibliotheken bereits vorhanden sind.
+        /// </summary>
+        ConfigurationApiProjectLibrariesAlreadyExists = 0x1070000F,
         #endregion
 
         #region  Forcefehler

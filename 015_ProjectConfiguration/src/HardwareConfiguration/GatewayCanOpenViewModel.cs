@@ -21,7 +21,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
         #region Constructors
         public GatewayCanOpenViewModel()
-            : base(ModuleTypes.SP_CANopen, ModuleTypeCode.ModuleGroups.CANopen)
+            : base(ModuleTypes.GatewayCanOpen, ModuleTypeCode.ModuleGroups.CanOpen, 1)
         {
             TreeIcon = "HardwareCANopen";
             ElementType = "GatewayCanOpen";
@@ -112,7 +112,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
         {
             get
             {
-                if (UsedMapping == GatewayMapping34.PossibleMappings.Standard && IsStandardMappingSupported)
+                if (UsedMapping == GatewayMapping34.PossibleMappings.DefaultMapping && IsStandardMappingSupported)
                     return base.TargetConfiguration;
                 var config = base.TargetConfiguration;
                 var mapping = config.Element("G104");
@@ -124,9 +124,9 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
             set
             {
                 if (value.Element("G104") != null)
-                    UsedMapping = GatewayMapping34.PossibleMappings.Standard;
+                    UsedMapping = GatewayMapping34.PossibleMappings.DefaultMapping;
                 else
-                    UsedMapping = GatewayMapping34.PossibleMappings.Mapping34;
+                    UsedMapping = GatewayMapping34.PossibleMappings.LegacyMapping;
 
                 base.TargetConfiguration = value;
             }

@@ -15,7 +15,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
     {
         #region Constructors
         public GatewayModbusViewModel()
-            : base(ModuleTypes.SP_EN_MOD, ModuleTypeCode.ModuleGroups.ModbusIp)
+            : base(ModuleTypes.GatewayModbusTcp, ModuleTypeCode.ModuleGroups.ModbusTcp, 1)
         {
                 TreeIcon = "HardwareModbusIP";
                 ElementType = "GatewayModbus";

@@ -14,23 +14,23 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
         /// <returns>A test output target configuration.</returns>
         /// <exception cref="MeldaRoError">
         ///     <para>
-        ///         Test Gap upper bound is outside allowed range. Allowed values are 0 - 100 ms: <see cref="ErrorTypes.ConfigurationInvalidTestGapTestOutputMaxAllowed" /> .
+        ///         Test Gap upper bound is outside allowed range. Allowed values are 0 - 100 ms: <see cref="ErrorTypes.TestGapExceedsMaximumError" /> .
         ///     </para>
         ///     <para>
-        ///         Test Period upper bound is outside allowed range. Allowed values are 1 - 1000 ms: <see cref="ErrorTypes.ConfigurationInvalidTestPeriodTestOutputMaxAllowed" /> .
+        ///         Test Period upper bound is outside allowed range. Allowed values are 1 - 1000 ms: <see cref="ErrorTypes.TestPeriodExceedsMaximumError" /> .
         ///     </para>
         ///     <para>
-        ///         Test Period is not within allowed range: <see cref="ErrorTypes.ConfigurationInvalidTestPeriodTestOutput" /> .
+        ///         Test Period is not within allowed range: <see cref="ErrorTypes.ValidTestPeriodCouldNotBeFound" /> .
         ///     </para>
         ///     <para>
-        ///         Test Gap is too large compared to Test Period: <see cref="ErrorTypes.ConfigurationMissmatchGapAndPeriod" /> .
+        ///         Test Gap is too large compared to Test Period: <see cref="ErrorTypes.TestGapExceedsTestPeriodError" /> .
         ///     </para>
         /// </exception>
         public static TestOutputTargetConfiguration CalculateTargetConfig(this TestOutputConfiguration toc)
         {
             if (!toc.Check())
             {
-                MeldaRoError.Throw(ErrorTypes.ConfigurationInvalidTestOutput);
+                MeldaRoError.Throw(ErrorTypes.TestParameterError);
             }
 
             var result = new TestOutputTargetConfiguration { Valid = false };
@@ -44,7 +44,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
             {
                 if (toc.MinTestGap > 100)
                 {
-                    MeldaRoError.Throw(ErrorTypes.ConfigurationInvalidTestGapTestOutputMaxAllowed, toc.MinTestGap, (byte) 100);
+                    MeldaRoError.Throw(ErrorTypes.TestGapExceedsMaximumError, toc.MinTestGap, (byte) 100);
                 }
 
                 // 1. Select Test Gap
@@ -65,7 +65,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
                 if (minTestPeriod > 1000)
                 {
-                    MeldaRoError.Throw(ErrorTypes.ConfigurationInvalidTestPeriodTestOutputMaxAllowed, minTestPeriod, (ushort) 1000);
+                    MeldaRoError.Throw(ErrorTypes.TestPeriodExceedsMaximumError, minTestPeriod, (ushort) 1000);
                 }
 
                 // For every allowed period in the requested range..
@@ -84,14 +84,14 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
                 if (!lIsTestConfigFound)
                 {
-                    MeldaRoError.Throw(ErrorTypes.ConfigurationInvalidTestPeriodTestOutput, minTestPeriod, maxTestPeriod);
+                    MeldaRoError.Throw(ErrorTypes.ValidTestPeriodCouldNotBeFound, minTestPeriod, maxTestPeriod);
                 }
 
                 // 3. Sanity check
                 //    For chosen Test Period, does the Test Gap make sense?
                 if (result.TestGap > result.TestPeriod / 2)
                 {
-                    MeldaRoError.Throw(ErrorTypes.ConfigurationMissmatchGapAndPeriod, result.TestGap, result.TestPeriod);
+                    MeldaRoError.Throw(ErrorTypes.TestGapExceedsTestPeriodError, result.TestGap, result.TestPeriod);
                 }
             }
 

@@ -49,7 +49,7 @@ namespace MeldaRo.ProjectConfiguration
             AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemInputMotionHardware), "MotionInput");
             AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemOutputSingleHardware), "SingleOutput", "ElravelDesigner.ProjectConfiguration.IoConfiguration.ConfigurationItemOutputSingleHardware");
             AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemOutputDualHardware), "DualOutput", "ElravelDesigner.ProjectConfiguration.IoConfiguration.ConfigurationItemOutputDualHardware");
-            AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.JumpLabelSinkFactory), "JumpLabelSinkFactory", "ElravelDesigner.ProjectConfiguration.IoConfiguration.JumpLabelSinkFactory");
+            AddElement(typeof(MeldaRo.ProjectConfiguration.LogicConfiguration.JumpLabelSinkFactory), "JumpLabelSinkFactory", "ElravelDesigner.ProjectConfiguration.IoConfiguration.JumpLabelSinkFactory");
             AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.CpuMarkerSinkFactory), "CpuMarkerSinkFactory", "ElravelDesigner.ProjectConfiguration.IoConfiguration.CpuMarkerSinkFactory");
             AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemOutputGroup), "CFB.Output", "MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemOutputGroup");
             AddElement(typeof(MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemInputGroup), "CFB.Input", "MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurationItemInputGroup");

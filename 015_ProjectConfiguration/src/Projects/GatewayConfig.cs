@@ -157,13 +157,13 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
                 PlcStartupDelay = 0;
 
                 SendConfig.IsDisabled = false;
-                SendConfig.UpdateInitiator = UpdateInitiators.IsPlc;
+                SendConfig.UpdateInitiator = UpdateInitiators.Sps;
                 SendConfig.UseOnlyOneTag = false;
                 SendConfig.EnableCosUpdate = false;
                 SendConfig.EnableHeartbeat = true;
 
                 ReceiveConfig.IsDisabled = false;
-                ReceiveConfig.UpdateInitiator = UpdateInitiators.IsPlc;
+                ReceiveConfig.UpdateInitiator = UpdateInitiators.Sps;
 
                 foreach (var register in Registers)
                 {
@@ -174,7 +174,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
                 var settings = ReceiveConfig as ModbusReceiveEthernetConfig;
                 if (settings != null)
                 {
-                    settings.AddressModes = EthernetReceiveConfig.ModbusAddressModes.FourZeroAddressing;
+                    settings.AddressModes = EthernetReceiveConfig.ModbusAddressModes.HoldingRegisters;
                 }
 
                 SendConfig.Registers[0].Address = 400001;
@@ -197,7 +197,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
                 {
                     if (!Registers[0].IsEditable)
                     {
-                        AddressModes = EthernetReceiveConfig.ModbusAddressModes.FourZeroAddressing;
+                        AddressModes = EthernetReceiveConfig.ModbusAddressModes.HoldingRegisters;
                     }
                     else
                     {
@@ -276,7 +276,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
 
             public void UpdateRegisterOffset(EthernetReceiveConfig.ModbusAddressModes addressMode)
             {
-                if (addressMode == EthernetReceiveConfig.ModbusAddressModes.FourZeroAddressing)
+                if (addressMode == EthernetReceiveConfig.ModbusAddressModes.HoldingRegisters)
                 {
                     myRegisterOffset = 400000;
                 }
@@ -409,8 +409,8 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
             foreach (var register in Registers)
             {
                 register.IsEnabled = !IsDisabled &&
-                                     (!UseOnlyOneTag || Registers.First() == register || UpdateInitiator == UpdateInitiators.IsPlc);
-                register.IsEditable = register.IsEnabled && UpdateInitiator == UpdateInitiators.IsGp;
+                                     (!UseOnlyOneTag || Registers.First() == register || UpdateInitiator == UpdateInitiators.Sps);
+                register.IsEditable = register.IsEnabled && UpdateInitiator == UpdateInitiators.Gateway;
             }
         }
 

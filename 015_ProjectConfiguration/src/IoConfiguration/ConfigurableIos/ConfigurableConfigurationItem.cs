@@ -35,8 +35,8 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos
         {
             get
             {
-                return Library.LibraryMode == LibraryMode.Local ||
-                       Library.LibraryMode == LibraryMode.Project;
+                return Library.LibraryMode == LibraryMode.Show ||
+                       Library.LibraryMode == LibraryMode.Edit;
             }
         }
 

@@ -1,3 +1,4 @@
+using MeldaRo.Global.Contracts;
 using MeldaRo.Global.Contracts.GUI.Extensions;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.Tools;
@@ -11,7 +12,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos
             Name = SR.ConfigurationIoTypesLibrary;
             ElementType = "IoTypesLibrary";
             TreeIcon = "TreeUserDefinedColored";
-            Children.Add(new LibraryButtonViewModel(SR.ConfigurationAddElement, LibraryOnAddNewElementExecuted, o => LibraryMode == LibraryMode.Project));
+            Children.Add(new LibraryButtonViewModel(SR.ConfigurationAddElement, LibraryOnAddNewElementExecuted, o => LibraryMode == LibraryMode.Edit));
             IsTreeIconChangeable = true;
         }
 

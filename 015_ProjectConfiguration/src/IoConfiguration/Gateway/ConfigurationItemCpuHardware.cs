@@ -19,7 +19,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
         {
             ElementType = type.ToString();
             CpuType = type;
-            IoPin = new IoPin(IoTypes.CpuInputHardware, 0, (uint)type);
+            IoPin = new IoPin(IoTypes.InputCommon, 0, (uint)type);
             ModulePosition = -(int)type;
         }
         #endregion

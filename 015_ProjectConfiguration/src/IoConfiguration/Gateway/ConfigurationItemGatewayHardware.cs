@@ -33,13 +33,13 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
                 switch (value)
                 {
                     case (int)GatewayFactory.ModuleIdent.ContactorFeedbackCircuit:
-                        IoPin.IoType = IoTypes.GatewayFeedbackCircuitHardware;
+                        IoPin.IoType = IoTypes.StatusGateway1;
                         break;
                     case (int)GatewayFactory.ModuleIdent.PlanningOutputs:
-                        IoPin.IoType = IoTypes.GatewayPlanningOuputHardware;
+                        IoPin.IoType = IoTypes.StatusGateway2;
                         break;
                     case (int)GatewayFactory.ModuleIdent.CpuLedAndButtons:
-                        IoPin.IoType = IoTypes.GatewayCpuLedAndButtonHardware;
+                        IoPin.IoType = IoTypes.StatusNetNonSafe;
                         break;
                 }
             }

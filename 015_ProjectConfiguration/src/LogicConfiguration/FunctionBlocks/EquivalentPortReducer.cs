@@ -82,7 +82,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 
         internal static ProjectConfiguration.Interfaces.Logic.FunctionBlockErrorTypes GetError(bool isValid)
         {
-            return isValid ? ProjectConfiguration.Interfaces.Logic.FunctionBlockErrorTypes.None
+            return isValid ? ProjectConfiguration.Interfaces.Logic.FunctionBlockErrorTypes.NoError
                 : ProjectConfiguration.Interfaces.Logic.FunctionBlockErrorTypes.InvalidTiming;
         }
     }

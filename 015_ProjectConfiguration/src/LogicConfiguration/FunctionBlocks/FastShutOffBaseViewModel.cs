@@ -52,7 +52,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                 FunctionBlockErrorTypes errors = base.CustomErrors;
                 if (SelectedOutput == null)
                 {
-                    errors |= FunctionBlockErrorTypes.NoOutputSelected;
+                    errors |= FunctionBlockErrorTypes.InvalidParameterization;
                 }
                 return errors;
             }
@@ -110,7 +110,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                 if (mySdioModule != null)
                 {
                     IIoOutputHardware lastSelectedOutput = null;
-                    myOutputsSynchronizer = mySdioModule.Outputs.OnUpdateCollection(output =>
+                    myOutputsSynchronizer = ((ICollectionChanged<ITreeViewItem>) mySdioModule.Outputs).OnUpdateCollection(output =>
                     {
                         if (SelectedOutput == null && lastSelectedOutput == output)
                         {
@@ -204,7 +204,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             }
         }
 
-        public override MeldaRoError CanAddToLogicPage(bool isGroup, bool isAdded) => isGroup ? MeldaRoError.Create(ErrorTypes.ItemNotGroupableInModule, Header) : base.CanAddToLogicPage(false, isAdded);
+        public override MeldaRoError CanAddToLogicPage(bool isGroup, bool isAdded) => isGroup ? MeldaRoError.Create(ErrorTypes.GroupLogicPageAddErrorText, Header) : base.CanAddToLogicPage(false, isAdded);
 
         public override void OnInitialized()
         {
@@ -250,7 +250,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         private void ChangeConnectedPorts(int from, int to)
         {
             PortZones[to].Zone = PortZones[from].Zone;
-            PortZones[from].Zone = ZoneTypes.None;
+            PortZones[from].Zone = ZoneTypes.Zone1;
         }
 
         private void HardwareModulesOnCpuModuleChanged(ICpuModule current, ICpuModule cpuModule)

@@ -70,7 +70,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
         {
             switch (CurrentMode)
             {
-                case Target.Sdo.LedMonitorModule.InputOutputLedState.Blink:
+                case Target.Sdo.LedMonitorModule.InputOutputLedState.Synchronously1Hz:
                     InternalState = isHigh;
                     break;
                 case Target.Sdo.LedMonitorModule.InputOutputLedState.Off:

@@ -118,7 +118,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
 
         internal void Update(bool is1HzHigh, LedColors mainColor = LedColors.Green)
         {
-            var blink = GreenState == InputOutputLedState.Blink || RedState == InputOutputLedState.Blink;
+            var blink = GreenState == InputOutputLedState.Synchronously1Hz || RedState == InputOutputLedState.Synchronously1Hz;
             var on = GreenState == InputOutputLedState.On || RedState == InputOutputLedState.On;
             var off = GreenState == InputOutputLedState.Off || RedState == InputOutputLedState.Off;
 
@@ -126,7 +126,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
 
             var isMainColor = GreenState == InputOutputLedState.On
                     || !is1HzHigh && GreenState == InputOutputLedState.Off
-                    || is1HzHigh && GreenState == InputOutputLedState.Blink;
+                    || is1HzHigh && GreenState == InputOutputLedState.Synchronously1Hz;
 
             InternalColor = isMainColor ? mainColor : LedColors.Red;
 

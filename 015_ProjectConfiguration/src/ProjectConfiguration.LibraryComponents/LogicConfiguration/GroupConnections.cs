@@ -15,7 +15,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         {
             var allPorts = configurationItemLogics.OfType<IPortProvider>().ToList().SelectMany(portProvider => portProvider.Ports).Cast<IConfigurationItemPort>().ToList();
 
-            Connections = new HashSet<IConnection>(allPorts.SelectMany(port => port.Connections));
+            Connections = new HashSet<IConnection>(allPorts.SelectMany(port => ((IPort)port).Connections));
             Internal = new HashSet<IConnection>();
             Inputs = new HashSet<IConnection>();
             Outputs = new HashSet<IConnection>();

@@ -51,7 +51,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         public double CpuUsage { get; private set; }
 
-        public virtual FunctionBlockErrorTypes CustomErrors => FunctionBlockErrorTypes.Valid;
+        public virtual FunctionBlockErrorTypes CustomErrors => FunctionBlockErrorTypes.NoError;
 
         public FunctionBlockErrorTypes Errors
         {
@@ -305,13 +305,13 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         public virtual void AddedToLogicPage(LogicPage logicPage)
         {
             LogicPage = logicPage;
-            ProjectRegistry.Register(this, ViewType.LogicPage);
+            ProjectRegistry.Register(this, ViewType.Logic);
             foreach (PortBase port in Ports)
             {
                 port.PropertyChanged += PortOnPropertyChanged;
                 if (port.IsEnabled)
                 {
-                    ProjectRegistry.Register(port, ViewType.LogicPage);
+                    ProjectRegistry.Register(port, ViewType.Logic);
                 }
             }
         }
@@ -320,7 +320,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         {
             if (isAdded && !(myLogicPage.Station.NumberOfFunctionBlocks < 300))
             {
-                return ErrorTypes.FunctionBlockNumbersExceeded;
+                return ErrorTypes.MaximumFunctionBlocksErrorText;
             }
             return null;
         }
@@ -336,7 +336,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             {
                 LogicEngine logicEngine = cpuModule.LogicEngine;
                 CpuUsage = (double) logicEngine.GetFunctionBlockExecutionTime(TargetConfig.FunctionBlockType)
-                    / (double) logicEngine.GetFunctionBlockExecutionTime(FunctionBlockTypes.PulseGenerator);
+                    / (double) logicEngine.GetFunctionBlockExecutionTime(FunctionBlockTypes.Cycle);
             }
         }
 
@@ -426,11 +426,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         public virtual void RemovedFromLogicPage()
         {
-            ProjectRegistry.Remove(this, ViewType.LogicPage);
+            ProjectRegistry.Remove(this, ViewType.Logic);
             foreach (PortBase port in Ports)
             {
                 port.PropertyChanged -= PortOnPropertyChanged;
-                ProjectRegistry.Remove(port, ViewType.LogicPage);
+                ProjectRegistry.Remove(port, ViewType.Logic);
             }
         }
 
@@ -474,7 +474,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             myEnabledOutputs.SynchronizeCollectionTo(Children);
             LogicPage = Project.CurrentProject.CurrentStation.CurrentLogicPage;
             ChangeCpuModule(LogicPage.Station.HardwareModules.CpuModule);
-            IoType = IoTypes.Function;
+            IoType = IoTypes.Temporary;
             BaseType = BaseType.FunctionBlock;
         }
 
@@ -501,7 +501,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         protected void AddOutput(string type, bool isEnabled = true, string icon = "", bool isInvertible = true)
         {
-            OutputPort output = new OutputPort(this, new IoPin(IoTypes.Function, FunctionBlockIndex, (uint) Outputs.Count))
+            OutputPort output = new OutputPort(this, new IoPin(IoTypes.Temporary, FunctionBlockIndex, (uint) Outputs.Count))
             {
                 IsEnabled = isEnabled,
                 TreeIcon = icon,
@@ -554,11 +554,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 IConfigurationItemPort port = (IConfigurationItemPort) sender;
                 if (port.IsEnabled)
                 {
-                    ProjectRegistry.Register(port, ViewType.LogicPage);
+                    ProjectRegistry.Register(port, ViewType.Logic);
                 }
                 else
                 {
-                    ProjectRegistry.Remove(port, ViewType.LogicPage);
+                    ProjectRegistry.Remove(port, ViewType.Logic);
                 }
             }
         }

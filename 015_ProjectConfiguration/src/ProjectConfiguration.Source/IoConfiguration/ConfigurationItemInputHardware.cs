@@ -205,25 +205,25 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 		{
 			get
 			{
-				var ret = TargetInputModes.StandardInput;
+				var ret = TargetInputModes.SingleChannel;
 				switch (InputMode)
 				{
 					case InputModes.DualChannelEquivalentChainedNO:
 					case InputModes.DualChannelEquivalentChainedNC:
-						ret = TargetInputModes.ChainedInput;
+						ret = TargetInputModes.DualChannelEquivalentChained;
 						break;
 					case InputModes.DualChannelEquivalentShortCircuit:
 					case InputModes.DualChannelEquivalentShortCircuitWithDiods:
-						ret = TargetInputModes.EquivalentShortCircuitInput;
+						ret = TargetInputModes.DualChannelEquivalentShortCircuit;
 						break;
 					case InputModes.DualChannelComplementary:
-						ret = TargetInputModes.ComplementaryInput;
+						ret = TargetInputModes.DualChannelComplementary;
 						break;
 					case InputModes.Motion_4Channel:
 					case InputModes.Motion_2Channel:
 					case InputModes.Motion_1ChannelAntivalent:
 					case InputModes.Motion_1Channel:
-						ret = TargetInputModes.MotionInput;
+						ret = TargetInputModes.Motion;
 						break;
 				}
 				return ret;
@@ -241,11 +241,11 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 					case InputModes.Motion_1ChannelAntivalent:
 						return MotionInputModes.SingleChannelAntivalent;
 					case InputModes.Motion_2Channel:
-						return MotionInputModes.TwoChannels;
+						return MotionInputModes.TwoChannel;
 					case InputModes.Motion_4Channel:
-						return MotionInputModes.FourChannels;
+						return MotionInputModes.FourChannel;
 					default:
-						return MotionInputModes.None;
+						return MotionInputModes.Normal;
 				}
 			}
 		}

@@ -32,7 +32,7 @@ namespace MeldaRo.ProjectConfiguration
         /// </summary>
         /// <param name="obj">The obj.</param>
         /// <param name="value">The value.</param>
-        public static void XmlDeserialize(object obj, XElement value)
+        public static void XmlDeserialize(this object obj, XElement value)
         {
             if (obj is CpuModuleV2Config)
             {
@@ -112,7 +112,7 @@ namespace MeldaRo.ProjectConfiguration
         /// </summary>
         /// <param name="obj">The obj.</param>
         /// <returns></returns>
-        public static XElement XmlSerialize(object obj)
+        public static XElement XmlSerialize(this object obj)
         {
             ConfigurationTagAttribute tagAttribute = Util.GetCustomAttribute<ConfigurationTagAttribute>(obj);
 

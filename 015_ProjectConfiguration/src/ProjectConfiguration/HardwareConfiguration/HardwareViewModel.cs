@@ -108,7 +108,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                 {
                     canModuleAddedToStation =
                         MeldaRoError.Create(
-                            ErrorTypes.CpuHasLessPorts,
+                            ErrorTypes.CpuIncompatibleFunctionBlock,
                             string.Join("\n", conflictingPortProviders.Select(element => element.Factory.Name).Distinct()), module.Header)
                                       .Show() == MessageBoxResult.OK;
                 }

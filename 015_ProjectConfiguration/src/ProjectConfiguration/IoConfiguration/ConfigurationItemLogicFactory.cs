@@ -70,7 +70,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
             set
             {
                 myIoPin = value;
-                foreach (var configurationItemPortProvider in ConfigurationItemPortProviders)
+                foreach (Interfaces.ILogicConfigurationItemHardware configurationItemPortProvider in ConfigurationItemPortProviders)
                 {
                     configurationItemPortProvider.Port.IoPin = myIoPin;
                 }
@@ -93,7 +93,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 
                 myIsActive = value;
 
-                foreach (var configurationItemPortProvider in ConfigurationItemPortProviders)
+                foreach (Interfaces.ILogicConfigurationItemHardware configurationItemPortProvider in ConfigurationItemPortProviders)
                 {
                     configurationItemPortProvider.Port.IsActive = value;
                 }
@@ -136,7 +136,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 
                 myIsForced = value;
 
-                foreach (var port in ConfigurationItemPortProviders)
+                foreach (Interfaces.ILogicConfigurationItemHardware port in ConfigurationItemPortProviders)
                 {
                     port.Port.IsForced = value;
                 }
@@ -248,7 +248,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
             {
                 ProjectRegistry.Register(
                     this,
-                    ViewType.DataGalaxyView);
+                    ViewType.Tags);
                 OnPropertyAndProjectCrcChanged("Used");
             }
             OnPropertyAndProjectCrcChanged("NumberOfPortProviders");
@@ -262,7 +262,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
             {
                 ProjectRegistry.Remove(
                     this,
-                    ViewType.DataGalaxyView);
+                    ViewType.Tags);
                 OnPropertyAndProjectCrcChanged("Used");
             }
         }
@@ -272,7 +272,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
             using (UndoManager.Current.CreateDisposableCollection())
             {
                 var providers = ConfigurationItemPortProviders.ToList();
-                foreach (var port in providers)
+                foreach (Interfaces.IPortProvider port in providers)
                 {
                     Logger.Info("Add: {0}  / {1}", port.Name, providers.Count);
                     port.LogicPage.AddPortProvider(port);
@@ -285,7 +285,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
             using (UndoManager.Current.CreateDisposableCollection())
             {
                 var providers = ConfigurationItemPortProviders.ToList();
-                foreach (var port in providers)
+                foreach (Interfaces.IPortProvider port in providers)
                 {
                     Logger.Info("Remove: {0}  / {1}", port.Name, providers.Count);
                     port.LogicPage.RemoveConfigurationItemLogic(port);
@@ -336,7 +336,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
                     return;
                 }
 
-                var page = portProvider.LogicPage;
+                var page = ((Interfaces.IPortProvider)portProvider).LogicPage;
                 var logicPageItem = this.FirstOrDefault(item => item.LogicPage == page);
                 if (logicPageItem == null)
                 {
@@ -349,7 +349,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 
             private void Remove(IConfigurationItemPortProvider portProvider)
             {
-                var page = portProvider.LogicPage;
+                var page = ((Interfaces.IPortProvider)portProvider).LogicPage;
                 var portProviderItem = this.FirstOrDefault(item => item.LogicPage == page);
                 if (portProviderItem == null)
                 {

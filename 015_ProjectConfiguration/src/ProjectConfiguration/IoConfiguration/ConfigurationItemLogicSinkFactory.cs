@@ -19,7 +19,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
         {
             this.AddPropertyChangedHandler("Index", () =>
             {
-                IoPin = new IoPin(IoTypes.ControlCpuMarker, (uint)(Index / 8), (uint)(Index % 8));
+                IoPin = new IoPin(IoTypes.InputCpuFlags, (uint)(Index / 8), (uint)(Index % 8));
             });
         }
 

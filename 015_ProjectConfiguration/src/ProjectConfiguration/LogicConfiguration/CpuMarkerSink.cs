@@ -35,7 +35,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
    {
       public CpuMarkerSource() : base(false)
       {
-         var ioPin = new IoPin {IoType = IoTypes.LogicMarkerNumeric};
+         var ioPin = new IoPin {IoType = IoTypes.OutputCpuFlags};
          Inputs[0] = new InputPort(this, ioPin) {IsTagNameEditable = false, IsInvertible = false};
       }
 

@@ -101,14 +101,14 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                     {
                         GroupInputs[i].CustomFunctionBlockPort = myFunctionBlock.Inputs[i];
                         var localIndex = i;
-                        myFunctionBlock.Inputs[i].AddPropertyChangedHandler(nameof(CfbInput.TagName),
+                        myFunctionBlock.Inputs[i].AddPropertyChangedHandler(nameof(InputPort.TagName),
                             () => GroupInputs[localIndex].TagName = myFunctionBlock.Inputs[localIndex].TagName);
                     }
                     for (int i = 0; i < Outputs.Count; i++)
                     {
                         GroupOutputs[i].CustomFunctionBlockPort = myFunctionBlock.Outputs[i];
                         var localIndex = i;
-                        myFunctionBlock.Outputs[i].AddPropertyChangedHandler(nameof(CfbOutput.TagName),
+                        myFunctionBlock.Outputs[i].AddPropertyChangedHandler(nameof(OutputPort.TagName),
                             () => GroupOutputs[localIndex].TagName = myFunctionBlock.Outputs[localIndex].TagName);
                     }
                     value.AddPropertyChangedHandler(nameof(TagName), () => TagName = FunctionBlock.TagName);
@@ -125,7 +125,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         /// <inheritdoc />
         public override bool HidePageInExplorer
-            => IsGroup && CustomFunctionBlock?.Library?.LibraryMode < LibraryMode.Master;
+            => IsGroup && CustomFunctionBlock?.Library?.LibraryMode < LibraryMode.Show;
 
         /// <summary>
         /// Returns the function block the group logic is placed on or <c>null</c>, if not placed on any.
@@ -167,18 +167,18 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
             if (connections.Inputs.Select(connection => connection.Sink).Distinct().Count() > 8)
             {
-                MeldaRoError.Throw(ErrorTypes.GroupCanNotCreateNotMoreThan8Inputs);
+                MeldaRoError.Throw(ErrorTypes.GroupTooManyInputConnectionsError);
             }
 
             if (connections.Outputs.Select(connection => connection.Sink).Distinct().Count() > 8)
             {
-                MeldaRoError.Throw(ErrorTypes.GroupCanNotCreateNotMoreThan8Outputs);
+                MeldaRoError.Throw(ErrorTypes.GroupTooManyOutputConnectionsError);
             }
 
             var configurationItemFunctionBlockList = configurationItemLogics.OfType<IConfigurationItemFunctionBlock>().ToList();
             if(configurationItemFunctionBlockList.Count == 0)
             {
-                MeldaRoError.Throw(ErrorTypes.GroupCanNotCreateNotSingleFunctionBlock);
+                MeldaRoError.Throw(ErrorTypes.GroupNoFunctionblockSelectedError);
             }
 
             uint minimumFunctionBlockIndex = 0;
@@ -187,7 +187,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             {
                 if(!groupableItem.IsGroupable)
                 {
-                    MeldaRoError.Throw(ErrorTypes.GroupCanNotGroupAGroupCreateNotPossible, groupableItem.Name);
+                    MeldaRoError.Throw(ErrorTypes.GroupLogicPageAddErrorText, groupableItem.Name);
                 }
                 if (groupableItem.FunctionBlockIndex < maximumFunctionBlockIndex)
                 {
@@ -239,7 +239,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                         if (cntInvalid)
                         {
                             var invalidItemName = string.IsNullOrWhiteSpace(foundFB.TagName) ? foundFB.Name : foundFB.TagName;
-                            MeldaRoError.Throw(ErrorTypes.GroupCanNotCreateInvalidOutputConnectedFunctionBlock, invalidItemName, foundFB.FunctionBlockIndex);
+                            MeldaRoError.Throw(ErrorTypes.GroupNeededFunctionblockMissing, invalidItemName, foundFB.FunctionBlockIndex);
                         }
                     }
                 }
@@ -267,13 +267,13 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                             if (cntInvalid)
                             {
                                 var invalidItemName = string.IsNullOrWhiteSpace(foundFB.TagName) ? foundFB.Name : foundFB.TagName;
-                                MeldaRoError.Throw(ErrorTypes.GroupCanNotCreateInvalidJumptLabeldFunctionBlock, invalidItemName, foundFB.FunctionBlockIndex);
+                                MeldaRoError.Throw(ErrorTypes.GroupNeededFunctionblockMissingJumpLabel, invalidItemName, foundFB.FunctionBlockIndex);
                             }
                         }
                         else
                         {
                             var invalidItemName = string.IsNullOrWhiteSpace(jumpLabelSource.TagName) ? jumpLabelSource.Name : jumpLabelSource.TagName;
-                            MeldaRoError.Throw(ErrorTypes.GroupCanNotCreateInvalidJumpLabel, invalidItemName);
+                            MeldaRoError.Throw(ErrorTypes.GroupJumplabelCircularReference, invalidItemName);
                         }
                     }
                 }
@@ -345,7 +345,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 //geometric center of bounding box
                 Vector center = (Vector)bb.TopLeft + new Vector(bb.Width / 2, bb.Height / 2);
                 offset = FunctionBlock.Position + new Vector(FunctionBlock.Size.Width / 2, FunctionBlock.Size.Height / 2) - center - new Vector(0, 10); //...-10 to compensate for header
-                FunctionBlock.LogicPage.GetLegalGridPositionForItems(bb.TopLeft + offset, fbs);
+                FunctionBlock.LogicPage.GetLegalGridPositionForItems((Vector)bb.TopLeft + offset, fbs);
             }
             finally
             {
@@ -433,7 +433,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                     if (type == IoContainerTypes.Input)
                     {
                         draggable = (ILogicConfigurationItemHardware)GroupInputs[cfbPortIndex].NewInstance(true);
-                        draggable.Position = GetLegalGridPositionForItem(connection.Source.Position - draggable.Size + new Vector(0, 10), draggable, LogicEditorViewModel.SearchMode.BottomRight);
+                        draggable.Position = GetLegalGridPositionForItem(connection.Source.Position - (Vector)draggable.Size + new Vector(0, 10), draggable, LogicEditorViewModel.SearchMode.BottomRight);
                         cfbSistersPorts.Add(connection.Sink);
                     }
                     else

@@ -164,7 +164,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         public virtual MeldaRoError CanAddToLogicPage(bool isGroup, bool isAdded)
         {
             if (!isGroup) return null;
-            return MeldaRoError.Create(ErrorTypes.EventDealingExceptionFromGroupArchive, Header);
+            return MeldaRoError.Create(ErrorTypes.GroupLogicPageAddErrorText, Header);
         }
 
         public virtual ILogicItemWithSize Clone()

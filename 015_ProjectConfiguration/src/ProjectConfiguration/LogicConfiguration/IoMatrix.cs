@@ -5,6 +5,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
    using ObjectRepository.Interfaces;
    using MeldaRo.ProjectConfiguration.Interfaces;
    using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
+   using MeldaRo.ProjectConfiguration.Interfaces.Logic;
    using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
 
    public sealed class IoMatrix
@@ -49,7 +50,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
          {
             foreach (IConfigurationItemPort configurationItemPort in outputPort.ConfigurationItemPorts)
             {
-               GetIoMatrixHelper(ioMatrix, outputs, i, configurationItemPort.PortProvider);
+               GetIoMatrixHelper(ioMatrix, outputs, i, (IPortProvider)configurationItemPort.PortProvider);
             }
          }
          if (input.Inputs.Any())

@@ -172,7 +172,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
       public void AddedToLogicPage(LogicPage logicPage)
       {
          LogicPage = logicPage;
-         ProjectRegistry.Register(this, ViewType.DataGridView);
+         ProjectRegistry.Register(this, ViewType.Logic);
          if (!myIsInitialized)
          {
             if (EditTextEvent != null)
@@ -203,7 +203,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
       public void RemovedFromLogicPage()
       {
-         ProjectRegistry.Remove(this, ViewType.DataGridView);
+         ProjectRegistry.Remove(this, ViewType.Logic);
       }
 
       #endregion

@@ -125,7 +125,7 @@ namespace MeldaRo.ProjectConfiguration
                     }
                     else
                     {
-                        MeldaRo.Tools.MeldaRoError.Throw(Tools.ErrorTypes.CouldNotCreateElementWithoutErrorCode);
+                        MeldaRo.Tools.MeldaRoError.Throw(Tools.ErrorTypes.InternalError);
                     }
                 }
 

@@ -50,7 +50,7 @@ namespace MeldaRo.ProjectConfiguration
             get
             {
                 return this.CustomFunctionBlockLibraries.Where(
-                    library => library.LibraryMode == LibraryMode.ReadWriteLibrary);
+                    library => library.LibraryMode == LibraryMode.Edit);
             }
         }
 
@@ -146,10 +146,10 @@ namespace MeldaRo.ProjectConfiguration
             Tuple<IItemFactoryLibrary, IItemFactory> droppedIitemLibrary = GetLibraryFromDrop(dropInfo);
             IItemFactoryLibrary library = droppedIitemLibrary.Item1;
             IItemFactory factory = droppedIitemLibrary.Item2;
-            if (library != null && library.LibraryMode == LibraryMode.ReadWriteLibrary)
+            if (library != null && library.LibraryMode == LibraryMode.Edit)
             {
-                if (factory.Library.LibraryMode == LibraryMode.ReadWriteLibrary
-                    || factory.Library.LibraryMode == LibraryMode.ReadOnlyLibrary)
+                if (factory.Library.LibraryMode == LibraryMode.Edit
+                    || factory.Library.LibraryMode == LibraryMode.Show)
                 {
                     dropInfo.Effects = DragDropEffects.All;
                 }
@@ -161,7 +161,7 @@ namespace MeldaRo.ProjectConfiguration
             Tuple<IItemFactoryLibrary, IItemFactory> droppedIitemLibrary = GetLibraryFromDrop(dropInfo);
             IItemFactoryLibrary library = droppedIitemLibrary.Item1;
             IItemFactory factory = droppedIitemLibrary.Item2;
-            if (library != null && library.LibraryMode == LibraryMode.ReadWriteLibrary)
+            if (library != null && library.LibraryMode == LibraryMode.Edit)
             {
                 var factoryCopy = (IItemFactory)Activator.CreateInstance(factory.GetType());
                 factoryCopy.GuiConfiguration = factory.GuiConfiguration;
@@ -194,7 +194,7 @@ namespace MeldaRo.ProjectConfiguration
             catch (Exception ex)
             {
                 MeldaRoError.Throw(
-                    ex, ErrorTypes.ConfigurationApiProjectLibrariesErrorAccessingFile, filename);
+                    ex, ErrorTypes.ImportLibraryError, filename);
             }
         }
 
@@ -221,7 +221,7 @@ namespace MeldaRo.ProjectConfiguration
             catch (Exception ex)
             {
                 MeldaRoError.Throw(
-                    ex, ErrorTypes.ConfigurationApiProjectLibrariesErrorAccessingFile, filename);
+                    ex, ErrorTypes.ImportLibraryError, filename);
             }
         }
 

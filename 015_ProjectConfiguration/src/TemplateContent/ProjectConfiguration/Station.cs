@@ -71,7 +71,7 @@ namespace MeldaRo.ProjectConfiguration
         public Station(bool? activateAutomaticHardwareConfiguration = null)
         {
             NeededCapabilities = new List<string>();
-            ProjectRegistry.Register(this, ViewType.ConfigCockpit);
+            ProjectRegistry.Register(this, ViewType.Overview);
             
             CpuFilter = new IsElementSupportedByCpuFilter();
 
@@ -552,7 +552,7 @@ namespace MeldaRo.ProjectConfiguration
             if (HardwareModules.CpuModule.Factory.IsItemSupported(ioModule.Factory))
             {
                 HardwareModules.AddHardwareModule(ioModule);
-                Locator.GetService<IStatusMessageDistributor>()?.DistributeMessage(string.Format(Resource.ConfigurationMessageModuleAdded, ioModule.Name), StatusMessageSeverity.Information, StatusMessageImportance.Normal);
+                Locator.GetService<IStatusMessageDistributor>()?.DistributeMessage(string.Format(Resource.ConfigurationMessageModuleAdded, ioModule.Name), StatusMessageSeverity.Info, StatusMessageImportance.Normal);
                 return true;
             }
 
@@ -603,7 +603,7 @@ namespace MeldaRo.ProjectConfiguration
                         {
                             if (!CurrentlySupportedCapabilities.Contains(nonCPUCapability) && result)
                             {
-                                IRepositoryItem capabilityItem = repo.GetItems(ModuleTypes.Unknown, repo.HardwareConfigurationItems)?.Where(hardwareItem => !hardwareItem.IsCPU)?.Where(nonCPUItem => nonCPUItem.AreCapabilitiesSupported(new List<string>{ nonCPUCapability }))?.FirstOrDefault();
+                                IRepositoryItem capabilityItem = repo.GetItems(ModuleTypes.All, repo.HardwareConfigurationItems)?.Where(hardwareItem => !hardwareItem.IsCPU)?.Where(nonCPUItem => nonCPUItem.AreCapabilitiesSupported(new List<string>{ nonCPUCapability }))?.FirstOrDefault();
                                 if (capabilityItem != null)
                                 {
                                     result = AddIOModule((IConfigurationItemHardware)capabilityItem.NewInstance(true));
@@ -643,7 +643,7 @@ namespace MeldaRo.ProjectConfiguration
                     }
                     if (HardwareModules?.CpuModule is CpuCop2ViewModelBase cop2 && cop2.GatewayProtected != gateway)
                     {
-                        cop2.ReplaceGateway(gateway);
+                        cop2.ReplaceGateway(gateway, null);
                     }
                 }
                 return result;
@@ -712,7 +712,7 @@ namespace MeldaRo.ProjectConfiguration
                 IRepositoryItem itemFactoryForCPU;
                 if (item == null)
                 {
-                    itemFactoryForCPU = repo.GetItems(ModuleTypes.Unknown, repo.HardwareConfigurationItems)?.Where(module => module.IsCPU)?.Where(cpu => cpu.AreCapabilitiesSupported(GetNeededCPUCapabilities()))?.FirstOrDefault();
+                    itemFactoryForCPU = repo.GetItems(ModuleTypes.All, repo.HardwareConfigurationItems)?.Where(module => module.IsCPU)?.Where(cpu => cpu.AreCapabilitiesSupported(GetNeededCPUCapabilities()))?.FirstOrDefault();
                 }
                 else
                 {
@@ -722,7 +722,7 @@ namespace MeldaRo.ProjectConfiguration
                 if (itemFactoryForCPU != null)
                 {
                     HardwareModules.AddHardwareModule((IConfigurationItemHardware)itemFactoryForCPU.NewInstance(true));
-                    Locator.GetService<IStatusMessageDistributor>()?.DistributeMessage(string.Format(Resource.ConfigurationMessageCPUAdded, itemFactoryForCPU.Name), StatusMessageSeverity.Information, StatusMessageImportance.Normal);
+                    Locator.GetService<IStatusMessageDistributor>()?.DistributeMessage(string.Format(Resource.ConfigurationMessageCPUAdded, itemFactoryForCPU.Name), StatusMessageSeverity.Info, StatusMessageImportance.Normal);
                     return true;
                 }
             }
@@ -763,7 +763,7 @@ namespace MeldaRo.ProjectConfiguration
                         CpuConverter conv = new CpuConverter(cpu.Id.ToString());
                         if (HardwareModules?.CpuModule?.Factory.Id == cpu.Id)
                         {
-                            Locator.GetService<IStatusMessageDistributor>()?.DistributeMessage(string.Format(Resource.ConfigurationMessageCPUChanged, cpu.Name), StatusMessageSeverity.Information, StatusMessageImportance.Normal);
+                            Locator.GetService<IStatusMessageDistributor>()?.DistributeMessage(string.Format(Resource.ConfigurationMessageCPUChanged, cpu.Name), StatusMessageSeverity.Info, StatusMessageImportance.Normal);
                             validCpuExists = true;
                         }
                     }
@@ -977,7 +977,7 @@ namespace MeldaRo.ProjectConfiguration
         {
             if (item is IHardwareModule hardwareModule)
             {
-                hardwareModule.TerminalType = DefaultTerminalType == TerminalTypes.Reduced ? Terminals.Reduced : Terminals.TwoRow;
+                hardwareModule.TerminalType = DefaultTerminalType == TerminalTypes.Screw ? Terminals.ScrewTerminal : Terminals.SpringLoadedTerminal;
             }
 
             using (UndoManager.Current.CreateDisposableCollection())
@@ -1216,7 +1216,7 @@ namespace MeldaRo.ProjectConfiguration
             {
                 foreach (IHardwareModule hardwareModule in Modules)
                 {
-                    hardwareModule.TerminalType = DefaultTerminalType == TerminalTypes.Reduced ? Terminals.Reduced : Terminals.TwoRow;
+                    hardwareModule.TerminalType = DefaultTerminalType == TerminalTypes.Screw ? Terminals.ScrewTerminal : Terminals.SpringLoadedTerminal;
                 }
             }
             else
@@ -1245,7 +1245,7 @@ namespace MeldaRo.ProjectConfiguration
             {
                 NeededCapabilities.ForEach(capability =>
                 {
-                    if (repo.GetItems(ModuleTypes.Unknown, repo.HardwareConfigurationItems)?.Where(item => item.IsCPU)?.Any(cpuItem => cpuItem.AreCapabilitiesSupported( new List<string> { capability } )) == true)
+                    if (repo.GetItems(ModuleTypes.All, repo.HardwareConfigurationItems)?.Where(item => item.IsCPU)?.Any(cpuItem => cpuItem.AreCapabilitiesSupported( new List<string> { capability } )) == true)
                     {
                         neededCPUCapabilities.Add(capability);
                     }
@@ -1255,7 +1255,7 @@ namespace MeldaRo.ProjectConfiguration
 
                 remainingCapabilities.ForEach(capability =>
                 {
-                    IRepositoryItem capabilityItem = repo.GetItems(ModuleTypes.Unknown, repo.HardwareConfigurationItems)?.Where(item => !item.IsCPU)?.FirstOrDefault(nonCPUItem => nonCPUItem.AreCapabilitiesSupported(new List<string> { capability }));
+                    IRepositoryItem capabilityItem = repo.GetItems(ModuleTypes.All, repo.HardwareConfigurationItems)?.Where(item => !item.IsCPU)?.FirstOrDefault(nonCPUItem => nonCPUItem.AreCapabilitiesSupported(new List<string> { capability }));
 
                     if (capabilityItem != null)
                     {
@@ -1282,23 +1282,23 @@ namespace MeldaRo.ProjectConfiguration
                 });
             }
             var cpumodule = (HardwareModules?.CpuModule as CpuCop2ViewModelBase);
-            if (cpumodule == null || cpumodule.GatewayProtected == null || cpumodule.GatewayProtected.Value == CpuCop2ViewModelBase.GatewayMode.Deactivated)
+            if (cpumodule == null || cpumodule.GatewayProtected == null || cpumodule.GatewayProtected == CpuCop2ViewModelBase.GatewayMode.Deactivated)
             {
                 return;
             }
-            if (cpumodule.GatewayProtected.Value == CpuCop2ViewModelBase.GatewayMode.Modbus && !NeededCapabilities.Contains(MODBUS_CAPABILITY_KEY))
+            if (cpumodule.GatewayProtected == CpuCop2ViewModelBase.GatewayMode.Modbus && !NeededCapabilities.Contains(MODBUS_CAPABILITY_KEY))
             {
                 NeededCapabilities.Add(MODBUS_CAPABILITY_KEY);
                 NeededCapabilities.Remove(PROFINET_CAPABILITY_KEY);
                 NeededCapabilities.Remove(ETHERNETIP_CAPABILITY_KEY);
             }
-            else if (cpumodule.GatewayProtected.Value == CpuCop2ViewModelBase.GatewayMode.Profinet && !NeededCapabilities.Contains(PROFINET_CAPABILITY_KEY))
+            else if (cpumodule.GatewayProtected == CpuCop2ViewModelBase.GatewayMode.Profinet && !NeededCapabilities.Contains(PROFINET_CAPABILITY_KEY))
             {
                 NeededCapabilities.Add(PROFINET_CAPABILITY_KEY);
                 NeededCapabilities.Remove(MODBUS_CAPABILITY_KEY);
                 NeededCapabilities.Remove(ETHERNETIP_CAPABILITY_KEY);
             }
-            else if (cpumodule.GatewayProtected.Value == CpuCop2ViewModelBase.GatewayMode.EtherNetIp && !NeededCapabilities.Contains(ETHERNETIP_CAPABILITY_KEY))
+            else if (cpumodule.GatewayProtected == CpuCop2ViewModelBase.GatewayMode.EtherNetIp && !NeededCapabilities.Contains(ETHERNETIP_CAPABILITY_KEY))
             {
                 NeededCapabilities.Add(ETHERNETIP_CAPABILITY_KEY);
                 NeededCapabilities.Remove(PROFINET_CAPABILITY_KEY);
@@ -1334,8 +1334,8 @@ namespace MeldaRo.ProjectConfiguration
         {
             public override FilterStatus Check(ITreeViewItem item)
             {
-                FilterStatus status = FilterStatus.None;
-                (item as GroupLogicPage)?.CustomFunctionBlock?.Library?.LibraryMode.Satisfies(LibraryMode.RX, out status);                
+                FilterStatus status = FilterStatus.Checked;
+                if ((item as GroupLogicPage)?.CustomFunctionBlock?.Library?.LibraryMode < LibraryMode.Show) status = FilterStatus.Failed;
                 return status;
             }
             public void Update()

@@ -87,7 +87,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
             // ReSharper restore PossibleInvalidCastException
 
-            if(myCurrentCpu.TerminalType == HardwareTerminalTypes.SpringLoaded)
+            if(myCurrentCpu.TerminalType == Terminals.SpringLoadedTerminal)
             {
                 myCpu.TerminalType = myCurrentCpu.TerminalType;
                 Log.Add(Resource.ConfigurationConvertCpuTerminalType, Resource.ConfigurationSpringLoadedTerminal);

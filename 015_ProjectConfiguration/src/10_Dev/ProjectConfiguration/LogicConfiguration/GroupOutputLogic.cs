@@ -49,7 +49,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                 var channel = (uint)(factory.Index - 1);
 
-                Port.IoPin = new IoPin(IoTypes.OutputXbee | IoTypes.OutputLon | IoTypes.Output, 0, channel);
+                Port.IoPin = new IoPin(IoTypes.OutputGroup, 0, channel);
 
                 if (factory.CustomFunctionBlockPort != null)
                     factory.CustomFunctionBlockPort.AddPropertyChangedHandler("IsActive", 
@@ -74,7 +74,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         public override MeldaRoError CanAddToLogicPage(bool isGroup, bool isAdded)
         {
             return !isGroup
-                ? MeldaRoError.Create(ErrorTypes.CheckOk, Header)
+                ? MeldaRoError.Create(ErrorTypes.OnlyAllowedForGroupLogicPageError, Header)
                 : null;
         }
 

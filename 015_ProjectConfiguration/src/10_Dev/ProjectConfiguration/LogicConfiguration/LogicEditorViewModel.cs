@@ -148,7 +148,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 }
 
                 if (!IsRectInsideTheCanvas(boundingBox) || !foundInsertPosition)
-                    MeldaRoError.Throw(ErrorTypes.ErrorFatal);
+                    MeldaRoError.Throw(ErrorTypes.LogicPageOutOfSpaceError);
 
                 movingVector = (Vector)boundingBox.TopLeft;
             }

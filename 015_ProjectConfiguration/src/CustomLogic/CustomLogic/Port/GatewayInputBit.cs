@@ -16,7 +16,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         public GatewayInputBit()
             : base(false)
         {
-            Port.IoPin = new IoPin(IoTypes.GatewayInputBit, 0, 0);
+            Port.IoPin = new IoPin(IoTypes.InputGateway1, 0, 0);
         }
 
         #endregion

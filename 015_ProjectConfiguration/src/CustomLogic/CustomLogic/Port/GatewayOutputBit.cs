@@ -16,7 +16,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         public GatewayOutputBit()
             : base(false)
         {
-            Port.IoPin = new IoPin(IoTypes.GatewayOutputBit, 0, 0);
+            Port.IoPin = new IoPin(IoTypes.OutputGateway1, 0, 0);
         }
 
         #endregion

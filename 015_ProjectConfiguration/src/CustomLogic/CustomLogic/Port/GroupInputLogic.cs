@@ -40,7 +40,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 base.Factory = value;
                 var parent = (ConfigurationItemInputGroup)value;
                 var bitNumber = (uint)(parent.Index - 1);
-                Port.IoPin = new IoPin(IoTypes.GroupInput, 0, bitNumber);
+                Port.IoPin = new IoPin(IoTypes.InputGroup, 0, bitNumber);
 
                 if (parent.CustomFunctionBlockPort != null)
                 {
@@ -80,7 +80,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             {
                 return null;
             }
-            return MeldaRoError.Create(ErrorTypes.InvalidParentElement, Header);
+            return MeldaRoError.Create(ErrorTypes.OnlyAllowedForGroupLogicPageError, Header);
         }
 
         public override bool CanBeCloned()

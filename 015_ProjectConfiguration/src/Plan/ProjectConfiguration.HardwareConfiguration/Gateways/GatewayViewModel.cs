@@ -56,11 +56,11 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 			myOutputDataBlocksCollectionSynchronizer = OutputDataBlocks.UsedCustomDataBytes.OnUpdateCollection
 				(AddOutputDataByte, RemoveOutputDataByte, false);
 
-			this.AddFixedInput(new ConfigurationItemGatewayHardware(GatewayModuleState.GatewayPowerOK, this));
-			this.AddFixedInput(new ConfigurationItemGatewayHardware(GatewayModuleState.CpuPowerOk, this));
-			this.AddFixedInput(new ConfigurationItemGatewayHardware(GatewayModuleState.NetworkPowerOk, this));
-			this.ModuleInputState = new StatusDataBit(GatewayModuleState.CpuPowerOk, this);
-			this.ModuleOutputState = new StatusDataBit(GatewayModuleState.NetworkPowerOk, this);
+			this.AddFixedInput(new ConfigurationItemGatewayHardware(GatewayModuleState.GatewayInternal, this));
+			this.AddFixedInput(new ConfigurationItemGatewayHardware(GatewayModuleState.GatewayInput, this));
+			this.AddFixedInput(new ConfigurationItemGatewayHardware(GatewayModuleState.GatewayOutput, this));
+			this.ModuleInputState = new StatusDataBit(GatewayModuleState.GatewayInput, this);
+			this.ModuleOutputState = new StatusDataBit(GatewayModuleState.GatewayOutput, this);
 
 			this.TargetConfig.Data1.TypeCode.InputCount = 0;
 			this.TargetConfig.Data1.TypeCode.OutputCount = 0;
@@ -88,17 +88,17 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
 						this.StatusPorts.Clear();
 
-						var allIoTypes = IoTypes.UR;
+						var allIoTypes = IoTypes.Invalid;
 						switch(this.HardwareModuleId)
 						{
 							case 0:
-								allIoTypes = IoTypes.GatewayOrSwitchSafeFix;
+								allIoTypes = IoTypes.StatusNetNonSafe;
 								break;
 							case 13:
-								allIoTypes = IoTypes.ControllerCH1;
+								allIoTypes = IoTypes.StatusGateway1;
 								break;
 							case 14:
-								allIoTypes = IoTypes.ControllerCH2;
+								allIoTypes = IoTypes.StatusGateway2;
 								break;
 						}
 
@@ -270,7 +270,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 		public override void AddHardwareModule()
 		{
 			base.AddHardwareModule();
-			ProjectRegistry.Register(this, ViewType.StationProperties);
+			ProjectRegistry.Register(this, ViewType.Gateway);
 			this.Station.AddGateway(this);
 
 			myInputDataBlockCollectionSynchronizer.Start();
@@ -335,7 +335,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 			}
 			catch(Exception exception)
 			{
-				MeldaRoError.Create(exception, ErrorTypes.GatewayExportFailed).Show(exception.Message);
+				MeldaRoError.Create(exception, ErrorTypes.ProjectFileSaveErrorText).Show(exception.Message);
 			}
 		}
 
@@ -454,7 +454,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 			}
 			catch(Exception exception)
 			{
-				MeldaRoError.Throw(exception, ErrorTypes.GatewayImportFailed, fileName);
+				MeldaRoError.Throw(exception, ErrorTypes.ImportError, fileName);
 			}
 		}
 
@@ -477,7 +477,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 		public override void RemoveHardwareModule()
 		{
 			base.RemoveHardwareModule();
-			ProjectRegistry.Remove(this, ViewType.StationProperties);
+			ProjectRegistry.Remove(this, ViewType.Gateway);
 			this.Station.RemoveGateway(this);
 
 			myInputDataBlockCollectionSynchronizer.DeInit();
@@ -513,10 +513,10 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
 		private void DeRegisterDataByte(IGatewayDataByte dataByte)
 		{
-			ProjectRegistry.Remove(dataByte, ViewType.StationProperties);
+			ProjectRegistry.Remove(dataByte, ViewType.Gateway);
 			foreach(var bit in dataByte.DataBits)
 			{
-				ProjectRegistry.Remove(bit, ViewType.StationProperties);
+				ProjectRegistry.Remove(bit, ViewType.Gateway);
 			}
 		}
 
@@ -565,10 +565,10 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
 		private void RegisterDataByte(IGatewayDataByte dataByte)
 		{
-			ProjectRegistry.Register(dataByte, ViewType.StationProperties);
+			ProjectRegistry.Register(dataByte, ViewType.Gateway);
 			foreach(var bit in dataByte.DataBits)
 			{
-				ProjectRegistry.Register(bit, ViewType.StationProperties);
+				ProjectRegistry.Register(bit, ViewType.Gateway);
 			}
 		}
 

@@ -8,7 +8,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
         {
             NumberOfInputs = 0;
             NumberOfOutputs = 2;
-            OutputMode = Target.Shared.Output.OutputModes.DualChannel;
+            OutputMode = Target.Shared.Output.OutputModes.DualChannelEquivalent;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
         {
             NumberOfInputs = 0;
             NumberOfOutputs = 1;
-            OutputMode = Target.Shared.Output.OutputModes.OneChannel;
+            OutputMode = Target.Shared.Output.OutputModes.SingleChannel;
         }
     }
 }

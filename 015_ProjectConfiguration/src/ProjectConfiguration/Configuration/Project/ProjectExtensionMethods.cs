@@ -38,7 +38,7 @@ namespace MeldaRo.ProjectConfiguration
             action.Invoke();
         }
 
-        public static IConfigurationItem CreateConfigurationItemFromXml(XElement xelement)
+        public static IConfigurationItem CreateConfigurationItemFromXml(this XElement xelement)
         {
             IRepositoryItem repositoryObject = null;
             IConfigurationItem item = null;

@@ -14,6 +14,7 @@ using MeldaRo.Tools.Safe.Serialization;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
+using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.Resources;
@@ -96,11 +97,11 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
             LedManager = new CpuLedManager();
 
             // the fixed input used by the Cpus are added here
-            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.Start) { ConfigurationItemHardwareModule = this });
-            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.JumpLabel) { ConfigurationItemHardwareModule = this });
-            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.JumpIf) { ConfigurationItemHardwareModule = this });
-            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.Init) { ConfigurationItemHardwareModule = this });
-            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.CpuMarkerSink) { ConfigurationItemHardwareModule = this });
+            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.Logical0) { ConfigurationItemHardwareModule = this });
+            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.Logical1) { ConfigurationItemHardwareModule = this });
+            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.FirstCycle) { ConfigurationItemHardwareModule = this });
+            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.VerfiyState) { ConfigurationItemHardwareModule = this });
+            AddFixedInput(new ConfigurationItemCpuHardware(CpuTypes.ForceActive) { ConfigurationItemHardwareModule = this });
             
             // in addition to the fixed input/outputs each module must have defined the number of configurables
             // hence (from ConfigurationItemConfigurableHardware) they could prove to be input OR output
@@ -281,7 +282,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
         [DisplayType(DisplayTypes.String, 102)]
         public string TestOutput2
         {
-            get { return GetTestOutputConfigDescription(2u); }
+            get { return GetTestOutputConfigDescription(2u, false); }
         }
 
         [UsedImplicitly]
@@ -294,7 +295,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
         [DisplayType(DisplayTypes.String, 103)]
         public string TestOutput3
         {
-            get { return GetTestOutputConfigDescription(3u); }
+            get { return GetTestOutputConfigDescription(3u, false); }
         }
 
         [UsedImplicitly]
@@ -390,7 +391,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
                 var ledNr = i + 16 + 4; // after the 4 outputs on top column
                 var configIndex = i; // configurables ios on start
                 if (ConfigurationItemConfigurableIos.Count > i &&
-                    ConfigurationItemConfigurableIos[configIndex].IoType == IoTypes.Input)
+                    ConfigurationItemConfigurableIos[configIndex].IoType == IoContainerTypes.Input)
                     LedManager.IoLeds[ledNr].CurrentMode = ledMonitorModule.CpuModuleInputStates[i + 16];
                 else  // no CfgIo defined or Cfg Io type is output
                     LedManager.IoLeds[ledNr].CurrentMode = ledMonitorModule.CpuModuleOutputStates[i + 4];
@@ -434,9 +435,9 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
             var ioMotionInputHardware = item as IIoMotionInputHardware;
             if (ioMotionInputHardware != null)
             {
-                iiHardware.IoPin.IoType = IoTypes.Motion;
+                iiHardware.IoPin.IoType = IoTypes.InputCpuFSI;
             }
-            else iiHardware.IoPin.IoType = IoTypes.InputFastTest;
+            else iiHardware.IoPin.IoType = IoTypes.InputCpu;
         }
 
         #region icon
@@ -595,7 +596,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
             var result = inputIndex % 2;
             // only on single 1001 (testable-mode == 2)
             // CPU_SWITCH_2: 1002 has also be configured as TestableSingle (THIS IS NOT POSSIBLE) (result) <-> testable_dual_pulse_off or CPU_SWITCH_3 (result + 2) <-> testable_dual_pulse_on (IS NOT USED)
-            if (mode == CpuInput.TestableModes.Single)
+            if (mode == CpuInput.TestableModes.TestOutputX3X4)
             {
                 result += 2;
             }
@@ -606,11 +607,11 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 
         #region helper
 
-        private void RegisterLogicTreeItem<T>(FixedConfigurationItem item, ICollectionChanged<T> collection)
+        private void RegisterLogicTreeItem<T>(FixedConfigurationItem item, ICollectionChanged<T> collection) where T : ITreeViewItem
         {
-            item.IsVisibleForViews[(int)Gui.Interfaces.TreeView.TreeViewFilters.Logic] = false;
-            item.IsVisibleForViews[(int)Gui.Interfaces.TreeView.TreeViewFilters.Automatic] = false;
-            item.IsVisibleForViews[(int)Gui.Interfaces.TreeView.TreeViewFilters.CheckResult] = false;
+            item.IsVisibleForViews[(int)ViewType.Logic] = false;
+            item.IsVisibleForViews[(int)ViewType.Overview] = false;
+            item.IsVisibleForViews[(int)ViewType.Diagnosis] = false;
 
             collection.OnUpdateCollection(obj =>
             {

@@ -27,7 +27,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         
         public bool IsPlausibilityPossible
         {
-            get { return OverrunMode != OverrunConfig.OverrunModes.Incremental; }
+            get { return OverrunMode != OverrunConfig.OverrunModes.OneChannel; }
         }
 
         [UsedImplicitly]
@@ -54,11 +54,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                         return;
                     }
                     TargetConfig.Mode = value;
-                    SetInputEnabled(2, value != OverrunConfig.OverrunModes.Incremental);
-                    SetInputEnabled(3, value == OverrunConfig.OverrunModes.TwoOverrunPaths);
-                    SetInputEnabled(4, value == OverrunConfig.OverrunModes.TwoOverrunPaths);
+                    SetInputEnabled(2, value != OverrunConfig.OverrunModes.OneChannel);
+                    SetInputEnabled(3, value == OverrunConfig.OverrunModes.DualChannelTwice);
+                    SetInputEnabled(4, value == OverrunConfig.OverrunModes.DualChannelTwice);
                     PlausibilityOverrunModeChanged();
-                    if (value == OverrunConfig.OverrunModes.Incremental)
+                    if (value == OverrunConfig.OverrunModes.OneChannel)
                     {
                         PlausibilityActive = false;
                     }
@@ -71,12 +71,12 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         [DisplayCategory(DisplayCategoryAttribute.Categories.OverrunSettings), DisplayType(EnabledBinding = "IsPlausibilityPossible")]
         public bool PlausibilityActive
         {
-            get { return TargetConfig.Plausibility == OverrunConfig.PlausibilityTypes.On; }
+            get { return TargetConfig.Plausibility == OverrunConfig.PlausibilityTypes.Active; }
             set
             {
                 AddToUndoManagerAndCompile("PlausibilityActive", PlausibilityActive, value, () =>
                 {
-                    TargetConfig.Plausibility = value ? OverrunConfig.PlausibilityTypes.On : OverrunConfig.PlausibilityTypes.Off;
+                    TargetConfig.Plausibility = value ? OverrunConfig.PlausibilityTypes.Active : OverrunConfig.PlausibilityTypes.Inactive;
                     PlausibilityOverrunModeChanged();
                     OnPropertyAndProjectCrcChanged("PlausibilityActive");
                 });
@@ -104,9 +104,9 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 
         private void PlausibilityOverrunModeChanged()
         {
-            SetOutputEnabled(1, PlausibilityActive && TargetConfig.Mode != OverrunConfig.OverrunModes.Incremental);
-            SetOutputEnabled(2, PlausibilityActive && TargetConfig.Mode == OverrunConfig.OverrunModes.TwoOverrunPaths);
-            SetOutputEnabled(3, PlausibilityActive && TargetConfig.Mode == OverrunConfig.OverrunModes.TwoOverrunPaths);
+            SetOutputEnabled(1, PlausibilityActive && TargetConfig.Mode != OverrunConfig.OverrunModes.OneChannel);
+            SetOutputEnabled(2, PlausibilityActive && TargetConfig.Mode == OverrunConfig.OverrunModes.DualChannelTwice);
+            SetOutputEnabled(3, PlausibilityActive && TargetConfig.Mode == OverrunConfig.OverrunModes.DualChannelTwice);
             OnNumberOfIOsChanged();
         }
     }

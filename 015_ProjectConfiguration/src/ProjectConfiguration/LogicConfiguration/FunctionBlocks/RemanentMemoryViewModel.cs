@@ -94,7 +94,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                     }
                     else
                     {
-                        MeldaRoError.Throw(MeldaRoErrors.Project_MAX_NUMBER_OF_REMANENT_MEMORIES_ARE_USED);
+                        MeldaRoError.Throw(ErrorTypes.MaximumRemanentMemoryError);
                     }
                 }
                 myRemanentMemoriesUsed.Register(RemanentMemoryIndex);
@@ -105,12 +105,12 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         {
             if (isGroup)
             {
-                return MeldaRoError.Create(MeldaRoErrors.Project_BAUSTEINE_NICHT_ERLAUBT, Header);
+                return MeldaRoError.Create(ErrorTypes.GroupLogicPageAddErrorText, Header);
             }
 
             if (isAdded && LogicPage.Station.RemanentMemoriesUsed.IsMaximumReached())
             {
-                return MeldaRoErrors.Project_MAX_NUMBER_OF_REMANENT_MEMORIES_ARE_USED;
+                return ErrorTypes.MaximumRemanentMemoryError;
             }
 
             return base.CanAddToLogicPage(false, isAdded);

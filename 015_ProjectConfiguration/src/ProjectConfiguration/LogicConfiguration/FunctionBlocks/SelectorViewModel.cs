@@ -13,7 +13,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 
         public SelectorViewModel()
         {
-            myPortReducer = new EquivalentPortReducer(this, noMinNumberOfInputs: true, minimum: 0, maximum: int.MaxValue, offset: 0, onEquivalentInputsRemoved: ChangeConnectedPorts);
+            myPortReducer = new EquivalentPortReducer(this, changeEquivalentOutput: true, startIndexOfEquivalentPorts: 0, numberOfEquivalentPorts: int.MaxValue, outputStartIndex: 0, callback: ChangeConnectedPorts);
             AddInput("PortInput1", true, "", true); 
             AddInput("PortInput2", true, "", true); 
             AddInput("PortInput3", false, "", true);

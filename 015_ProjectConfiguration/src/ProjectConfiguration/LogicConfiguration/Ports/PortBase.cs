@@ -140,14 +140,14 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.Ports
 
         public bool IsEnabled
         {
-            get { return IoPin == null || IoPin.IoType != IoTypes.None; }
+            get { return IoPin == null || IoPin.IoType != IoTypes.Invalid; }
             set
             {
                 if (!value)
                 {
-                    if (IoPin.IoType != IoTypes.None)
+                    if (IoPin.IoType != IoTypes.Invalid)
                     {
-                        IoPin.IoType = IoTypes.None;
+                        IoPin.IoType = IoTypes.Invalid;
                         RemovePort();
                         OnPropertyAndProjectCrcChanged();
                     }

@@ -35,7 +35,7 @@ namespace MeldaRo.ProjectConfiguration
 
             if (createdItem is IHardwareModule)
             {
-                (createdItem as IHardwareModule).TerminalType = (hardwareModule.TypeCode.Connectivity == Global.Contracts.TerminalTypes.OPT ? Terminals.Opt : Terminals.Rb20);
+                (createdItem as IHardwareModule).TerminalType = (hardwareModule.TypeCode.Connectivity == Global.Contracts.TerminalTypes.Screw ? Terminals.ScrewTerminal : Terminals.SpringLoadedTerminal);
             }
 
             Project.CurrentProject.CurrentStation.AddItem(createdItem as Interfaces.Configuration.IConfigurationItem);

@@ -637,8 +637,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             var undoItem = new UndoItem(
                                         RemoveSubConnectionUndo, 
                                         AddSubConnectionUndo,
-                                        element1: element1,
-                                        element2: element2);
+                                        undoEventArgs: element1,
+                                        redoEventArgs: element2);
             UndoManager.Current.AddItem(undoItem);
         }
 
@@ -896,8 +896,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             var undoItem = new UndoItem(
                                         AddSubConnectionUndo,
                                         RemoveSubConnectionUndo,
-                                        element2: element2, 
-                                        element1: element1);
+                                        redoEventArgs: element2, 
+                                        undoEventArgs: element1);
 
             UndoManager.Current.AddItem(undoItem);
         }

@@ -1,3 +1,4 @@
+using MeldaRo.Global.Contracts;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -273,7 +274,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos {
         #region Properties geerbt von ConfigurableConfigurationItem
 
         public override ICreatedRepositoryItem NewInstance(bool createChildElements = true) {
-            if (Library.LibraryMode == LibraryMode.LibraryConfiguration) {
+            if (Library.LibraryMode == LibraryMode.Protected) {
                 return null;
             }
             ConfigurationItemInputHardware result;

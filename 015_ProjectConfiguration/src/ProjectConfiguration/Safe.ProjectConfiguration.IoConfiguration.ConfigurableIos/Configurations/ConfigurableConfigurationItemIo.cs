@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 
+using MeldaRo.Global.Contracts;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -117,7 +118,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos {
         }
 
         public override ICreatedRepositoryItem NewInstance(bool createChildElements = true) {
-            if (Library.LibraryMode == LibraryMode.LibraryConfiguration) {
+            if (Library.LibraryMode == LibraryMode.Protected) {
                 return null;
             }
 

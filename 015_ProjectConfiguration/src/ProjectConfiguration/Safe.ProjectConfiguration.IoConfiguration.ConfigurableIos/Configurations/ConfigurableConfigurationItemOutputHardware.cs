@@ -1,3 +1,4 @@
+using MeldaRo.Global.Contracts;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
 using static MeldaRo.ProjectConfiguration.Target.Shared.Output;
@@ -55,7 +56,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos {
         #region Properties geerbt von ConfigurableConfigurationItem
 
         public override ICreatedRepositoryItem NewInstance(bool createChildElements = true) {
-            if (Library.LibraryMode == LibraryMode.LibraryConfiguration) {
+            if (Library.LibraryMode == LibraryMode.Protected) {
                 return null;
             }
             ConfigurationItemOutputHardware result;
@@ -64,7 +65,7 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos {
                     result = new ConfigurationItemOutputSingleHardware();
                     break;
 
-                case OutputModes.DualChannel:
+                case OutputModes.DualChannelEquivalent:
                     result = new ConfigurationItemOutputDualHardware();
                     break;
 

@@ -65,17 +65,17 @@ namespace MeldaRo.ProjectConfiguration
 
             switch (sink.IoPin.IoType)
             {
-                case IoTypes.Bit:
+                case IoTypes.Temporary:
                     CheckFunctionBlockPort(sink, source);
                     break;
-                case IoTypes.Byte:
+                case IoTypes.Temporary2:
                     CheckFunctionBlockPort(sink, source, 256);
                     break;
             }
 
             // check if DataType fits (e.g. Function Blocks only take Bits as In- or Outputs)
-            if (sink.IoPin.IoType == IoTypes.Empty ||
-                (source.IoPin != null && source.IoPin.IoType == IoTypes.Empty))
+            if (sink.IoPin.IoType == IoTypes.Invalid ||
+                (source.IoPin != null && source.IoPin.IoType == IoTypes.Invalid))
             {
                 InvalidateProject($"Found illegal connection:\n\tSink: {sink}\n\tSource: {source}");
             }

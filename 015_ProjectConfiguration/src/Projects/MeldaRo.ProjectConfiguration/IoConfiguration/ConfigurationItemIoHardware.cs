@@ -16,15 +16,15 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 		{
 			IoType = moduleState;
 			ElementType = moduleState.ToString();
-			var ioType = IoTypes.DigitalInput;
+			var ioType = IoTypes.Invalid;
 
 			if (hardwareModule is ICpuModule)
 			{
-				ioType = IoTypes.CpuDigitalInput;
+				ioType = IoTypes.StatusCpu;
 			}
 			else
 			{
-				ioType = IoTypes.IoDigitalInput;
+				ioType = IoTypes.StatusSdio;
 			}
 			
 			if (hardwareModule is IIoModuleDio)
@@ -41,8 +41,8 @@ namespace MeldaRo.ProjectConfiguration.IoConfiguration
 			ModulePosition = -(int)moduleState;
 			ConfigurationItemHardwareModule = hardwareModule;
 
-			hardwareModule.AddPropertyChangedHandler(()=>hardwareModule.Name, UpdateName);
-			hardwareModule.AddPropertyChangedHandler(()=>hardwareModule.HardwareModuleId, ()=>
+			hardwareModule.AddPropertyChangedHandler(nameof(hardwareModule.Name), UpdateName);
+			hardwareModule.AddPropertyChangedHandler(nameof(hardwareModule.HardwareModuleId), ()=>
 			    {
 			        var moduleNumber = hardwareModule is ICpuModule ? 0 : hardwareModule.HardwareModuleId - 1;
 			        IoPin.Index = (uint) (moduleNumber*4) + (uint) moduleState/8;

@@ -126,7 +126,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
                         {
                             this.TargetTerminaltype = value == Terminals.ScrewTerminal
                                                               ? TerminalTypes.Screw
-                                                              : TerminalTypes.SpringLoaded;
+                                                              : TerminalTypes.Spring;
                             this.OnPropertyAndProjectCrcChanged(nameof(this.TerminalType));
                         });
             }
@@ -229,7 +229,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
                             testOutput,
                             origGap,
                             gap),
-                        StatusMessageSeverity.Information,
+                        StatusMessageSeverity.Info,
                         StatusMessageImportance.Normal);
                 }
 
@@ -242,7 +242,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
                             testOutput,
                             origPeriod,
                             period),
-                        StatusMessageSeverity.Information,
+                        StatusMessageSeverity.Info,
                         StatusMessageImportance.Normal);
                 }
             }

@@ -555,7 +555,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 		{
 			foreach (CustomFunctionBlock item in PortProviders.OfType<CustomFunctionBlock>())
 			{
-				item.GroupLogicPage.Compiler.OnCompilerChanged(forceRecompile: true);
+				item.GroupLogicPage.Compiler.OnCompilerChanged(isInitialRun: true);
 			}
 			foreach (PortSubConnection item2 in ConfigurationItemsLogic.OfType<PortSubConnection>().ToList())
 			{
@@ -714,7 +714,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 				Station.LogicPages.Add(this);
 				if (!IsGroup)
 				{
-					ProjectRegistry.Register(this, ViewType.LogicEditor);
+					ProjectRegistry.Register(this, ViewType.Logic);
 				}
 			}
 		}
@@ -736,7 +736,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 		internal void RemoveLogicPageUndo(object sender, EventArgs eventArgs)
 		{
 			Project.CurrentProject.IsProjectDirty = true;
-			ProjectRegistry.Remove(this, ViewType.LogicEditor);
+			ProjectRegistry.Remove(this, ViewType.Logic);
 			Station.LogicPages.Remove(this);
 			ShowPage = false;
 		}

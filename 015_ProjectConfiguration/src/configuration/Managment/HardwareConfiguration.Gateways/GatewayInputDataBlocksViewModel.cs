@@ -63,7 +63,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             using (UndoManager.Current.CreateDisposableCollection())
             {
                 base.SetToDefault();
-                UndoManager.Current.AddItem(new UndoItem(action: CreateDirectInputs), true);
+                UndoManager.Current.AddItem(new UndoItem(null, redoAction: CreateDirectInputs), true);
             }
         }
 

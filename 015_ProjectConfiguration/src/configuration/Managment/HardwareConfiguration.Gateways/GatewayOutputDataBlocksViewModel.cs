@@ -87,7 +87,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             using (UndoManager.Current.CreateDisposableCollection())
             {
                 base.SetToDefault();
-                UndoManager.Current.AddItem(new UndoItem(action: CreateDefaultOutputs), true);
+                UndoManager.Current.AddItem(new UndoItem(null, redoAction: CreateDefaultOutputs), true);
             }
         }
 

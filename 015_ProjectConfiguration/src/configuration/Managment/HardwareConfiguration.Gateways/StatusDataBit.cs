@@ -28,10 +28,10 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             myIsGateway = false;
             switch (moduleState)
             {
-                case IoModuleState.Input0:
+                case IoModuleState.IoInput:
                     myIsInput = true;
                     break;
-                case IoModuleState.Input1:
+                case IoModuleState.IoOutput:
                     myIsInput = false;
                     break;
                 default:
@@ -49,10 +49,10 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             myIsGateway = true;
             switch (moduleState)
             {
-                case GatewayModuleState.InputFromGateway:
+                case GatewayModuleState.GatewayInput:
                     myIsInput = true;
                     break;
-                case GatewayModuleState.OutputFromGateway:
+                case GatewayModuleState.GatewayOutput:
                     myIsInput = false;
                     break;
                 default:
@@ -115,7 +115,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
 
             if (address < 8)
             {
-                IoPin = new IoPin(IoTypes.Module, ioCode, address);
+                IoPin = new IoPin(IoTypes.StatusCpu, ioCode, address);
             }
         }
     }

@@ -222,7 +222,7 @@ namespace MeldaRo.ProjectConfiguration
                 {
                     if (!UserConfiguration.Instance.IsCompatibilityModeEnabled || !ToolVersionTools.IsOriginalTool())
                     {
-                        MeldaRoError.Throw(ErrorTypes.ProjectLoadingUnsupportedToolVersion, myLoadedProjectFile.Filename);
+                        MeldaRoError.Throw(ErrorTypes.ProjectFileVersionError, myLoadedProjectFile.Filename);
                     }
                 }
             }
@@ -422,7 +422,7 @@ namespace MeldaRo.ProjectConfiguration
             }
             catch (Exception exception)
             {
-                MeldaRoError.Throw(exception, ErrorTypes.ProjectLoadingUnsupportedToolVersion, projectFile.Filename);
+                MeldaRoError.Throw(exception, ErrorTypes.ProjectFileLoadErrorText, projectFile.Filename);
             }
         }
 
@@ -433,7 +433,7 @@ namespace MeldaRo.ProjectConfiguration
             Locator.GetService<FilterLocator>().ClearAllFilters();
             CurrentProject = this;
             UndoManager.Current = new CompilerUndoManager();
-            ProjectFilter = new IsVisibleVisitor(myViewFilter, mySearchFilter);
+            ProjectFilter = new IsVisibleVisitor(new IFilter<ITreeViewItem>[] { myViewFilter, mySearchFilter });
             Stations = new ObservableCollectionEx<Station>();
             ProjectLibraries = new ProjectLibraries();
             Registry = new ProjectRegistry();

@@ -23,7 +23,7 @@ using MeldaRo.Tools.Undo;
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 {
     [ConfigurationTag("CustomFunctionBlock")]
-    public class CustomFunctionBlockFactory : ConfigurationItemLogicFactory
+    public class CustomFunctionBlockFactory : ConfigurationItemLogicFactory, IItemFactory
     {
         #region Constructors
 
@@ -178,7 +178,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         public bool CanRemoveFactory()
         {
-            return Library.LibraryMode == LibraryMode.EditableStation;
+            return Library.LibraryMode == LibraryMode.Edit;
         }
 
         public override bool IsCpuIdSupported(int id)
@@ -350,7 +350,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         public override ICreatedRepositoryItem NewInstance(bool createChildElements = true)
         {
-            if (Library.LibraryMode == LibraryMode.Read) return null;
+            if (Library.LibraryMode == LibraryMode.Protected) return null;
             CustomFunctionBlock result = new CustomFunctionBlock
             {
                 TreeIcon = TreeIcon,

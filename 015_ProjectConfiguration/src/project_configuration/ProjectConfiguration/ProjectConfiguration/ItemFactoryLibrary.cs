@@ -126,7 +126,7 @@ namespace MeldaRo.ProjectConfiguration
                     if (!libraryNode.HasElements)
                     {
                         // Set passwords.
-                        LibraryMode = LibraryMode.None;
+                        LibraryMode = LibraryMode.Protected;
                         foreach (LibraryMode libraryPasswordMode in myLibraryPasswordModes)
                         {
                             Password password = myPasswords[libraryPasswordMode];

@@ -316,7 +316,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
       catch (Exception ex)
       {
         Logger.Error(ex.ToString);
-        MeldaRoError.Create(ex, ErrorTypes.ImportGatewaySettings, ElementType)
+        MeldaRoError.Create(ex, ErrorTypes.DummyModuleImportError, ElementType)
                       .Show();
       }
     }

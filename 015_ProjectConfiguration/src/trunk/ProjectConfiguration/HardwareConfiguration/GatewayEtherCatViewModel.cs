@@ -19,7 +19,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
   public class GatewayEtherCatViewModel : GatewayViewModel<GatewayEtherCatConfig>
   {
     public GatewayEtherCatViewModel()
-      : base(ModuleTypes.GatewayEtherCat, ModuleTypeCode.ModuleGroups.GatewayEtherCat, 1)
+      : base(ModuleTypes.GatewayEtherCat, ModuleTypeCode.ModuleGroups.EtherCat, 1)
     {
       TreeIcon = "HardwareEtherCAT";
       ElementType = "GatewayEtherCat";

@@ -18,7 +18,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
     #region Constructors and Destructors
 
     public GatewayProfinetViewModel() : 
-        base( ModuleTypes.GatewayProfiNet, ModuleTypeCode.ModuleGroups.GatewayProfiNetV2, 1)
+        base( ModuleTypes.GatewayProfinetIo, ModuleTypeCode.ModuleGroups.ProfinetIo, 1)
     {
       TreeIcon = "HardwareModbusIP";
       ElementType = "GatewayProfinetIO";

@@ -54,7 +54,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             TreeIndex = totalIndex;
             myDataByteNaming = dataByteNaming;
             ElementType = Resource.ConfigurationByte;
-            BaseType = myCustomIsInput ? BaseType.DataByteIn : BaseType.DataByteOut;
+            BaseType = myCustomIsInput ? BaseType.GatewayInput : BaseType.GatewayOutput;
 
             myDataBits = new List<IGatewayDataBit>();
             for (int j = 0; j < BitsPerByte; j++)
@@ -232,7 +232,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
 
                 if (xAttribute != null)
                 {
-                    ReservedByte = Gateway.Station.ReservedDataBytes.GetReservedByte(Gateway.HardwareModuleId,
+                    ReservedByte = ((IHardwareModule)Gateway).Station.ReservedDataBytes.GetReservedByte(Gateway.HardwareModuleId,
                                   (DataByteTypes)Enum.Parse(typeof(DataByteTypes), xAttribute.Value),
                                    Convert.ToInt32(value.Attribute("FactoryIndex").Value));
                 }
@@ -597,7 +597,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
 
         internal override string GetSystemName()
         {
-            var gatewayName = Gateway.GetSystemName();
+            var gatewayName = ((ConfigurationItemBase)Gateway).GetSystemName();
             var direction = myCustomIsInput ? Resource.ConfigurationDirectIn : Resource.ConfigurationDirectOut;
 
             return string.Format("{0}.{1} {2}", gatewayName, direction, TotalIndex);

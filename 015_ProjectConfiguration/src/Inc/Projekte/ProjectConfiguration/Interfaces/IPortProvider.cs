@@ -13,6 +13,8 @@ namespace MeldaRo.ProjectConfiguration.Interfaces
 
         System.Collections.Generic.IEnumerable<PortBase> Ports { get; }
 
+        MeldaRo.ProjectConfiguration.LogicConfiguration.LogicPage LogicPage { get; }
+
         void AddedConnectionToPort(IPort connectedPort);
 
         bool IsPortConnectionAllowed(IPort ownPort, IPort toPort);

@@ -11,7 +11,7 @@ using MeldaRo.Tools.Safe.Serialization;
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
 {
     [ConfigurationTag("GatewayDataByte")]
-    public sealed class HardwareDataByteFactory : ConfigurationItemBase, IGatewayDataByteFactory
+    public sealed class HardwareDataByteFactory : ConfigurationItemBase, IGatewayDataByteFactory, ICreatedRepositoryItem
     {
         private readonly int myEndIndex;
         private readonly IHardwareModuleWithIos myHardwareModule;

@@ -52,7 +52,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 
             StatusPorts.AddRange(StatusPortViewModel.Cop2StatusPorts);
             SetStatusPortsForIos();
-            TargetConfig.DataInput.TypeCode.ModuleType = ModuleTypes.Gigabit;
+            TargetConfig.DataInput.TypeCode.ModuleType = ModuleTypes.CpuWithEthernet;
         }
 
         [UsedImplicitly]
@@ -357,7 +357,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 
         private void ConfigurationItemIoHardwareContainerOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName.Equals(nameof(IoHardwareContainerViewModel.IsEmpty)))
+            if (propertyChangedEventArgs.PropertyName.Equals(nameof(IIoHardwareContainer.IsEmpty)))
             {
                 OnPropertyChanged(nameof(CanModeOfIq12BeChanged));
                 OnPropertyChanged(nameof(CanModeOfIq34BeChanged));
@@ -366,7 +366,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 
         private void CurrentStationOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            if (propertyChangedEventArgs.PropertyName == nameof(StationViewModel.AutomaticHardwareGenerationEnabled))
+            if (propertyChangedEventArgs.PropertyName == nameof(Station.AutomaticHardwareGenerationEnabled))
             {
                 OnPropertyChanged(nameof(IsGatewayConfigurationAllowed));
             }

@@ -147,14 +147,14 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
     [DisplayType (DisplayTypes.ComboBoxEnum, 0)]
     public ViewmodelSetModes ResetMode
     {
-      get { return TargetConfig.ResetMode; }
+      get { return (ViewmodelSetModes) TargetConfig.ResetMode; }
       set
       {
         AddToUndoManagerAndCompile (
           "ResetMode", ResetMode, value,
           () =>
             {
-              TargetConfig.ResetMode = value;
+              TargetConfig.ResetMode = (FunctionBlock.SetModes) value;
               SetInputEnabled (4, TargetConfig.ResetMode == FunctionBlock.SetModes.Manual);
               OnNumberOfIOsChanged();
               OnPropertyAndProjectCrcChanged ("ResetMode");
@@ -162,7 +162,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             });
 
         if (value == ViewmodelSetModes.Automatic)
-          PulseTime = FunctionBlock.PulseTimes.Short100;
+          PulseTime = FunctionBlock.PulseTimes.Ms100;
       }
     }
 
@@ -181,10 +181,10 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
           () =>
             {
               TargetConfig.ValveType = value;
-              SetInputEnabled (3, value != ValveMonitorConfig.ValveTypes.OneDirectionalValve);
-              SetInputEnabled (1, value == ValveMonitorConfig.ValveTypes.BidirectionalValve);
-              SetOutputEnabled (1, value != ValveMonitorConfig.ValveTypes.OneDirectionalValve);
-              SetOutputEnabled (3, value == ValveMonitorConfig.ValveTypes.BidirectionalValve);
+              SetInputEnabled (3, value != ValveMonitorConfig.ValveTypes.Single);
+              SetInputEnabled (1, value == ValveMonitorConfig.ValveTypes.Directed);
+              SetOutputEnabled (1, value != ValveMonitorConfig.ValveTypes.Single);
+              SetOutputEnabled (3, value == ValveMonitorConfig.ValveTypes.Directed);
               OnNumberOfIOsChanged();
               OnPropertyAndProjectCrcChanged ("ValveType");
             });

@@ -64,16 +64,16 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 
         switch (value)
           {
-            case SwitchConfig.ChannelModes.OneChannel:
+            case SwitchConfig.ChannelModes.SingleChannelMode:
                 Inputs[0].ElementType = "PortInput";
               break;
 
-            case SwitchConfig.ChannelModes.TwoChannel:
+            case SwitchConfig.ChannelModes.DualChannelOnePair:
               Inputs[0].ElementType = "PortInput1";
               Inputs[1].ElementType = "PortInput2";
               break;
 
-            case SwitchConfig.ChannelModes.TwoChannelParallelWiring:
+            case SwitchConfig.ChannelModes.DualChannelTwoPair:
               Inputs[0].ElementType = "PortInput1A";
               Inputs[1].ElementType = "PortInput1B";
               break;
@@ -280,13 +280,13 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
     /// </summary>
     public override void OnTargetConfigurationUpdated()
     {
-      IsDiscrepancyTime1Enabled = (Channel == SwitchConfig.ChannelModes.TwoChannel ||
-                               Channel == SwitchConfig.ChannelModes.TwoChannelParallelWiring);
-      IsDiscrepancyTime2Enabled = (Channel == SwitchConfig.ChannelModes.TwoChannelParallelWiring);
+      IsDiscrepancyTime1Enabled = (Channel == SwitchConfig.ChannelModes.DualChannelOnePair ||
+                               Channel == SwitchConfig.ChannelModes.DualChannelTwoPair);
+      IsDiscrepancyTime2Enabled = (Channel == SwitchConfig.ChannelModes.DualChannelTwoPair);
 
       // Reset Evaluation Mode if only one channel is chosen.
-      if (Channel == SwitchConfig.ChannelModes.OneChannel)
-        EvaluationMode = SwitchConfig.EvaluationModes.Automatic;
+      if (Channel == SwitchConfig.ChannelModes.SingleChannelMode)
+        EvaluationMode = SwitchConfig.EvaluationModes.Complementary;
 
       // Needed so If in another configuration, e.g. One Channel the Input B a inactive constant but in its Target Config
       // is active, you see this correctly in the inputs tab.

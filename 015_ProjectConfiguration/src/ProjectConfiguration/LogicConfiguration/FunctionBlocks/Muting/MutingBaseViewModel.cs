@@ -116,11 +116,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Muting
         {
             get
             {
-                var isAdditionalMutingTimeEnabled = MutingStopCondition == MutingStopConditionTypes.TimeOfLevelBreComplete;
+                var isAdditionalMutingTimeEnabled = MutingStopCondition == MutingStopConditionTypes.LastMutingSensor;
 
                 if (!isAdditionalMutingTimeEnabled)
                 {
-                    AdditionalMutingTime = AdditionalMutingTimes.NoAdditionalTime;
+                    AdditionalMutingTime = AdditionalMutingTimes.Ms0;
                 }
 
                 return isAdditionalMutingTimeEnabled;

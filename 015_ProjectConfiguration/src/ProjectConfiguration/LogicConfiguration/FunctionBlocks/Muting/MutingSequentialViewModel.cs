@@ -51,12 +51,12 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Muting
         [DisplayType(DisplayTypes.Combobox, 10)]
         public SeqAndParMutingStopConditionTypes MutingStopCondition
         {
-            get { return base.MutingStopCondition; }
+            get { return (SeqAndParMutingStopConditionTypes) base.MutingStopCondition; }
             set
             {
                 AddToUndoManagerAndCompile(nameof(MutingStopCondition), MutingStopCondition, value, () =>
                 {
-                    base.MutingStopCondition = value;
+                    base.MutingStopCondition = (MutingStopConditionTypes) value;
                     OnPropertyAndProjectCrcChanged(nameof(MutingStopCondition));
                 });
                 OnPropertyAndProjectCrcChanged(nameof(IsAdditionalMutingTimeEnabled));

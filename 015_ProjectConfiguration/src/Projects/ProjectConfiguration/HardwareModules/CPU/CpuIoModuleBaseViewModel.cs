@@ -169,15 +169,15 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 			}
 
 			GatewayDataBytesOutput = new List<IGatewayDataByteFactory> { new Gateways.HardwareDataByteFactory(this, false, 0, Math.Min(outputs + configurable, 8)) };
-			AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.Notconnected, this));
-			AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.FullyOperable, this));
-			AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.OnlyLogicallyOperable, this));
-			ModuleInputState = new StatusDataBit(IoModuleState.OnlyLogicallyOperable, this);
+			AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.IoExternal, this));
+			AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.IoInternal, this));
+			AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.IoInput, this));
+			ModuleInputState = new StatusDataBit(IoModuleState.IoInput, this);
 
 			if (outputs > 0)
 			{
-				AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.OutputOff, this));
-				ModuleOutputState = new StatusDataBit(IoModuleState.OutputOff, this);
+				AddFixedInput(new ConfigurationItemIoHardware(IoModuleState.IoOutput, this));
+				ModuleOutputState = new StatusDataBit(IoModuleState.IoOutput, this);
 			}
 
 			ProjectExtensionMethods.AddPropertyChangedHandler(this, nameof(Header), () => OnPropertyChangedNotDirty(nameof(HardwarePart)));

@@ -250,23 +250,23 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Motion
                 {
                     case 1:
                         TargetConfig.Mode =
-                            StandStill_SNS4074Config.ModeType.SingleChannelNonRedundant;
+                            StandStill_SNS4074Config.ModeType.B3;
                         break;
                     case 2:
                         if (motionInputHardwarePort.PortPadding == 0)
                         {
                             TargetConfig.Mode =
-                                StandStill_SNS4074Config.ModeType.TwoChannelEquivalentRedundant;
+                                StandStill_SNS4074Config.ModeType.B2;
                         }
                         else
                         {
                             TargetConfig.Mode =
-                                StandStill_SNS4074Config.ModeType.TwoChannelAnivalentRedundant;
+                                StandStill_SNS4074Config.ModeType.B1;
                         }
                         break;
                     case 4:
                         TargetConfig.Mode =
-                            StandStill_SNS4074Config.ModeType.FourChannelEquivalentRedundant;
+                            StandStill_SNS4074Config.ModeType.A1A2;
                         break;
                 }
             }
@@ -338,7 +338,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Motion
             {
                 return
                     TargetConfig.RestartMode ==
-                    MotionConfigTypes.RestartType.Automatic;
+                    MotionConfigTypes.RestartType.Auto;
             }
         }
 
@@ -482,8 +482,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Motion
                     () => 
                     {
                         TargetConfig.RestartMode = value;
-                        SetInputEnabled(RestartIndex, value == MotionConfigTypes.RestartType.Automatic);
-                        SetOutputEnabled(RestartRequiredIndex, value == MotionConfigTypes.RestartType.Automatic);
+                        SetInputEnabled(RestartIndex, value == MotionConfigTypes.RestartType.Auto);
+                        SetOutputEnabled(RestartRequiredIndex, value == MotionConfigTypes.RestartType.Auto);
                         OnNumberOfIOsChanged();
                         OnPropertyAndProjectCrcChanged("RestartMode");
                         OnPropertyAndProjectCrcChanged(
@@ -538,7 +538,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Motion
                     () => 
                     {
                         TargetConfig.BypassOrMuteMode = value;
-                        SetInputEnabled(BypassOrMuteIndex, value != MotionConfigTypes.BypassOrMuteType.None);
+                        SetInputEnabled(BypassOrMuteIndex, value != MotionConfigTypes.BypassOrMuteType.NoMuteOrBypass);
                         OnNumberOfIOsChanged();
                         OnPropertyAndProjectCrcChanged(
                          "BypassOrMuteMode");
@@ -560,7 +560,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Motion
             {
                 return
                     TargetConfig.BypassOrMuteMode !=
-                    MotionConfigTypes.BypassOrMuteType.None;
+                    MotionConfigTypes.BypassOrMuteType.NoMuteOrBypass;
             }
         }
 

@@ -31,7 +31,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                     var input = data1.Inputs[(int)index];
                     input.IsEnabled = true;
                     input.InputMode = ioHardware.TargetInputMode;
-                    if ((ioHardware.TargetInputMode == ModuleDefs.InputModes.Equivalent_Semi) && (index%2 == 1))
+                    if ((ioHardware.TargetInputMode == ModuleDefs.InputModes.DualChannelComplementary) && (index%2 == 1))
                     {
                         input.OffOnFilter = ioHardware.DebounceOnOff;
                         input.OnOffFilter = ioHardware.DebounceOffOn;
@@ -112,7 +112,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                 {
                     var input = data1.Inputs[(int)index];
 
-                    if ((ioHardware.TargetInputMode == ModuleDefs.InputModes.Equivalent_Semi) && (index%2 == 1))
+                    if ((ioHardware.TargetInputMode == ModuleDefs.InputModes.DualChannelComplementary) && (index%2 == 1))
                     {
                         ioHardware.DebounceOffOn = input.OnOffFilter;
                         ioHardware.DebounceOnOff = input.OffOnFilter;
@@ -175,7 +175,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                 }
                 else
                 {
-                    data1.Outputs[index].Mode = Output.OutputModes.Safe;
+                    data1.Outputs[index].Mode = Output.OutputModes.SingleChannel;
                     data1.Outputs[index].IsEnabled = ioHardware != null;
                 }
             }

@@ -17,7 +17,7 @@ namespace MeldaRo.ProjectConfiguration.Interfaces
     /// <summary>
     /// Defines the <see cref="IFunctionBlock" />.
     /// </summary>
-    public interface IFunctionBlock : IConfigurationItemFunctionBlock, IConfigurationItemPortProvider
+    public interface IFunctionBlock : IConfigurationItemFunctionBlock, IPortProvider
     {
         #region Properties
         

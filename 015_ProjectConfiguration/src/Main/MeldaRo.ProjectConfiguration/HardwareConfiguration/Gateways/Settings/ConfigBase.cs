@@ -51,7 +51,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
         {
             get
             {
-                return !IsDisabled && UpdateInitiator == UpdateInitiators.Plc;
+                return !IsDisabled && UpdateInitiator == UpdateInitiators.Sps;
             }
         }
 
@@ -85,7 +85,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
             foreach (var register in Registers)
             {
                 register.IsEnabled = !IsDisabled;
-                register.IsEditable = !IsDisabled && UpdateInitiator == UpdateInitiators.Plc;
+                register.IsEditable = !IsDisabled && UpdateInitiator == UpdateInitiators.Sps;
             }
         }
 

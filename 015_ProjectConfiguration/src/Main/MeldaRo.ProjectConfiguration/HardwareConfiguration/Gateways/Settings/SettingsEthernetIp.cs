@@ -128,13 +128,13 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways.Settings
             }
             
             SendConfig.IsDisabled = false;
-            SendConfig.UpdateInitiator = UpdateInitiators.Device;
+            SendConfig.UpdateInitiator = UpdateInitiators.Gateway;
             SendConfig.UseOnlyOneTag = false;
             SendConfig.EnableCosUpdate = false;
             SendConfig.EnableHeartbeat = true;
 
             ReceiveConfig.IsDisabled = false;
-            ReceiveConfig.UpdateInitiator = UpdateInitiators.Device;
+            ReceiveConfig.UpdateInitiator = UpdateInitiators.Gateway;
 
             foreach (var io in Registers)
             {

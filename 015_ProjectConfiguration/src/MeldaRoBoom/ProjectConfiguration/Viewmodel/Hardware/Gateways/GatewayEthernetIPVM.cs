@@ -10,8 +10,8 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
     {
         public GatewayEthernetIpViewModel()
             : base(
-                ModuleTypes.GatewayEthernetIpAdapter,
-                ModuleTypeCode.ModuleGroups.GatewayEthernetIPAdapter,
+                ModuleTypes.GatewayEthernetIp,
+                ModuleTypeCode.ModuleGroups.EthernetIp,
                 1)
         {
             TreeIcon = "HardwareModbusIP";

@@ -30,7 +30,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
 
 			UseSingleStroke = true;
 
-			RestartInterlock = PressSetupConfig.RestartInterlockModes.Manual;
+			RestartInterlock = PressSetupConfig.RestartInterlockModes.Always;
 
 			OnNumberOfIOsChanged();
 		}

@@ -30,9 +30,9 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
 			// Immediately activate optional configs
 			UseRelease2 = true;
 		    UseRelease3 = true;
-		    OnMutingAtStartup = PressSingleStrokeConfig.OnMutingAtStartupTypes.Mute;
+		    OnMutingAtStartup = PressSingleStrokeConfig.OnMutingAtStartupTypes.ForRelease3;
 			MaxStartupMutingTime = 30;
-			RestartInterlock = PressSingleStrokeConfig.RestartInterlockModes.Manual;
+			RestartInterlock = PressSingleStrokeConfig.RestartInterlockModes.Always;
 
 			OnNumberOfIOsChanged();
 		}

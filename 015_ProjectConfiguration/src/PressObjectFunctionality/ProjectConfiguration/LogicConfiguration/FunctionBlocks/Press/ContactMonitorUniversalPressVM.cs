@@ -31,7 +31,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
             AddOutput("PortErrorFlag", false, "PortErrorOutput", true);
 
             UseRestartInput = true;
-            BdcSignalsPerCycle = ContactMonitorUniversalPressConfig.SignalsPerCycle.SignalsPerCycle2;
+            BdcSignalsPerCycle = ContactMonitorUniversalPressConfig.SignalsPerCycle.ZeroToTwo;
 
             OnNumberOfIOsChanged();
         }

@@ -41,8 +41,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
             CycleCount = 1;
             CycleTimeMonitoring = 30;
             StartupMutingTimeMaximum = 30;
-            Release2 = CycleControlConfig.Release2Types.IsPressed;
-            RestartInterlock = CycleControlConfig.RestartInterlockModes.AfterEachCycle;
+            Release2 = CycleControlConfig.Release2Types.EveryStart;
+            RestartInterlock = CycleControlConfig.RestartInterlockModes.Always;
 
             OnNumberOfIOsChanged();
         }
@@ -133,7 +133,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
             {
                 this.AddToUndoManagerAndCompile(nameof(Release2), Release2, value, () =>
                 {
-                    SetInputEnabled(Release2Index, value != CycleControlConfig.Release2Types.IsNotPressed);
+                    SetInputEnabled(Release2Index, value != CycleControlConfig.Release2Types.R2None);
                     OnNumberOfIOsChanged();
                     TargetConfig.Release2 = value;
                     OnPropertyAndProjectCrcChanged(nameof(Release2));
@@ -202,8 +202,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks.Press
             {
                 this.AddToUndoManagerAndCompile(nameof(StartPosition), StartPosition, value, () =>
                 {
-                    SetInputEnabled(ControlOfDriveIndex, value == CycleControlConfig.StartPositionTypes.AtTDC);
-                    SetOutputEnabled(StartHereNotPossibleIndex, value == CycleControlConfig.StartPositionTypes.AtTDC);
+                    SetInputEnabled(ControlOfDriveIndex, value == CycleControlConfig.StartPositionTypes.OnTop);
+                    SetOutputEnabled(StartHereNotPossibleIndex, value == CycleControlConfig.StartPositionTypes.OnTop);
                     OnNumberOfIOsChanged();
                     TargetConfig.StartPosition = value;
                     OnPropertyAndProjectCrcChanged(nameof(StartPosition));

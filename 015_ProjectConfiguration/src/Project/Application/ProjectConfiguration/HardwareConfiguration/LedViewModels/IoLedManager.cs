@@ -42,7 +42,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
             ModuleLed.Update(timerValues.High1Hz);
             foreach (var led in IoLeds)
             {
-                led.Update(ModuleLed.CurrentMode == MeldaRo.ProjectConfiguration.Target.Sdo.LedMonitorModule.ModuleStatusLedGreenRedStates.ConnectedWithSyncUsedByOtherStationElravel71Only ? timerValues.High2Hz : timerValues.High1Hz);
+                led.Update(ModuleLed.CurrentMode == MeldaRo.ProjectConfiguration.Target.Sdo.LedMonitorModule.ModuleStatusLedGreenRedStates.Red2Hz ? timerValues.High2Hz : timerValues.High1Hz);
             }
         }
     }

@@ -42,27 +42,27 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
                 case LedMonitorModule.ModuleStatusLedGreenRedStates.Off:
                     InternalState = false;
                     break;
-                case LedMonitorModule.ModuleStatusLedGreenRedStates.LocalConnectedError:
+                case LedMonitorModule.ModuleStatusLedGreenRedStates.Green1Hz:
                     InternalColor = LedColors.Green;
                     InternalState = is1HzHigh;
                     break;
-                case LedMonitorModule.ModuleStatusLedGreenRedStates.SynchronourOrThisSlaveConnectedError:
+                case LedMonitorModule.ModuleStatusLedGreenRedStates.RedGreenAlternating1Hz:
                     InternalState = true;
                     InternalColor = is1HzHigh ? LedColors.Green : LedColors.Red;
                     break;
-                case LedMonitorModule.ModuleStatusLedGreenRedStates.TargetIsSlave:
+                case LedMonitorModule.ModuleStatusLedGreenRedStates.Red1Hz:
                     InternalColor = LedColors.Red;
                     InternalState = is1HzHigh;
                     break;
-                case LedMonitorModule.ModuleStatusLedGreenRedStates.NoConnection:
+                case LedMonitorModule.ModuleStatusLedGreenRedStates.Red2Hz:
                     InternalColor = LedColors.Red;
                     InternalState = !InternalState;
                     break;
-                case LedMonitorModule.ModuleStatusLedGreenRedStates.StopError:
+                case LedMonitorModule.ModuleStatusLedGreenRedStates.RedOn:
                     InternalColor = LedColors.Red;
                     InternalState = true;
                     break;
-                case LedMonitorModule.ModuleStatusLedGreenRedStates.RunningNormalOperation:
+                case LedMonitorModule.ModuleStatusLedGreenRedStates.GreenOn:
                     InternalColor = LedColors.Green;
                     InternalState = true;
                     break;

@@ -51,8 +51,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         [DisplayCategory(DisplayCategoryAttribute.Categories.Underflow), DisplayType(DisplayTypes.ConfigurationItemList)]
         public ViewmodelSetModes UnderflowResetMode
         {
-            get { return TargetConfig.UnderflowResetMode; }
-            set { AddToUndoManagerAndCompile(UnderflowResetMode, value, () => { TargetConfig.UnderflowResetMode = value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
+            get { return (ViewmodelSetModes) TargetConfig.UnderflowResetMode; }
+            set { AddToUndoManagerAndCompile(UnderflowResetMode, value, () => { TargetConfig.UnderflowResetMode = (SetModes) value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
         }
 
         #endregion
@@ -106,8 +106,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         [DisplayCategory(DisplayCategoryAttribute.Categories.Overflow), DisplayType(DisplayTypes.ConfigurationItemList)]
         public ViewmodelSetModes OverflowResetMode
         {
-            get { return TargetConfig.OverflowResetMode; }
-            set { AddToUndoManagerAndCompile(OverflowResetMode, value, () => { TargetConfig.OverflowResetMode = value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
+            get { return (ViewmodelSetModes) TargetConfig.OverflowResetMode; }
+            set { AddToUndoManagerAndCompile(OverflowResetMode, value, () => { TargetConfig.OverflowResetMode = (SetModes) value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
         }
 
         /// <summary>
@@ -148,8 +148,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         [DisplayCategory(DisplayCategoryAttribute.Categories.Underflow), DisplayType(DisplayTypes.ConfigurationItemList)]
         public ViewmodelSetModes UnderflowResetMode
         {
-            get { return TargetConfig.UnderflowResetMode; }
-            set { AddToUndoManagerAndCompile(UnderflowResetMode, value, () => { TargetConfig.UnderflowResetMode = value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
+            get { return (ViewmodelSetModes) TargetConfig.UnderflowResetMode; }
+            set { AddToUndoManagerAndCompile(UnderflowResetMode, value, () => { TargetConfig.UnderflowResetMode = (SetModes) value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
         }
 
         #endregion
@@ -203,8 +203,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         [DisplayCategory(DisplayCategoryAttribute.Categories.Overflow), DisplayType(DisplayTypes.ConfigurationItemList)]
         public ViewmodelSetModes OverflowResetMode
         {
-            get { return TargetConfig.OverflowResetMode; }
-            set { AddToUndoManagerAndCompile(OverflowResetMode, value, () => { TargetConfig.OverflowResetMode = value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
+            get { return (ViewmodelSetModes) TargetConfig.OverflowResetMode; }
+            set { AddToUndoManagerAndCompile(OverflowResetMode, value, () => { TargetConfig.OverflowResetMode = (SetModes) value; OnNumberOfIOsChanged(); OnPropertyAndProjectCrcChanged(); }); }
         }
 
         /// <summary>

@@ -56,13 +56,13 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         {
             if (isGroup)
             {
-                return MeldaRoError.Create(ErrorTypes.GroupInGroup, Header);
+                return MeldaRoError.Create(ErrorTypes.GroupLogicPageAddErrorText, Header);
             }
             if (isAdded)
             {
                 if (LogicPage.Station.NumberOfFunctionBlocks + NumberOfInternalFunctionBlocks > 300)
                 {
-                    return (MeldaRoError) ErrorTypes.ConfigurationTooManyFBs;
+                    return (MeldaRoError) ErrorTypes.MaximumFunctionBlocksErrorText;
                 }
             }
             return null;
@@ -99,7 +99,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             else
             {
                 var factory = Factory as CustomFunctionBlockFactory;
-                if ((factory != null) && (factory.Library.LibraryMode == LibraryMode.Linked))
+                if ((factory != null) && (factory.Library.LibraryMode == LibraryMode.Use))
                 {
                     factory.ShowBlueprint();
                 }
@@ -122,7 +122,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             }
             if (GroupLogicPage != null)
             {
-                GroupLogicPage.AddLogicPageUndo(this);
+                GroupLogicPage.AddLogicPageUndo(this, null);
             }
             if (CustomFunctionBlockFactory != null)
             {
@@ -133,7 +133,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         public override void RemovedFromLogicPage()
         {
             base.RemovedFromLogicPage();
-            GroupLogicPage.RemoveLogicPageUndo(this);
+            GroupLogicPage.RemoveLogicPageUndo(this, null);
             var logicItemFactory = Factory as ILogicItemFactory;
             if (logicItemFactory != null)
             {
@@ -211,7 +211,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 
                     if (!(GroupLogicPage.Compiler.Result))
                     {
-                        errors |= FunctionBlockErrorTypes.InternalCompilerError;
+                        errors |= FunctionBlockErrorTypes.InvalidCustomFunctionBlock;
                     }
                 }
                 return errors;
@@ -271,7 +271,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 
         public override bool IsLinked
         {
-            get { return (CustomFunctionBlockFactory == null) || (CustomFunctionBlockFactory.Library.LibraryMode == LibraryMode.Linked) || (CustomFunctionBlockFactory.Library.LibraryMode == LibraryMode.ReadOnly); }
+            get { return (CustomFunctionBlockFactory == null) || (CustomFunctionBlockFactory.Library.LibraryMode == LibraryMode.Use) || (CustomFunctionBlockFactory.Library.LibraryMode == LibraryMode.Show); }
         }
 
         public IList<IConfigurationItemGroup> LogicPageInputs
@@ -299,7 +299,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                 }
                 if (myGroupLogicPage != null)
                 {
-                    return myGroupLogicPage.PortProviders.OfType<IConfigurationItemFunctionBlock>().Sum(a => a.ConfigurationBlockCount);
+                    return (int)myGroupLogicPage.PortProviders.OfType<IConfigurationItemFunctionBlock>().Sum(a => a.ConfigurationBlockCount);
                 }
                 var factory = Factory as CustomFunctionBlockFactory;
                 if (factory != null)

@@ -34,15 +34,15 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         public FastShutOffViewModel()
             : base(8)
         {
-            AddInput("PortInput1", isEnabled: false);
-            AddInput("PortInput2", false, isEnabled: false);
-            AddInput("PortInput3", false, isEnabled: false);
-            AddInput("PortInput4", false, isEnabled: false);
-            AddInput("PortInput5", false, isEnabled: false);
-            AddInput("PortInput6", false, isEnabled: false);
-            AddInput("PortInput7", false, isEnabled: false);
-            AddInput("PortInput8", false, isEnabled: false);
-            AddOutput("PortStatus", isEnabled: false);
+            AddInput("PortInput1", isInvertible: false);
+            AddInput("PortInput2", false, isInvertible: false);
+            AddInput("PortInput3", false, isInvertible: false);
+            AddInput("PortInput4", false, isInvertible: false);
+            AddInput("PortInput5", false, isInvertible: false);
+            AddInput("PortInput6", false, isInvertible: false);
+            AddInput("PortInput7", false, isInvertible: false);
+            AddInput("PortInput8", false, isInvertible: false);
+            AddOutput("PortStatus", isInvertible: false);
             OnNumberOfIOsChanged();
         }
 
@@ -125,16 +125,16 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         /// </summary>
         public FastShutOffBypassViewModel() : base(BypassIndex)
         {
-            AddInput("PortInput1", isEnabled: false);
-            AddInput("PortInput2", false, isEnabled: false);
-            AddInput("PortInput3", false, isEnabled: false);
-            AddInput("PortInput4", false, isEnabled: false);
-            AddInput("PortInput5", false, isEnabled: false);
-            AddInput("PortInput6", false, isEnabled: false);
-            AddInput("PortInput7", false, isEnabled: false);
+            AddInput("PortInput1", isInvertible: false);
+            AddInput("PortInput2", false, isInvertible: false);
+            AddInput("PortInput3", false, isInvertible: false);
+            AddInput("PortInput4", false, isInvertible: false);
+            AddInput("PortInput5", false, isInvertible: false);
+            AddInput("PortInput6", false, isInvertible: false);
+            AddInput("PortInput7", false, isInvertible: false);
             AddInput("Bypass", true, "PortBypass");
 
-            AddOutput("PortStatus", isEnabled: false);
+            AddOutput("PortStatus", isInvertible: false);
             OnNumberOfIOsChanged();
         }
 

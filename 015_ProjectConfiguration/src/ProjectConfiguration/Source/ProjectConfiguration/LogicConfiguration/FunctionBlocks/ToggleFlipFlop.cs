@@ -34,8 +34,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             AddInput("PortToggle", true, "PortFlipFlopT");
             AddInput("PortReset", true, "PortFlipFlopReset");
 
-            AddOutput("PortQ", true, "PortFlipFlopQOut", isEnabled: false);
-            AddOutput("PortnQ", true, "PortFlipFlopNotQOut", isEnabled: false);
+            AddOutput("PortQ", true, "PortFlipFlopQOut", isInvertible: false);
+            AddOutput("PortnQ", true, "PortFlipFlopNotQOut", isInvertible: false);
             OnNumberOfIOsChanged();
         }
 

@@ -65,7 +65,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             {
                 if (myZone1.Value)
                 {
-                    Zone = ZoneTypes.Zone12;
+                    Zone = ZoneTypes.Zone1And2;
                 }
                 else
                 {
@@ -92,7 +92,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                         myZone1.Value = false;
                         myZone2.Value = true;
                         break;
-                    case ZoneTypes.Zone12:
+                    case ZoneTypes.Zone1And2:
                         myZone1.Value = true;
                         myZone2.Value = true;
                         break;

@@ -155,7 +155,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
             if (notGroupableItems.Any())
             {
-                MeldaRoError.Throw(ErrorTypes.GroupLogicContainsFacetItems,
+                MeldaRoError.Throw(ErrorTypes.GroupingErrorText,
                     string.Join("\n", notGroupableItems.Select(item => item.Name)));
             }
         }
@@ -310,7 +310,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             List<IConfigurationItemLogic> itemsThatCanBeGrouped = new List<IConfigurationItemLogic>();
             itemsThatCanBeGrouped.AddRange(
                 itemCollection
-                    .OfType<ILogicItemWithSize>().Where(item => item.CanAddToLogicPage(isGroup: true, isPasted: false) == null).ToList());
+                    .OfType<ILogicItemWithSize>().Where(item => item.CanAddToLogicPage(isGroupLogicPage: true, isAdded: false) == null).ToList());
             itemsThatCanBeGrouped.AddRange(itemCollection.OfType<IConnection>()
                 .Where(
                     connection =>

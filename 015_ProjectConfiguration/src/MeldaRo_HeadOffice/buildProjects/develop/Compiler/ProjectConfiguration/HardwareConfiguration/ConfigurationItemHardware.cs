@@ -352,7 +352,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration {
                 Station.AddOutputs(myLogicItemOutputs);
             }
 
-            ProjectRegistry.Register(this, ViewType.CrcItems);
+            ProjectRegistry.Register(this, ViewType.Hardware);
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration {
                 item.RemoveConfigurationItemOnAllLogicPages();
             }
 
-            ProjectRegistry.Remove(this, ViewType.CrcItems);
+            ProjectRegistry.Remove(this, ViewType.Hardware);
         }
 
         /// <summary>

@@ -13,8 +13,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         /// </summary>
         public EdgeDetectViewModel()
         {
-            AddInput("PortInput", enabled: true);
-            AddOutput("PortEdgeDetected", enabled: true);
+            AddInput("PortInput", isEnabled: true);
+            AddOutput("PortEdgeDetected", isEnabled: true);
 
             OnNumberOfIOsChanged();
             SetTreeIcon();
@@ -44,15 +44,15 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         {
             switch (TargetConfig.Mode)
             {
-                case EdgeDetectConfig.EdgeDetectModes.RisingEdgeDetect:
+                case EdgeDetectConfig.EdgeDetectModes.Positive:
                     TreeIcon = "FBlockEdgeRisingColored";
                     break;
 
-                case EdgeDetectConfig.EdgeDetectModes.FallingEdgeDetect:
+                case EdgeDetectConfig.EdgeDetectModes.Negative:
                     TreeIcon = "FBlockEdgeFallingColored";
                     break;
 
-                case EdgeDetectConfig.EdgeDetectModes.BothEdgeDetect:
+                case EdgeDetectConfig.EdgeDetectModes.PositiveAndNegative:
                     TreeIcon = "FBlockEdgeColored";
                     break;
 

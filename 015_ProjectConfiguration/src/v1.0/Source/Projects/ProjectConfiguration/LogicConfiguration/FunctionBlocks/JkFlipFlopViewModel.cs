@@ -12,9 +12,9 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         /// </summary>
         public JkFlipFlopViewModel()
         {
-            AddInput("PortInputJ", enabled: true, originalXamlName: "PortFlipFlopJ");
-            AddInput("PortClockInput", enabled: true, originalXamlName: "PortRisingEdge");
-            AddInput("PortInputK", enabled: true, originalXamlName: "PortFlipFlopK");
+            AddInput("PortInputJ", isEnabled: true, icon: "PortFlipFlopJ");
+            AddInput("PortClockInput", isEnabled: true, icon: "PortRisingEdge");
+            AddInput("PortInputK", isEnabled: true, icon: "PortFlipFlopK");
             AddOutput("PortQ", true, "PortFlipFlopQOut", false);
             AddOutput("PortnQ", true, "PortFlipFlopNotQOut", false);
             OnNumberOfIOsChanged();

@@ -22,7 +22,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         {
             myPortReducer = new EquivalentPortReducer(this, true, 0, int.MaxValue, 0, ChangeConnectedPorts);
 
-            AddInput("PortInput1", enabled: true);
+            AddInput("PortInput1", isEnabled: true);
             AddInput("PortInput2");
             AddInput("PortInput3");
             AddInput("PortInput4");
@@ -30,7 +30,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             AddInput("PortInput6");
             AddInput("PortInput7");
             AddInput("PortInput8");
-            AddOutput("PortOutput1", enabled: true);
+            AddOutput("PortOutput1", isEnabled: true);
             AddOutput("PortOutput2");
             AddOutput("PortOutput3");
             AddOutput("PortOutput4");
@@ -52,7 +52,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
                     var index = i; // this is important. you can't use a loop variable in the anonymous method
                     if (Project.CurrentProject.AvailableLogMessages.FirstOrDefault(a => a.Number - 1 == TargetConfig.LogMessages[index]) == null)
                     {
-                        errors |= FunctionBlockErrorTypes.InvalidLogMessage;
+                        errors |= FunctionBlockErrorTypes.LogMessageIsEmpty;
                     }
                 }
                 return errors;

@@ -14,13 +14,13 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         /// </summary>
         public MultipleTwoHandViewModel()
         {
-            AddInput("PortTwohand1", enabled: true);
-            AddInput("PortTwohand2", enabled: true);
+            AddInput("PortTwohand1", isEnabled: true);
+            AddInput("PortTwohand2", isEnabled: true);
             AddInput("PortTwohand3");
             AddInput("PortEnableCondition1");
             AddInput("PortEnableCondition2");
-            AddInput("PortCycleRequest", enabled: true);
-            AddOutput("PortEnable", enabled: true);
+            AddInput("PortCycleRequest", isEnabled: true);
+            AddOutput("PortEnable", isEnabled: true);
             OnNumberOfIOsChanged();
         }
 

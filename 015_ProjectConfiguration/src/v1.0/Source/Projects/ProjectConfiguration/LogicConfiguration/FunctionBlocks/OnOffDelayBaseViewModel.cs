@@ -16,8 +16,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         /// <summary> Derived classes can have different numbers of inputs and outputs </summary>
         protected OnOffDelayBaseViewModel(uint numberOfInputs, uint numberOfOutputs)
         {
-            AddInput("PortInput", enabled: true);
-            AddOutput("PortEnable", enabled: true);
+            AddInput("PortInput", isEnabled: true);
+            AddOutput("PortEnable", isEnabled: true);
             OnNumberOfIOsChanged();
 
             LogicPage.Station.Compiler.AddPropertyChangedHandler("CpuCycleTime", OnCpuCycleTimeChanged);

@@ -19,15 +19,15 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         {
             myPortReducer = new EquivalentPortReducer(this, false, 0, int.MaxValue, 0, null);
 
-            AddInput("PortInput1", enabled: true);
-            AddInput("PortInput2", enabled: true);
+            AddInput("PortInput1", isEnabled: true);
+            AddInput("PortInput2", isEnabled: true);
             AddInput("PortInput3");
             AddInput("PortInput4");
             AddInput("PortInput5");
             AddInput("PortInput6");
             AddInput("PortInput7");
             AddInput("PortInput8");
-            AddOutput("PortOutput", enabled: true);
+            AddOutput("PortOutput", isEnabled: true);
             OnNumberOfIOsChanged();
         }
 
