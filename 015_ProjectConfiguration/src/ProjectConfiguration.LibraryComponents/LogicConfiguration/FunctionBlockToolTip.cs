@@ -144,7 +144,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 var customServiceProperty = TryGetCustomAttribute<DisplayTypeAttribute>(propertyInfo);
                 if (customServiceProperty != null)
                 {
-                    var loc = LocalizationManager.GetService(propertyInfo.Module.Assembly.FullName);
+                    var loc = LocalizationManager.GetService(propertyInfo.Module.Assembly.GetName().Name);
 
                     var category = listCategory ?? TryGetCustomAttribute<DisplayCategoryAttribute>(propertyInfo);
                     if (category != null && category.DisplayIndex != 1)
