@@ -34,7 +34,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         public FastShutOffViewModel()
             : base(8)
         {
-            AddInput("PortInput1", isInvertible: false);
+            AddInput("PortInput1", isEnabled: false);
             AddInput("PortInput2", false, isInvertible: false);
             AddInput("PortInput3", false, isInvertible: false);
             AddInput("PortInput4", false, isInvertible: false);
@@ -42,7 +42,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             AddInput("PortInput6", false, isInvertible: false);
             AddInput("PortInput7", false, isInvertible: false);
             AddInput("PortInput8", false, isInvertible: false);
-            AddOutput("PortStatus", isInvertible: false);
+            AddOutput("PortStatus", isEnabled: false);
             OnNumberOfIOsChanged();
         }
 
@@ -125,7 +125,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         /// </summary>
         public FastShutOffBypassViewModel() : base(BypassIndex)
         {
-            AddInput("PortInput1", isInvertible: false);
+            AddInput("PortInput1", isEnabled: false);
             AddInput("PortInput2", false, isInvertible: false);
             AddInput("PortInput3", false, isInvertible: false);
             AddInput("PortInput4", false, isInvertible: false);
@@ -134,7 +134,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             AddInput("PortInput7", false, isInvertible: false);
             AddInput("Bypass", true, "PortBypass");
 
-            AddOutput("PortStatus", isInvertible: false);
+            AddOutput("PortStatus", isEnabled: false);
             OnNumberOfIOsChanged();
         }
 
