@@ -36,17 +36,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
         protected override void ModifyHardwareIfNeeded(ICreatedRepositoryItem target)
         {
-            var inputHardware = target as ConfigurationItemInputHardware;
-            if (inputHardware != null)
-            {
-                inputHardware.IsTestOutputVisible = inputHardware.IsTestable;
-            }
-
-            var outputHardware = target as ConfigurationItemOutputHardware;
-            if (outputHardware != null)
-            {
-                outputHardware.IsTestPulsesVisible = true;
-            }
+            ShowTestSettings(target);
         }
 
         protected override void CalculateTargetConfigurationTestOutput(uint index, TestOutputConfiguration testOutputConfiguration)

@@ -315,12 +315,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
         /// <param name="target">the configuration item</param>
         protected override void ModifyHardwareIfNeeded(ICreatedRepositoryItem target)
         {
-            var cpuInputHardware = target as ConfigurationItemInputHardware;
-            if (cpuInputHardware != null)
-                cpuInputHardware.IsTestOutputVisible = cpuInputHardware.IsTestable;
-            var cpuOutputHardware = target as ConfigurationItemOutputHardware;
-            if (cpuOutputHardware != null)
-                cpuOutputHardware.IsTestPulsesVisible = true;
+            ShowTestSettings(target);
         }
 
         protected override uint TargetConfigurationPhysicalTestOutputs => 4u;

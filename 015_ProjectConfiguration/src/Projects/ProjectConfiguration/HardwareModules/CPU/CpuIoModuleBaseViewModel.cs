@@ -618,6 +618,19 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 		{
 		}
 
+		/// <summary>
+		/// On a module with test outputs, an input shows its test output setting if it is testable and an output its test pulses.
+		/// </summary>
+		protected static void ShowTestSettings(ICreatedRepositoryItem target)
+		{
+			var inputHardware = target as ConfigurationItemInputHardware;
+			if (inputHardware != null)
+				inputHardware.IsTestOutputVisible = inputHardware.IsTestable;
+			var outputHardware = target as ConfigurationItemOutputHardware;
+			if (outputHardware != null)
+				outputHardware.IsTestPulsesVisible = true;
+		}
+
 		public abstract void OnTestParameterChanged();
 
 		public virtual void RemoveConfigurationItemsFromHardwareModule(IConfigurationItemIoContainer target)
