@@ -50,7 +50,7 @@ namespace MeldaRo.Tools
 
         public static ProjectFile FromConfiguration(XElement configuration)
         {
-            return new ProjectFile(Encoding.UTF8.GetBytes(configuration.ToString(SaveOptions.DisableFormatting)), configuration);
+            return new ProjectFile(GetContent(configuration), configuration);
         }
 
         /// <exception cref="MeldaRoError">The content is not a project file of this format, or its hash does not match.</exception>
@@ -86,7 +86,7 @@ namespace MeldaRo.Tools
 
         public static byte[] GetHash(XElement configuration)
         {
-            return ComputeHash(Encoding.UTF8.GetBytes(configuration.ToString(SaveOptions.DisableFormatting)));
+            return ComputeHash(GetContent(configuration));
         }
 
         public byte[] GetBinaryContent()
@@ -124,6 +124,12 @@ namespace MeldaRo.Tools
                     stream.Write(content, 0, content.Length);
                 }
             }
+        }
+
+        // The configuration XML as it is hashed and stored: UTF-8, without formatting.
+        private static byte[] GetContent(XElement configuration)
+        {
+            return Encoding.UTF8.GetBytes(configuration.ToString(SaveOptions.DisableFormatting));
         }
 
         private static byte[] ComputeHash(byte[] content)
