@@ -23,6 +23,22 @@ namespace MeldaRo.Simulation
 		private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 		private readonly MultiValueDictionary<ulong, IIoPinIsActiveViewModel> myPortMapping;
 
+		/// <summary>
+		///     Maps the port view models to their io pins; the logic analyzer records all of them.
+		/// </summary>
+		public StateDispatcher( IEnumerable<IIoPinIsActiveViewModel> ports )
+		{
+			this.myPortMapping = new MultiValueDictionary<ulong, IIoPinIsActiveViewModel>();
+			this.MappedPorts = new List<IIoPinIsActiveViewModel>();
+
+			foreach ( var port in ports )
+			{
+				this.AddIoPin( port );
+			}
+
+			this.LogicAnalyzer = new LogicAnalyzer( this );
+		}
+
 		public List<IIoPinIsActiveViewModel> MappedPorts { get; }
 
 		public LogicAnalyzer LogicAnalyzer { get; }
