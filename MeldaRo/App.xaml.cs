@@ -1,5 +1,8 @@
 using System.Windows;
 using MeldaRo.Global.Contracts;
+using MeldaRo.Global.Contracts.GUI.Extensions;
+using MeldaRo.Gui;
+using MeldaRo.Gui.Views.Dialog;
 using MeldaRo.Localization;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
@@ -10,7 +13,7 @@ namespace MeldaRo
 {
     /// <summary>
     /// The start of MeldaRo: registers the services that the parts fetch with <see cref="Locator.GetService{T}"/>,
-    /// takes the user's settings and shows the main window.
+    /// takes the user's settings, opens the project given on the command line and shows the main window.
     /// </summary>
     public partial class App
     {
@@ -32,16 +35,28 @@ namespace MeldaRo
             var distributor = new StatusMessageDistributor();
             distributor.RegisterClient(new LoggerBridge());
             Locator.RegisterService<IStatusMessageDistributor>(distributor);
+            var dialogs = new GuiDialogs();
+            Locator.RegisterService<IDialogFactory>(dialogs);
+            MeldaRoError.ShowEvent += (error, details) => dialogs.ShowMsgBox(error.Description, error.Category, MessageBoxButton.OK,
+                error.Severity == MeldaRoError.Severities.Warning ? MessageBoxImage.Warning : MessageBoxImage.Error, details ?? string.Empty);
+            MsgBox.ShowMessage = true;
             var repository = new Repository();
             Locator.RegisterService<IRepository>(repository);
             repository.AddFilter();
 
+            if (e.Args.Length > 0)
+            {
+                GuiData.Instance.LoadProject(e.Args[0], false);
+            }
+
             MainWindow = new MainWindow();
             MainWindow.Show();
+            GlobalCommandHandler.RegisterGlobalCommands();
         }
 
         protected override void OnExit(ExitEventArgs e)
         {
+            GuiData.Instance.Settings.Connection.IsSimulating = false;
             UserConfiguration.Instance.SaveRegistry();
             Logger.Info("MeldaRo ends");
             base.OnExit(e);

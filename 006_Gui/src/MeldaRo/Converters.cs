@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using MeldaRo.ObjectRepository;
-using MeldaRo.ObjectRepository.Base;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.Tools.Safe;
@@ -52,7 +51,7 @@ namespace MeldaRo.Gui.MainViews
 		{
 			switch ((BaseType)value)
 			{
-				case BaseType.BasicLogic:
+				case BaseType.FunctionBlock:
 					return "FBlockANDColored";
 				case BaseType.CanDeviceCo:
 					return "HardwareCOP2EN";

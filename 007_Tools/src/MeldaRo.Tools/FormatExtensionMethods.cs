@@ -13,6 +13,12 @@ namespace MeldaRo.Tools
             return builder.AppendFormat(format, args).AppendLine();
         }
 
+        /// <summary>The bytes as one hexadecimal text without separators.</summary>
+        public static string AsHexString(this byte[] data)
+        {
+            return BitConverter.ToString(data).Replace("-", string.Empty);
+        }
+
         /// <summary>True when the two values differ by no more than <paramref name="tolerance"/>.</summary>
         public static bool AboutEquals(this double value, double other, double tolerance = 0.001)
         {

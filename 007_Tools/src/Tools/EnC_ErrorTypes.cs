@@ -225,6 +225,11 @@ namespace MeldaRo.Tools
         /// </summary>
         TargetProjectIncorrect = 0x1020000B,
 
+        /// <summary>
+        /// Die Verifizierung ist wegen eines Fehlers beim Lesen des Projektes vom Gerät fehlgeschlagen
+        /// </summary>
+        VerifyException = 0x1020000C,
+
 
         #endregion
 
@@ -489,6 +494,16 @@ namespace MeldaRo.Tools
         /// Meldung, dass die Sprungmarken einen Zirkelbezug aufweisen
         /// </summary>
         GroupJumplabelCircularReference = 0x1400000D,
+
+        /// <summary>
+        /// A group logic page could not be dispersed.
+        /// </summary>
+        CircuitPageDisperseGroup = 0x1400000E,
+
+        /// <summary>
+        /// The state of an item was to be changed while the simulation does not run live.
+        /// </summary>
+        Simulation__NotInDebugModeSimulation = 0x1400000F,
         #endregion
 
         #region Berichtserzeugung

@@ -1,4 +1,6 @@
 using System;
+using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.Target.Sdo;
 
 namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 {
@@ -29,6 +31,24 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
         {
             ModuleVersion version;
             return Enum.TryParse(versionCode, out version) ? version : current;
+        }
+
+        /// <summary>Gets the hardware version of the CPU that reported this version code.</summary>
+        public static ModuleVersion GetCpuBuildRevison(this ModuleVersionCode versionCode)
+        {
+            return (ModuleVersion)versionCode.ModuleMajorVersion;
+        }
+
+        /// <summary>True when a CPU of this version code runs a project made for a CPU of <paramref name="projectVersion" /> (same or newer hardware).</summary>
+        public static bool IsProjectCompatible(this ModuleVersionCode versionCode, ModuleVersion projectVersion)
+        {
+            return versionCode.GetCpuBuildRevison() >= projectVersion;
+        }
+
+        /// <summary>True when a CPU of this construction level runs a project made for <paramref name="projectCpu" /> (same or newer hardware).</summary>
+        public static bool IsProjectCompatible(this ModuleVersionCodeExtended versionCode, IHardwareModule projectCpu)
+        {
+            return GetFromString(ModuleVersion.Unknown, versionCode.ConstructionLevel.MajorVersion) >= projectCpu.Version;
         }
     }
 }

@@ -1,5 +1,8 @@
 // Stand-in for ComponentOne C1.WPF.C1Chart (no package registry serves ComponentOne), written from its callers in
-// 006 (LogicAnalyzerUserControl, TimeInMsToDateConverter) and 004. It keeps the settings; it draws no chart.
+// 006 (LogicAnalyzerUserControl, TimeInMsToDateConverter, LogicAnalyzerViewModel) and 004. It keeps the settings and
+// the data series; it draws no chart.
+using System.Collections;
+using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
@@ -23,6 +26,8 @@ namespace C1.WPF.C1Chart
 
         public ChartView View { get; } = new ChartView();
 
+        public ChartData Data { get; } = new ChartData();
+
         public void BeginUpdate()
         {
         }
@@ -30,6 +35,25 @@ namespace C1.WPF.C1Chart
         public void EndUpdate()
         {
         }
+    }
+
+    public class ChartData
+    {
+        public ObservableCollection<DataSeries> Children { get; } = new ObservableCollection<DataSeries>();
+    }
+
+    /// <summary>A series of values shown in the chart under its label.</summary>
+    public class DataSeries
+    {
+        public string Label { get; set; }
+
+        public IEnumerable ValuesSource { get; set; }
+    }
+
+    /// <summary>A series of values with their own x values.</summary>
+    public class XYDataSeries : DataSeries
+    {
+        public IEnumerable XValuesSource { get; set; }
     }
 
     public class ChartView

@@ -1,11 +1,14 @@
-// Stand-in for Xceed.Wpf.AvalonDock.Layout.LayoutContent and LayoutDocument (no package registry serves Xceed
-// AvalonDock), written from their callers in 006 (LogicNavigationAreaItem, OverviewNavigationAreaItem,
-// LogicPageLayoutDocument): a document with a title, an id and content that tells of its changes and of its closing.
+// Stand-in for Xceed.Wpf.AvalonDock.Layout.LayoutContent, LayoutDocument and LayoutAnchorable (no package registry
+// serves Xceed AvalonDock), written from their callers in 006 (navigation items, DockSettings,
+// LogicPageLayoutDocument, MainDockableView.xaml): content with a title and an id in a pane, that can be activated,
+// shown and closed, and tells of its changes and of its closing.
 using System.ComponentModel;
+using System.Windows.Markup;
 
 namespace Xceed.Wpf.AvalonDock.Layout
 {
-    public abstract class LayoutContent : INotifyPropertyChanged
+    [ContentProperty("Content")]
+    public abstract class LayoutContent : LayoutElement, INotifyPropertyChanged
     {
         private string myTitle;
 
@@ -27,9 +30,35 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
         public bool IsSelected { get; set; }
 
+        public bool IsActive
+        {
+            get { return Root != null && Root.ActiveContent == this; }
+            set
+            {
+                IsSelected = value;
+                if (value && Root != null)
+                {
+                    Root.ActiveContent = this;
+                }
+            }
+        }
+
         public void Close()
         {
-            OnClosing(new CancelEventArgs());
+            var args = new CancelEventArgs();
+            OnClosing(args);
+            if (args.Cancel)
+            {
+                return;
+            }
+
+            LayoutRoot root = Root;
+            (Parent as LayoutDocumentPane)?.RemoveChild(this);
+            Parent = null;
+            if (this is LayoutDocument document)
+            {
+                root?.Manager?.OnDocumentClosed(document);
+            }
         }
 
         protected virtual void OnClosing(CancelEventArgs args)
@@ -44,5 +73,15 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public class LayoutDocument : LayoutContent
     {
+    }
+
+    public class LayoutAnchorable : LayoutContent
+    {
+        public bool IsVisible { get; private set; } = true;
+
+        public void Show()
+        {
+            IsVisible = true;
+        }
     }
 }

@@ -109,7 +109,7 @@ namespace MeldaRo.Gui.Communication
 
         public void OnGetBlob(SdoTypes sdoType, byte[] binaryData, BlobMetaData metaData)
         {
-            if (SdoTypes.ProjectChecksum == sdoType)
+            if (SdoTypes.ProjectConfig == sdoType)
             {
                 switch (CurrentActivity)
                 {
@@ -197,7 +197,7 @@ namespace MeldaRo.Gui.Communication
 
                     if (!isVerifyInSync)
                     {
-                        TerminateCommunication(ErrorTypes.ConfigPasswordInvalid);
+                        TerminateCommunication(ErrorTypes.ProjectDownloadVerifyMismatch);
                     }
                     else
                     {
@@ -226,7 +226,7 @@ namespace MeldaRo.Gui.Communication
                         }
                         else
                         {
-                            ErrorTypes.ProjectNotDownloaded.Show();
+                            ErrorTypes.ProjectDownloadInvalidProject.Show();
                         }
                     }
 
@@ -239,7 +239,7 @@ namespace MeldaRo.Gui.Communication
 
                     if (!LastOperatingState.IsHardwareMatching())
                     {
-                        ErrorTypes.StationModulesNotMatchingConfig.Show();
+                        ErrorTypes.ProjectDownloadHardwareNotMatching.Show();
                     }
                     break;
                 // ReSharper disable RedundantCaseLabel
@@ -312,7 +312,7 @@ namespace MeldaRo.Gui.Communication
                 }
                 else if (IsReconnect)
                 {
-                    TerminateCommunication(ErrorTypes.DifferentProjects);
+                    TerminateCommunication(ErrorTypes.ProjectSyncFailed);
                 }
                 else
                 {
@@ -327,7 +327,7 @@ namespace MeldaRo.Gui.Communication
 
                 if (IsReconnect)
                 {
-                    TerminateCommunication(Project.CurrentProject.ProjectChecker.WasInvalid ? ErrorTypes.ProjectInvalid : ErrorTypes.DifferentProjects);
+                    TerminateCommunication(Project.CurrentProject.ProjectChecker.WasInvalid ? ErrorTypes.ProjectDownloadInvalidProject : ErrorTypes.ProjectSyncFailed);
                 }
                 else
                 {
@@ -364,7 +364,7 @@ namespace MeldaRo.Gui.Communication
                 {
                     Logger.Error("Verification failed due to different checksums, host-CRC = 0x{0:X08}, target-CRC-from-file = 0x{1:X08}.",
                         myVerifyData.CrcTarget, projectFile.VerifiedToken.Crc);
-                    AbortVerify(MeldaRoError.Create(ErrorTypes.CrcInvalid, myVerifyData.CrcTarget, projectFile.VerifiedToken.Crc));
+                    AbortVerify(MeldaRoError.Create(ErrorTypes.VerifyFailureReasonCrc, myVerifyData.CrcTarget, projectFile.VerifiedToken.Crc));
                 }
             }
             catch (Exception ex)
@@ -498,7 +498,7 @@ namespace MeldaRo.Gui.Communication
             if (myVerifyData.VerifyTimeout.IsElapsed)
             {
                 Logger.Error("Verification timeout elapsed, state-flags = 0x{0:X} ({0}), verify: {1}.", operatingState.StatusSystem, myVerifyData);
-                AbortVerify(ErrorTypes.VerifyTimeout);
+                AbortVerify(ErrorTypes.VerifyFailureReasonTimeout);
             }
             else if (myVerifyData.CheckSuccess(operatingState))
             {
@@ -510,7 +510,7 @@ namespace MeldaRo.Gui.Communication
             else if (operatingState.IsVerifyError())
             {
                 Logger.Error("Target reports a verify error, state-flags = 0x{0:X} ({0}), verify: {1}.", operatingState.StatusSystem, myVerifyData);
-                AbortVerify(ErrorTypes.VerifyError);
+                AbortVerify(ErrorTypes.VerifyFailureReasonVerifyError);
             }
         }
 

@@ -12,6 +12,7 @@ using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Resources;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.Tools;
+using Resource = MeldaRo.Gui.Resources.Resource;
 
 namespace MeldaRo.Gui.Communication
 {
@@ -51,7 +52,7 @@ namespace MeldaRo.Gui.Communication
 
 						CommunicationUtil.HandleError(error);
 
-						this.myLastError = ErrorTypes.Ok;
+						this.myLastError = ErrorTypes.NoError;
 					}
 
 					this.myActivities.OnErrorOccured(error);
@@ -67,12 +68,12 @@ namespace MeldaRo.Gui.Communication
 				{
 					switch (sdoType)
 					{
-						case SdoTypes.NETWORK_CONFIG:
+						case SdoTypes.CommunicationConfig:
 							this.myStation.SetNetworkConfiguration(Encoding.UTF8.GetString(binaryData));
 
 							break;
-						case SdoTypes.DIA_ID_BASESYSTEM_1:
-						case SdoTypes.DIA_ID_BASESYSTEM_2:
+						case SdoTypes.DiagnosisDataFull:
+						case SdoTypes.DiagnosisDataIncremental:
 							this.myCommunication.DiagnosisUpdateTime = DateTime.Now.ToString("H:mm:ss");
 							Logger.Info("Received Diagnostic data, type: {0}", sdoType);
 							foreach (var line in Encoding.UTF8.GetString(binaryData).Split(new[] {"\r\n"}, StringSplitOptions.None))
@@ -138,7 +139,7 @@ namespace MeldaRo.Gui.Communication
 					if (!login.UserRights.ReadTarget)
 					{
 						this.myStation.Communication.Dispose();
-						MeldaRoError.Create(ErrorTypes.UserRightsMissingReadTarget).Show();
+						MeldaRoError.Create(ErrorTypes.ConnectionCutDueToUserRights).Show();
 					}
 				}));
 			}
@@ -228,8 +229,8 @@ namespace MeldaRo.Gui.Communication
 
 					if (moduleIndex == 0)
 					{
-						GuiData.Instance.Project.CurrentStation.NetworkConfiguration.HasCpuNetwork = moduleTypeCode.ModuleType == Global.Contracts.ModuleTypes.Cpu01 ||
-						                                                                            moduleTypeCode.ModuleType == Global.Contracts.ModuleTypes.Cpu02;
+						GuiData.Instance.Project.CurrentStation.NetworkConfiguration.HasCpuNetwork = moduleTypeCode.ModuleType == Global.Contracts.ModuleTypes.CpuWithEthernet ||
+						                                                                            moduleTypeCode.ModuleType == Global.Contracts.ModuleTypes.CpuWithEthernetAndIndustrialIp;
 					}
 				}));
 			}
@@ -309,12 +310,12 @@ namespace MeldaRo.Gui.Communication
 				{
 					Logger.Info("New communication state: {0}", state);
 
-					if (StateTypes.Closed == state)
+					if (StateTypes.ConnectionTerminated == state)
 					{
 						GuiData.Instance.Settings.TargetBusyIndicator.Hide();
 					}
 
-					this.myCommunication.IsConnected = state == StateTypes.Opened;
+					this.myCommunication.IsConnected = state == StateTypes.ConnectionEstablished;
 				}));
 			}
 		}

@@ -1,5 +1,3 @@
-using DORTELIN.XControls.XCore;
-using DORTELIN.XControls.XWarnings;
 using NLog;
 using MeldaRo.Global.Contracts;
 using MeldaRo.ObjectRepository.Interfaces;

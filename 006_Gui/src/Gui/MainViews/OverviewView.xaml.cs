@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Input;
 using DORTELIN.XControls;
-using MeldaRo.Gui.Controls;
 using MeldaRo.Localization;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;

@@ -27,6 +27,7 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.Tools.Safe;
+using EnumConverter = MeldaRo.Gui.Tools.Converters.EnumConverter;
 
 namespace MeldaRo.Gui.PropertyViews
 {
@@ -201,9 +202,21 @@ namespace MeldaRo.Gui.PropertyViews
             switch (attribute.DisplayType)
             {
                 case DisplayTypes.CheckBox:
+                case DisplayTypes.Checkbox:
+                case DisplayTypes.Bool:
+                case DisplayTypes.BoolCheckBox:
+                case DisplayTypes.Boolean:
                     setControl = SetCheckBox(propertyInfo, attribute, createBindingName);
                     break;
                 case DisplayTypes.DisplayText:
+                case DisplayTypes.Text:
+                case DisplayTypes.String:
+                case DisplayTypes.TextBlock:
+                case DisplayTypes.TextBoxReadOnly:
+                case DisplayTypes.TextReadOnly:
+                case DisplayTypes.ReadOnlyString:
+                case DisplayTypes.InfoText:
+                case DisplayTypes.Label:
                     setControl = SetDisplayText(propertyInfo, createBindingName);
                     break;
                 case DisplayTypes.TextBox:
@@ -221,33 +234,72 @@ namespace MeldaRo.Gui.PropertyViews
                         });
                     break;
                 case DisplayTypes.Button:
+                case DisplayTypes.Command:
+                case DisplayTypes.Hyperlink:
+                case DisplayTypes.ButtonWithStringParameter:
                     setControl = SetButton(propertyInfo, attribute, localizationService, createBindingName);
                     break;
                 case DisplayTypes.ComboBox:
+                case DisplayTypes.Combobox:
+                case DisplayTypes.ComboBoxEnum:
+                case DisplayTypes.Enum:
+                case DisplayTypes.EnumComboBox:
+                case DisplayTypes.EnumItem:
+                case DisplayTypes.CustomIntComboBox:
+                case DisplayTypes.ConfigurationItemList:
+                case DisplayTypes.SingleSelect:
+                case DisplayTypes.DesignableDropDown:
                     setControl = SetComboBox(propertyInfo, attribute, localizationService, createBindingName, ref toolTipBinding);
                     break;
                 case DisplayTypes.NumericalComboBox:
                     setControl = SetNumericalComboBox(propertyInfo, attribute, createBindingName);
                     break;
                 case DisplayTypes.DecimalNumericalControl:
+                case DisplayTypes.FloatingPointValue:
                     setControl = SetDecimalNumericalBox(propertyInfo, attribute, createBindingName);
                     break;
                 case DisplayTypes.NumericalControl:
+                case DisplayTypes.Integer:
+                case DisplayTypes.Int:
+                case DisplayTypes.IntegerUpDown:
+                case DisplayTypes.Int16Slider:
+                case DisplayTypes.IntSlider:
+                case DisplayTypes.Numeric:
+                case DisplayTypes.NumericAxis:
+                case DisplayTypes.Number:
+                case DisplayTypes.NumberBox:
+                case DisplayTypes.PositiveInteger:
+                case DisplayTypes.Slider:
+                case DisplayTypes.SliderSpinner:
+                case DisplayTypes.Spinner:
+                case DisplayTypes.Time:
+                case DisplayTypes.TimeDisplay:
+                case DisplayTypes.DurationNumberBox:
                     setControl = SetNumericalBox(propertyInfo, attribute, createBindingName);
                     break;
                 case DisplayTypes.ExtendedItemList:
+                case DisplayTypes.ListView:
+                case DisplayTypes.Link:
+                case DisplayTypes.IO:
+                case DisplayTypes.ComboboxToList:
+                case DisplayTypes.Object:
                     setControl = new ItemCollectionPropertyControl();
                     setControl.SetBinding(
                         FrameworkElement.DataContextProperty,
                         new Binding(createBindingName(propertyInfo.Name)));
                     break;
                 case DisplayTypes.ItemLink:
+                case DisplayTypes.ComboBoxReference:
+                case DisplayTypes.GotoTarget:
+                case DisplayTypes.TreeViewReference:
+                case DisplayTypes.LogicPageItemList:
                     setControl = new ItemLinkPropertyControl();
                     setControl.SetBinding(
                         FrameworkElement.DataContextProperty,
                         new Binding(createBindingName(propertyInfo.Name)));
                     break;
                 case DisplayTypes.LogMessageBox:
+                case DisplayTypes.LogMessage:
                     setControl = new LogMessageBox();
                     var logMessagebinding = new Binding(createBindingName(propertyInfo.Name))
                     {
@@ -257,6 +309,9 @@ namespace MeldaRo.Gui.PropertyViews
                     setControl.SetBinding(LogMessageBox.LogMessageIdProperty, logMessagebinding);
                     break;
                 case DisplayTypes.DataByteList:
+                case DisplayTypes.DisplayCheckbox:
+                case DisplayTypes.GatewayDataBitsViewer:
+                case DisplayTypes.LargeReadOnlyDynamicList:
                     var dataBytesPropertyControl = new DataBytesPropertyControl();
                     dataBytesPropertyControl.SetBinding(
                         DataBytesPropertyControl.DataBitsProperty,
@@ -264,6 +319,7 @@ namespace MeldaRo.Gui.PropertyViews
                     setControl = dataBytesPropertyControl;
                     break;
                 case DisplayTypes.PortNames:
+                case DisplayTypes.Collection when typeof(IEnumerable<ProjectConfiguration.LogicConfiguration.Ports.PortBase>).IsAssignableFrom(propertyInfo.PropertyType):
                     var portsPropertyControl = new PortsPropertyControl();
                     portsPropertyControl.SetBinding(
                         FrameworkElement.DataContextProperty,
@@ -271,6 +327,7 @@ namespace MeldaRo.Gui.PropertyViews
                     setControl = portsPropertyControl;
                     break;
                 case DisplayTypes.PortZones:
+                case DisplayTypes.Collection:
                     var portZonePropertyControl = new PortZonePropertyControl();
                     portZonePropertyControl.SetBinding(
                         FrameworkElement.DataContextProperty,
@@ -278,6 +335,7 @@ namespace MeldaRo.Gui.PropertyViews
                     setControl = portZonePropertyControl;
                     break;
                 case DisplayTypes.ProcessTags:
+                case DisplayTypes.ArrayList:
                     var tagNamesPropertyControl = new TagNamesPropertyControl();
                     tagNamesPropertyControl.SetBinding(
                         FrameworkElement.DataContextProperty,
@@ -326,7 +384,12 @@ namespace MeldaRo.Gui.PropertyViews
             if (attribute.DisplayType == DisplayTypes.DataByteList ||
                 attribute.DisplayType == DisplayTypes.PortNames ||
                 attribute.DisplayType == DisplayTypes.PortZones ||
-                attribute.DisplayType == DisplayTypes.ProcessTags)
+                attribute.DisplayType == DisplayTypes.ProcessTags ||
+                attribute.DisplayType == DisplayTypes.DisplayCheckbox ||
+                attribute.DisplayType == DisplayTypes.GatewayDataBitsViewer ||
+                attribute.DisplayType == DisplayTypes.LargeReadOnlyDynamicList ||
+                attribute.DisplayType == DisplayTypes.Collection ||
+                attribute.DisplayType == DisplayTypes.ArrayList)
             {
                 returnvalue = setControl;
             }

@@ -2,8 +2,8 @@ namespace MeldaRo.Gui.ViewModels {
     using ReportGenerator.Interfaces;
     using System;
     using System.Collections.Generic;
-    using Tools;
-    using Tools.Safe;
+    using MeldaRo.Tools;
+    using MeldaRo.Tools.Safe;
 
     public sealed class ReportChapters {
         private class StringComparisonFilter : IFilter<ReportChapterEntry> {
@@ -25,16 +25,16 @@ namespace MeldaRo.Gui.ViewModels {
 
             public FilterStatus Check(ReportChapterEntry item)
             {
-                FilterStatus status = FilterStatus.Visible;
+                FilterStatus status = FilterStatus.Checked;
                 if (!string.IsNullOrEmpty(FilterText))
                 {
                     if (item.Entry.IndexOf(FilterText, StringComparison.OrdinalIgnoreCase) >= 0)
                     {
-                        status = FilterStatus.VisibleAndExpanded;
+                        status = FilterStatus.CheckedAll;
                     }
                     else
                     {
-                        status = FilterStatus.Hidden;
+                        status = FilterStatus.NotChecked;
                     }
                 }
                 return status;

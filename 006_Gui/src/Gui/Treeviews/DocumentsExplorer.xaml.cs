@@ -97,7 +97,7 @@ namespace MeldaRo.Gui.TreeViews
                 {
                         GetSelectedLogicPages().ForEach(page => page.ShowPage = false);
                         ClearPageSelection();
-                        GuiData.Instance.Settings.Dock.AreaNavigationData.FirstOrDefault(navigationItem => navigationItem.ViewType == ViewType.PageEditor)?.OnActivation();
+                        GuiData.Instance.Settings.Dock.AreaNavigationData.FirstOrDefault(navigationItem => navigationItem.ViewType == ViewType.Logic)?.OnActivation();
                 },
                 s => GetSelectedLogicPages().Any(page => page.ShowPage)
             );

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DORTELIN.XControls;
 using MeldaRo.Communication;
-using MeldaRo.Communication.Base;
-using MeldaRo.Gui.Base;
-using MeldaRo.Gui.Controls;
 using MeldaRo.Gui.Views.Dialog;
 using MeldaRo.Localization;
 using MeldaRo.ObjectRepository;
@@ -21,6 +18,8 @@ namespace MeldaRo.Gui.Views
 		public HeaderConnectionView()
 		{
 			InitializeComponent();
+			DataContext = GuiData.Instance.CurrentCommunication;
+			mySelectionList.ItemsSource = GuiData.Instance.CommunicationManager.AvailableStations;
 			GuiData.Instance.CommunicationManager.OnAsyncUpdateFinished += (s, e) =>
 			{
 				myRefreshButton.IsEnabled = true;

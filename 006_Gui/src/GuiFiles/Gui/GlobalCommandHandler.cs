@@ -3,9 +3,8 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Ink;
-using Gui.Interfaces;
+using MeldaRo.Gui.Interfaces;
 using MeldaRo.Global.Contracts;
-using MeldaRo.Global.Contracts.ConfigurationInterface;
 using MeldaRo.Gui.LogicalViews;
 using MeldaRo.Gui.Tools;
 using MeldaRo.Gui.Views.Dialog;
@@ -15,14 +14,12 @@ using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways;
-using MeldaRo.ProjectConfiguration.InitializeSystems;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.Target;
-using MeldaRo.ProjectConfiguration.Target.Hardware.Versions;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
 
@@ -123,7 +120,7 @@ namespace MeldaRo.Gui
       {
         var item = (e.Parameter ?? Project.CurrentProject.CurrentConfigurationItem) as IRepositoryItem;
         FavoritesRepository repository = null;
-        if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.ProjectTree)
+        if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Hardware)
         {
           repository = GuiData.Instance.Repository.HardwareFavorites as FavoritesRepository;
         }
@@ -144,7 +141,7 @@ namespace MeldaRo.Gui
       if (CommandShouldBeExecuted())
       {
         var factory = e.Parameter as IItemFactory;
-        e.CanExecute = factory != null && (factory.Library.LibraryMode == LibraryMode.CustomIo || factory.Library.LibraryMode == LibraryMode.CustomFunctionBlock);
+        e.CanExecute = factory != null && (factory.Library.LibraryMode == LibraryMode.Edit || factory.Library.LibraryMode == LibraryMode.Edit);
       }
     }
 
@@ -165,12 +162,12 @@ namespace MeldaRo.Gui
       {
         if (CommandShouldBeExecuted())
         {
-          if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.ProjectTree || GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Logic)
+          if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Hardware || GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Logic)
           {
             e.CanExecute = Project.CurrentProject.CanRemoveItem(item)
            || (Project.CurrentProject.CurrentStation.CurrentLogicPage != null && Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.CanDeleteExecute(item));
           }
-          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Library)
+          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Gateway)
           {
             var gatewayItem = item as GatewayDataByte;
             if (gatewayItem != null)
@@ -178,11 +175,11 @@ namespace MeldaRo.Gui
               e.CanExecute = (gatewayItem.IsUsed || gatewayItem.IsReserved);
             }
           }
-          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Diagnose)
+          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Diagnosis)
           {
             e.CanExecute = GuiData.Instance.UserManagement.CurrentUser.EraseDiagnostic;
           }
-          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.MultiPage)
+          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Documents)
           {
             e.CanExecute = Project.CurrentProject.CurrentStation.RemoveLogicPageCommand.CanExecute(item);
           }
@@ -250,13 +247,13 @@ namespace MeldaRo.Gui
     {
       if (CommandShouldBeExecuted())
       {
-        if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.ProjectTree)
+        if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Hardware)
         {
           var customIoFactory = (IItemFactory)e.Parameter;
           var newCustomIoFactory = (IItemFactory)Activator.CreateInstance(customIoFactory.GetType());
           newCustomIoFactory.GuiConfiguration = customIoFactory.GuiConfiguration;
 
-          var dialog = new IoDialog(customIoFactory.Library, customIoFactory.Library.LibraryMode == LibraryMode.CustomIo, newCustomIoFactory);
+          var dialog = new IoDialog(customIoFactory.Library, customIoFactory.Library.LibraryMode == LibraryMode.Edit, newCustomIoFactory);
 
           if (true == dialog.ShowDialog()
             && MessageBoxResult.Yes == MsgBox.Show(Resources.Resource.GuiSaveCustomIoConfirmationText, Resources.Resource.GuiSaveProjectText, MessageBoxButton.YesNo))
@@ -284,7 +281,7 @@ namespace MeldaRo.Gui
         }
         else
         {
-          if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.ProjectTree)
+          if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Hardware)
           {
             Project.CurrentProject.RemoveItem(item);
             if (!(item is ConfigurableConfigurationItem))
@@ -296,11 +293,11 @@ namespace MeldaRo.Gui
           {
             Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.DeleteExecuted(item);
           }
-          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Library)
+          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Gateway)
           {
             ((GatewayDataByte)item).Remove();
           }
-          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.MultiPage)
+          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Documents)
           {
             Project.CurrentProject.CurrentStation.RemoveLogicPageCommand.Execute(item);
           }

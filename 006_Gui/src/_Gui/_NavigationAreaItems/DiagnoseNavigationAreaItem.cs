@@ -25,7 +25,7 @@ namespace MeldaRo.Gui.NavigationAreaItems
 			Name = Resource.GuiDiagnosisView;
 			Icon = "NavigationDiagnosticBright";
 			TreeViewHeader = Resource.GuiDiagnosisView;
-			ViewType = ViewType.Diagnose;
+			ViewType = ViewType.Diagnosis;
 			MainView = new DiagnosisView();
 			HeaderView = new DiagnosisViewHeader();
 			ToolTip = Tooltips.GuiDiagnosisViewTooltip;

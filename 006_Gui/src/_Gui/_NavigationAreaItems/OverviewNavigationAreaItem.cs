@@ -24,7 +24,7 @@ namespace MeldaRo.Gui.NavigationAreaItems
 			Name = Resource.GuiOverviewText;
 			Icon = "ToolbarViewMenuBright";
 			MainView = new MainViews.OverviewView();
-			ViewType = ViewType.Start;
+			ViewType = ViewType.Overview;
 			HeaderView = new OverviewViewHeader();
 			LastActiveOrDefaultAnchorableID = "ProjectStructureAnchorable";
 			ToolTip = Tooltips.GuiOverviewTooltip;

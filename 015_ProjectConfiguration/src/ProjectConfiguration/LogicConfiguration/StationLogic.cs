@@ -5,12 +5,15 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
+using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
+using MeldaRo.Tools.Safe;
 
 namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 {
     /// <summary>
     /// The logic of a station over all its logic pages: the mode the pages are in (editing, simulation, …), the
-    /// function blocks with errors of each page, and the port providers that a CPU module does not support.
+    /// function blocks with errors of each page, the port providers that a CPU module does not support, the forcing of
+    /// hardware items on the station and the states the user sets on them while a simulation runs.
     /// </summary>
     public sealed class StationLogic : INotifyPropertyChanged
     {
@@ -51,6 +54,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         }
 
         /// <summary>
+        /// The dispatcher of the port states of the running simulation, null while none runs.
+        /// </summary>
+        public IStateDispatcher StateDispatcher { get; set; }
+
+        /// <summary>
         /// Whether the user moves the view of a logic page instead of its items.
         /// </summary>
         public bool PanningMode
@@ -63,6 +71,55 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                 myPanningMode = value;
                 OnPropertyChanged("PanningMode");
+            }
+        }
+
+        /// <summary>
+        /// Forces the hardware items among <paramref name="items"/> that are not forced yet to their current state.
+        /// </summary>
+        public void ActivateForceMode(IEnumerable<ILogicConfigurationItemHardware> items)
+        {
+            foreach (ILogicConfigurationItemHardware item in items.Where(item => !item.Port.IsForced).ToList())
+                SetForced(item, true);
+        }
+
+        public bool CanActivateForceMode(IEnumerable<ILogicConfigurationItemHardware> items)
+        {
+            return myStation.Communication != null && items.Any(item => !item.Port.IsForced);
+        }
+
+        /// <summary>
+        /// Ends the forcing of the forced hardware items among <paramref name="items"/>.
+        /// </summary>
+        public void DeactivateForceMode(IEnumerable<ILogicConfigurationItemHardware> items)
+        {
+            foreach (ILogicConfigurationItemHardware item in items.Where(item => item.Port.IsForced).ToList())
+                SetForced(item, false);
+        }
+
+        /// <summary>
+        /// Toggles the state of a hardware item the user clicked in a simulation and hands it to the simulation.
+        /// </summary>
+        public void DispatchState(ILogicConfigurationItemHardware item)
+        {
+            if (StateDispatcher == null || !item.CanBeSimulated || !StateDispatcher.CanChangePort(item.Port))
+                throw new MeldaRoException("The state of this item cannot be changed now.");
+
+            item.Port.IsActive = !item.Port.IsActive;
+            StateDispatcher.PortStateChanged(item.Port);
+        }
+
+        /// <summary>
+        /// Gives every forced hardware item of the station the opposite state.
+        /// </summary>
+        public void ToggleStateForAllForcedPorts()
+        {
+            foreach (IPort port in myStation.LogicPages.Where(page => page != null)
+                                            .SelectMany(page => page.PortProviders.OfType<ILogicConfigurationItemHardware>())
+                                            .Select(item => item.Port).Where(port => port.IsForced)
+                                            .GroupBy(port => new { port.IoPin.IoType, port.IoPin.Index, port.IoPin.BitPosition }).Select(pins => pins.First()).ToList())
+            {
+                SendForceValue(port.IoPin, true, !port.IsActive);
             }
         }
 
@@ -118,6 +175,22 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                         page.LogicErrors.Add(new LogicError(functionBlock));
                 }
             }
+        }
+
+        private void SendForceValue(IoPin ioPin, bool isForced, bool value)
+        {
+            myStation.Communication.SetForceValue(ioPin.IoType, ioPin.Index, ioPin.BitPosition, isForced, (ushort)(value ? 1 : 0));
+        }
+
+        private void SetForced(ILogicConfigurationItemHardware item, bool isForced)
+        {
+            var factory = item.Factory as ILogicItemFactory;
+            if (factory != null)
+                factory.IsForced = isForced;
+            else
+                item.Port.IsForced = isForced;
+
+            SendForceValue(item.Port.IoPin, isForced, item.Port.IsActive);
         }
 
         private void OnPropertyChanged(string propertyName)

@@ -37,7 +37,7 @@ namespace MeldaRo.Gui.LogicalViews
             }
             catch (Exception)
             {
-                ErrorTypes.General_CouldNotExportLogicAnalyzer.Show(null);
+                ErrorTypes.LogicAnalyzerExportError.Show(null);
             }
         }
 
@@ -123,7 +123,7 @@ namespace MeldaRo.Gui.LogicalViews
             }
             catch (Exception)
             {
-                ErrorTypes.General_CouldNotImportLogicAnalyzerLogFile.Show(null);
+                ErrorTypes.LogicAnalyzerImportError.Show(null);
             }
 
             return importData;

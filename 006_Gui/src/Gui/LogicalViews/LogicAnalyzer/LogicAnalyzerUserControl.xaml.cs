@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using C1.WPF.C1Chart;
+using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.Simulation;
 
 namespace MeldaRo.Gui.LogicalViews
@@ -47,6 +48,25 @@ namespace MeldaRo.Gui.LogicalViews
         private void OnDragLeave(object sender, DragEventArgs e)
         {
             myHighlightBorder.Visibility = Visibility.Collapsed;
+        }
+
+        private void OnDragEnter(object sender, DragEventArgs e)
+        {
+            var port = e.Data.GetData(typeof(IConfigurationItemPort)) as IConfigurationItemPort;
+            if (port != null && myLogicAnalyzerViewModel.LogicAnalyzer.IsPortAvaialble(port))
+            {
+                myHighlightBorder.Visibility = Visibility.Visible;
+            }
+        }
+
+        private void OnDrop(object sender, DragEventArgs e)
+        {
+            myHighlightBorder.Visibility = Visibility.Collapsed;
+            var port = e.Data.GetData(typeof(IConfigurationItemPort)) as IConfigurationItemPort;
+            if (port != null && myLogicAnalyzerViewModel.LogicAnalyzer.IsPortAvaialble(port))
+            {
+                myLogicAnalyzerViewModel.AddPane(port);
+            }
         }
     }
 }

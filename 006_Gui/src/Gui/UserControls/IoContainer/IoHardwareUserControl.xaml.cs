@@ -4,7 +4,7 @@ using DORTELIN.XControls;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
-using MeldaRo.ProjectConfiguration.IO;
+using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.Tools.Safe;
 
 namespace MeldaRo.Gui.UserControls.IoContainer

@@ -129,7 +129,7 @@ namespace MeldaRo.Gui.Views.Dialog
       }
       catch (Exception)
       {
-        ErrorTypes.OpenHelpFileWrongWay.Show();
+        ErrorTypes.HtmlHelpNotFoundError.Show();
       }
     }
 

@@ -196,7 +196,7 @@ namespace MeldaRo.Gui.Views.Dialog
             myMessage.Text = lastMessage;
 
             myExpander.Visibility = string.IsNullOrEmpty(lastDetails) ? Visibility.Hidden : Visibility.Visible;
-            myExpander.Header = Resources.Resource.GuiDetails;
+            myExpander.Header = Gui.Resources.Resource.GuiDetails;
             myDetails.Text = lastDetails;
             ResizeMode = string.IsNullOrEmpty(lastDetails) ? ResizeMode.NoResize : ResizeMode.CanResize;
 
@@ -209,42 +209,42 @@ namespace MeldaRo.Gui.Views.Dialog
                     myButtonLeft.Visibility = Visibility.Collapsed;
                     myButtonMiddle.Visibility = Visibility.Collapsed;
                     myButtonRight.Visibility = Visibility.Visible;
-                    myButtonRight.Content = Resources.Resource.GuiOK;
+                    myButtonRight.Content = Gui.Resources.Resource.GuiOK;
                     myButtonRight.Focus();
                     myButtonRight.IsDefault = true;
                     break;
                     
                 case MessageBoxButton.OKCancel:
                     myButtonLeft.Visibility = Visibility.Visible;
-                    myButtonLeft.Content = Resources.Resource.GuiOK;
+                    myButtonLeft.Content = Gui.Resources.Resource.GuiOK;
                     myButtonLeft.Focus();
                     myButtonLeft.IsDefault = true;
                     myButtonMiddle.Visibility = Visibility.Collapsed;
                     myButtonRight.Visibility = Visibility.Visible;
-                    myButtonRight.Content = Resources.Resource.GuiCancel;
+                    myButtonRight.Content = Gui.Resources.Resource.GuiCancel;
                     myButtonRight.IsCancel = true;
                     break;
                     
                 case MessageBoxButton.YesNoCancel:
                     myButtonLeft.Visibility = Visibility.Visible;
-                    myButtonLeft.Content = Resources.Resource.GuiYes;
+                    myButtonLeft.Content = Gui.Resources.Resource.GuiYes;
                     myButtonLeft.Focus();
                     myButtonLeft.IsDefault = true;
                     myButtonMiddle.Visibility = Visibility.Visible;
-                    myButtonMiddle.Content = Resources.Resource.GuiNo;
+                    myButtonMiddle.Content = Gui.Resources.Resource.GuiNo;
                     myButtonRight.Visibility = Visibility.Visible;
-                    myButtonRight.Content = Resources.Resource.GuiCancel;
+                    myButtonRight.Content = Gui.Resources.Resource.GuiCancel;
                     myButtonRight.IsCancel = true;
                     break;
                     
                 case MessageBoxButton.YesNo:
                     myButtonLeft.Visibility = Visibility.Visible;
-                    myButtonLeft.Content = Resources.Resource.GuiYes;
+                    myButtonLeft.Content = Gui.Resources.Resource.GuiYes;
                     myButtonLeft.Focus();
                     myButtonLeft.IsDefault = true;
                     myButtonMiddle.Visibility = Visibility.Collapsed;
                     myButtonRight.Visibility = Visibility.Visible;
-                    myButtonRight.Content = Resources.Resource.GuiNo;
+                    myButtonRight.Content = Gui.Resources.Resource.GuiNo;
                     myButtonRight.IsCancel = true;
                     break;
                 
@@ -259,22 +259,22 @@ namespace MeldaRo.Gui.Views.Dialog
             switch (image)
             {
                 case MessageBoxImage.Hand:
-                    defaultTitle = Resources.Resource.GuiMessageBoxError;
+                    defaultTitle = Gui.Resources.Resource.GuiMessageBoxError;
                     myIcon.Icon = FindResource("MessageBoxHand");
                     break;
                     
                 case MessageBoxImage.Question:
-                    defaultTitle = Resources.Resource.GuiMessageBoxQuestion;
+                    defaultTitle = Gui.Resources.Resource.GuiMessageBoxQuestion;
                     myIcon.Icon = FindResource("MessageBoxQuestion");
                     break;
                 
                 case MessageBoxImage.Exclamation:
-                    defaultTitle = Resources.Resource.GuiMessageBoxWarning;
+                    defaultTitle = Gui.Resources.Resource.GuiMessageBoxWarning;
                     myIcon.Icon = FindResource("MessageBoxExclamation");
                     break;
                 
                 case MessageBoxImage.Asterisk:
-                    defaultTitle = Resources.Resource.GuiMessageBoxInformation;
+                    defaultTitle = Gui.Resources.Resource.GuiMessageBoxInformation;
                     myIcon.Icon = FindResource("MessageBoxAsterisk");
                     break;
 

@@ -9,7 +9,8 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
-using MeldaRo.ProjectConfiguration.Project;
+using static MeldaRo.ProjectConfiguration.Project;
+using LogicConfiguration = MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.Tools;
 using MeldaRo.Gui.Views.Dialog;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -44,7 +45,7 @@ namespace MeldaRo.Gui.LogicalViews
 		private static void AlignBottomExecuted(object sender, ExecutedRoutedEventArgs e)
 		{
 			if (CommandShouldBeExecuted())
-				Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.AlignSelectedItemsExecuted(LogicConfiguration.LogicPage.MoveDirection.Bottom);
+				Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.AlignSelectedItemsExecuted(LogicConfiguration.LogicPage.MoveDirection.Down);
 		}
 
 		private static void AlignLeftExecuted(object sender, ExecutedRoutedEventArgs e)
@@ -62,7 +63,7 @@ namespace MeldaRo.Gui.LogicalViews
 		private static void AlignTopExecuted(object sender, ExecutedRoutedEventArgs e)
 		{
 			if (CommandShouldBeExecuted())
-				Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.AlignSelectedItemsExecuted(LogicConfiguration.LogicPage.MoveDirection.Top);
+				Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.AlignSelectedItemsExecuted(LogicConfiguration.LogicPage.MoveDirection.Up);
 		}
 
 		private static void CanBeAligned(object sender, CanExecuteRoutedEventArgs e)
@@ -73,7 +74,7 @@ namespace MeldaRo.Gui.LogicalViews
 
 		private static bool CommandShouldBeExecuted()
 		{
-			return GuiData.Instance.Settings.Dock.CurrentView != null && GuiData.Instance.Settings.Dock.CurrentView.IsEditable && GuiData.Instance.Settings.Dock.CurrentView.ViewType == ViewType.Circuit;
+			return GuiData.Instance.Settings.Dock.CurrentView != null && GuiData.Instance.Settings.Dock.CurrentView.IsEditable && GuiData.Instance.Settings.Dock.CurrentView.ViewType == ViewType.Logic;
 		}
 
 		private static void CopyExecuted(object s, ExecutedRoutedEventArgs e)
@@ -201,7 +202,7 @@ namespace MeldaRo.Gui.LogicalViews
 #pragma warning disable 0168
 				catch (Exception exception)
 				{
-					MeldaRoError.Create(exception, ErrorTypes.CircuitPageGroup).Show();
+					MeldaRoError.Create(exception, ErrorTypes.GroupingErrorText).Show();
 					return;
 				}
 #pragma warning restore 0168

@@ -22,6 +22,7 @@ namespace MeldaRo.Gui
         public MainView()
         {
             InitializeComponent();
+            GuiData.Instance.Settings.SearchTextBox = mySearchTextBox;
             ToolTipService.ShowOnDisabledProperty.OverrideMetadata(
                typeof(DependencyObject), new FrameworkPropertyMetadata(true));
             ContextMenuService.ShowOnDisabledProperty.OverrideMetadata(

@@ -32,7 +32,7 @@ namespace MeldaRo.Gui.Tools.Converters
                 return blueprintBackgroundBrush;
             }
 
-            if (mode == LogicPageMode.Editor)
+            if (mode == LogicPageMode.Editable)
             {
                 return (page.IsGroup) ? groupBackgroundBrush : editorBackgroundBrush;
             }

@@ -35,7 +35,7 @@ namespace MeldaRo.Gui.Tools.Converters
 
             switch (mode)
             {
-                case LogicPageMode.Editor:
+                case LogicPageMode.Editable:
                     brush = editorBackgroundBrush;
                     break;
                 case LogicPageMode.Simulation:
@@ -44,16 +44,16 @@ namespace MeldaRo.Gui.Tools.Converters
                 case LogicPageMode.Playback:
                     brush = playbackBackgroundBrush;
                     break;
-                case LogicPageMode.ForceMode:
+                case LogicPageMode.Forced:
                     brush = forceModeBackgroundBrush;
                     break;
-                case LogicPageMode.LiveAction:
+                case LogicPageMode.LiveActive:
                     brush = liveActionBackgroundBrush;
                     break;
                 case LogicPageMode.LiveStopped:
                     brush = liveStoppedBackgroundBrush;
                     break;
-                case LogicPageMode.LiveAsync:
+                case LogicPageMode.LiveASync:
                     brush = liveAsyncBackgroundBrush;
                     break;
                 default:

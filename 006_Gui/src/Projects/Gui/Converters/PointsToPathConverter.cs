@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
-using MeldaRo.ProjectConfiguration.LogicConfiguration.PortSubConnection;
+using static MeldaRo.ProjectConfiguration.LogicConfiguration.PortSubConnection;
 using MeldaRo.Tools;
 
 namespace MeldaRo.Gui.Tools.Converters

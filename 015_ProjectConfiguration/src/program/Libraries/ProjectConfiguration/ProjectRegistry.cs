@@ -53,6 +53,14 @@ namespace MeldaRo.ProjectConfiguration
             }
         }
 
+        /// <summary>
+        /// The registered items, ordered by their id.
+        /// </summary>
+        public IList<IConfigurationItem> Items
+        {
+            get { return myItems.Keys.OrderBy(item => item.Id).ToList(); }
+        }
+
         public void Export(string fileName)
         {
             var stringBuilder = new StringBuilder();

@@ -9,6 +9,7 @@ namespace MeldaRo.Gui.SettingsViews {
         public ReportFlyout()
         {
             InitializeComponent();
+            DataContext = GuiData.Instance.Report;
             GuiData.Instance.UserManagement
                    .AddPropertyChangedHandler("CurrentUser", CurrentUserChanged);
         }

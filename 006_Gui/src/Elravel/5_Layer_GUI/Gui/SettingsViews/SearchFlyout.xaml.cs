@@ -20,7 +20,7 @@ namespace MeldaRo.Gui.SettingsViews
 
         private void CurrentViewChanged()
         {
-            bool reports = (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Reports);
+            bool reports = (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Report);
             myReportButtons.Visibility = reports ? Visibility.Visible : Visibility.Collapsed;
             myReportHeader.Visibility = reports ? Visibility.Visible : Visibility.Collapsed;
             mySearchListBox.Visibility = reports ? Visibility.Collapsed : Visibility.Visible;

@@ -21,6 +21,7 @@ namespace MeldaRo.Gui.SettingsViews
             base.OnPropertyChanged(e);
             if ((e.Property == DORTELIN.Flyout.Flyout.IsOpenProperty) && (bool)e.NewValue)
             {
+                myLoginPanel.Users = GuiData.Instance.CurrentCommunication.IsConnected ? GuiData.Instance.CurrentCommunication.Users : GuiData.Instance.Project.Users;
                 myLoginPanel.ResetPassword();
             }
         }

@@ -1,6 +1,6 @@
 namespace MeldaRo.Gui.UserControls.ModuleList
 {
-    using ProjectConfiguration.HardwareConfiguration.ModuleVersionCodeExtensions;
+    using static ProjectConfiguration.HardwareConfiguration.ModuleVersionCodeExtensions;
     using ProjectConfiguration.Interfaces;
     using System;
     using System.Windows.Data;

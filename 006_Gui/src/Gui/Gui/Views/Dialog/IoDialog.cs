@@ -9,7 +9,7 @@ using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos;
-using MeldaRo.ProjectConfiguration.Target.Shared.Output;
+using static MeldaRo.ProjectConfiguration.Target.Shared.Output;
 using MeldaRo.Tools;
 
 namespace MeldaRo.Gui.Views.Dialog
@@ -51,49 +51,49 @@ namespace MeldaRo.Gui.Views.Dialog
                            new ConfigPart
                            {
                                Icon = "SensorSwBrakeColored",
-                               InputMode = ConfigurationItemInputHardware.InputModes.InputLowActive,
+                               InputMode = ConfigurationItemInputHardware.InputModes.SingleChannelNC,
                                Name = localizationService.GetString("SingleChannelNC")
                            },
                            new ConfigPart
                            {
                                Icon = "SensorSwMakeColored",
-                               InputMode = ConfigurationItemInputHardware.InputModes.InputHighActive,
+                               InputMode = ConfigurationItemInputHardware.InputModes.SingleChannelNO,
                                Name = localizationService.GetString("SingleChannelNO")
                            },
                            new ConfigPart
                            {
                                Icon = "SensorSwBrakeDualColored",
-                               InputMode = ConfigurationItemInputHardware.InputModes.InputLowActiveDual,
+                               InputMode = ConfigurationItemInputHardware.InputModes.DualChannelEquivalentChainedNC,
                                Name = localizationService.GetString("DualChannelNC")
                            },
                            new ConfigPart
                            {
                                Icon = "SensorSwMakeDualColored",
-                               InputMode = ConfigurationItemInputHardware.InputModes.InputHighActiveDual,
+                               InputMode = ConfigurationItemInputHardware.InputModes.DualChannelEquivalentChainedNO,
                                Name = localizationService.GetString("DualChannelNO")
                            },
                            new ConfigPart
                            {
                                Icon = "SensorSwShortDualColored",
-                               InputMode = ConfigurationItemInputHardware.InputModes.ShortCircuit,
+                               InputMode = ConfigurationItemInputHardware.InputModes.DualChannelEquivalentShortCircuit,
                                Name = localizationService.GetString("DualChannelShortCircuit")
                            },
                            new ConfigPart
                            {
                                Icon = "SensorSwAntiDualColored",
-                               InputMode = ConfigurationItemInputHardware.InputModes.Antivalent,
+                               InputMode = ConfigurationItemInputHardware.InputModes.DualChannelComplementary,
                                Name = localizationService.GetString("DualChannelComplementary")
                            },
                            new ConfigPart
                            {
                                Icon = "ActorContractorColored",
-                               OutputMode = OutputModes.Single,
+                               OutputMode = OutputModes.SingleChannel,
                                Name = localizationService.GetString("SingleChannelOutput")
                            },
                            new ConfigPart
                            {
                                Icon = "ActorContractorDualColored",
-                               OutputMode = OutputModes.Dual,
+                               OutputMode = OutputModes.DualChannelEquivalent,
                                Name = localizationService.GetString("DualChannelOutput")
                            }
                        };

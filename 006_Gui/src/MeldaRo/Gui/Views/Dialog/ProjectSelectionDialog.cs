@@ -89,7 +89,7 @@ namespace MeldaRo.Gui.Views.Dialog
 
         private void InitOverviewHints(ProjectConfiguration.Project hostProject, ProjectFile targetProjectFile, ProjectConfiguration.Target.Sdo.SystemOperatingState lastOperatingState, ProjectConfiguration.Target.Hardware.HardwareScan hardwareScan, MeldaRoError error)
         {
-            this.Title = string.Format(Resources.Resource.GuiChooseProjectText, hostProject.CurrentStation.Communication.CommunicationInfo.Name);
+            this.Title = string.Format(Gui.Resources.Resource.GuiChooseProjectText, hostProject.CurrentStation.Communication.CommunicationInfo.Name);
             this.myDownloadImage.DataContext = hostProject.CurrentStation;
             this.myUploadImage.DataContext = targetProjectFile;
 
@@ -97,33 +97,33 @@ namespace MeldaRo.Gui.Views.Dialog
 
             if (hostProject.CurrentStation.Crc == EmptyProjectHash)
             {
-                HostProjectName = String.Format("{0} [{1}]:", Resources.Resource.GuiHostProject, Path.GetFileName(hostProject.FileName));
-                HostProjectInfo = String.Format("{0}", Resources.Resource.GuiEmptyProject);
-                this.myDownloadGrid.Content = Resources.Resource.GuiEmptyProjectHint;
+                HostProjectName = String.Format("{0} [{1}]:", Gui.Resources.Resource.GuiHostProject, Path.GetFileName(hostProject.FileName));
+                HostProjectInfo = String.Format("{0}", Gui.Resources.Resource.GuiEmptyProject);
+                this.myDownloadGrid.Content = Gui.Resources.Resource.GuiEmptyProjectHint;
             }
             else
             {
                 this.myLogicEngineChecker = new LogicEngineChecker(hostProject.CurrentStation.LogicEngine, ((Compiler.Compiler)hostProject.CurrentStation.Compiler).OrderedFunctionBlocks, ((Compiler.Compiler)hostProject.CurrentStation.Compiler).OutputMappings);
                 var projectInfo = new System.Text.StringBuilder();
-                projectInfo.AppendLineFormat("- {0}", hostProject.IsVerified ? Resources.Resource.GuiProjectVerified : Resources.Resource.GuiProjectNotVerified);
-                projectInfo.AppendLineFormat("- {0}: 0x{1:X08}", Resources.Resource.GuiChecksum, hostProject.CurrentStation.Crc);
-                projectInfo.AppendLineFormat("- {0}: {1} ...", Resources.Resource.GuiProjectHash, hostProjectHash.AsHexString().Substring(0, 17));
+                projectInfo.AppendLineFormat("- {0}", hostProject.IsVerified ? Gui.Resources.Resource.GuiProjectVerified : Gui.Resources.Resource.GuiProjectNotVerified);
+                projectInfo.AppendLineFormat("- {0}: 0x{1:X08}", Gui.Resources.Resource.GuiChecksum, hostProject.CurrentStation.Crc);
+                projectInfo.AppendLineFormat("- {0}: {1} ...", Gui.Resources.Resource.GuiProjectHash, hostProjectHash.AsHexString().Substring(0, 17));
 
                 if (!GuiData.Instance.UserManagement.CurrentUser.WriteTarget)
                 {
-                    this.myDownloadGrid.Content = Resources.Resource.GuiCurrentUserNoWriteTargetHint;
+                    this.myDownloadGrid.Content = Gui.Resources.Resource.GuiCurrentUserNoWriteTargetHint;
                 }
                 else if (hardwareScan.SdCard.IsWriteProtect)
                 {
-                    this.myDownloadGrid.Content = Resources.Resource.GuiSdCardWirteProtectedHint;
+                    this.myDownloadGrid.Content = Gui.Resources.Resource.GuiSdCardWirteProtectedHint;
                 }
                 else if (this.myLogicEngineChecker.HasError)
                 {
-                    this.myDownloadGrid.Content = String.Format(Resources.Resource.GuiLogicEngineErrorHint, this.myLogicEngineChecker.Error, this.myLogicEngineChecker.Detail);
+                    this.myDownloadGrid.Content = String.Format(Gui.Resources.Resource.GuiLogicEngineErrorHint, this.myLogicEngineChecker.Error, this.myLogicEngineChecker.Detail);
                 }
                 else if (!hostProject.IsValid)
                 {
-                    this.myDownloadGrid.Content = Resources.Resource.GuiProjectIsInvalid;
+                    this.myDownloadGrid.Content = Gui.Resources.Resource.GuiProjectIsInvalid;
                 }
                 else
                 {
@@ -151,11 +151,11 @@ namespace MeldaRo.Gui.Views.Dialog
                         string hostCpuVersion = LocalizationManager.GetService("ProjectConfiguration").GetString(hostProject.CurrentStation.HardwareModules.
                                                                                       CpuModule.Version.ToString());
 
-                        this.myDownloadGrid.Content = String.Format(Resources.Resource.GuiHardwareVersionNotCompatibleHint, targetCpuVersion, hostCpuVersion);
+                        this.myDownloadGrid.Content = String.Format(Gui.Resources.Resource.GuiHardwareVersionNotCompatibleHint, targetCpuVersion, hostCpuVersion);
                     }
                 }
 
-                HostProjectName = String.Format("{0} [{1}]:", Resources.Resource.GuiHostProject, Path.GetFileName(hostProject.FileName));
+                HostProjectName = String.Format("{0} [{1}]:", Gui.Resources.Resource.GuiHostProject, Path.GetFileName(hostProject.FileName));
                 HostProjectInfo = projectInfo.ToString();
             }
 
@@ -163,26 +163,26 @@ namespace MeldaRo.Gui.Views.Dialog
             {
                 if (targetProjectFile.StationCrcs[0] == EmptyProjectHash)
                 {
-                    TargetProjectName = String.Format("{0} [{1}]:", Resources.Resource.GuiTargetProject, targetProjectFile.Filename);
-                    TargetProjectInfo = String.Format("{0}", Resources.Resource.GuiEmptyProject);
-                    this.myUploadGrid.Content = Resources.Resource.GuiEmptyProjectHint;
+                    TargetProjectName = String.Format("{0} [{1}]:", Gui.Resources.Resource.GuiTargetProject, targetProjectFile.Filename);
+                    TargetProjectInfo = String.Format("{0}", Gui.Resources.Resource.GuiEmptyProject);
+                    this.myUploadGrid.Content = Gui.Resources.Resource.GuiEmptyProjectHint;
                 }
                 else
                 {
                     var targetProjectInfo = new System.Text.StringBuilder();
                     targetProjectInfo.AppendLineFormat("- {0}", lastOperatingState.IsVerified()
-                                                                    ? Resources.Resource.GuiProjectVerified
-                                                                    : Resources.Resource.GuiProjectNotVerified);
-                    targetProjectInfo.AppendLineFormat("- {0}: 0x{1:X08}", Resources.Resource.GuiChecksum, targetProjectFile.StationCrcs[0]);
-                    targetProjectInfo.AppendLineFormat("- {0}: {1} ...", Resources.Resource.GuiProjectHash, targetProjectFile.Hash.AsHexString().Substring(0, 17));
+                                                                    ? Gui.Resources.Resource.GuiProjectVerified
+                                                                    : Gui.Resources.Resource.GuiProjectNotVerified);
+                    targetProjectInfo.AppendLineFormat("- {0}: 0x{1:X08}", Gui.Resources.Resource.GuiChecksum, targetProjectFile.StationCrcs[0]);
+                    targetProjectInfo.AppendLineFormat("- {0}: {1} ...", Gui.Resources.Resource.GuiProjectHash, targetProjectFile.Hash.AsHexString().Substring(0, 17));
 
-                    TargetProjectName = String.Format("{0} [{1}]:", Resources.Resource.GuiTargetProject, targetProjectFile.Filename);
+                    TargetProjectName = String.Format("{0} [{1}]:", Gui.Resources.Resource.GuiTargetProject, targetProjectFile.Filename);
                     TargetProjectInfo = targetProjectInfo.ToString();
                 }
             }
             else
             {
-                TargetProjectName = String.Format("{0}:", Resources.Resource.GuiTargetProject);
+                TargetProjectName = String.Format("{0}:", Gui.Resources.Resource.GuiTargetProject);
                 if (error != null)
                 {
                     TargetProjectInfo = String.Format("{0}", error.Description);
@@ -191,8 +191,8 @@ namespace MeldaRo.Gui.Views.Dialog
 
                 else
                 {
-                    TargetProjectInfo = String.Format("{0}", Resources.Resource.GuiProjectCorrupt);
-                    this.myUploadGrid.Content = Resources.Resource.GuiProjectCorruptHint;
+                    TargetProjectInfo = String.Format("{0}", Gui.Resources.Resource.GuiProjectCorrupt);
+                    this.myUploadGrid.Content = Gui.Resources.Resource.GuiProjectCorruptHint;
                 }
 
             }

@@ -75,7 +75,7 @@ namespace MeldaRo.Gui.Views.Dialog
                 var userConfig = new UserConfigurationViewModel(addUserDialog.UserName, addUserDialog.Password, "FootUserDefinedDark", new ProjectConfiguration.Target.User.UserRights());
                 if (UsersLocalCopy.Any(existing => existing.UserName == userConfig.UserName))
                 {
-                    MeldaRoError.Create(ErrorTypes.GuiUsernameDuplicateDuringAdd, userConfig.UserName).Show();
+                    MeldaRoError.Create(ErrorTypes.UserNameAlreadyUsedText, userConfig.UserName).Show();
 
                     OnAddUser(grid);
 
@@ -105,7 +105,7 @@ namespace MeldaRo.Gui.Views.Dialog
 
         private static void OnDeleteUser(UserConfigurationViewModel user)
         {
-            if (MsgBox.Show(String.Format(Resources.Resource.GuiDeleteUserQuestion, user.UserName), Resources.Resource.GuiDeleteUser, MessageBoxButton.YesNo, MessageBoxImage.Question)
+            if (MsgBox.Show(String.Format(Gui.Resources.Resource.GuiDeleteUserQuestion, user.UserName), Gui.Resources.Resource.GuiDeleteUser, MessageBoxButton.YesNo, MessageBoxImage.Question)
                 == MessageBoxResult.Yes)
             {
                 UsersLocalCopy.Remove(user);
@@ -122,17 +122,17 @@ namespace MeldaRo.Gui.Views.Dialog
 
                 String copyNumberText = String.Empty;
                 int copyNumber = 1;
-                if (newUser.UserName.Contains(Resources.Resource.GuiDuplicateUserAddendum))
+                if (newUser.UserName.Contains(Gui.Resources.Resource.GuiDuplicateUserAddendum))
                 {
-                    newUser.UserName = newUser.UserName.Remove(newUser.UserName.IndexOf(Resources.Resource.GuiDuplicateUserAddendum, StringComparison.Ordinal));
+                    newUser.UserName = newUser.UserName.Remove(newUser.UserName.IndexOf(Gui.Resources.Resource.GuiDuplicateUserAddendum, StringComparison.Ordinal));
                 }
 
-                while (UsersLocalCopy.Any(user => user.UserName == String.Format("{0}{1}{2}", newUser.UserName, Resources.Resource.GuiDuplicateUserAddendum, copyNumberText)))
+                while (UsersLocalCopy.Any(user => user.UserName == String.Format("{0}{1}{2}", newUser.UserName, Gui.Resources.Resource.GuiDuplicateUserAddendum, copyNumberText)))
                 {
                     copyNumberText = " (" + (++copyNumber).ToString(CultureInfo.InvariantCulture) + ")";
                 }
 
-                newUser.UserName = String.Format("{0}{1}{2}", newUser.UserName, Resources.Resource.GuiDuplicateUserAddendum, copyNumberText);
+                newUser.UserName = String.Format("{0}{1}{2}", newUser.UserName, Gui.Resources.Resource.GuiDuplicateUserAddendum, copyNumberText);
 
                 newUser.IsDefault = false;
                 UsersLocalCopy.Add(newUser);
@@ -203,12 +203,12 @@ namespace MeldaRo.Gui.Views.Dialog
 
                     if (!string.IsNullOrEmpty(duplicates.ToString()))
                     {
-                        MeldaRoError.Create(ErrorTypes.GuiUsernameDuplicateDuringImport, duplicates).Show();
+                        MeldaRoError.Create(ErrorTypes.UsersNotImportedDialog, duplicates).Show();
                     }
                 }
                 catch (Exception)
                 {
-                    ErrorExtensionMethods.Show(ErrorTypes.GuiUsernameFileCouldNotBeLoaded);
+                    ErrorExtensionMethods.Show(ErrorTypes.ErrorImportUsers);
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace MeldaRo.Gui.Views.Dialog
         {
             if (!this.myIsOkFlag)
             {
-                if (MsgBox.Show(Resources.Resource.GuiUnsavedChangesText, Resources.Resource.GuiCancel, MessageBoxButton.YesNo, MessageBoxImage.Question)
+                if (MsgBox.Show(Gui.Resources.Resource.GuiUnsavedChangesText, Gui.Resources.Resource.GuiCancel, MessageBoxButton.YesNo, MessageBoxImage.Question)
                     == MessageBoxResult.Yes)
                 {
                     GuiData.Instance.Project.IsInitialized = true;

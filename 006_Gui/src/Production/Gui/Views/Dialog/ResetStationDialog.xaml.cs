@@ -51,9 +51,9 @@ namespace MeldaRo.Gui.Views.Dialog
 
                         switch (error)
                         {
-                            case ErrorTypes.GetHostByNameFailed:
+                            case ErrorTypes.DataLayerConnectionFailure:
                                 {
-                                    ErrorTypes.GuiHostNameError.Show(null);
+                                    ErrorTypes.DataLayerConnectionFailure.Show(null);
                                 }
                                 break;
                             default:
@@ -81,7 +81,7 @@ namespace MeldaRo.Gui.Views.Dialog
                     {
                         switch (sdoType)
                         {
-                            case SdoTypes.TargetConfig:
+                            case SdoTypes.ProjectConfig:
                                 {
                                     // NOTE: Save target configuration as project file on host.
                                     try
@@ -243,7 +243,7 @@ namespace MeldaRo.Gui.Views.Dialog
                 Application.Current.Dispatcher.BeginInvoke(
                     (Action)(() =>
                         {
-                            if (StateTypes.Uninitiated == state)
+                            if (StateTypes.ConnectionTerminated == state)
                             {
                                 GuiData.Instance.Settings.TargetBusyIndicator.Hide();
                                 this.myCommunication.Dispose();
@@ -287,7 +287,7 @@ namespace MeldaRo.Gui.Views.Dialog
 
             // NOTE: hash user given password
             byte[] hashedPassword = Encryption.GetHash(this.myPasswordBox.Password);
-            this.myCommunication.LoginTarget("service", (byte)ModuleTypeCode.Reserved, hashedPassword, false);
+            this.myCommunication.LoginTarget("service", MeldaRo.ProjectConfiguration.Target.User.UserId.BribeliaService, hashedPassword, false);
         }
     }
 }

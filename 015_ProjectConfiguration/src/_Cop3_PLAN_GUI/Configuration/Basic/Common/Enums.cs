@@ -23,6 +23,15 @@ namespace MeldaRo.ProjectConfiguration
 
         GatewayInput,
         GatewayOutput,
+
+        CanDeviceCo,
+        CanDeviceSds,
+        CanDeviceCanOpen,
+        CommonSoftwareEmergencyStop,
+        CommonSoftwareLight,
+        DigitalSensorEmergencyStop,
+        LogicFlags,
+        Logic,
     }
 
     /// <summary>

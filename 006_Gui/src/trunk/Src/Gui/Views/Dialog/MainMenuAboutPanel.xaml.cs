@@ -108,6 +108,15 @@ namespace MeldaRo.Gui.Views.Dialog
       }.ShowDialog();
     }
 
+    private void OnClickSupportRequest(object sender, System.Windows.RoutedEventArgs e)
+    {
+      var dialog = new SendMailDialog();
+      if (dialog.ShowDialog() == true)
+      {
+        dialog.SendMail();
+      }
+    }
+
     private void OnClickUpdate(object sender, System.Windows.RoutedEventArgs e)
     {
       new UpdateDialog().ShowDialog();

@@ -17,7 +17,7 @@ namespace MeldaRo.Gui
    /// <summary>
    /// This class is used by the CORE to open dialogs in the GUI module.
    /// </summary>
-   internal sealed class GuiDialogs : IDialogFactory
+   public sealed class GuiDialogs : IDialogFactory
    {
 
       private class BufferedMessage

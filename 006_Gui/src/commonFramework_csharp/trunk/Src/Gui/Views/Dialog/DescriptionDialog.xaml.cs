@@ -2,7 +2,7 @@ using System.Windows;
 
 using MeldaRo.Gui.Tools;
 using MeldaRo.ProjectConfiguration;
-using MeldaRo.ProjectConfiguration.ProjectDescriptionViewModel;
+using static MeldaRo.ProjectConfiguration.ProjectDescriptionViewModel;
 using MeldaRo.Tools;
 
 namespace MeldaRo.Gui.Views.Dialog

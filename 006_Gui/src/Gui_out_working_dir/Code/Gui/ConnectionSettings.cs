@@ -1,0 +1,115 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using MeldaRo.Gui.Communication;
+using MeldaRo.Gui.Resources;
+using MeldaRo.Gui.Views.Dialog;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
+using MeldaRo.Simulation;
+
+namespace MeldaRo.Gui
+{
+    /// <summary>
+    /// The state of the connection to the station as the views need it: connected, forcing, simulating, and whether
+    /// the project may be edited. Runs the simulation of the current station's logic (<see cref="IsSimulating"/>).
+    /// </summary>
+    public sealed class ConnectionSettings : INotifyPropertyChanged
+    {
+        private readonly CommunicationViewModel myCommunication;
+        private bool myForceMode;
+        private Simulator mySimulator;
+
+        internal ConnectionSettings(CommunicationViewModel communication)
+        {
+            myCommunication = communication;
+            communication.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == nameof(IsConnected))
+                {
+                    OnPropertyChanged(nameof(IsConnected));
+                    OnPropertyChanged(nameof(IsEditable));
+                }
+            };
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public bool CanLogicAnalyzerBeActived => IsSimulating;
+
+        /// <summary>Whether the station runs in force mode (set by the communication).</summary>
+        public bool ForceMode
+        {
+            get { return myForceMode; }
+            set
+            {
+                myForceMode = value;
+                OnPropertyChanged(nameof(ForceMode));
+            }
+        }
+
+        public bool IsConnected => myCommunication.IsConnected;
+
+        public bool IsEditable => !IsConnected && !IsSimulating;
+
+        /// <summary>Starts the simulation of the current station's logic, or ends it.</summary>
+        public bool IsSimulating
+        {
+            get { return mySimulator != null; }
+            set
+            {
+                if (value == IsSimulating)
+                {
+                    return;
+                }
+
+                Station station = Station;
+                if (value)
+                {
+                    var compiler = (Compiler.Compiler)station.Compiler;
+                    var dispatcher = new StateDispatcher(station.LogicPages.Where(page => page != null)
+                        .SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports));
+                    mySimulator = new Simulator(GuiData.Instance.Project.SimulationSteps, station.LogicEngine, dispatcher, compiler.CpuCycleTime,
+                        compiler.OrderedFunctionBlocks, compiler.OutputMappings, OnLogicEngineError);
+                    station.Logic.StateDispatcher = dispatcher;
+                    station.Logic.Mode = LogicPageMode.Simulation;
+                }
+                else
+                {
+                    station.Logic.Mode = LogicPageMode.Editable;
+                    station.Logic.StateDispatcher = null;
+                    mySimulator.Dispose();
+                    ((StateDispatcher)mySimulator.StateDispatcher).Dispose();
+                    mySimulator = null;
+                }
+
+                OnPropertyChanged(nameof(IsSimulating));
+                OnPropertyChanged(nameof(IsEditable));
+                OnPropertyChanged(nameof(Simulator));
+                OnPropertyChanged(nameof(CanLogicAnalyzerBeActived));
+            }
+        }
+
+        /// <summary>The running simulation (its commands and times), null while none runs.</summary>
+        public SimulationCommands Simulator => mySimulator;
+
+        private static Station Station => GuiData.Instance.Project.CurrentStation;
+
+        private void OnLogicEngineError(uint error, uint detail)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                IsSimulating = false;
+                MsgBox.Show(Resource.GuiLogicEngineErrorHint, Resource.GuiSimulationButtonText, MessageBoxButton.OK, MessageBoxImage.Error,
+                    new LogicEngineException(error, detail).Message);
+            }));
+        }
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
