@@ -114,7 +114,7 @@ namespace MeldaRo.Simulation
             int i = x.Length - 1;
             for (; i > 0 && x[i] > time; i--) { }
             int value = 0;
-            if (i > 0)
+            if (i >= 0)
                 value = ValuesY.ToArray()[i];
             return value;
         }

@@ -1,7 +1,7 @@
 namespace MeldaRo.Gui.MainViews
 {
 	/// <summary>
-	/// The hardware view: the modules of the current station side by side, each in its own control.
+	/// The hardware view: the view of the current station.
 	/// </summary>
 	internal sealed partial class HardwareView : UserControlBase
 	{
