@@ -59,6 +59,8 @@ namespace MeldaRo.Stubs.Controller
             Store(SdoTypes.VerifyConfiguration, 0, new VerifyConfiguration());
             Store(SdoTypes.ProjectConfigMetaData, 0, new BlobMetaData());
             Store(SdoTypes.CommunicationConfigMetaData, 0, new BlobMetaData());
+            Store(SdoTypes.OnlineData, 0, new OnlineData());
+            Store(SdoTypes.OnlineDataTempVector, 0, new OnlineDataTempVector());
             mySdos[Tuple.Create(SdoTypes.ProjectConfig, 0)] = new byte[0];
             mySdos[Tuple.Create(SdoTypes.CommunicationConfig, 0)] = new byte[0];
         }

@@ -5,22 +5,26 @@ using System.Windows;
 using MeldaRo.Gui.Communication;
 using MeldaRo.Gui.Resources;
 using MeldaRo.Gui.Views.Dialog;
+using MeldaRo.NativeMethods;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
+using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.Simulation;
 
 namespace MeldaRo.Gui
 {
     /// <summary>
     /// The state of the connection to the station as the views need it: connected, forcing, simulating, and whether
-    /// the project may be edited. Runs the simulation of the current station's logic (<see cref="IsSimulating"/>).
+    /// the project may be edited. Runs the simulation of the current station's logic (<see cref="IsSimulating"/>) and,
+    /// while connected, shows the port states that the device reports on the connected station's logic pages.
     /// </summary>
     public sealed class ConnectionSettings : INotifyPropertyChanged
     {
         private readonly CommunicationViewModel myCommunication;
         private bool myForceMode;
         private Simulator mySimulator;
+        private StateDispatcher myLiveDispatcher;
 
         internal ConnectionSettings(CommunicationViewModel communication)
         {
@@ -29,6 +33,7 @@ namespace MeldaRo.Gui
             {
                 if (args.PropertyName == nameof(IsConnected))
                 {
+                    SetLiveMonitoring(IsConnected);
                     OnPropertyChanged(nameof(IsConnected));
                     OnPropertyChanged(nameof(IsEditable));
                 }
@@ -69,8 +74,7 @@ namespace MeldaRo.Gui
                 if (value)
                 {
                     var compiler = (Compiler.Compiler)station.Compiler;
-                    var dispatcher = new StateDispatcher(station.LogicPages.Where(page => page != null)
-                        .SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports));
+                    var dispatcher = CreateStateDispatcher(station);
                     mySimulator = new Simulator(GuiData.Instance.Project.SimulationSteps, station.LogicEngine, dispatcher, compiler.CpuCycleTime,
                         compiler.OrderedFunctionBlocks, compiler.OutputMappings, OnLogicEngineError);
                     station.Logic.StateDispatcher = dispatcher;
@@ -96,6 +100,36 @@ namespace MeldaRo.Gui
         public SimulationCommands Simulator => mySimulator;
 
         private static Station Station => GuiData.Instance.Project.CurrentStation;
+
+        private static StateDispatcher CreateStateDispatcher(Station station)
+        {
+            return new StateDispatcher(station.LogicPages.Where(page => page != null)
+                .SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports));
+        }
+
+        private void SetLiveMonitoring(bool isConnected)
+        {
+            Station station = myCommunication.Station;
+            if (isConnected)
+            {
+                LiveDataAnalyser.Instance.Reset();
+                myLiveDispatcher = CreateStateDispatcher(station);
+                station.Logic.Mode = LogicPageMode.LiveActive;
+                LiveDataAnalyser.Instance.PortStateChanged += OnLivePortStateChanged;
+            }
+            else if (myLiveDispatcher != null)
+            {
+                LiveDataAnalyser.Instance.PortStateChanged -= OnLivePortStateChanged;
+                station.Logic.Mode = LogicPageMode.Editable;
+                myLiveDispatcher.Dispose();
+                myLiveDispatcher = null;
+            }
+        }
+
+        private void OnLivePortStateChanged(IoTypes type, uint number, uint index, bool isActive)
+        {
+            myLiveDispatcher.PortStateChanged(new StateChangedData(type, number, index, isActive));
+        }
 
         private void OnLogicEngineError(uint error, uint detail)
         {

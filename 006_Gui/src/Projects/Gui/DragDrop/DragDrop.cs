@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
 using MeldaRo.Gui.Interfaces.DragDrop;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.Gui.Tools.DragDrop.SpecificHandlers;
 using MeldaRo.Gui.Tools.DragDrop.Utilities;
 using MeldaRo.Gui.Tools.DragDrop.Utilities.Adorners;
@@ -41,6 +42,9 @@ namespace MeldaRo.Gui.Tools.DragDrop
 
         public static readonly DependencyProperty DragAdornerOrientationProperty = DependencyProperty.RegisterAttached(
             "DragAdornerOrientation", typeof(AdornerOrientation), typeof(DragDrop), new PropertyMetadata(AdornerOrientation.Center));
+
+        public static readonly DependencyProperty HoverHandlerProperty = DependencyProperty.RegisterAttached(
+            "HoverHandler", typeof(IHoverTarget), typeof(DragDrop));
 
         private static DragInfo myDragInfo;
         private static bool myDragInProgress;
@@ -115,6 +119,16 @@ namespace MeldaRo.Gui.Tools.DragDrop
         public static void SetDragAdornerOrientation(UIElement target, AdornerOrientation value)
         {
             target.SetValue(DragAdornerOrientationProperty, value);
+        }
+
+        public static IHoverTarget GetHoverHandler(UIElement target)
+        {
+            return (IHoverTarget)target.GetValue(HoverHandlerProperty);
+        }
+
+        public static void SetHoverHandler(UIElement target, IHoverTarget value)
+        {
+            target.SetValue(HoverHandlerProperty, value);
         }
 
         private static void IsDragSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -216,6 +230,7 @@ namespace MeldaRo.Gui.Tools.DragDrop
             var dropInfo = new DropInfo(element, e, dragInfo);
             var dropHandler = GetDropHandler(element) ?? (element as FrameworkElement)?.DataContext as IDropTarget;
             dropHandler?.DraggedOver(dropInfo);
+            GetHoverHandler(element)?.OnHover(dropInfo);
 
             e.Effects = dropInfo.Effects & e.AllowedEffects;
             if (e.Effects == DragDropEffects.None)
@@ -248,6 +263,7 @@ namespace MeldaRo.Gui.Tools.DragDrop
 
         private static void DropTargetOnDragLeave(object sender, DragEventArgs e)
         {
+            GetHoverHandler((UIElement)sender)?.OnLeave();
             if (myDropTargetAdorner?.AdornedElement == sender)
             {
                 RemoveDropTargetAdorner();
