@@ -61,6 +61,7 @@ namespace MeldaRo.Stubs.Controller
             Store(SdoTypes.CommunicationConfigMetaData, 0, new BlobMetaData());
             Store(SdoTypes.OnlineData, 0, new OnlineData());
             Store(SdoTypes.OnlineDataTempVector, 0, new OnlineDataTempVector());
+            Store(SdoTypes.LedMonitorStation, 0, new LedMonitorStation());
             mySdos[Tuple.Create(SdoTypes.ProjectConfig, 0)] = new byte[0];
             mySdos[Tuple.Create(SdoTypes.CommunicationConfig, 0)] = new byte[0];
         }
