@@ -52,6 +52,39 @@ namespace MeldaRo
             MainWindow = new MainWindow();
             MainWindow.Show();
             GlobalCommandHandler.RegisterGlobalCommands();
+            CheckForUpdatesIfDue(configuration);
+        }
+
+        /// <summary>The update check at start, as often as the user setting asks; a newer version is shown in the
+        /// title bar or in the update dialog.</summary>
+        private void CheckForUpdatesIfDue(UserConfiguration configuration)
+        {
+            double daysSinceLastCheck = (System.DateTime.Now - configuration.LastCheckedForUpdates).TotalDays;
+            bool isDue = configuration.CheckForUpdates == UserConfiguration.CheckForUpdatesInterval.OnEveryStart
+                         || (configuration.CheckForUpdates == UserConfiguration.CheckForUpdatesInterval.OnStartOnceAWeek && daysSinceLastCheck >= 7)
+                         || (configuration.CheckForUpdates == UserConfiguration.CheckForUpdatesInterval.OnStartOnceAMonth && daysSinceLastCheck >= 30);
+            if (!isDue || string.IsNullOrEmpty(configuration.UpdateServerURL))
+            {
+                return;
+            }
+
+            var updateHelper = new UpdateHelper();
+            updateHelper.UpdateInformationsReceived += (sender, update) =>
+            {
+                if (!update.NewVersionAvailable)
+                {
+                    return;
+                }
+                if (configuration.ShowUpdatesInTitleBar)
+                {
+                    MainWindow.Title += " - " + Gui.Resources.Resource.GuiUpdateDialogNewUpdateAvailable;
+                }
+                else
+                {
+                    new UpdateDialog().ShowDialog();
+                }
+            };
+            updateHelper.CheckForUpdatesAsync();
         }
 
         protected override void OnExit(ExitEventArgs e)

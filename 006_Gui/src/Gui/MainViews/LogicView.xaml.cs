@@ -1,22 +1,15 @@
-using System.Windows.Controls.Primitives;
-using System.Windows.Controls;
-using MeldaRo.ProjectConfiguration.LogicConfiguration;
+using MeldaRo.Gui.LogicalViews;
 
 namespace MeldaRo.Gui.MainViews
 {
 	/// <summary>
 	/// The logic view: the logic pages of the current station; the one chosen becomes the current page.
 	/// </summary>
-	internal sealed partial class LogicView : UserControlBase
+	internal sealed partial class LogicView : LogicPagesView
 	{
 		public LogicView()
 		{
 			InitializeComponent();
-		}
-
-		private void LogicPageOnSelectionChanged(object sender, SelectionChangedEventArgs e)
-		{
-			((sender as Selector)?.SelectedItem as LogicPage)?.SelectAsCurrentConfigurationItem();
 		}
 	}
 }

@@ -20,6 +20,7 @@ namespace MeldaRo.Gui.MainViews
 
 			// Listen to Project change
 			ProjectChanged();
+			GuiData.Instance.ProjectChanged += ProjectChanged;
 		}
 
 		private void ProjectChanged()

@@ -141,7 +141,7 @@ namespace MeldaRo.Gui
       if (CommandShouldBeExecuted())
       {
         var factory = e.Parameter as IItemFactory;
-        e.CanExecute = factory != null && (factory.Library.LibraryMode == LibraryMode.Edit || factory.Library.LibraryMode == LibraryMode.Edit);
+        e.CanExecute = factory != null && factory.Library.LibraryMode == LibraryMode.Edit;
       }
     }
 

@@ -4,9 +4,9 @@ using MeldaRo.Gui.Tools;
 namespace MeldaRo.Gui.Views.Dialog
 {
   /// <summary>
-  /// Edits the text of a note on a logic page.
+  /// Edits the text of a note (on a logic page, or a new one of the project description).
   /// </summary>
-  internal sealed partial class AddLogicNoteDialog : ModalWindow
+  internal partial class AddLogicNoteDialog : ModalWindow
   {
     public AddLogicNoteDialog()
       : base(null)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using MeldaRo.Global.Contracts.GUI.Extensions;
@@ -33,8 +34,21 @@ namespace MeldaRo.Gui
 
         #region Event handling
 
+        private void RecentProjectOnSelected(object sender, MainMenuFileList.SubMenuEntry entry)
+        {
+          GuiData.Instance.LoadProject(entry.ToolTip);
+        }
+
+        private void ShowRecentProjects()
+        {
+          myRecentProjects.SubMenuItems = new System.Collections.ObjectModel.ObservableCollection<MainMenuFileList.SubMenuEntry>(
+            UserConfiguration.Instance.RecentProjects.Select(file => new MainMenuFileList.SubMenuEntry { Name = file.FileName, ToolTip = file.FilePath }));
+        }
+
         private void MainViewOnLoaded(object sender, RoutedEventArgs e)
         {
+          ShowRecentProjects();
+          UserConfiguration.Instance.RecentProjects.CollectionChanged += (s, args) => ShowRecentProjects();
           var dialogFactory = (GuiDialogs)Locator.GetService<IDialogFactory>();
           dialogFactory.ShowBufferedMessaged();
 

@@ -21,17 +21,10 @@ namespace MeldaRo.Gui.Tools.DragDrop
 
             object sourceItem = null;
             var itemsControl = visualSource as ItemsControl;
-            var originalSource = e.OriginalSource as DependencyObject;
-            if (itemsControl != null && originalSource != null)
+            if (itemsControl != null && e.OriginalSource is DependencyObject)
             {
-                var container = originalSource as FrameworkElement;
-                while (container != null && container != itemsControl &&
-                       ItemsControl.ItemsControlFromItemContainer(container) == null)
-                {
-                    container = container.GetVisualAncestor<FrameworkElement>();
-                }
-
-                if (container != null && container != itemsControl)
+                var container = (e.OriginalSource as FrameworkElement).GetItemContainer(itemsControl);
+                if (container != null)
                 {
                     VisualSourceItem = container;
                     sourceItem = ItemsControl.ItemsControlFromItemContainer(container).ItemContainerGenerator.ItemFromContainer(container);

@@ -27,14 +27,8 @@ namespace MeldaRo.Gui.Tools.DragDrop
             }
 
             InsertIndex = itemsControl.Items.Count;
-            var container = e.OriginalSource as FrameworkElement;
-            while (container != null && container != itemsControl &&
-                   ItemsControl.ItemsControlFromItemContainer(container) == null)
-            {
-                container = container.GetVisualAncestor<FrameworkElement>();
-            }
-
-            if (container != null && container != itemsControl)
+            var container = (e.OriginalSource as FrameworkElement).GetItemContainer(itemsControl);
+            if (container != null)
             {
                 var owner = ItemsControl.ItemsControlFromItemContainer(container);
                 TargetItem = owner.ItemContainerGenerator.ItemFromContainer(container);

@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 
 namespace MeldaRo.Gui.Tools.DragDrop.Utilities
@@ -40,6 +41,16 @@ namespace MeldaRo.Gui.Tools.DragDrop.Utilities
             }
 
             return null;
+        }
+
+        public static FrameworkElement GetItemContainer(this FrameworkElement element, ItemsControl itemsControl)
+        {
+            while (element != null && element != itemsControl && ItemsControl.ItemsControlFromItemContainer(element) == null)
+            {
+                element = element.GetVisualAncestor<FrameworkElement>();
+            }
+
+            return element != itemsControl ? element : null;
         }
     }
 }
