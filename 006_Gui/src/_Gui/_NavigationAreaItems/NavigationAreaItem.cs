@@ -82,9 +82,9 @@ namespace MeldaRo.Gui.NavigationAreaItems
 		/// <summary>
 		/// The place of the view in the area navigation; it prefixes the content ids of its documents.
 		/// </summary>
-		public int OrderByKey
+		public string OrderByKey
 		{
-			get { return (int)ViewType; }
+			get { return (int)ViewType + "_"; }
 		}
 
 		public string ToolTip { get; protected set; }
@@ -159,7 +159,7 @@ namespace MeldaRo.Gui.NavigationAreaItems
 		internal virtual void OnActivation()
 		{
 			CurrentSettings.Dock.AddOrActivateSingleTypeDocument(
-				new ExtendedLayoutDocument { Title = Name, ContentId = OrderByKey + Name, Content = MainView }, OrderByKey);
+				new ExtendedLayoutDocument { Title = Name, ContentId = OrderByKey + Name, Content = MainView }, (int)ViewType);
 		}
 
 		internal virtual void OnDeactivation()

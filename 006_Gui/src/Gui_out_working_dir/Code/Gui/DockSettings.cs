@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -213,6 +214,13 @@ namespace MeldaRo.Gui
                 }
                 item.ProjectInstanceChangedInitialize(newStation);
             }
+            foreach (Station station in new[] { goneStation, newStation }.Where(station => station != null))
+            {
+                station.Modules.CollectionChanged -= OnStationModulesChanged;
+                station.Gateways.CollectionChanged -= OnStationModulesChanged;
+            }
+            newStation.Modules.CollectionChanged += OnStationModulesChanged;
+            newStation.Gateways.CollectionChanged += OnStationModulesChanged;
             UpdateNavigationItems();
             myCurrentView?.OnActivation();
         }
@@ -264,6 +272,12 @@ namespace MeldaRo.Gui
                 OwnerOf(document)?.OnContentChanged(document.ContentId);
             }
             OnPropertyChanged(nameof(FocusedViewType));
+        }
+
+        /// <summary>The tags, report and gateway views are allowed once the station has modules (gateways).</summary>
+        private void OnStationModulesChanged(object sender, NotifyCollectionChangedEventArgs args)
+        {
+            UpdateNavigationItems();
         }
 
         private void OnPropertyChanged(string propertyName)

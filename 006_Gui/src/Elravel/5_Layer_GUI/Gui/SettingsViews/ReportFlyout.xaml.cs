@@ -12,6 +12,11 @@ namespace MeldaRo.Gui.SettingsViews {
             DataContext = GuiData.Instance.Report;
             GuiData.Instance.UserManagement
                    .AddPropertyChangedHandler("CurrentUser", CurrentUserChanged);
+            GuiData.Instance.ProjectChanged += () =>
+            {
+                GuiData.Instance.UserManagement.AddPropertyChangedHandler("CurrentUser", CurrentUserChanged);
+                CurrentUserChanged();
+            };
         }
 
         private void CurrentUserChanged()
