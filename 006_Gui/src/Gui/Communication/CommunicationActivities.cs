@@ -245,10 +245,12 @@ namespace MeldaRo.Gui.Communication
                 // ReSharper disable RedundantCaseLabel
                 case ActivityTypes.HardwareProjectCreating:
                     myHardwareScan.DumpToLogger();
+                    var communication = GuiData.Instance.Project.CurrentStation.Communication;
                     using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
                     {
                         GuiData.Instance.NewProject(myHardwareScan, addModules: false);
                     }
+                    GuiData.Instance.Project.CurrentStation.Communication = communication;
                     SetNextActivity(ActivityTypes.HardwareProjectCreated);
                     break;
                 default:

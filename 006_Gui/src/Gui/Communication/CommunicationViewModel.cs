@@ -36,6 +36,7 @@ namespace MeldaRo.Gui.Communication
             DisconnectCommand = new RelayCommand(o => Station.Communication.Dispose(), o => IsConnected);
             StartCommand = new RelayCommand(o => SetRunningMode(true), o => CanTargetExecuteCommands && CurrentUser.ControlTarget && !IsRunning);
             StopCommand = new RelayCommand(o => SetRunningMode(false), o => CanTargetExecuteCommands && CurrentUser.ControlTarget && IsRunning);
+            DownloadCommand = new RelayCommand(o => myActivities.DoActivityLoadProjectToTarget(), o => CanTargetExecuteCommands && CurrentUser.WriteTarget);
             VerifyCommand = new RelayCommand(o => myActivities.DoActivityVerify(VerifyData.VerifyType.Verify), o => CanTargetExecuteCommands && CanVerify && CurrentUser.Verify && !GuiData.Instance.Project.IsVerified);
             UnverifyCommand = new RelayCommand(o => myActivities.DoActivityVerify(VerifyData.VerifyType.Unverify), o => CanTargetExecuteCommands && CurrentUser.Verify && GuiData.Instance.Project.IsVerified);
             ForceModeCommand = new RelayCommand(o => SetForceMode(!GuiData.Instance.Settings.Connection.ForceMode), o => CanTargetExecuteCommands && CanForce && CurrentUser.Force);
@@ -54,6 +55,8 @@ namespace MeldaRo.Gui.Communication
         public ICommand StartCommand { get; private set; }
 
         public ICommand StopCommand { get; private set; }
+
+        public ICommand DownloadCommand { get; private set; }
 
         public ICommand VerifyCommand { get; private set; }
 
@@ -164,7 +167,9 @@ namespace MeldaRo.Gui.Communication
             GuiData.Instance.Settings.TargetBusyIndicator.Show(Resource.GuiBusyTextTargetConnectToStation);
             Station.Communication = new MeldaRo.Communication.CommunicationLayer.Communication(station, new CommunicationCallbacks(myActivities, this));
             Station.Communication.SetPeriodIntervalMask(PeriodicCommands.OnlineData | PeriodicCommands.OnlineTempVector | PeriodicCommands.LedData);
+            Station.Communication.GetTargetStatus();
             Station.Communication.Initiate();
+            Station.Communication.ReadHardwareConfig();
         }
 
         private void SetRunningMode(bool start)

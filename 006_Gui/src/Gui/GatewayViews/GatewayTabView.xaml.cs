@@ -90,6 +90,7 @@ namespace MeldaRo.Gui.GatewayViews
 			Object                  sender,
 			DependencyPropertyChangedEventArgs  e)
 		{
+			this.TabItems.Clear();
 			this.myGateway = this.DataContext as IGateway;
 			if (this.myGateway != null)
 			{

@@ -1090,7 +1090,7 @@ namespace MeldaRo.ProjectConfiguration
         public void RemoveGateway(IGateway gateway)
         {
             Gateways.Remove(gateway);
-            if (CurrentGateway == null)
+            if (ReferenceEquals(CurrentGateway, gateway))
             {
                 CurrentGateway = Gateways.FirstOrDefault();
             }

@@ -41,6 +41,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                             int.MaxValue);
 
       Settings = new SettingsEthercat(TargetConfig);
+      GatewayViews.Add(Settings);
     }
 
     #region Properties
