@@ -111,7 +111,7 @@ namespace MeldaRo.Gui
             }
             else
             {
-                AddRecentProject(fileName);
+                UserConfiguration.Instance.AddProjectToRecentProjectList(fileName);
             }
 
             if (setDirty)
@@ -151,7 +151,7 @@ namespace MeldaRo.Gui
                 Project.SaveProject(CurrentFileName);
             }
             Project.IsProjectDirty = false;
-            AddRecentProject(CurrentFileName);
+            UserConfiguration.Instance.AddProjectToRecentProjectList(CurrentFileName);
         }
 
         /// <summary>Opens the help window that follows the current item, or closes it.</summary>
@@ -167,13 +167,6 @@ namespace MeldaRo.Gui
             myHelpWindow.CloseWindow += (sender, args) => myHelpWindow = null;
             myHelpWindow.Show();
             myHelpWindow.SetHelpContent();
-        }
-
-        private static void AddRecentProject(string fileName)
-        {
-            var file = new FileWrapper(fileName);
-            UserConfiguration.Instance.RecentProjects.Remove(file);
-            UserConfiguration.Instance.RecentProjects.Insert(0, file);
         }
 
         private static bool HasExtensionOf(string fileFilter, string fileName)
