@@ -25,11 +25,29 @@ namespace MeldaRo.Tools.Undo
         /// <summary>Items that are put in front of the next collection that is added.</summary>
         public UndoItemCollection UndoItemsAfterInitialAddOperation { get; set; } = new UndoItemCollection();
 
+        /// <summary>Carries out the item's change (its <see cref="IUndoItem.Redo"/>) and records it.</summary>
         public void AddItem(IUndoItem item)
+        {
+            AddItem(item, true);
+        }
+
+        /// <summary>
+        /// Records the item; with <paramref name="redo"/> its change is carried out first. While an item is undone, redone
+        /// or carried out, a nested item is part of that step: its change is carried out, but not recorded.
+        /// </summary>
+        public void AddItem(IUndoItem item, bool redo)
         {
             if (IsUndoExecuting)
             {
+                if (redo)
+                {
+                    item.Redo();
+                }
                 return;
+            }
+            if (redo)
+            {
+                Execute(item.Redo);
             }
             if (myCollection != null)
             {
@@ -39,16 +57,6 @@ namespace MeldaRo.Tools.Undo
             {
                 AddUndoItemToUndoItemStack(item);
             }
-        }
-
-        /// <summary>Adds the item; with <paramref name="redo"/> its change is carried out now by redoing it.</summary>
-        public void AddItem(IUndoItem item, bool redo)
-        {
-            if (redo)
-            {
-                Execute(item.Redo);
-            }
-            AddItem(item);
         }
 
         /// <summary>Adds an <see cref="UndoItem"/> of the given actions and arguments; with <paramref name="redo"/> it is carried out now.</summary>
@@ -133,6 +141,7 @@ namespace MeldaRo.Tools.Undo
 
         private void Execute(System.Action action)
         {
+            bool wasUndoExecuting = IsUndoExecuting;
             IsUndoExecuting = true;
             try
             {
@@ -140,7 +149,7 @@ namespace MeldaRo.Tools.Undo
             }
             finally
             {
-                IsUndoExecuting = false;
+                IsUndoExecuting = wasUndoExecuting;
             }
         }
     }

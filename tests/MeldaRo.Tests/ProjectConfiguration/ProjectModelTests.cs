@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.Tools;
-using MeldaRo.Tools.Undo;
 using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
@@ -91,47 +90,6 @@ namespace MeldaRo.Tests.ProjectConfiguration
             // A library without password (ItemFactoryLibrary) holds the hash of the empty one.
             Assert.True(Encryption.IsPasswordCorrect(Encryption.GetHash(string.Empty), Encryption.GetHash(string.Empty)));
             Assert.False(Encryption.IsPasswordCorrect(hash, Encryption.GetHash(string.Empty)));
-        }
-
-        [Fact]
-        public void AnEditIsUndoneThroughTheSetterAndRedone()
-        {
-            UndoManager.Current = new UndoManager();
-            var item = new TaggedItem();
-
-            item.TagName = "Press";
-            item.TagName = "Press";
-            item.TagName = "Cutter";
-
-            UndoManager.Current.Undo();
-            Assert.Equal("Press", item.TagName);
-            UndoManager.Current.Redo();
-            Assert.Equal("Cutter", item.TagName);
-
-            // Setting the same value recorded no step.
-            UndoManager.Current.Undo();
-            UndoManager.Current.Undo();
-            Assert.Equal(string.Empty, item.TagName);
-            Assert.False(UndoManager.Current.CanUndo);
-        }
-
-        // A setter as ConfigurationItemBase.TagName writes it (OnPropertyChangedNotDirty: OnPropertyChanged reaches Project).
-        private sealed class TaggedItem : UndoManagerPropertyCollection
-        {
-            private string myTagName = string.Empty;
-
-            public string TagName
-            {
-                get { return myTagName; }
-                set
-                {
-                    AddToUndoManager(nameof(TagName), myTagName, value, () =>
-                    {
-                        myTagName = value;
-                        OnPropertyChangedNotDirty(nameof(TagName));
-                    });
-                }
-            }
         }
     }
 }

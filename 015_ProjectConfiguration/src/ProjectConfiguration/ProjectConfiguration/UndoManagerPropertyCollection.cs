@@ -51,7 +51,7 @@ namespace MeldaRo.ProjectConfiguration
             }
 
             action();
-            UndoManager.Current.AddItem(new UndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action()));
+            UndoManager.Current.AddItem(new UndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action()), false);
         }
 
         protected void AddToUndoManager<T>(T oldValue, T newValue, Action action, [CallerMemberName] string propertyName = null)
@@ -71,7 +71,7 @@ namespace MeldaRo.ProjectConfiguration
             }
 
             action();
-            UndoManager.Current.AddItem(new CompileableUndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action(), compiler: compiler));
+            UndoManager.Current.AddItem(new CompileableUndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action(), compiler: compiler), false);
         }
 
         protected void AddToUndoManagerAndCompile<T>(T oldValue, T newValue, Action action, [CallerMemberName] string propertyName = null)
