@@ -1,8 +1,9 @@
 // Stand-in for Xceed.Wpf.AvalonDock.Layout.LayoutContent, LayoutDocument and LayoutAnchorable (no package registry
 // serves Xceed AvalonDock), written from their callers in 006 (navigation items, DockSettings,
 // LogicPageLayoutDocument, MainDockableView.xaml): content with a title and an id in a pane, that can be activated,
-// shown and closed, and tells of its changes and of its closing.
+// shown and closed, and tells of its changes and of its closing. Selecting one clears the others of its pane.
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Markup;
 
 namespace Xceed.Wpf.AvalonDock.Layout
@@ -11,6 +12,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
     public abstract class LayoutContent : LayoutElement, INotifyPropertyChanged
     {
         private string myTitle;
+        private bool myIsSelected;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -28,7 +30,22 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
         public object Content { get; set; }
 
-        public bool IsSelected { get; set; }
+        public bool IsSelected
+        {
+            get { return myIsSelected; }
+            set
+            {
+                myIsSelected = value;
+                if (value && Parent != null)
+                {
+                    foreach (LayoutContent other in Parent.Descendents().OfType<LayoutContent>().Where(content => content != this).ToList())
+                    {
+                        other.IsSelected = false;
+                    }
+                }
+                RaisePropertyChanged("IsSelected");
+            }
+        }
 
         public bool IsActive
         {

@@ -1,6 +1,6 @@
 // Stand-ins for the layout model of Xceed AvalonDock (no package registry serves it), written from their callers in
 // 006 (DockSettings, MainDockableView.xaml): a root with panels and panes that hold documents and anchorables, the
-// active content, and the walk over all elements. It keeps the model only; nothing is drawn.
+// active content (it tells of a change only), and the walk over all elements. DockingManager draws it.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -93,6 +93,11 @@ namespace Xceed.Wpf.AvalonDock.Layout
             get { return myActiveContent; }
             set
             {
+                if (value == myActiveContent)
+                {
+                    return;
+                }
+
                 myActiveContent = value;
                 Manager?.OnActiveContentChanged();
             }

@@ -47,6 +47,7 @@ namespace MeldaRo.Gui
 
         private void MainViewOnLoaded(object sender, RoutedEventArgs e)
         {
+          GuiData.Instance.Settings.Dock.ShowStartupView();
           ShowRecentProjects();
           UserConfiguration.Instance.RecentProjects.CollectionChanged += (s, args) => ShowRecentProjects();
           var dialogFactory = (GuiDialogs)Locator.GetService<IDialogFactory>();

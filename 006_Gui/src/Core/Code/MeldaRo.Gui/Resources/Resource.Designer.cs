@@ -3888,6 +3888,15 @@ namespace MeldaRo.Gui.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Show quick start on startup.
+        /// </summary>
+        public static string GuiShowQuickstartDialogText {
+            get {
+                return ResourceManager.GetString("GuiShowQuickstartDialogText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Show layout selection dialog on startup.
         /// </summary>
         public static string GuiShowStartUpAltDialogText {
