@@ -2,9 +2,17 @@
  * Stand-in for LogicEngine.<version>.dll, the safety controller's logic firmware built for the PC, which
  * 012 NativeMethods' LogicEngine loads for the CPU's version ("V1", "V1.1"). It is a device's code and is not
  * rebuilt here: this plain stand-in exports the functions LogicEngine binds, keeps the inputs that are set,
- * reports each change through the port-state callback and answers it in GetPortState. It evaluates no function
- * block and no IO mapping. LOGIC_MAJOR/LOGIC_MINOR give the version it reports.
+ * reports each change through the port-state callback and answers it in GetPortState. Process evaluates the plain
+ * boolean blocks (AND, OR, XOR, NOT) in the order they were added, then copies the output mappings; the outputs of
+ * every other block type stay off. The bytes are the project's own (017's target classes as 019 writes them):
+ * a block is 40 bytes, its type (16 bits), for AND and OR the number of inputs (8 bits, 8 padding), the output
+ * negation mask (16 bits), then its input pins of 3 bytes (index, bit + invert << 4, IO type); the n-th block
+ * added writes its outputs to Temporary n (Temporary2 n - 256), as the compiler numbers them. An output mapping is
+ * 6 bytes, the source pin (IO type, index, bit), then the destination pin. LOGIC_MAJOR/LOGIC_MINOR give the
+ * version it reports.
  */
+#include <string.h>
+
 #ifdef _WIN32
 #define EXPORT __declspec(dllexport)
 #define CALLBACK_CC __stdcall
@@ -21,7 +29,16 @@
 #endif
 
 #define MAX_PORTS 4096
+#define MAX_BLOCKS 1024
+#define MAX_MAPPINGS 4096
+#define BLOCK_SIZE 40
+#define MAPPING_SIZE 6
+#define FUNCTION_BLOCK_AND 1
+#define FUNCTION_BLOCK_OR 2
+#define FUNCTION_BLOCK_XOR 3
+#define FUNCTION_BLOCK_NOT 4
 #define FUNCTION_BLOCK_CYCLE 5
+#define IO_TEMPORARY 30
 
 typedef struct { unsigned int Major; unsigned int Minor; } LogicVersionInfo;
 typedef void (CALLBACK_CC *ErrorReport)(unsigned int errorNumber, unsigned int details);
@@ -32,6 +49,10 @@ static ErrorReport errorReport;
 static PortStateChanged portStateChanged;
 static Port ports[MAX_PORTS];
 static int portCount;
+static unsigned char blocks[MAX_BLOCKS][BLOCK_SIZE];
+static int blockCount;
+static unsigned char mappings[MAX_MAPPINGS][MAPPING_SIZE];
+static int mappingCount;
 
 static Port *FindPort(int type, unsigned int number, unsigned int index)
 {
@@ -41,39 +62,7 @@ static Port *FindPort(int type, unsigned int number, unsigned int index)
     return 0;
 }
 
-EXPORT void GetLogicEngineVersion(LogicVersionInfo *pLogic)
-{
-    pLogic->Major = LOGIC_MAJOR;
-    pLogic->Minor = LOGIC_MINOR;
-}
-
-EXPORT void Init(ErrorReport errorFunction, PortStateChanged portStateChangedFunction, int isVerified)
-{
-    errorReport = errorFunction;
-    portStateChanged = portStateChangedFunction;
-    portCount = 0;
-}
-
-EXPORT void Deinit(void)
-{
-    errorReport = 0;
-    portStateChanged = 0;
-    portCount = 0;
-}
-
-EXPORT void AddFunctionBlock(const unsigned char *pConfigData)
-{
-}
-
-EXPORT void AddIoMapping(const unsigned char *pBitMappingData)
-{
-}
-
-EXPORT void Process(unsigned int simTime)
-{
-}
-
-EXPORT void SetInput(int type, unsigned int number, unsigned int index, int isActive)
+static void SetPort(int type, unsigned int number, unsigned int index, int isActive)
 {
     Port *port = FindPort(type, number, index);
     if (port == 0 && portCount < MAX_PORTS)
@@ -91,13 +80,101 @@ EXPORT void SetInput(int type, unsigned int number, unsigned int index, int isAc
         portStateChanged(type, number, index, port->isActive);
 }
 
+/* A block's input pin: 3 bytes, index, bit (4 bits) + invert (1 bit), IO type (6 bits); IO type 0 is unused. */
+static int PinState(const unsigned char *pin)
+{
+    Port *port = FindPort(pin[2] & 0x3F, pin[0], pin[1] & 0x0F);
+    return (port != 0 && port->isActive) != ((pin[1] & 0x10) != 0);
+}
+
+static void EvaluateBlock(int number, const unsigned char *block)
+{
+    int type = block[0] | block[1] << 8;
+    int hasCount = type == FUNCTION_BLOCK_AND || type == FUNCTION_BLOCK_OR;
+    const unsigned char *pins = block + (hasCount ? 6 : 4);
+    int negate = hasCount ? block[4] | block[5] << 8 : block[2] | block[3] << 8;
+    int count = type == FUNCTION_BLOCK_XOR ? 2 : type == FUNCTION_BLOCK_NOT ? 1 : hasCount ? block[2] : 0;
+    int result = type == FUNCTION_BLOCK_AND;
+    for (int i = 0; i < count; i++)
+    {
+        if ((pins[i * 3 + 2] & 0x3F) == 0)
+            continue;
+        int state = PinState(pins + i * 3);
+        if (type == FUNCTION_BLOCK_AND)
+            result = result && state;
+        else if (type == FUNCTION_BLOCK_XOR)
+            result = result != state;
+        else
+            result = result || state;
+    }
+    if (type == FUNCTION_BLOCK_NOT)
+        result = !result;
+    if (count == 0)
+        result = 0;
+    else if (negate & 1)
+        result = !result;
+    SetPort(number < 256 ? IO_TEMPORARY : IO_TEMPORARY + 1, number % 256, 0, result);
+}
+
+EXPORT void GetLogicEngineVersion(LogicVersionInfo *pLogic)
+{
+    pLogic->Major = LOGIC_MAJOR;
+    pLogic->Minor = LOGIC_MINOR;
+}
+
+EXPORT void Init(ErrorReport errorFunction, PortStateChanged portStateChangedFunction, int isVerified)
+{
+    errorReport = errorFunction;
+    portStateChanged = portStateChangedFunction;
+    portCount = 0;
+    blockCount = 0;
+    mappingCount = 0;
+}
+
+EXPORT void Deinit(void)
+{
+    errorReport = 0;
+    portStateChanged = 0;
+    portCount = 0;
+    blockCount = 0;
+    mappingCount = 0;
+}
+
+EXPORT void AddFunctionBlock(const unsigned char *pConfigData)
+{
+    if (blockCount < MAX_BLOCKS)
+        memcpy(blocks[blockCount++], pConfigData, BLOCK_SIZE);
+}
+
+EXPORT void AddIoMapping(const unsigned char *pBitMappingData)
+{
+    if (mappingCount < MAX_MAPPINGS)
+        memcpy(mappings[mappingCount++], pBitMappingData, MAPPING_SIZE);
+}
+
+EXPORT void Process(unsigned int simTime)
+{
+    for (int i = 0; i < blockCount; i++)
+        EvaluateBlock(i, blocks[i]);
+    for (int i = 0; i < mappingCount; i++)
+    {
+        Port *source = FindPort(mappings[i][0], mappings[i][1], mappings[i][2]);
+        SetPort(mappings[i][3], mappings[i][4], mappings[i][5], source != 0 && source->isActive);
+    }
+}
+
+EXPORT void SetInput(int type, unsigned int number, unsigned int index, int isActive)
+{
+    SetPort(type, number, index, isActive);
+}
+
 EXPORT unsigned char GetPortState(int type, unsigned int number, unsigned int index)
 {
     Port *port = FindPort(type, number, index);
     return port != 0 && port->isActive;
 }
 
-/* No function block is evaluated: only the cycle itself takes time, so every block's share of it is 0. */
+/* The stand-in takes no time per block: only the cycle itself takes time, so every block's share of it is 0. */
 EXPORT unsigned int GetFunctionBlockExecutionTime(int functionBlockType)
 {
     return functionBlockType == FUNCTION_BLOCK_CYCLE ? 1 : 0;

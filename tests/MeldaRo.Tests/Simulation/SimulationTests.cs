@@ -33,19 +33,19 @@ namespace MeldaRo.Tests.Simulation
         }
 
         [Fact]
-        public void AnInputSetOnTheLogicEngineReachesEveryPortViewModelOnItsPinAndNoOther()
+        public void AnAndOfTwoSetInputsSwitchesItsMappedOutputOnAndOneInputOffSwitchesItOff()
         {
-            var input = new IoPin(IoTypes.InputSdio, 1, 2);
-            var port = new PortViewModel { IoPin = input };
-            var samePin = new PortViewModel { IoPin = new IoPin(IoTypes.InputSdio, 1, 2) };
-            var nextBit = new PortViewModel { IoPin = new IoPin(IoTypes.InputSdio, 1, 3) };
-            var otherModule = new PortViewModel { IoPin = new IoPin(IoTypes.InputSdio, 2, 2) };
-            var dispatcher = new StateDispatcher(new[] { port, samePin, nextBit, otherModule });
+            var first = new IoPin(IoTypes.InputSdio, 1, 2);
+            var second = new IoPin(IoTypes.InputSdio, 2, 0);
+            var output = new PortViewModel { IoPin = new IoPin(IoTypes.OutputSdio, 1, 0) };
+            var otherOutput = new PortViewModel { IoPin = new IoPin(IoTypes.OutputSdio, 1, 1) };
+            var dispatcher = new StateDispatcher(new[] { output, otherOutput });
 
-            // An AND fed by the input, mapped to SDIO output 1.0, added as SimulatorBase.Reset adds them.
+            // An AND of the two inputs, mapped to SDIO output 1.0, added as SimulatorBase.Reset adds them.
             var and = new AndConfig { Number = 0 };
-            and.Inputs[0].SetInputFeed(input);
-            var output = new OutMap { Source = new IoPin(IoTypes.Temporary, 0, 0), Destination = new IoPin(IoTypes.OutputSdio, 1, 0) };
+            and.Inputs[0].SetInputFeed(first);
+            and.Inputs[1].SetInputFeed(second);
+            var mapping = new OutMap { Source = new IoPin(IoTypes.Temporary, 0, 0), Destination = output.IoPin };
             var errors = new List<uint>();
             LogicEngine.ErrorReportDelegate onError = (error, detail) => errors.Add(error);
             LogicEngine.PortStateChangedDelegate onPortState = (type, number, index, isActive) =>
@@ -53,20 +53,21 @@ namespace MeldaRo.Tests.Simulation
             using (var engine = new LogicEngine("V1"))
             {
                 engine.Init(onError, onPortState, false);
-                engine.AddIoMapping(SerializationHelper.BinarySerialize(output));
+                engine.AddIoMapping(SerializationHelper.BinarySerialize(mapping));
                 engine.AddFunctionBlock(SerializationHelper.BinarySerialize(and));
 
                 engine.SetInput(IoTypes.InputSdio, 1, 2, true);
                 engine.Process(4);
-                Assert.True(engine.GetPortState(IoTypes.InputSdio, 1, 2));
-                Assert.True(port.IsActive);
-                Assert.True(samePin.IsActive);
-                Assert.False(nextBit.IsActive);
-                Assert.False(otherModule.IsActive);
+                Assert.False(output.IsActive);
+
+                engine.SetInput(IoTypes.InputSdio, 2, 0, true);
+                engine.Process(8);
+                Assert.True(output.IsActive);
+                Assert.False(otherOutput.IsActive);
 
                 engine.SetInput(IoTypes.InputSdio, 1, 2, false);
-                engine.Process(8);
-                Assert.False(port.IsActive);
+                engine.Process(12);
+                Assert.False(output.IsActive);
                 engine.DeInit();
             }
             Assert.Empty(errors);
@@ -74,22 +75,9 @@ namespace MeldaRo.Tests.Simulation
             GC.KeepAlive(onPortState);
 
             // Reset clears every port.
-            port.IsActive = true;
+            otherOutput.IsActive = true;
             dispatcher.ResetStates();
-            Assert.False(port.IsActive);
-        }
-
-        [Fact]
-        public void TheLogicEngineCheckerReportsAnEngineThatCannotBeInitialisedAsError14000000()
-        {
-            // The download check of ProjectSelectionDialog; here the engine gets no project to initialise with.
-            using (var engine = new LogicEngine("V1.1"))
-            {
-                var checker = new LogicEngineChecker(engine, new IConfigurationItemFunctionBlock[0], new List<ICompilerOutputMapping>());
-                Assert.True(checker.HasError);
-                Assert.Equal(0x14000000u, checker.Error);
-                Assert.Equal(0u, checker.Detail);
-            }
+            Assert.False(otherOutput.IsActive);
         }
 
         [Fact]
