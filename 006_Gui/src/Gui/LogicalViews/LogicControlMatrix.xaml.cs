@@ -1,13 +1,17 @@
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
+
 namespace MeldaRo.Gui.LogicalViews
 {
 	/// <summary>
-	/// The logic as a matrix: the logic pages of the current station as tiles; the one chosen becomes the current page.
+	/// The logic as a matrix: which used input of the current station reaches which used output (<see cref="IoMatrix"/>),
+	/// worked out each time the view is shown.
 	/// </summary>
-	internal sealed partial class LogicControlMatrix : LogicPagesView
+	internal sealed partial class LogicControlMatrix : UserControlBase
 	{
 		public LogicControlMatrix()
 		{
 			InitializeComponent();
+			Loaded += (sender, args) => myMatrix.DataContext = new IoMatrix(Project.CurrentStation);
 		}
 	}
 }

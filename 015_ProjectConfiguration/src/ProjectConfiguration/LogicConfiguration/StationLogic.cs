@@ -98,10 +98,14 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         }
 
         /// <summary>
-        /// Toggles the state of a hardware item the user clicked in a simulation and hands it to the simulation.
+        /// Toggles the state of a hardware item the user clicked in a simulation and hands it to the simulation; a click on
+        /// any other item (block, connection, note) changes no state.
         /// </summary>
         public void DispatchState(ILogicConfigurationItemHardware item)
         {
+            if (item == null)
+                return;
+
             if (StateDispatcher == null || !item.CanBeSimulated || !StateDispatcher.CanChangePort(item.Port))
                 throw new MeldaRoException("The state of this item cannot be changed now.");
 

@@ -313,7 +313,9 @@ namespace MeldaRo.Gui.LogicalViews
 		{
 			if (CommandShouldBeExecuted())
 			{
-				e.CanExecute = Project.CurrentProject.CurrentStation.CurrentLogicPage.Compiler.Result;
+				// Only a custom function block's page (CustomLogicPage) can be saved as one.
+				var customLogicPage = Project.CurrentProject.CurrentStation.CurrentLogicPage as CustomLogicPage;
+				e.CanExecute = customLogicPage != null && customLogicPage.Compiler.Result;
 			}
 		}
 
