@@ -7,8 +7,6 @@ using System.Windows.Input;
 using MeldaRo.NativeMethods;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
-using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
-using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Logic;
