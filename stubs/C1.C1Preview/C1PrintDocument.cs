@@ -1,6 +1,8 @@
 // Stand-in for ComponentOne C1.C1Preview.C1PrintDocument (no package registry serves ComponentOne), written from
 // its callers in 004 and 018 (ReportRenderer). It keeps what the code puts into the document (body objects in
-// order, page layouts, outline, styles, document info) and draws nothing: no pages are laid out or printed.
+// order, page layouts, outline, styles, document info); DocumentLayout lays it out into pages for the XPS document,
+// the print and the PDF export.
+using System;
 using System.IO;
 using System.IO.Packaging;
 using C1.C1Preview.Export.Xps;
@@ -22,17 +24,27 @@ namespace C1.C1Preview
 
         public Style Style { get; } = new Style();
 
-        /// <summary>An XPS document with no pages: the stand-in draws nothing.</summary>
+        /// <summary>The document's pages written into an in-memory XPS package, registered under a pack URI of its own.</summary>
         public XpsC1Doc GetXpsC1Doc()
         {
             Package package = Package.Open(new MemoryStream(), FileMode.Create, FileAccess.ReadWrite);
-            return new XpsC1Doc(new XpsDocument(package), package);
+            var packUri = new Uri("pack://c1doc" + Guid.NewGuid().ToString("N") + ".xps");
+            PackageStore.AddPackage(packUri, package);
+            var xpsDocument = new XpsDocument(package, CompressionOption.Maximum, packUri.AbsoluteUri);
+            XpsDocument.CreateXpsDocumentWriter(xpsDocument).Write(new DocumentLayout(this));
+            return new XpsC1Doc(xpsDocument, package, packUri);
         }
 
-        /// <summary>Prints nothing; tells that nothing was printed.</summary>
+        /// <summary>Shows WPF's print dialog and prints the pages; tells whether they were printed.</summary>
         public bool PrintDialog()
         {
-            return false;
+            var dialog = new System.Windows.Controls.PrintDialog();
+            if (dialog.ShowDialog() != true)
+            {
+                return false;
+            }
+            dialog.PrintDocument(new DocumentLayout(this), DocumentInfo.Title);
+            return true;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for ComponentOne C1.C1Preview.RenderTable, written from its callers in 018 (ReportRenderer): it keeps
-// the cells, rows, columns and row groups the code fills (each grows on first use, as in C1); nothing is drawn.
+// the cells, rows, columns and row groups the code fills (each grows on first use, as in C1); DocumentLayout lays it out.
 using System.Collections.Generic;
 
 namespace C1.C1Preview
@@ -59,6 +59,13 @@ namespace C1.C1Preview
                 return cell;
             }
         }
+
+        internal IEnumerable<(int, int)> Keys => myCells.Keys;
+
+        internal bool TryGet(int row, int col, out TableCell cell)
+        {
+            return myCells.TryGetValue((row, col), out cell);
+        }
     }
 
     public class TableCol
@@ -88,6 +95,8 @@ namespace C1.C1Preview
                 return myItems[index];
             }
         }
+
+        internal int Count => myItems.Count;
     }
 
     /// <summary>A run of rows (first index, count), e.g. the header rows repeated on each page.</summary>
@@ -112,5 +121,7 @@ namespace C1.C1Preview
                 return group;
             }
         }
+
+        internal IEnumerable<KeyValuePair<(int, int), TableVectorGroup>> Items => myGroups;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for ComponentOne C1.C1Preview.Export.Xps.XpsC1Doc, written from its caller in 018
-// (ReportRenderer.GetFixedDocumentSequence): an XPS document over an in-memory package, with no pages.
+// (ReportRenderer.GetFixedDocumentSequence): an XPS document over an in-memory package that holds the pages.
 using System;
 using System.IO.Packaging;
 using System.Windows.Xps.Packaging;
@@ -10,10 +10,13 @@ namespace C1.C1Preview.Export.Xps
     {
         private readonly Package myPackage;
 
-        internal XpsC1Doc(XpsDocument xpsDocument, Package package)
+        private readonly Uri myPackUri;
+
+        internal XpsC1Doc(XpsDocument xpsDocument, Package package, Uri packUri)
         {
             XpsDocument = xpsDocument;
             myPackage = package;
+            myPackUri = packUri;
         }
 
         public XpsDocument XpsDocument { get; }
@@ -22,6 +25,7 @@ namespace C1.C1Preview.Export.Xps
         {
             XpsDocument.Close();
             myPackage.Close();
+            PackageStore.RemovePackage(myPackUri);
         }
     }
 }

@@ -14,14 +14,15 @@ namespace MeldaRo.Gui.ViewModels
         private readonly int myLevel;
 
         public ReportChapterEntry(string entry)
-            : this(entry, -1)
+            : this(entry, -1, null)
         {
         }
 
-        private ReportChapterEntry(string entry, int level)
+        private ReportChapterEntry(string entry, int level, ReportChapterEntry parent)
         {
             Entry = entry;
             myLevel = level;
+            Parent = parent;
         }
 
         /// <summary>The renderer that the chapters of the report being built go to.</summary>
@@ -29,12 +30,15 @@ namespace MeldaRo.Gui.ViewModels
 
         public string Entry { get; }
 
+        /// <summary>The chapter this one is a sub-chapter of (null for the root).</summary>
+        public ReportChapterEntry Parent { get; }
+
         public IEnumerable<IReportChapterEntry> Children => myChildren;
 
         /// <summary>Renders a sub-chapter's headline and returns the sub-chapter.</summary>
         public ReportChapterEntry AddChapter(string title, bool doPageBreakBefore = false)
         {
-            var chapter = new ReportChapterEntry(title, myLevel + 1);
+            var chapter = new ReportChapterEntry(title, myLevel + 1, this);
             Report.AddChapter(title, chapter.myLevel, doPageBreakBefore);
             myChildren.Add(chapter);
             return chapter;

@@ -17,7 +17,7 @@ namespace MeldaRo.Gui.TreeViews
             var item = myTreeView.SelectedItem as ReportChapterEntry;
             if (item != null)
             {
-                GuiData.Instance.Report.GotoChapter(item.Entry);
+                GuiData.Instance.Report.GotoChapter(item);
             }
         }
     }

@@ -72,22 +72,9 @@ namespace MeldaRo.Gui.Views.Dialog
         }
 
         /// <summary>Shows the page that holds the headline of the chapter.</summary>
-        public void GotoChapter(string entry)
+        public void GotoChapter(ReportChapterEntry chapter)
         {
-            DocumentPaginator paginator = Document.DocumentPaginator;
-            int page = -1;
-            double size = 0;
-            for (int i = 0; i < paginator.PageCount; i++)
-            {
-                foreach (Glyphs glyphs in GetGlyphs(paginator.GetPage(i).Visual))
-                {
-                    if (glyphs.UnicodeString.Trim() == entry && glyphs.FontRenderingEmSize > size)
-                    {
-                        page = i;
-                        size = glyphs.FontRenderingEmSize;
-                    }
-                }
-            }
+            int page = FindPage(chapter);
             if (page >= 0)
             {
                 myDocumentViewer.GoToPage(page + 1);
@@ -113,6 +100,33 @@ namespace MeldaRo.Gui.Views.Dialog
         public void Dispose()
         {
             myRenderer?.Dispose();
+        }
+
+        /// <summary>
+        /// The page of the chapter's headline: from the parent chapter's page on (sub-chapters of every station have
+        /// the same titles), the first page that shows the title in the largest font (above the table of contents).
+        /// </summary>
+        private int FindPage(ReportChapterEntry chapter)
+        {
+            if (chapter.Parent == null)
+            {
+                return 0;
+            }
+            DocumentPaginator paginator = Document.DocumentPaginator;
+            int page = -1;
+            double size = 0;
+            for (int i = Math.Max(FindPage(chapter.Parent), 0); i < paginator.PageCount; i++)
+            {
+                foreach (Glyphs glyphs in GetGlyphs(paginator.GetPage(i).Visual))
+                {
+                    if (glyphs.UnicodeString.Trim() == chapter.Entry && glyphs.FontRenderingEmSize > size)
+                    {
+                        page = i;
+                        size = glyphs.FontRenderingEmSize;
+                    }
+                }
+            }
+            return page;
         }
 
         private static IEnumerable<Glyphs> GetGlyphs(DependencyObject element)
