@@ -1,5 +1,5 @@
 // Stand-in for the render objects of ComponentOne C1.C1Preview (RenderText, RenderArea, RenderImage, RenderRichText,
-// RenderToc), written from their callers in 018 (ReportRenderer). Each keeps what the code sets; nothing is drawn.
+// RenderToc), written from their callers in 018 (ReportRenderer). Each keeps what the code sets; DocumentLayout lays them out.
 // Sizes and positions are kept as the strings the code gives ("10mm", "100%", "parent.width - width").
 using System.Collections.ObjectModel;
 using System.Drawing;

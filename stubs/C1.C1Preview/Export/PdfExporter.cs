@@ -145,18 +145,27 @@ namespace C1.C1Preview.Export
                         break;
                     }
                     var path = new XGraphicsPath();
+                    int figures = 0;
                     foreach (PathFigure figure in geometry.Geometry.GetFlattenedPathGeometry().Figures)
                     {
-                        var points = new[] { figure.StartPoint }.Concat(figure.Segments.SelectMany(s =>
-                            s is PolyLineSegment poly ? poly.Points.ToArray() : s is LineSegment segment ? new[] { segment.Point } : new Point[0]));
-                        path.StartFigure();
-                        path.AddLines(points.Select(p => new XPoint(p.X, p.Y)).ToArray());
-                        if (figure.IsClosed)
+                        XPoint[] points = new[] { figure.StartPoint }.Concat(figure.Segments.SelectMany(s =>
+                                s is PolyLineSegment poly ? poly.Points.ToArray() : s is LineSegment segment ? new[] { segment.Point } : new Point[0]))
+                            .Select(p => new XPoint(p.X, p.Y)).ToArray();
+                        if (points.Length > 1)
                         {
-                            path.CloseFigure();
+                            path.StartFigure();
+                            path.AddLines(points);
+                            if (figure.IsClosed)
+                            {
+                                path.CloseFigure();
+                            }
+                            figures++;
                         }
                     }
-                    graphics.DrawPath(pen, brush, path);
+                    if (figures > 0)
+                    {
+                        graphics.DrawPath(pen, brush, path);
+                    }
                     break;
                 case ImageDrawing image when image.ImageSource is BitmapSource bitmap:
                     var encoder = new PngBitmapEncoder();
