@@ -363,7 +363,7 @@ namespace C1.C1Preview
             {
                 if (part == null || mySplits.Contains((table, row)))
                 {
-                    part = new Table { CellSpacing = 0, BreakPageBefore = section.Blocks.Count > 0 };
+                    part = new Table { CellSpacing = 0, Margin = new Thickness(0), BreakPageBefore = section.Blocks.Count > 0 };
                     for (int column = 0; column < columns; column++)
                     {
                         double size = Length(column < table.Cols.Count ? table.Cols[column].Width : null, width);
