@@ -116,7 +116,7 @@ namespace MeldaRo.Gui
 
     private static void AddToFavoritesExecuted(Object sender, ExecutedRoutedEventArgs e)
     {
-      if ((e.Parameter ?? Project.CurrentProject.CurrentConfigurationItem) is IObjectRepositoryItem)
+      if ((e.Parameter ?? Project.CurrentProject.CurrentConfigurationItem) is IRepositoryItem)
       {
         var item = (e.Parameter ?? Project.CurrentProject.CurrentConfigurationItem) as IRepositoryItem;
         FavoritesRepository repository = null;

@@ -369,19 +369,22 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                 {
                     // GW-Modul hinzufügen, nur max. 2 erlaubt
                     var gatewayModules = Modules.OfType<IConfigurationItemGateway>().Count();
-                    canModuleAddedToStation = gatewayModules < MaxNumberOfGatewayModules;
+                    canModuleAddedToStation = CpuModule != null && gatewayModules < MaxNumberOfGatewayModules;
                 }
                 else if (typeInterface == typeof(IIoModule))
                 {
                     // IO-Modul hinzufügen, prüfen ob max. erreicht
                     var ioModules = Modules.OfType<IIoModule>().Count();
-                    canModuleAddedToStation = ioModules < MaxNumberOfIoModules;
+                    canModuleAddedToStation = CpuModule != null && ioModules < MaxNumberOfIoModules;
                 }
                 else if (typeInterface == typeof(DummyModuleViewModel))
                 {
                     // Dummy-Modul hinzufügen
-                    canModuleAddedToStation = true;
+                    canModuleAddedToStation = CpuModule != null;
                 }
+
+                // Nur Module, die die CPU unterstützt
+                canModuleAddedToStation = canModuleAddedToStation && (CpuModule == null || module.IsCpuIdSupported(CpuModule.Factory.Id));
             }
 
             return canModuleAddedToStation;

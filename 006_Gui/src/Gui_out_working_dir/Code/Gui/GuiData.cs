@@ -181,6 +181,10 @@ namespace MeldaRo.Gui
             Project = project;
             new UserManagement(project).PropertyChanged += (sender, args) => Settings.Dock.UpdateNavigationItems();
             CurrentFileName = fileName;
+            var repository = (MeldaRo.ObjectRepository.Repository)Repository;
+            project.CurrentStation.HardwareModules.CpuModuleChanged += repository.CpuModuleChanged;
+            repository.CpuModuleChanged(null, project.CurrentStation.HardwareModules.CpuModule);
+            project.CurrentStation.ConfigurationChanged += repository.SetIsConfigurationItemAllowed;
             Settings.Dock.OnProjectChanged(goneStation, project.CurrentStation);
             ProjectChanged?.Invoke();
         }

@@ -36,7 +36,7 @@ namespace MeldaRo.Gui.Tools.Converters
                 result = Application.Current.TryFindResource(str);
                 if (result == null)
                 {
-                    result = GuiData.Instance.Project.DynamicResources.FindResource(str);
+                    result = GuiData.Instance.Project.DynamicResources.FindResource(str)?.ImageSource;
                     if (result == null)
                     {
                         Logger.Error("Could not find {0} of type {1} in resources", value, targetType);

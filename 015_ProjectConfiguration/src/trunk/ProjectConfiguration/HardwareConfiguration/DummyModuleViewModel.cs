@@ -295,8 +295,8 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
       try
       {
         var fromFile = XDocumentPortal.Load(fileName);
-        fromFile.Root.DeCompressAllElements(ElementType);
         var result = fromFile.Root.Decrypt(Key);
+        result.DeCompressAllElements(ElementType);
 
         if (ElementType != result.Name)
         {

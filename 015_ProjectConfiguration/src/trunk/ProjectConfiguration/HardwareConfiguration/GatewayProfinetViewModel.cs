@@ -35,6 +35,9 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                             Resource.ConfigurationOutputDataBlock,
                             (block, index) => string.Format(Resource.ConfigurationProfinetInputDataByteNaming, index),
                             50);
+
+      Settings = new HardwareConfiguration.Gateways.Settings.SettingsProfinet(TargetConfig);
+      GatewayViews.Add(Settings);
     }
 
     #endregion
