@@ -34,6 +34,20 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
             set { TargetConfig.Data1.TypeCode.Connectivity = value; }
         }
 
+        /// <summary>An empty configurable IO (IY5-IY8) becomes an input or an output of its own.</summary>
+        protected override void ChangeContainerType(IIoHardwareContainer container, IoContainerTypes type)
+        {
+            if (IsContainerTypeChangeable(container))
+            {
+                container.IoType = type;
+            }
+        }
+
+        protected override bool IsContainerTypeChangeable(IIoHardwareContainer container)
+        {
+            return container.IsConfigurable && container.IsEmpty && ConfigurationItemConfigurableIos.Contains(container);
+        }
+
         protected override void ModifyHardwareIfNeeded(ICreatedRepositoryItem target)
         {
             CalculateTargetConfigurationIo.Unsafe.GetOutput(target as IIoOutputHardware);
