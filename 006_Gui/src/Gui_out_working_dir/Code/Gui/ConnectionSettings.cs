@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -8,6 +9,7 @@ using MeldaRo.Gui.Views.Dialog;
 using MeldaRo.NativeMethods;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.Simulation;
@@ -101,10 +103,11 @@ namespace MeldaRo.Gui
 
         private static Station Station => GuiData.Instance.Project.CurrentStation;
 
-        private static StateDispatcher CreateStateDispatcher(Station station)
+        private static StateDispatcher CreateStateDispatcher(Station station, IEnumerable<IIoPinIsActiveViewModel> statusPorts = null)
         {
             return new StateDispatcher(station.LogicPages.Where(page => page != null)
-                .SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports));
+                .SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports)
+                .Concat(statusPorts ?? Enumerable.Empty<IIoPinIsActiveViewModel>()));
         }
 
         private void SetLiveMonitoring(bool isConnected)
@@ -113,7 +116,8 @@ namespace MeldaRo.Gui
             if (isConnected)
             {
                 LiveDataAnalyser.Instance.Reset();
-                myLiveDispatcher = CreateStateDispatcher(station);
+                myLiveDispatcher = CreateStateDispatcher(station, station.Modules.SelectMany(module => module.StatusPorts));
+                myLiveDispatcher.ResetStates();
                 station.Logic.Mode = LogicPageMode.LiveActive;
                 LiveDataAnalyser.Instance.PortStateChanged += OnLivePortStateChanged;
             }
