@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Xml.Linq;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.Tools;
@@ -91,6 +92,38 @@ namespace MeldaRo.Tests.ProjectConfiguration
             // A library without password (ItemFactoryLibrary) holds the hash of the empty one.
             Assert.True(Encryption.IsPasswordCorrect(Encryption.GetHash(string.Empty), Encryption.GetHash(string.Empty)));
             Assert.False(Encryption.IsPasswordCorrect(hash, Encryption.GetHash(string.Empty)));
+        }
+
+        [Fact]
+        public void ADummyModuleFileExportedAndImportedBackGivesTheSameSettings()
+        {
+            // DummyModuleViewModel.Export and Import step by step (the view model is a ConfigurationItemBase): its
+            // GuiConfiguration and icon under the element type, compressed, then encrypted with the vendor's key and signed.
+            byte[] key = SHA256.Create().ComputeHash(ProjectCrc.Instance.Vendor);
+            var settings = new XElement("DummyModule", new XAttribute("Class", "DummyModuleViewModel"),
+                new XElement("Properties", new XAttribute("TagName", "Spare slot")),
+                new XElement("UserDocumentation", new XCData("Keep <free>")));
+            XElement export = new XElement("DummyModule", settings, new XElement("Image", "iVBORw0K"));
+            export.CompressAllElements("DummyModule");
+            export = export.Encrypt(key);
+            Assert.Empty(export.Elements());
+
+            string file = Path.GetTempFileName();
+            try
+            {
+                XDocumentPortal.Save(file, new XDocument(export));
+
+                // Import: decrypt first, then decompress.
+                XElement import = XDocumentPortal.Load(file).Root.Decrypt(key);
+                import.DeCompressAllElements("DummyModule");
+                Assert.Equal("DummyModule", import.Name);
+                Assert.True(XNode.DeepEquals(settings, import.Element("DummyModule")));
+                Assert.Equal("iVBORw0K", import.Element("Image").Value);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
