@@ -1,9 +1,13 @@
 // Stand-in for the MeldaRo safety controller (a device that no registry serves). It listens on a TCP port of this
 // machine (loopback, default 3900 as the tool's StreamFactory uses) and answers the tool's SDO frames from memory:
-// login against its stored users, status and operating state (control commands, force), versions, SDOs and blobs
-// (a written project blob can be read back), diagnostic messages, target time. Frames, SDOs and checksums are the
-// project's own classes (ProtocolFrame of 001, SDO classes of 017, serializer and Crc16 of 019).
-// Run: Controller.exe [port]   (user 1 "admin", password "admin" as SHA-256 of its UTF-8 bytes)
+// login against its stored users (by id, or by name with id 255; the first user is the anonymous one), status and
+// operating state (control commands, force, verify: the verified token goes into the stored project), versions, SDOs
+// and blobs (a written project blob can be read back), online data and LEDs from the forced inputs and the run state,
+// diagnostic messages of its own events (state changes, refused logins, verify), target time. Frames, SDOs and
+// checksums are the project's own classes (ProtocolFrame of 001, SDO classes of 017, serializer and Crc16 of 019,
+// ProjectFile of 007).
+// Run: Controller.exe [port]   (user 1 "admin", password "admin", and the service user 127 "service", password
+// "service", each as SHA-256 of its UTF-8 bytes)
 
 namespace MeldaRo.Stubs.Controller
 {
@@ -23,6 +27,7 @@ namespace MeldaRo.Stubs.Controller
     using MeldaRo.ProjectConfiguration.Target.Sdo;
     using MeldaRo.ProjectConfiguration.Target.User;
     using MeldaRo.Serialization;
+    using MeldaRo.Tools;
 
     using ErrorFlags = MeldaRo.ProjectConfiguration.Target.Sdo.CommandErrorDescription.ErrorFlags;
 
@@ -38,6 +43,9 @@ namespace MeldaRo.Stubs.Controller
         private readonly Dictionary<Tuple<SdoTypes, int>, byte[]> mySdos = new Dictionary<Tuple<SdoTypes, int>, byte[]>();
         private readonly List<Tuple<TargetUser, byte, byte[]>> myUsers = new List<Tuple<TargetUser, byte, byte[]>>();
         private readonly List<string> myDiagnosticMessages = new List<string>();
+        private readonly DateTime myStartTime = DateTime.Now;
+        private ForceCommand[] myForceCommands = new ForceCommand[0];
+        private bool myIsVerified;
 
         public Controller(int port = 3900)
         {
@@ -59,11 +67,9 @@ namespace MeldaRo.Stubs.Controller
             Store(SdoTypes.VerifyConfiguration, 0, new VerifyConfiguration());
             Store(SdoTypes.ProjectConfigMetaData, 0, new BlobMetaData());
             Store(SdoTypes.CommunicationConfigMetaData, 0, new BlobMetaData());
-            Store(SdoTypes.OnlineData, 0, new OnlineData());
-            Store(SdoTypes.OnlineDataTempVector, 0, new OnlineDataTempVector());
-            Store(SdoTypes.LedMonitorStation, 0, new LedMonitorStation());
             mySdos[Tuple.Create(SdoTypes.ProjectConfig, 0)] = new byte[0];
             mySdos[Tuple.Create(SdoTypes.CommunicationConfig, 0)] = new byte[0];
+            AddUser(UserId.Anonymous, "Anonymous", new byte[32], new UserRights { ReadTarget = true, ReadDiagnostic = true });
         }
 
         /// <summary>Gets the operating state of both safety controllers.</summary>
@@ -73,18 +79,11 @@ namespace MeldaRo.Stubs.Controller
         {
             using (var controller = new Controller(args.Length > 0 ? int.Parse(args[0]) : 3900))
             {
-                controller.AddUser(1, "admin", SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("admin")), new UserRights { ReadTarget = true, WriteTarget = true, ControlTarget = true, ReadDiagnostic = true, Force = true, Verify = true });
+                controller.AddUser(1, "admin", SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("admin")), new UserRights { ReadTarget = true, WriteTarget = true, ControlTarget = true, ReadDiagnostic = true, EraseDiagnostic = true, Force = true, Verify = true });
+                controller.AddUser(UserId.BribeliaService, "service", SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("service")), new UserRights { ReadTarget = true, WriteTarget = true, ControlTarget = true, ReadDiagnostic = true, EraseDiagnostic = true, Production = true });
                 controller.Start();
                 Console.WriteLine("Controller stand-in listens on 127.0.0.1:{0}, press Enter to stop.", ((IPEndPoint)controller.myListener.LocalEndpoint).Port);
                 Console.ReadLine();
-            }
-        }
-
-        public void AddDiagnosticMessage(string csvLine)
-        {
-            lock (myLock)
-            {
-                myDiagnosticMessages.Add(csvLine);
             }
         }
 
@@ -279,12 +278,55 @@ namespace MeldaRo.Stubs.Controller
                     state.StatusSystem.SdCardPresent = true;
                     state.StatusSystem.ForceActive = State == OperatingStates.Force;
                     state.StatusSystem.ProjectXmlNeeded = GetSdo(SdoTypes.ProjectConfig).Length == 0;
+                    state.StatusSystem.VerifyOk = myIsVerified;
                     return SerializationHelper.BinarySerialize(state);
 
                 case SdoTypes.TargetUsersData:
                     var users = new TargetUsersData();
-                    myUsers.ForEach(u => users.Users[u.Item2] = u.Item1);
+                    for (int index = 0; index < myUsers.Count; index++)
+                    {
+                        users.Users[index] = myUsers[index].Item1;
+                    }
+
                     return SerializationHelper.BinarySerialize(users);
+
+                case SdoTypes.OnlineData:
+                    var online = new OnlineData();
+                    foreach (ForceCommand command in myForceCommands)
+                    {
+                        var values = (Array)typeof(OnlineData).GetProperty(command.Address.ToString())?.GetValue(online);
+                        if (values != null && command.Index < values.Length)
+                        {
+                            ulong bit = 1ul << command.BitPosition, value = Convert.ToUInt64(values.GetValue(command.Index));
+                            values.SetValue(Convert.ChangeType(command.Value != 0 ? value | bit : value & ~bit, values.GetType().GetElementType()), command.Index);
+                        }
+                    }
+
+                    return SerializationHelper.BinarySerialize(online);
+
+                case SdoTypes.OnlineDataTempVector:
+                    // The stand-in evaluates no function block: their outputs stay off.
+                    return SerializationHelper.BinarySerialize(new OnlineDataTempVector());
+
+                case SdoTypes.LedMonitorStation:
+                    var leds = new LedMonitorStation();
+                    var inputs = new OnlineData();
+                    SerializationHelper.BinaryDeserialize(inputs, Read(Tuple.Create(SdoTypes.OnlineData, 0)));
+                    for (int input = 0; input < leds.CpuModuleInputStates.Length; input++)
+                    {
+                        bool isOn = (inputs.InputCpu[input / 8] & (1 << (input % 8))) != 0;
+                        leds.CpuModuleInputStates[input] = isOn ? LedMonitorModule.InputOutputLedState.On : LedMonitorModule.InputOutputLedState.Off;
+                    }
+
+                    for (int part = 0; part < 4; part++)
+                    {
+                        leds.CpuModuleSupplyGreenStates[part] = true;
+                        leds.CpuModuleStatusGreenStates[part] = State == OperatingStates.Executing || (State != OperatingStates.ConfigRequired && part < 2);
+                        leds.CpuModuleStatusRedStates[part] = State == OperatingStates.ConfigRequired && part < 2;
+                        leds.CpuModuleVerifyYellowStates[part] = myIsVerified;
+                    }
+
+                    return SerializationHelper.BinarySerialize(leds);
 
                 case SdoTypes.DiagnosisDataFull:
                     return Encoding.UTF8.GetBytes(string.Join("\r\n", new[] { DiagnosticHeader }.Concat(myDiagnosticMessages)));
@@ -299,6 +341,73 @@ namespace MeldaRo.Stubs.Controller
             mySdos[Tuple.Create(sdoType, moduleIndex)] = SerializationHelper.BinarySerialize(sdo);
         }
 
+        /// <summary>Records an event of the controller as a diagnostic message (severity 1 = info, 3 = error; source CPU).</summary>
+        private void Record(int severity, int categoryId, string category, string description)
+        {
+            myDiagnosticMessages.Add(string.Format(
+                "{0};{1};{2};{3};0;CPU;{4:X2};{5};{6}",
+                severity,
+                severity == 1 ? "Info" : "Error",
+                (uint)(DateTime.Now - myStartTime).TotalSeconds,
+                SdoUtil.GetSecondsSinceUnixEpoch(),
+                categoryId,
+                category,
+                description));
+        }
+
+        private void SetState(OperatingStates state)
+        {
+            if (state != State)
+            {
+                Record(1, 1, "State", "Operating state " + State + " -> " + state);
+            }
+
+            if (state != OperatingStates.Force)
+            {
+                myForceCommands = new ForceCommand[0];
+            }
+
+            State = state;
+        }
+
+        /// <summary>The project stored on the controller, null if the stored blob is no project file of the tool.</summary>
+        private ProjectFile ReadProject()
+        {
+            try
+            {
+                return ProjectFile.FromBinary(GetSdo(SdoTypes.ProjectConfig));
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Verifies or unverifies the stored project: the verified state and the token in the stored project file.</summary>
+        private void SetVerified(VerifyConfiguration verify)
+        {
+            myIsVerified = verify.IsVerified;
+            Record(1, 3, "Verify", verify.IsVerified ? string.Format("Project verified, CRC 0x{0:X08}", verify.CrcTarget) : "Project unverified");
+            ProjectFile project = ReadProject();
+            if (project == null)
+            {
+                return;
+            }
+
+            if (verify.IsVerified)
+            {
+                uint check = verify.CrcTarget ^ 0xFF0000FF;
+                var token = BitConverter.GetBytes(check).Concat(BitConverter.GetBytes(verify.CrcTarget + check)).Concat(BitConverter.GetBytes(verify.Timestamp));
+                project.VerifiedToken.FromBase64String(Convert.ToBase64String(token.ToArray()));
+            }
+            else
+            {
+                project.VerifiedToken.Reset();
+            }
+
+            mySdos[Tuple.Create(SdoTypes.ProjectConfig, 0)] = project.GetBinaryContent();
+        }
+
         private ErrorFlags Write(Tuple<SdoTypes, int> key, byte[] data, out byte[] answer)
         {
             answer = new byte[0];
@@ -307,13 +416,14 @@ namespace MeldaRo.Stubs.Controller
                 case SdoTypes.Login:
                     var login = new Login();
                     SerializationHelper.BinaryDeserialize(login, data);
-                    var user = myUsers.FirstOrDefault(u => u.Item2 == login.UserId);
+                    var user = myUsers.FirstOrDefault(u => login.UserId == UserId.IgnoreUserId ? u.Item1.NameString == login.UserNameString : u.Item2 == login.UserId);
                     if (!UserId.IsAnonymousOrLogout(login.UserId) && (user == null || !user.Item3.SequenceEqual(login.Password)))
                     {
+                        Record(3, 2, "Login", "Login refused, user " + (login.UserId == UserId.IgnoreUserId ? login.UserNameString : login.UserId.ToString()));
                         return ErrorFlags.InvalidPassword;
                     }
 
-                    var loggedIn = new Login { UserId = login.UserId, PasswordType = Login.PasswordTypes.NotUsed, LastLoginTimestamp = SdoUtil.GetSecondsSinceUnixEpoch() };
+                    var loggedIn = new Login { UserId = user?.Item2 ?? login.UserId, PasswordType = Login.PasswordTypes.NotUsed, LastLoginTimestamp = SdoUtil.GetSecondsSinceUnixEpoch() };
                     if (user != null)
                     {
                         loggedIn.UserName = user.Item1.Name;
@@ -328,17 +438,29 @@ namespace MeldaRo.Stubs.Controller
                     SerializationHelper.BinaryDeserialize(control, data);
                     switch (control.StateCommandSafetyController1)
                     {
-                        case 3u: State = GetSdo(SdoTypes.ProjectConfig).Length == 0 ? OperatingStates.ConfigRequired : OperatingStates.Idle; break;
-                        case 4u: State = OperatingStates.Idle; break;
-                        case 5u: State = OperatingStates.Executing; break;
-                        case 9u: State = OperatingStates.Init; break;
+                        case 3u: SetState(GetSdo(SdoTypes.ProjectConfig).Length == 0 ? OperatingStates.ConfigRequired : OperatingStates.Idle); break;
+                        case 4u: SetState(OperatingStates.Idle); break;
+                        case 5u: SetState(OperatingStates.Executing); break;
+                        case 9u: SetState(OperatingStates.Init); break;
                         default: return ErrorFlags.StateChangeNotPossible;
                     }
 
                     return 0;
 
                 case SdoTypes.ForceEnable:
-                    State = OperatingStates.Force;
+                    SetState(OperatingStates.Force);
+                    break;
+
+                case SdoTypes.ForceValue:
+                    var forceValue = new ForceValue();
+                    SerializationHelper.BinaryDeserialize(forceValue, data);
+                    myForceCommands = forceValue.ForceCommandsSafetyController1.Take(forceValue.CountSafetyController1).ToArray();
+                    break;
+
+                case SdoTypes.VerifyConfiguration:
+                    var verify = new VerifyConfiguration();
+                    SerializationHelper.BinaryDeserialize(verify, data);
+                    SetVerified(verify);
                     break;
 
                 case SdoTypes.LogDelete:
@@ -347,6 +469,11 @@ namespace MeldaRo.Stubs.Controller
             }
 
             mySdos[key] = data;
+            if (key.Item1 == SdoTypes.ProjectConfig)
+            {
+                myIsVerified = ReadProject()?.VerifiedToken.IsVerified == true;
+            }
+
             return 0;
         }
 

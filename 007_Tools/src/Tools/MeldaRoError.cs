@@ -10,7 +10,14 @@ namespace MeldaRo.Tools
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
-        public static event Func<MeldaRoError, string, MessageBoxResult> ShowEvent;
+        // Kept as a Delegate, so that the class loads where WPF is missing (the tests under Mono).
+        private static Delegate myShowEvent;
+
+        public static event Func<MeldaRoError, string, MessageBoxResult> ShowEvent
+        {
+            add { myShowEvent = Delegate.Combine(myShowEvent, value); }
+            remove { myShowEvent = Delegate.Remove(myShowEvent, value); }
+        }
 
         private MeldaRoError(Exception originalException, ErrorTypes type, object[] parameters) :
             base (string.Empty, originalException)
@@ -115,11 +122,11 @@ namespace MeldaRo.Tools
 
         public MessageBoxResult Show(string details=null)
         {
-            if (ShowEvent == null)
+            if (myShowEvent == null)
             {
                 return MessageBoxResult.None;
             }
-            return ShowEvent(this, details);
+            return ((Func<MeldaRoError, string, MessageBoxResult>)myShowEvent)(this, details);
         }
 
         public string Category { get; private set; }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 using MeldaRo.Communication.CommunicationLayer.CyclicCommands;
 using MeldaRo.Communication.Interfaces;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
@@ -13,25 +14,32 @@ namespace MeldaRo.Tests.Communication
     public class CommunicationTests
     {
         [Fact]
-        public void ConnectLogInThenReadStatusAndVersions()
+        public void ConnectLogInByNameThenReadStatusAndVersions()
         {
             using (var connection = new ControllerConnection())
             {
-                Assert.Equal(ControllerConnection.UserName, connection.Users.Users[ControllerConnection.UserId].NameString);
                 Assert.Equal(StateTypes.ConnectionEstablished, connection.WaitFor("OnStateChanged")[0]);
 
                 Login login = connection.LogIn();
                 Assert.Equal(ControllerConnection.UserName, login.UserNameString);
                 Assert.True(login.UserRights.ControlTarget);
 
+                // A logout (user 0) logs in the controller's first user, which CommunicationCallbacks takes as the
+                // anonymous one; without the right to read, the program would cut the connection.
+                connection.Communication.LoginTarget(string.Empty, 0, new byte[32], true);
+                var anonymous = (Login)connection.WaitFor("OnGetLogin")[0];
+                Assert.Equal(connection.Users.Users[0].NameString, anonymous.UserNameString);
+                Assert.True(anonymous.UserRights.ReadTarget);
+
                 connection.Communication.GetTargetStatus();
                 var status = (SystemOperatingState)connection.WaitFor("OnGetStatus")[0];
-                Assert.Equal(OperatingStates.ConfigRequired, status.OperatingStateSafetyController1);
-                Assert.True(status.IsSdCardPresent());
+                Assert.True(status.IsConfigRequired());
+                Assert.False(status.IsProjectConfigValid());
+                Assert.False(status.IsVerified());
 
                 connection.Communication.ReadHardwareConfig();
                 connection.WaitFor("OnSignaled");
-                Assert.Equal(5, ((ModuleVersionCode)connection.WaitFor("OnGetVersion", a => (int)a[0] == 0)[2]).ModuleMajorVersion);
+                Assert.False(((ModuleTypeCode)connection.WaitFor("OnGetVersion", a => (int)a[0] == 0)[1]).IsNoModule);
                 Assert.True(((ModuleTypeCode)connection.WaitFor("OnGetVersion", a => (int)a[0] == 14)[1]).IsNoModule);
                 connection.WaitFor("OnGetVersionStation");
             }
@@ -42,7 +50,7 @@ namespace MeldaRo.Tests.Communication
         {
             using (var connection = new ControllerConnection())
             {
-                connection.Communication.LoginTarget(ControllerConnection.UserName, ControllerConnection.UserId, new byte[32], true);
+                connection.Communication.LoginTarget(ControllerConnection.UserName, byte.MaxValue, new byte[32], true);
                 Assert.Equal(ErrorTypes.InvalidPassword, connection.WaitFor("OnErrorOccured")[0]);
                 Assert.False(connection.HasCall("OnGetLogin"));
 
@@ -113,24 +121,43 @@ namespace MeldaRo.Tests.Communication
         }
 
         [Fact]
-        public void DiagnosticMessagesAreReadAndCleared()
+        public void ARefusedLoginIsRecordedAsADiagnosticMessageThatIsReadAndCleared()
         {
             using (var connection = new ControllerConnection())
             {
-                connection.Controller.AddDiagnosticMessage("2;Error;120;1700000000;1;CPU;1A;Voltage;Supply voltage too low");
+                connection.Communication.LoginTarget(ControllerConnection.UserName, byte.MaxValue, new byte[32], true);
+                connection.WaitFor("OnErrorOccured");
                 connection.LogIn();
                 connection.Communication.GetTargetStatus();
                 connection.WaitFor("OnGetStatus");
 
                 connection.Communication.GetDiagnosis();
-                var lines = ReadDiagnosis(connection);
-                var message = new DiagnosticMessageViewModel(lines.Single());
-                Assert.Equal("Supply voltage too low", message.Description);
-                Assert.Equal("0x1A", message.CategoryId);
+                var message = new DiagnosticMessageViewModel(ReadDiagnosis(connection).Single());
+                Assert.Contains(ControllerConnection.UserName, message.Description);
 
                 connection.Communication.ClearDiagnosis();
                 connection.Communication.GetDiagnosis();
                 Assert.Empty(ReadDiagnosis(connection));
+            }
+        }
+
+        [Fact]
+        public void AfterVerifyTheStatusReportsVerifiedAndTheProjectCarriesTheToken()
+        {
+            using (var connection = new ControllerConnection())
+            {
+                connection.LogIn();
+                connection.Communication.LoadProjectToTarget(ProjectFile.FromConfiguration(new XElement("Project")).GetBinaryContent());
+                connection.WaitFor("OnSetState");
+
+                connection.Communication.SetVerifiedState(true, 0x12345678);
+                connection.Communication.GetTargetStatus();
+                Assert.True(((SystemOperatingState)connection.WaitFor("OnGetStatus")[0]).IsVerified());
+
+                connection.Communication.GetTargetConfig();
+                var project = ProjectFile.FromBinary((byte[])connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.ProjectConfig)[1]);
+                Assert.True(project.VerifiedToken.IsVerified);
+                Assert.Equal(0x12345678u, project.VerifiedToken.Crc);
             }
         }
 

@@ -57,9 +57,10 @@ namespace MeldaRo.Tests.Communication
             Controller?.Dispose();
         }
 
+        /// <summary>Logs in as the login panel does: by name, with the user id 255.</summary>
         public Login LogIn()
         {
-            Communication.LoginTarget(UserName, UserId, PasswordHash, true);
+            Communication.LoginTarget(UserName, byte.MaxValue, PasswordHash, true);
             return (Login)WaitFor("OnGetLogin")[0];
         }
 

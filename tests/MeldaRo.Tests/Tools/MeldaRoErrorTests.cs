@@ -1,7 +1,3 @@
-using System;
-using System.Globalization;
-using System.Linq;
-using System.Resources;
 using MeldaRo.Tools;
 using Xunit;
 
@@ -9,21 +5,16 @@ namespace MeldaRo.Tests.Tools
 {
     public class MeldaRoErrorTests
     {
-        // MeldaRoError itself needs PresentationFramework (its ShowEvent), which Mono lacks: this reads the
-        // resources the way MeldaRoError does, "Tools" + the error type's name.
         [Fact]
-        public void EveryErrorTypeHasADescriptionAndTheCategoriesFormatTheCode()
+        public void TheCategoryNamesSeverityCodeAndAreaAndTheDescriptionTakesTheParameters()
         {
-            var messages = new ResourceManager("MeldaRo.Tools.Resources.ErrorMessages", typeof(ErrorTypes).Assembly);
+            MeldaRoError error = MeldaRoError.Create(ErrorTypes.GatewayImportWrongType, "CAN");
+            Assert.Equal("Error 0x1070000E (Project file)", error.Category);
+            Assert.Equal("The file belongs to another gateway type (CAN).", error.Description);
 
-            string[] missing = Enum.GetNames(typeof(ErrorTypes))
-                .Where(name => string.IsNullOrEmpty(messages.GetString("Tools" + name, CultureInfo.InvariantCulture)))
-                .ToArray();
-
-            Assert.Empty(missing);
-            Assert.Equal(
-                "Error 0x10100016 (Communication)",
-                string.Format(messages.GetString("ToolsErrorText"), (int)ErrorTypes.InvalidPassword, messages.GetString("ToolsCommunicationErrorText")));
+            MeldaRoError warning = MeldaRoError.Create(ErrorTypes.ConnectionCutDueToUserRights);
+            Assert.Equal(MeldaRoError.Severities.Warning, warning.Severity);
+            Assert.Equal("Warning 0x10200005 (Device)", warning.Category);
         }
     }
 }

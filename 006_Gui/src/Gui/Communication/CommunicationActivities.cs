@@ -246,11 +246,13 @@ namespace MeldaRo.Gui.Communication
                 case ActivityTypes.HardwareProjectCreating:
                     myHardwareScan.DumpToLogger();
                     var communication = GuiData.Instance.Project.CurrentStation.Communication;
+                    var user = GuiData.Instance.UserManagement.CurrentUser;
                     using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
                     {
                         GuiData.Instance.NewProject(myHardwareScan, addModules: false);
                     }
-                    GuiData.Instance.Project.CurrentStation.Communication = communication;
+                    GuiData.Instance.UserManagement.Login(user);
+                    GuiData.Instance.CurrentCommunication.TakeCurrentStation(communication);
                     SetNextActivity(ActivityTypes.HardwareProjectCreated);
                     break;
                 default:
@@ -583,6 +585,7 @@ namespace MeldaRo.Gui.Communication
                     Project.CurrentProject.CurrentStation.AutomaticHardwareGenerationEnabled = false;
                     GuiData.Instance.Settings.TargetBusyIndicator.Hide();
                     GuiData.Instance.Settings.Dock.ShowStartupView();
+                    DoActivityRefreshHardware();
                     break;
                 // ReSharper disable RedundantCaseLabel
                 case ActivityTypes.ProjectsSynchronizing:

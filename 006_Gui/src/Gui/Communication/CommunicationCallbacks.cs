@@ -20,7 +20,6 @@ namespace MeldaRo.Gui.Communication
 	{
 		private readonly CommunicationActivities myActivities;
 		private readonly CommunicationViewModel myCommunication;
-		private readonly Station myStation;
 		private readonly List<TimeSpan> myLastSdoReceiveTimes = new List<TimeSpan>();
 		private ErrorTypes myLastError;
 		private List<UserConfigurationViewModel> myTargetUsers;
@@ -30,7 +29,6 @@ namespace MeldaRo.Gui.Communication
 		public CommunicationCallbacks(CommunicationActivities activities, CommunicationViewModel communicationViewModel)
 		{
 			this.myCommunication = communicationViewModel;
-			this.myStation = communicationViewModel.Station;
 			this.myActivities = activities;
 		}
 
@@ -69,7 +67,7 @@ namespace MeldaRo.Gui.Communication
 					switch (sdoType)
 					{
 						case SdoTypes.CommunicationConfig:
-							this.myStation.SetNetworkConfiguration(Encoding.UTF8.GetString(binaryData));
+							this.myCommunication.Station.SetNetworkConfiguration(Encoding.UTF8.GetString(binaryData));
 
 							break;
 						case SdoTypes.DiagnosisDataFull:
@@ -82,7 +80,7 @@ namespace MeldaRo.Gui.Communication
 								{
 									try
 									{
-										this.myStation.DiagnosticMessages.AddMessage(new DiagnosticMessageViewModel(line));
+										this.myCommunication.Station.DiagnosticMessages.AddMessage(new DiagnosticMessageViewModel(line));
 									}
 									catch (Exception)
 									{
@@ -115,7 +113,7 @@ namespace MeldaRo.Gui.Communication
 				{
 					this.myActivities.OnGetLogin(login);
 
-                    this.myStation.DiagnosticMessages.Clear();
+                    this.myCommunication.Station.DiagnosticMessages.Clear();
                     
 					var loginUser = this.myTargetUsers.FirstOrDefault(a => a.LoginName == Encoding.UTF8.GetString(login.UserName).Trim('\0'));
 
@@ -138,7 +136,7 @@ namespace MeldaRo.Gui.Communication
 
 					if (!login.UserRights.ReadTarget)
 					{
-						this.myStation.Communication.Dispose();
+						this.myCommunication.Station.Communication.Dispose();
 						MeldaRoError.Create(ErrorTypes.ConnectionCutDueToUserRights).Show();
 					}
 				}));
@@ -147,7 +145,7 @@ namespace MeldaRo.Gui.Communication
 
 		public void OnGetMacAddress(MacAddress macAddress)
 		{
-			this.myStation.NetworkConfiguration.MacAddress = macAddress.ToString();
+			this.myCommunication.Station.NetworkConfiguration.MacAddress = macAddress.ToString();
 		}
 
 		public void OnGetOnlineData(byte[] tempVector, byte[] onlineData)
@@ -337,7 +335,7 @@ namespace MeldaRo.Gui.Communication
 
 			if (!LowVoltageIsActive && myActivities.LastOperatingState.IsVoltageDropDetected())
 			{
-				this.myStation.DiagnosticMessages.AddMessage(new DiagnosticMessageViewModel(String.Format(Resource.GuiVoltageDropoutDiagnosisMessage, (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds)));
+				this.myCommunication.Station.DiagnosticMessages.AddMessage(new DiagnosticMessageViewModel(String.Format(Resource.GuiVoltageDropoutDiagnosisMessage, (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds)));
 				LowVoltageIsActive = true;
 			}
 
@@ -369,7 +367,7 @@ namespace MeldaRo.Gui.Communication
 			if (operatingState.HasSystemConfigChanged())
 			{
 				Logger.Info("System configuration of target has changed -> reload");
-				this.myStation.Communication.GetCommunicationConfigFromTarget();
+				this.myCommunication.Station.Communication.GetCommunicationConfigFromTarget();
 			}
 		}
 	}

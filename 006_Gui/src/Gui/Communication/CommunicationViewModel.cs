@@ -19,6 +19,7 @@ namespace MeldaRo.Gui.Communication
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
 
         private CommunicationActivities myActivities;
+        private Station myStation;
         private bool myIsConnected;
         private bool myIsRunning;
         private bool myCanVerify;
@@ -44,7 +45,11 @@ namespace MeldaRo.Gui.Communication
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public Station Station { get; private set; }
+        public Station Station
+        {
+            get { return myStation; }
+            private set { SetField(ref myStation, value); }
+        }
 
         public ObservableCollection<UserConfigurationViewModel> Users { get; private set; }
 
@@ -78,6 +83,9 @@ namespace MeldaRo.Gui.Communication
                         CanTargetExecuteCommands = false;
                         IsRunning = false;
                         GuiData.Instance.Settings.Connection.ForceMode = false;
+                        Station.NetworkConfiguration.IsNetworkConfigurationAllowed = false;
+                        Station.NetworkConfiguration.CanRefreshTargetTime = false;
+                        GuiData.Instance.UserManagement.CheckUser();
                     }
                 }
             }
@@ -142,6 +150,14 @@ namespace MeldaRo.Gui.Communication
         {
             Station.Communication.Dispose();
             Connect(station, true);
+        }
+
+        /// <summary>Goes on with the connection on the current project's station (a new project made from the connected station).</summary>
+        internal void TakeCurrentStation(ICommunicationLayerCommand communication)
+        {
+            Station = GuiData.Instance.Project.CurrentStation;
+            Station.Communication = communication;
+            GuiData.Instance.Project.IsConnected = IsConnected;
         }
 
         public void SetForceMode(bool activate)

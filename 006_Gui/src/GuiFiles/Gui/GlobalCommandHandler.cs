@@ -301,6 +301,12 @@ namespace MeldaRo.Gui
           {
             Project.CurrentProject.CurrentStation.RemoveLogicPageCommand.Execute(item);
           }
+          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Diagnosis
+                   && MessageBoxResult.Yes == MsgBox.Show(Resources.Resource.GuiDeleteDiagnosticQuestion, Resources.Resource.GuiDeleteDiagnosticHeader, MessageBoxButton.YesNo))
+          {
+            Project.CurrentProject.CurrentStation.Communication?.ClearDiagnosis();
+            Project.CurrentProject.CurrentStation.DiagnosticMessages.Clear();
+          }
         }
       }
     }

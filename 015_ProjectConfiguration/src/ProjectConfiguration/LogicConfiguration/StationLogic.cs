@@ -98,6 +98,18 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         }
 
         /// <summary>
+        /// Force mode ended or the connection dropped: the device forces nothing any more, so no hardware item of the
+        /// station stays marked as forced.
+        /// </summary>
+        public void ResetForcedPorts()
+        {
+            foreach (ILogicConfigurationItemHardware item in myStation.LogicPages.Where(page => page != null)
+                                                                    .SelectMany(page => page.PortProviders.OfType<ILogicConfigurationItemHardware>())
+                                                                    .Where(item => item.Port.IsForced).ToList())
+                MarkForced(item, false);
+        }
+
+        /// <summary>
         /// Toggles the state of a hardware item the user clicked in a simulation and hands it to the simulation.
         /// </summary>
         public void DispatchState(ILogicConfigurationItemHardware item)
@@ -184,13 +196,17 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
         private void SetForced(ILogicConfigurationItemHardware item, bool isForced)
         {
+            MarkForced(item, isForced);
+            SendForceValue(item.Port.IoPin, isForced, item.Port.IsActive);
+        }
+
+        private static void MarkForced(ILogicConfigurationItemHardware item, bool isForced)
+        {
             var factory = item.Factory as ILogicItemFactory;
             if (factory != null)
                 factory.IsForced = isForced;
             else
                 item.Port.IsForced = isForced;
-
-            SendForceValue(item.Port.IoPin, isForced, item.Port.IsActive);
         }
 
         private void OnPropertyChanged(string propertyName)

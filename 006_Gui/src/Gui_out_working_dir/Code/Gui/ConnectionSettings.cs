@@ -37,6 +37,11 @@ namespace MeldaRo.Gui
                     OnPropertyChanged(nameof(IsConnected));
                     OnPropertyChanged(nameof(IsEditable));
                 }
+                else if (args.PropertyName == nameof(CommunicationViewModel.Station) && IsConnected)
+                {
+                    SetLiveMonitoring(false);
+                    SetLiveMonitoring(true);
+                }
             };
         }
 
@@ -51,6 +56,11 @@ namespace MeldaRo.Gui
             set
             {
                 myForceMode = value;
+                if (!value)
+                {
+                    myCommunication.Station.Logic.ResetForcedPorts();
+                }
+
                 OnPropertyChanged(nameof(ForceMode));
             }
         }

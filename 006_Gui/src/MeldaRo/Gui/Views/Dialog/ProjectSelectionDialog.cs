@@ -2,8 +2,10 @@ namespace MeldaRo.Gui.Views.Dialog
 {
     using System;
     using System.IO;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Xml.Linq;
 
     using MeldaRo.Communication.CommunicationLayer.CyclicCommands;
     using MeldaRo.Global.Contracts;
@@ -91,7 +93,12 @@ namespace MeldaRo.Gui.Views.Dialog
         {
             this.Title = string.Format(Gui.Resources.Resource.GuiChooseProjectText, hostProject.CurrentStation.Communication.CommunicationInfo.Name);
             this.myDownloadImage.DataContext = hostProject.CurrentStation;
-            this.myUploadImage.DataContext = targetProjectFile;
+            this.myUploadImage.DataContext = targetProjectFile == null ? null : new
+            {
+                Modules = targetProjectFile.Configuration.Descendants("Host").Elements()
+                    .Where(element => element.Name != "LogicPage" && element.Name != "LogicItemFactory")
+                    .Select(element => new { TagName = (string)element.Element("Properties")?.Attribute("TagName") }).ToList()
+            };
 
             var hostProjectHash = hostProject.ProjectHash;
 
