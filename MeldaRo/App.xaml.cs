@@ -13,7 +13,7 @@ namespace MeldaRo
 {
     /// <summary>
     /// The start of MeldaRo: registers the services that the parts fetch with <see cref="Locator.GetService{T}"/>,
-    /// takes the user's settings, opens the project given on the command line and shows the main window.
+    /// takes the user's settings and shows the main window (whose MainView opens the project given on the command line).
     /// </summary>
     public partial class App
     {
@@ -43,11 +43,6 @@ namespace MeldaRo
             var repository = new Repository();
             Locator.RegisterService<IRepository>(repository);
             repository.AddFilter();
-
-            if (e.Args.Length > 0)
-            {
-                GuiData.Instance.LoadProject(e.Args[0], false);
-            }
 
             MainWindow = new MainWindow();
             MainWindow.Show();

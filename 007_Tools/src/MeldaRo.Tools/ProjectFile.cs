@@ -77,9 +77,18 @@ namespace MeldaRo.Tools
         }
 
         /// <summary>Opens a project file: the binary format, or the configuration XML if the name ends in .xml.</summary>
+        /// <exception cref="MeldaRoError">The file cannot be read (ProjectFileLoadErrorText), or see <see cref="FromBinary"/>.</exception>
         public static ProjectFile Load(string filename)
         {
-            ProjectFile file = IsXml(filename) ? FromConfiguration(XElement.Load(filename)) : FromBinary(File.ReadAllBytes(filename));
+            ProjectFile file = null;
+            try
+            {
+                file = IsXml(filename) ? FromConfiguration(XElement.Load(filename)) : FromBinary(File.ReadAllBytes(filename));
+            }
+            catch (Exception exception) when (!(exception is MeldaRoError))
+            {
+                Fail(exception, ErrorTypes.ProjectFileLoadErrorText, filename);
+            }
             file.Filename = filename;
             return file;
         }
@@ -151,11 +160,17 @@ namespace MeldaRo.Tools
             return string.Equals(Path.GetExtension(filename), ".xml", StringComparison.OrdinalIgnoreCase);
         }
 
-        // Apart, so that reading a good file does not load MeldaRoError (it names WPF types, which Mono lacks).
+        // Apart, so that reading a good file does not load MeldaRoError and its resources.
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Fail(ErrorTypes error)
         {
             MeldaRoError.Throw(error);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Fail(Exception exception, ErrorTypes error, string filename)
+        {
+            MeldaRoError.Throw(exception, error, filename);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Linq;
+using MeldaRo.ProjectConfiguration.Target;
 
 namespace MeldaRo.Tools
 {
@@ -9,12 +10,16 @@ namespace MeldaRo.Tools
     /// </summary>
     public sealed class ReportFrontPageSettings
     {
-        private const string RootTag = "ReportFrontPage";
+        // The tag Project reads the project's front page from.
+        private const string RootTag = ConfigurationFileTagNames.FrontPageSettigs;
         private const string ImageTag = "Image";
         private const string CompanyTag = "Company";
         private const string AddressTag = "Address";
 
-        private byte[] myImage;
+        // The logo until one is chosen: a blank PNG of one transparent pixel (the dialog and the report need an image).
+        private static readonly byte[] BlankImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
+
+        private byte[] myImage = BlankImage;
 
         public ReportFrontPageSettings()
         {
@@ -31,6 +36,9 @@ namespace MeldaRo.Tools
         public TextSettings Company { get; }
 
         public TextSettings Address { get; }
+
+        /// <summary>Whether a logo was chosen (else <see cref="Image"/> is the blank placeholder).</summary>
+        public bool HasImage => myImage != null && myImage != BlankImage;
 
         /// <summary>The logo as encoded image bytes.</summary>
         public byte[] Image
@@ -49,7 +57,7 @@ namespace MeldaRo.Tools
             {
                 return new XElement(
                     RootTag,
-                    new XElement(ImageTag, myImage == null ? string.Empty : Convert.ToBase64String(myImage)),
+                    new XElement(ImageTag, HasImage ? Convert.ToBase64String(myImage) : string.Empty),
                     Company.ToXml(CompanyTag),
                     Address.ToXml(AddressTag));
             }
@@ -60,7 +68,7 @@ namespace MeldaRo.Tools
                     return;
                 }
                 string image = (string)value.Element(ImageTag);
-                myImage = string.IsNullOrEmpty(image) ? null : Convert.FromBase64String(image);
+                myImage = string.IsNullOrEmpty(image) ? BlankImage : Convert.FromBase64String(image);
                 Company.FromXml(value.Element(CompanyTag));
                 Address.FromXml(value.Element(AddressTag));
                 OnChanged();

@@ -10,7 +10,11 @@ namespace MeldaRo.Tools
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
-        public static event Func<MeldaRoError, string, MessageBoxResult> ShowEvent;
+        // A delegate type of its own, not Func<…, MessageBoxResult>: a field of that type makes loading MeldaRoError load
+        // PresentationFramework, which is missing where the model runs without the windows (Mono).
+        public delegate MessageBoxResult ShowHandler(MeldaRoError error, string details);
+
+        public static event ShowHandler ShowEvent;
 
         private MeldaRoError(Exception originalException, ErrorTypes type, object[] parameters) :
             base (string.Empty, originalException)

@@ -1,8 +1,12 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using MeldaRo.ObjectRepository;
+using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
 using Xunit;
@@ -71,10 +75,87 @@ namespace MeldaRo.Tests.ProjectConfiguration
             byte[] content = file.GetBinaryContent();
 
             // The hash follows the signature (4), the empty name (1), the token (1 + 16) and its length (4). The XML still
-            // unpacks; the hash check refuses it with MeldaRoError HashMismatch (under Mono: the attempt to raise it
-            // fails, for MeldaRoError needs PresentationFramework).
+            // unpacks; the hash check refuses it.
             content[26] ^= 1;
-            Assert.ThrowsAny<Exception>(() => ProjectFile.FromBinary(content));
+            Assert.Equal(ErrorTypes.HashMismatch, Assert.Throws<MeldaRoError>(() => ProjectFile.FromBinary(content)).ErrorType);
+        }
+
+        [Fact]
+        public void AProjectFileThatCannotBeReadGivesTheLoadError()
+        {
+            // GuiData.LoadProject shows a MeldaRoError: an empty name (the language restart after a failed save), a file
+            // deleted since it was listed, a cut .spf and a broken .xml.
+            string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            try
+            {
+                string spf = Path.Combine(directory, "Press.spf");
+                string xml = Path.Combine(directory, "Press.xml");
+                byte[] content = ProjectFile.FromConfiguration(new XElement("Configuration")).GetBinaryContent();
+                File.WriteAllBytes(spf, content.Take(40).ToArray());
+                File.WriteAllText(xml, "<Configuration><Stations>");
+
+                foreach (string file in new[] { string.Empty, Path.Combine(directory, "Gone.spf"), spf, xml })
+                {
+                    Assert.Equal(ErrorTypes.ProjectFileLoadErrorText, Assert.Throws<MeldaRoError>(() => ProjectFile.Load(file)).ErrorType);
+                }
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
+        [Fact]
+        public void ADateWrittenUnderOneCultureReadsBackUnderAnother()
+        {
+            // As a project note's time goes into the project (ConfigurationItemBase: PropertyGetter) and comes back.
+            var written = new Dated { Time = new DateTime(2024, 12, 25, 14, 30, 5, DateTimeKind.Local) };
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                XElement element = PropertyGetter.GetXmlConfig(written, "Properties");
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var read = new Dated();
+                new PropertySetter(typeof(Dated), element).SetProperties(read);
+                Assert.Equal(written.Time, read.Time);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ATagCsvLineKeepsASemicolonInATagName()
+        {
+            // ProjectRegistry.Export writes each item so, Import splits the line back (a tab separates as well).
+            string line = ProjectRegistry.ToCsvLine(7, "S1", "Input", "Door; \"left\"");
+            Assert.Equal(new[] { "7", "S1", "Input", "Door; \"left\"" }, ProjectRegistry.SplitCsvLine(line));
+            Assert.Equal(new[] { "7", "S1", "Input", "Door" }, ProjectRegistry.SplitCsvLine("7\tS1;Input;Door"));
+        }
+
+        [Fact]
+        public void TheFrontPageAProjectWritesIsReadBackUnderTheTagProjectReads()
+        {
+            // Project.GetConfiguration adds ReportFrontPageSettings.Configuration; Project(ProjectFile) reads the element
+            // ConfigurationFileTagNames.FrontPageSettigs. A front page without a logo keeps the blank one.
+            var settings = new ReportFrontPageSettings();
+            settings.Company.Content = "Meyer";
+            var project = new XElement("Configuration", settings.Configuration);
+
+            var read = new ReportFrontPageSettings { Configuration = project.Element(ConfigurationFileTagNames.FrontPageSettigs) };
+            Assert.Equal("Meyer", read.Company.Content);
+            Assert.False(read.HasImage);
+            Assert.NotEmpty(read.Image);
+        }
+
+        // An item with a date, as ProjectDescriptionViewModel.Note has one.
+        private sealed class Dated
+        {
+            [SerializationType]
+            public DateTime Time { get; set; }
         }
 
         [Fact]

@@ -9,8 +9,7 @@ namespace MeldaRo.Tests.Tools
 {
     public class MeldaRoErrorTests
     {
-        // MeldaRoError itself needs PresentationFramework (its ShowEvent), which Mono lacks: this reads the
-        // resources the way MeldaRoError does, "Tools" + the error type's name.
+        // Reads the resources the way MeldaRoError does, "Tools" + the error type's name.
         [Fact]
         public void EveryErrorTypeHasADescriptionAndTheCategoriesFormatTheCode()
         {

@@ -34,10 +34,11 @@ namespace MeldaRo.ProjectConfiguration
 
                 if (value != null)
                 {
-                    // Vector and Size are parsed in the invariant culture, the numbers in the current one.
+                    // Vector and Size are parsed in the invariant culture, the numbers in the current one; a date is
+                    // written round-trip ("o"), which DateTime.Parse reads back under every culture.
                     string text = value is Vector || value is Size
                         ? ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture)
-                        : value.ToString();
+                        : value is DateTime ? ((DateTime)value).ToString("o", CultureInfo.InvariantCulture) : value.ToString();
                     element.Add(new XAttribute(property.Name, text));
                 }
             }

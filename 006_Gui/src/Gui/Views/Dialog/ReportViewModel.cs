@@ -179,7 +179,7 @@ namespace MeldaRo.Gui.Views.Dialog
                 PageNumbering = "[PageNo] / [PageCount]",
                 IsReportValid = project.IsValid,
                 IsVerfied = project.IsVerified,
-                FrontPage = frontPage.Image == null && string.IsNullOrEmpty(frontPage.Company.Content) ? frontPage.DefaultSettings : frontPage
+                FrontPage = !frontPage.HasImage && string.IsNullOrEmpty(frontPage.Company.Content) ? frontPage.DefaultSettings : frontPage
             };
             myStationCrcs.Clear();
             foreach (Station station in project.Stations)

@@ -69,15 +69,23 @@ namespace MeldaRo.Gui
         /// <param name="askToDiscardChanges">Whether to ask first if the changes of the current project may be lost.</param>
         public void LoadProject(string fileName, bool askToDiscardChanges = true)
         {
-            if (HasExtensionOf(FileConstants.FileFilterFunctionBlockLibrary, fileName))
+            try
             {
-                Project.ProjectLibraries.LoadFunctionBlockLibrary(fileName);
-                return;
-            }
+                if (HasExtensionOf(FileConstants.FileFilterFunctionBlockLibrary, fileName))
+                {
+                    Project.ProjectLibraries.LoadFunctionBlockLibrary(fileName);
+                    return;
+                }
 
-            if (HasExtensionOf(FileConstants.FileFilterIoLibrary, fileName))
+                if (HasExtensionOf(FileConstants.FileFilterIoLibrary, fileName))
+                {
+                    Project.ProjectLibraries.LoadIoTypesLibrary(fileName);
+                    return;
+                }
+            }
+            catch (MeldaRoError error)
             {
-                Project.ProjectLibraries.LoadIoTypesLibrary(fileName);
+                error.Show();
                 return;
             }
 
@@ -146,9 +154,17 @@ namespace MeldaRo.Gui
         /// <summary>Saves the project to <see cref="CurrentFileName"/> (its extension chooses .spf or .xml).</summary>
         public void SaveProject()
         {
-            using (new WaitCursor())
+            try
             {
-                Project.SaveProject(CurrentFileName);
+                using (new WaitCursor())
+                {
+                    Project.SaveProject(CurrentFileName);
+                }
+            }
+            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
+            {
+                MeldaRoError.Create(exception, ErrorTypes.ProjectFileSaveErrorText).Show(exception.Message);
+                return;
             }
             Project.IsProjectDirty = false;
             UserConfiguration.Instance.AddProjectToRecentProjectList(CurrentFileName);

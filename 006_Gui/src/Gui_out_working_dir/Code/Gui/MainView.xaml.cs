@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -51,6 +52,13 @@ namespace MeldaRo.Gui
           UserConfiguration.Instance.RecentProjects.CollectionChanged += (s, args) => ShowRecentProjects();
           var dialogFactory = (GuiDialogs)Locator.GetService<IDialogFactory>();
           dialogFactory.ShowBufferedMessaged();
+
+          // The project file of the command line, opened once the dialogs show (the upgrade may ask).
+          string[] arguments = Environment.GetCommandLineArgs();
+          if (arguments.Length > 1)
+          {
+            GuiData.Instance.LoadProject(arguments[1], false);
+          }
 
           if (GuiData.Instance.CurrentFileName == FileConstants.NewFileName && !Project.IsProjectDirty)
           {

@@ -21,6 +21,7 @@ using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.Resources;
+using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.ProjectConfiguration.Undo;
 using MeldaRo.Tools;
@@ -406,7 +407,7 @@ namespace MeldaRo.ProjectConfiguration
                 {
                     ProjectDescription.GuiConfiguration = projectDescriptionConfiguration;
                 }
-                XElement reportFrontPageConfiguration = projectFile.Configuration.Element("FrontPageSettings");
+                XElement reportFrontPageConfiguration = projectFile.Configuration.Element(ConfigurationFileTagNames.FrontPageSettigs);
                 if (reportFrontPageConfiguration != null)
                 {
                     ReportFrontPageSettings.Configuration = reportFrontPageConfiguration;
