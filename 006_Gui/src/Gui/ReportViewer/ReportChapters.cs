@@ -44,6 +44,9 @@ namespace MeldaRo.Gui.ViewModels {
             readonly List<IVisitor> myVisitors = new List<IVisitor>();
         }
 
+        // The chapter search of the search flyout in the report view: the chapters whose title holds the text.
+        private readonly StringComparisonFilter myFilter = new StringComparisonFilter();
+
         [UsedImplicitly]
         public IReportChapterEntry Root { get; private set; }
 
@@ -51,6 +54,36 @@ namespace MeldaRo.Gui.ViewModels {
             ReportChapterEntry entry = new ReportChapterEntry("Root");
             Root = entry;
             ReportChapterEntry.Report = report;
+            myFilter.AddVisitor(new HitVisitor(this));
+        }
+
+        public string FilterText {
+            get => myFilter.FilterText;
+            set => myFilter.FilterText = value;
+        }
+
+        /// <summary>The chapters that the search text hits, in the order of the report.</summary>
+        public IList<ReportChapterEntry> Hits { get; } = new List<ReportChapterEntry>();
+
+        private void AddHits(IReportChapterEntry parent) {
+            foreach (ReportChapterEntry chapter in parent.Children) {
+                if (myFilter.Check(chapter) == FilterStatus.CheckedAll) {
+                    Hits.Add(chapter);
+                }
+                AddHits(chapter);
+            }
+        }
+
+        private sealed class HitVisitor : IVisitor {
+            private readonly ReportChapters myChapters;
+
+            public HitVisitor(ReportChapters chapters)
+                => myChapters = chapters;
+
+            public void UpdateFilter() {
+                myChapters.Hits.Clear();
+                myChapters.AddHits(myChapters.Root);
+            }
         }
     }
 }

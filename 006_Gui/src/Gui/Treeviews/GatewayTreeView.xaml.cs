@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
+using MeldaRo.Tools;
 using MeldaRo.Gui.Tools;
+using MeldaRo.ObjectRepository;
 
 namespace MeldaRo.Gui.TreeViews
 {
@@ -13,6 +15,7 @@ namespace MeldaRo.Gui.TreeViews
         public GatewayTreeView()
         {
             this.InitializeComponent();
+            this.myFilterTextBox.DataContext = Locator.GetService<FilterLocator>();
         }
 
         private void OnSizeChanged(object sender, SizeChangedEventArgs e)

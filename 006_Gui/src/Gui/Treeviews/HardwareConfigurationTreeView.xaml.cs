@@ -27,6 +27,7 @@ namespace MeldaRo.Gui.TreeViews
         {
 
             InitializeComponent();
+            myFilterTextBox.DataContext = Locator.GetService<ObjectRepository.FilterLocator>();
         }
 #endregion
 

@@ -33,6 +33,7 @@ namespace MeldaRo.Gui.TreeViews
         public LogicTreeView()
         {
             InitializeComponent();
+            myFilterTextBox.DataContext = Locator.GetService<FilterLocator>();
             myAccordion.Unloaded += MyAccordion_Unloaded;
         }
 
