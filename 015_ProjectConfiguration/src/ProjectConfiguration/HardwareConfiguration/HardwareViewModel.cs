@@ -384,7 +384,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                 }
 
                 // Nur Module, die die CPU unterstützt
-                canModuleAddedToStation = canModuleAddedToStation && (CpuModule == null || module.IsCpuIdSupported(CpuModule.Factory.Id));
+                canModuleAddedToStation = canModuleAddedToStation && (CpuModule == null || (module.Factory?.IsCpuIdSupported(CpuModule.Factory.Id) ?? true));
             }
 
             return canModuleAddedToStation;
