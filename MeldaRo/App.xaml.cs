@@ -42,7 +42,6 @@ namespace MeldaRo
             MsgBox.ShowMessage = true;
             var repository = new Repository();
             Locator.RegisterService<IRepository>(repository);
-            repository.AddFilter();
 
             MainWindow = new MainWindow();
             MainWindow.Show();

@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
+using MeldaRo.ProjectConfiguration.HardwareConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
 using Xunit;
 
 namespace MeldaRo.Tests.ObjectRepository
 {
+    // The library (Repository) keeps static state that StationCompileTests' library shares.
+    [Collection("ProjectConfiguration")]
     public class RepositoryFilterTests
     {
         // Repository nodes as the loader builds them from the module library (the constructor is internal to the loader).
@@ -75,6 +81,30 @@ namespace MeldaRo.Tests.ObjectRepository
             cpu.CurrentCpuId = 1001;
             cpu.IsEnabled = false;
             Assert.True(canOpen.IsVisible);
+        }
+
+        [Fact]
+        public void TheLibraryGreysOutWhatTheStationMayNotAddAsItsRuleTellsIt()
+        {
+            // HardwareViewModel.CheckNumberOfConfigurationItems raises Station.ConfigurationChanged with these types,
+            // which GuiData hands to the library: without a CPU only a CPU may be added, with one no second CPU.
+            var repository = new Repository();
+            List<RepositoryItem> items = repository.HardwareConfigurationItems.SelectMany(node => node.GetChildren()).OfType<RepositoryItem>().ToList();
+            RepositoryItem cpu = items.First(item => item.IsCPU);
+            RepositoryItem ioModule = items.First(item => item.ElementType == "IoModuleSdio");
+            RepositoryItem gateway = items.First(item => item.ElementType == "GatewayProfibus");
+            RepositoryItem dummy = items.First(item => item.ElementType == "DummyModule");
+
+            foreach (bool hasCpu in new[] { false, true })
+            {
+                repository.SetIsConfigurationItemAllowed(typeof(ICpuModule), !hasCpu);
+                repository.SetIsConfigurationItemAllowed(typeof(IConfigurationItemGateway), hasCpu);
+                repository.SetIsConfigurationItemAllowed(typeof(IIoModule), hasCpu);
+                repository.SetIsConfigurationItemAllowed(typeof(DummyModuleViewModel), hasCpu);
+
+                Assert.Equal(!hasCpu, cpu.IsSelectable);
+                Assert.All(new[] { ioModule, gateway, dummy }, item => Assert.Equal(hasCpu, item.IsSelectable));
+            }
         }
     }
 }

@@ -100,7 +100,7 @@ namespace MeldaRo.Gui
       if (result)
       {
         GuiData.Instance.CurrentFileName = saveFileDialog.FileName;
-        GuiData.Instance.SaveProject();
+        result = GuiData.Instance.SaveProject();
       }
 
       return result;

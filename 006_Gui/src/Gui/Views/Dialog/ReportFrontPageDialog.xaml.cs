@@ -29,6 +29,11 @@ namespace MeldaRo.Gui.Views.Dialog
     private readonly TextBox[] myAddressTextBoxes;
 
     /// <summary>
+    /// Whether an image was chosen or reset; else the settings keep theirs (a blank one stays "no logo").
+    /// </summary>
+    private bool myIsImageChanged;
+
+    /// <summary>
     /// Initializes a new instance of the <see cref="ReportFrontPageDialog"/> class.
     /// </summary>
     public ReportFrontPageDialog() : base(null)
@@ -59,6 +64,7 @@ namespace MeldaRo.Gui.Views.Dialog
           }
 
           myImage.Source = bitmap;
+          myIsImageChanged = true;
         }
         catch (Exception exception)
         {
@@ -118,7 +124,10 @@ namespace MeldaRo.Gui.Views.Dialog
     private void OnOK(object sender, RoutedEventArgs e)
     {
       var settings = (ReportFrontPageSettings)this.DataContext;
-      settings.Image = ImageTools.GetBytes((BitmapImage)myImage.Source);
+      if (myIsImageChanged)
+      {
+        settings.Image = ImageTools.GetBytes((BitmapImage)myImage.Source);
+      }
       settings.Company.Content = myCompanyName.Text;
       settings.Company.FontColor = myCompanyStyle.SelectedFontColor;
       settings.Company.FontSize = myCompanyStyle.SelectedFontSize;
@@ -145,6 +154,7 @@ namespace MeldaRo.Gui.Views.Dialog
     {
       var settings = (ReportFrontPageSettings)this.DataContext;
       this.InitDataFromReportFrontPageSettings(settings.DefaultSettings);
+      myIsImageChanged = true;
     }
   }
 }

@@ -151,8 +151,8 @@ namespace MeldaRo.Gui
             hardwareScan.InitializeProjectFromHardwareScan();
         }
 
-        /// <summary>Saves the project to <see cref="CurrentFileName"/> (its extension chooses .spf or .xml).</summary>
-        public void SaveProject()
+        /// <summary>Saves the project to <see cref="CurrentFileName"/> (its extension chooses .spf or .xml); false, with the error shown, where it cannot be written.</summary>
+        public bool SaveProject()
         {
             try
             {
@@ -164,10 +164,11 @@ namespace MeldaRo.Gui
             catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
             {
                 MeldaRoError.Create(exception, ErrorTypes.ProjectFileSaveErrorText).Show(exception.Message);
-                return;
+                return false;
             }
             Project.IsProjectDirty = false;
             UserConfiguration.Instance.AddProjectToRecentProjectList(CurrentFileName);
+            return true;
         }
 
         /// <summary>Opens the help window that follows the current item, or closes it.</summary>
@@ -198,6 +199,8 @@ namespace MeldaRo.Gui
             new UserManagement(project).PropertyChanged += (sender, args) => Settings.Dock.UpdateNavigationItems();
             CurrentFileName = fileName;
             var repository = (MeldaRo.ObjectRepository.Repository)Repository;
+            // The new project cleared the filter locator's visitors (Project.Init): the library's trees follow the filter boxes again.
+            repository.AddFilter();
             project.CurrentStation.HardwareModules.CpuModuleChanged += repository.CpuModuleChanged;
             repository.CpuModuleChanged(null, project.CurrentStation.HardwareModules.CpuModule);
             project.CurrentStation.ConfigurationChanged += repository.SetIsConfigurationItemAllowed;
