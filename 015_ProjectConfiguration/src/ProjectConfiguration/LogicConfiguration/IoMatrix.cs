@@ -22,7 +22,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             {
                if (portProvider.Outputs.Any())
                {
-                  GetIoMatrixHelper(Matrix, Outputs, i, portProvider);
+                  GetIoMatrixHelper(Matrix, Outputs, i, portProvider, new HashSet<IPortProvider>());
                }
             }
          }
@@ -44,13 +44,18 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
       public IList<ILogicItemFactory> Outputs { get; private set; }
 
       private void GetIoMatrixHelper(IList<IList<Element>> ioMatrix, IList<ILogicItemFactory> outputs, int i,
-         IPortProvider input)
+         IPortProvider input, HashSet<IPortProvider> visited)
       {
+         // A feedback (an output fed back to a block before it) is followed once.
+         if (!visited.Add(input))
+         {
+            return;
+         }
          foreach (OutputPort outputPort in input.Outputs)
          {
             foreach (IConfigurationItemPort configurationItemPort in outputPort.ConfigurationItemPorts)
             {
-               GetIoMatrixHelper(ioMatrix, outputs, i, (IPortProvider)configurationItemPort.PortProvider);
+               GetIoMatrixHelper(ioMatrix, outputs, i, (IPortProvider)configurationItemPort.PortProvider, visited);
             }
          }
          if (input.Inputs.Any())
