@@ -39,7 +39,7 @@ namespace MeldaRo.Tests.Tools
             var outer = new UndoItem((s, e) => { }, (s, e) =>
             {
                 manager.AddItem(new UndoItem(null, (s2, e2) => nested++));
-                // The nested call does not turn recording back on for the rest of the step.
+                // The first nested add leaves recording off for the second one.
                 manager.AddItem(new UndoItem(null, (s2, e2) => nested++));
             });
             manager.AddItem(outer);

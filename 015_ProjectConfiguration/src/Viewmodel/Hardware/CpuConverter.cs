@@ -139,7 +139,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                                                                       })
                                                                   .ToList();
 
-                    if(myCpu.AddConfigurationItemIo(container, ports))
+                    if(myCpu.AddConfigurationItemIo(container, ports, false))
                     {
                         myCurrentCpu.RemoveContainer(container);
                         foreach(var shutOff in shutOffs)
