@@ -97,15 +97,17 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 SetForced(item, false);
         }
 
+        /// <summary>The hardware items on the station's logic pages.</summary>
+        private IEnumerable<ILogicConfigurationItemHardware> HardwareItems =>
+            myStation.LogicPages.Where(page => page != null).SelectMany(page => page.PortProviders.OfType<ILogicConfigurationItemHardware>());
+
         /// <summary>
         /// Force mode ended or the connection dropped: the device forces nothing any more, so no hardware item of the
         /// station stays marked as forced.
         /// </summary>
         public void ResetForcedPorts()
         {
-            foreach (ILogicConfigurationItemHardware item in myStation.LogicPages.Where(page => page != null)
-                                                                    .SelectMany(page => page.PortProviders.OfType<ILogicConfigurationItemHardware>())
-                                                                    .Where(item => item.Port.IsForced).ToList())
+            foreach (ILogicConfigurationItemHardware item in HardwareItems.Where(item => item.Port.IsForced).ToList())
                 MarkForced(item, false);
         }
 
@@ -130,9 +132,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         /// </summary>
         public void ToggleStateForAllForcedPorts()
         {
-            foreach (IPort port in myStation.LogicPages.Where(page => page != null)
-                                            .SelectMany(page => page.PortProviders.OfType<ILogicConfigurationItemHardware>())
-                                            .Select(item => item.Port).Where(port => port.IsForced)
+            foreach (IPort port in HardwareItems.Select(item => item.Port).Where(port => port.IsForced)
                                             .GroupBy(port => new { port.IoPin.IoType, port.IoPin.Index, port.IoPin.BitPosition }).Select(pins => pins.First()).ToList())
             {
                 SendForceValue(port.IoPin, true, !port.IsActive);
