@@ -140,7 +140,9 @@ namespace MeldaRo.ObjectRepository
         public void AddFilter()
         {
             var filterLocator = Locator.GetService<FilterLocator>();
-            
+            // Called again for every project (Project.Init clears the locator's filters): the CPU filter keeps only the new visitors.
+            myCpuFilter.RemoveAllVisitors();
+
             myHardwareVisitor = new IsVisibleVisitor(new IFilter<ITreeViewItem>[] { filterLocator.HardwareFilter, myCpuFilter });
 
             myHardwareVisitor.AddCollection(HardwareConfigurationItems);
