@@ -5,15 +5,13 @@ namespace MeldaRo.ProjectConfiguration.Interfaces
     using MeldaRo.ProjectConfiguration.Interfaces.Logic;
     using MeldaRo.ProjectConfiguration.LogicConfiguration.Ports;
 
-    public interface IPortProvider : ILogicItemWithSize, IConfigurationItemPortProvider
+    public interface IPortProvider : ILogicItemWithSize, IConfigurationItemPortProvider, ILogicPageItem
     {
         ObservableCollection<InputPort> Inputs { get; }
 
         ObservableCollection<OutputPort> Outputs { get; }
 
         System.Collections.Generic.IEnumerable<PortBase> Ports { get; }
-
-        MeldaRo.ProjectConfiguration.LogicConfiguration.LogicPage LogicPage { get; }
 
         void AddedConnectionToPort(IPort connectedPort);
 
