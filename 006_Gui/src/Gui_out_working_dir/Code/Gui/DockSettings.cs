@@ -90,7 +90,7 @@ namespace MeldaRo.Gui
             }
         }
 
-        /// <summary>The kind of the focused pane: the tree view's, else the current view's.</summary>
+        /// <summary>The kind of the focused pane: the tree view's, else the view's that owns the active document, else the current view's.</summary>
         public ViewType FocusedViewType
         {
             get
@@ -108,7 +108,7 @@ namespace MeldaRo.Gui
                     case "DocumentsAnchorable":
                         return ViewType.Report;
                     default:
-                        return CurrentView?.ViewType ?? ViewType.Overview;
+                        return (DockManager?.Layout.ActiveContent is LayoutDocument document ? OwnerOf(document)?.ViewType : null) ?? CurrentView?.ViewType ?? ViewType.Overview;
                 }
             }
         }
@@ -213,6 +213,14 @@ namespace MeldaRo.Gui
                     item.ProjectInstanceChangedCleanup(goneStation);
                 }
                 item.ProjectInstanceChangedInitialize(newStation);
+            }
+            if (goneStation != null)
+            {
+                // The gone station's pages leave the pane without Close(), whose OnDocumentClosed looks them up in the new station.
+                foreach (LogicPageLayoutDocument document in FindContent<LogicPageLayoutDocument>(null))
+                {
+                    DocumentPane.RemoveChild(document);
+                }
             }
             foreach (Station station in new[] { goneStation, newStation }.Where(station => station != null))
             {
