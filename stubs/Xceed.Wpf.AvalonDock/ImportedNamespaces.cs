@@ -8,7 +8,8 @@ namespace Xceed.Wpf.AvalonDock.Controls
 }
 
 // XmlLayoutSerializer stands for the layout store (DockSettings saves and loads the layout with it): it writes the
-// contents of the layout with their ids and selection, and reads the selection back.
+// contents of the layout with their ids and selection, and reads the selection back; a pane left without a selected
+// content selects its first, as AvalonDock's panes keep one selected.
 namespace Xceed.Wpf.AvalonDock.Layout.Serialization
 {
     using System.IO;
@@ -39,6 +40,14 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
                 if (content != null)
                 {
                     content.IsSelected = (bool)element.Attribute("IsSelected");
+                }
+            }
+            foreach (ILayoutElement pane in myManager.Layout.Descendents().Where(element => element is LayoutAnchorablePane || element is LayoutDocumentPane))
+            {
+                LayoutContent first = pane.Descendents().OfType<LayoutContent>().FirstOrDefault();
+                if (first != null && !pane.Descendents().OfType<LayoutContent>().Any(content => content.IsSelected))
+                {
+                    first.IsSelected = true;
                 }
             }
         }
