@@ -1,9 +1,22 @@
 namespace MeldaRo.Tools
 {
-    /// <summary>An interval that can be switched off and started again.</summary>
+    /// <summary>An interval that can be switched off and started again; switched on from off, it starts (<see cref="Reset"/>).</summary>
     public abstract class IntervalBase
     {
-        public bool IsEnabled { get; set; }
+        private bool myIsEnabled;
+
+        public bool IsEnabled
+        {
+            get => myIsEnabled;
+            set
+            {
+                if (value && !myIsEnabled)
+                {
+                    Reset();
+                }
+                myIsEnabled = value;
+            }
+        }
 
         public abstract void Reset();
     }
