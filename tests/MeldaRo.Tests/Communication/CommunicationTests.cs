@@ -11,6 +11,8 @@ using Xunit;
 namespace MeldaRo.Tests.Communication
 {
     /// <summary>The tool's Communication as the program drives it, against the controller stand-in.</summary>
+    // The stand-in listens on the one port 3900: GuiDataTests, which starts it too, runs in the same collection.
+    [Collection("ProjectConfiguration")]
     public class CommunicationTests
     {
         [Fact]

@@ -1,0 +1,70 @@
+using System;
+using System.Reflection;
+using MeldaRo.Gui;
+using MeldaRo.Gui.NavigationAreaItems;
+using MeldaRo.ObjectRepository;
+using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
+using MeldaRo.ProjectConfiguration.Target.Sdo;
+using MeldaRo.Tests.Communication;
+using MeldaRo.Tools;
+using Xceed.Wpf.AvalonDock;
+using Xceed.Wpf.AvalonDock.Layout;
+using Xunit;
+
+namespace MeldaRo.Tests.Gui
+{
+    /// <summary>006's GuiData (a singleton, with the services the start project registers) and what runs on it.</summary>
+    [Collection("ProjectConfiguration")]
+    public class GuiDataTests
+    {
+        static GuiDataTests()
+        {
+            Locator.RegisterService<FilterLocator>(new FilterLocator());
+            Locator.RegisterService<IRepository>(new Repository());
+        }
+
+        [Fact]
+        public void ANewProjectTakesThePagesOfTheGoneStationOutOfTheDocumentPane()
+        {
+            // The dock without windows: the panes are added after the stand-in's manager has laid out its (empty) panel.
+            var root = new LayoutRoot { RootPanel = new LayoutPanel() };
+            DockSettings dock = GuiData.Instance.Settings.Dock;
+            dock.DockManager = new DockingManager { Layout = root };
+            root.RootPanel.Children.Add(new LayoutDocumentPane());
+            LogicPage page = GuiData.Instance.Project.CurrentStation.LogicPages[0];
+            dock.EnsureDocumentIsOpen(new LogicPageLayoutDocument(null, page) { ContentId = "2_" + page.Id });
+
+            GuiData.Instance.NewProject();
+
+            Assert.Empty(dock.FindContent<LogicPageLayoutDocument>(null));
+        }
+
+        [Fact]
+        public void UnverifyCompletesWithTheStatusesTheDeviceSendsAfterTheCommand()
+        {
+            // CommunicationActivities and VerifyData are internal to 006.
+            Type activitiesType = typeof(GuiData).Assembly.GetType("MeldaRo.Gui.Communication.CommunicationActivities");
+            object activities = Activator.CreateInstance(activitiesType, true);
+            Func<string> current = () => activitiesType.GetProperty("CurrentActivity", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(activities).ToString();
+            // The busy window, which needs WPF, is kept closed as around the program's own dialogs, and hidden at the end.
+            using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
+            using (var connection = new ControllerConnection())
+            {
+                connection.LogIn();
+                GuiData.Instance.Project.CurrentStation.Communication = connection.Communication;
+                // VerifyType.Unverify (0), as the Unverify command of CommunicationViewModel calls it.
+                activitiesType.GetMethod("DoActivityVerify", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(activities, new object[] { 0 });
+
+                // The device reports unverified; the activity takes a few statuses to trust it, then it is done.
+                for (int status = 0; status < 10 && current() == "ProjectVerifying"; status++)
+                {
+                    connection.Communication.GetTargetStatus();
+                    activitiesType.GetMethod("OnGetStatus").Invoke(activities, new[] { connection.WaitFor("OnGetStatus")[0] });
+                }
+                Assert.Equal("ProjectVerified", current());
+                GuiData.Instance.Settings.TargetBusyIndicator.Hide();
+            }
+        }
+    }
+}
