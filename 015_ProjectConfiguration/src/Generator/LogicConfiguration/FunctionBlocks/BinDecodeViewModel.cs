@@ -54,7 +54,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
 			get { return (int)TargetConfig.Range; }
 			set
 			{
-				this.AddToUndoManagerAndCompile("SelectedOutputIndex", Range, value, () =>
+				this.AddToUndoManagerAndCompile("Range", Range, value, () =>
 					{
 						TargetConfig.Range = (BinDecodeConfig.DecodeRanges)value;
 						OnPropertyChanged("Range");

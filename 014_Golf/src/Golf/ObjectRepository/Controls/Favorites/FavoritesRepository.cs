@@ -84,7 +84,7 @@ namespace MeldaRo.ObjectRepository
 			{
 				IRepositoryItem item = data.ConfigurationItem.Factory;
 				IObjectRepositoryItem target = dropInfo.TargetItem as IObjectRepositoryItem;
-				if (target != null && target != item)
+				if (target != null && target != item && Contains(item))
 				{
 					int oldIndex = IndexOf(item);
 					int index = IndexOf(target);
