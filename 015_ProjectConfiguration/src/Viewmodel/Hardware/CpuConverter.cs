@@ -180,7 +180,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
                 foreach(var module in modulesToRemove)
                 {
                     Log.Warn(Resource.ConfigurationConvertRemoveModule, module.Name);
-                    myStation.RemoveItem(module);
+                    myStation.HardwareModules.RemoveModule(module);
                 }
                 Log.EndChapter();
             }

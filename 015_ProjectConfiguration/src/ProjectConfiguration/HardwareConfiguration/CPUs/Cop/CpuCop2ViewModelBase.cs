@@ -212,7 +212,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
                     var oldMode = myGatewayMode;
 
                     UndoManager.Current.AddItem(new UndoItem(ReplaceGatewayUndo, ReplaceGatewayUndo, this, this, oldEventArgs, newEventArgs), true);
-                    AddToUndoManagerAndCompile("Gateway", oldMode, value, () =>
+                    AddToUndoManagerAndCompile(nameof(GatewayProtected), oldMode, value, () =>
                     {
                         if (value != GatewayMode.Deactivated)
                         {
