@@ -73,7 +73,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
                 case Target.Sdo.LedMonitorModule.InputOutputLedState.Synchronously1Hz:
                     InternalState = isHigh;
                     break;
-                case Target.Sdo.LedMonitorModule.InputOutputLedState.Off:
+                case Target.Sdo.LedMonitorModule.InputOutputLedState.Alternating1Hz:
                     InternalState = !isHigh;
                     break;
                 case Target.Sdo.LedMonitorModule.InputOutputLedState.On:

@@ -120,12 +120,12 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels
         {
             var blink = GreenState == InputOutputLedState.Synchronously1Hz || RedState == InputOutputLedState.Synchronously1Hz;
             var on = GreenState == InputOutputLedState.On || RedState == InputOutputLedState.On;
-            var off = GreenState == InputOutputLedState.Off || RedState == InputOutputLedState.Off;
+            var off = GreenState == InputOutputLedState.Alternating1Hz || RedState == InputOutputLedState.Alternating1Hz;
 
             InternalState = on || is1HzHigh && blink || !is1HzHigh && off;
 
             var isMainColor = GreenState == InputOutputLedState.On
-                    || !is1HzHigh && GreenState == InputOutputLedState.Off
+                    || !is1HzHigh && GreenState == InputOutputLedState.Alternating1Hz
                     || is1HzHigh && GreenState == InputOutputLedState.Synchronously1Hz;
 
             InternalColor = isMainColor ? mainColor : LedColors.Red;
