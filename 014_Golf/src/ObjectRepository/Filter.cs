@@ -115,7 +115,7 @@ namespace MeldaRo.ObjectRepository
             FilterStatus result = FilterStatus.Checked;
             if(!string.IsNullOrEmpty(FilterText))
             {
-                if(item.Name.IndexOf(FilterText, System.StringComparison.OrdinalIgnoreCase) >= 0 || item.Header.IndexOf(FilterText, System.StringComparison.OrdinalIgnoreCase) >= 0)
+                if((item.Name ?? string.Empty).IndexOf(FilterText, System.StringComparison.OrdinalIgnoreCase) >= 0 || (item.Header ?? string.Empty).IndexOf(FilterText, System.StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     result = FilterStatus.CheckedAll;
                 }

@@ -188,8 +188,10 @@ namespace MeldaRo.ProjectConfiguration
         public string FilterText
         {
             get { return mySearchFilter.FilterText; }
-            set { mySearchFilter.FilterText = value; }
+            set { mySearchFilter.FilterText = value; OnPropertyChangedNotDirty(nameof(SearchHits)); }
         }
+
+        public IEnumerable<ITreeViewItem> SearchHits => Registry.Items.Where(item => mySearchFilter.Check(item).IsChecked()).ToList();
 
         public override XElement GuiConfiguration
         {

@@ -30,7 +30,7 @@ namespace MeldaRo.Gui.SettingsViews
             mySearchListBox.Visibility = reports ? Visibility.Collapsed : Visibility.Visible;
             mySearchHeader.Visibility = reports ? Visibility.Collapsed : Visibility.Visible;
             DataContext = GuiData.Instance.Project;
-            mySearchListBox.ItemsSource = GuiData.Instance.Project.Registry.Items;
+            mySearchListBox.SetBinding(ItemsControl.ItemsSourceProperty, nameof(Project.SearchHits));
         }
 
         private void SearchListBoxOnSelectionChanged(object sender, SelectionChangedEventArgs e)
