@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using System.Windows;
+using MeldaRo.Gui.Interfaces.DragDrop;
+using MeldaRo.ObjectRepository;
+using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces.Logic;
+using MeldaRo.Tests.ProjectConfiguration;
+using MeldaRo.Tools;
+using MeldaRo.Tools.Undo;
+using Xunit;
+
+namespace MeldaRo.Tests.ObjectRepository
+{
+    [Collection("ProjectConfiguration")]
+    public class SearchJobTests
+    {
+        // What the drag and drop of the library's tree hands to the favorites.
+        private sealed class DropInfo : IDropInfo
+        {
+            public object Data { get; set; }
+            public IDragInfo DragInfo { get; set; }
+            public Point DropPosition { get; set; }
+            public Type DropTargetAdorner { get; set; }
+            public DragDropEffects Effects { get; set; }
+            public int InsertIndex { get; set; }
+            public object TargetItem { get; set; }
+            public UIElement VisualTarget { get; set; }
+        }
+
+        [Fact]
+        public void TheLogicTreesFilterBoxFiltersTheStationsIosAndTheLibrary()
+        {
+            // The CPU's status inputs and free IO slots have no name.
+            Station station = Model.NewStation("1004");
+            ITreeViewItem[] ios = station.HardwareInputs.Concat(station.HardwareOutputs).SelectMany(group => group.Children.Prepend(group)).ToArray();
+            ITreeViewItem[] blocks = Model.Library.LogicConfigurationItems.SelectMany(node => node.Children).ToArray();
+            FilterLocator filters = Locator.GetService<FilterLocator>();
+
+            filters.FilterTextLogic = "zz";
+            Assert.All(ios.Concat(blocks), item => Assert.False(item.IsVisible));
+            filters.FilterTextLogic = "XOR";
+            Assert.Equal(new[] { "XOR" }, blocks.Where(item => item.IsVisible).Select(item => item.Name));
+            filters.FilterTextLogic = string.Empty;
+            Assert.All(ios.Concat(blocks), item => Assert.True(item.IsVisible));
+        }
+
+        [Fact]
+        public void TheSearchListsTheProjectsItemsItsTextHits()
+        {
+            Station station = Model.NewStation("1004");
+            var and = (IConfigurationItemPortProvider)Model.Block("AND").NewInstance(true);
+            station.CurrentLogicPage.AddPortProvider(and);
+            Project project = Project.CurrentProject;
+
+            project.FilterText = "zzzz";
+            Assert.Empty(project.SearchHits);
+            project.FilterText = "and";
+            Assert.Equal(new ITreeViewItem[] { and }, project.SearchHits);
+            project.FilterText = string.Empty;
+            Assert.Equal(project.Registry.Items, project.SearchHits);
+        }
+
+        [Fact]
+        public void ALibraryItemDroppedOnAFavoriteIsAddedAndAFavoriteMovedThereAndBothAreUndone()
+        {
+            Model.NewStation();
+            var favorites = (FavoritesRepository)Model.Library.LogicFavorites;
+            IRepositoryItem and = Model.Block("AND"), or = Model.Block("OR");
+            // The dragged block is made before the drop (making it records steps of its own).
+            var dropOrOnAnd = new DropInfo { Data = new ProjectDragData((ICreatedRepositoryItem)or.NewInstance(true)), TargetItem = and };
+
+            favorites.AddFavorite(and);
+            favorites.Dropped(dropOrOnAnd);
+            Assert.Equal(new ITreeViewItem[] { and, or }, favorites);
+            favorites.Dropped(dropOrOnAnd);
+            Assert.Equal(new ITreeViewItem[] { or, and }, favorites);
+
+            UndoManager.Current.Undo();
+            Assert.Equal(new ITreeViewItem[] { and, or }, favorites);
+            UndoManager.Current.Undo();
+            UndoManager.Current.Undo();
+            Assert.Empty(favorites);
+        }
+    }
+}
