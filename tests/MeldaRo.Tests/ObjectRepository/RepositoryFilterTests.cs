@@ -4,9 +4,10 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
-using MeldaRo.ProjectConfiguration.HardwareConfiguration;
-using MeldaRo.ProjectConfiguration.Interfaces;
-using MeldaRo.ProjectConfiguration.Interfaces.Gateway;
+using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.Tests.ProjectConfiguration;
+using MeldaRo.Tools;
 using Xunit;
 
 namespace MeldaRo.Tests.ObjectRepository
@@ -86,25 +87,22 @@ namespace MeldaRo.Tests.ObjectRepository
         [Fact]
         public void TheLibraryGreysOutWhatTheStationMayNotAddAsItsRuleTellsIt()
         {
-            // HardwareViewModel.CheckNumberOfConfigurationItems raises Station.ConfigurationChanged with these types,
-            // which GuiData hands to the library: without a CPU only a CPU may be added, with one no second CPU.
-            var repository = new Repository();
+            // GuiData.SetProject hands the station's rule (HardwareViewModel.CheckNumberOfConfigurationItems) to the
+            // library: without a CPU only a CPU may be added, with one no second CPU.
+            Station station = ProjectModelTests.NewProject().CurrentStation;
+            var repository = (Repository)Locator.GetService<IRepository>();
+            station.ConfigurationChanged += repository.SetIsConfigurationItemAllowed;
             List<RepositoryItem> items = repository.HardwareConfigurationItems.SelectMany(node => node.GetChildren()).OfType<RepositoryItem>().ToList();
             RepositoryItem cpu = items.First(item => item.IsCPU);
-            RepositoryItem ioModule = items.First(item => item.ElementType == "IoModuleSdio");
-            RepositoryItem gateway = items.First(item => item.ElementType == "GatewayProfibus");
-            RepositoryItem dummy = items.First(item => item.ElementType == "DummyModule");
+            RepositoryItem[] others = items.Where(item => new[] { "IoModuleSdio", "GatewayProfibus", "DummyModule" }.Contains(item.ElementType)).ToArray();
+            Assert.Equal(3, others.Length);
 
-            foreach (bool hasCpu in new[] { false, true })
-            {
-                repository.SetIsConfigurationItemAllowed(typeof(ICpuModule), !hasCpu);
-                repository.SetIsConfigurationItemAllowed(typeof(IConfigurationItemGateway), hasCpu);
-                repository.SetIsConfigurationItemAllowed(typeof(IIoModule), hasCpu);
-                repository.SetIsConfigurationItemAllowed(typeof(DummyModuleViewModel), hasCpu);
+            Assert.True(cpu.IsSelectable);
+            Assert.All(others, item => Assert.False(item.IsSelectable));
 
-                Assert.Equal(!hasCpu, cpu.IsSelectable);
-                Assert.All(new[] { ioModule, gateway, dummy }, item => Assert.Equal(hasCpu, item.IsSelectable));
-            }
+            station.AddItem(ProjectModelTests.FromLibrary(item => item.IsCPU));
+            Assert.False(cpu.IsSelectable);
+            Assert.All(others, item => Assert.True(item.IsSelectable));
         }
     }
 }

@@ -2,22 +2,42 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.HardwareConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.Tools;
 using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // Every 015 view model derives from ConfigurationItemBase, which Mono cannot load (its UI element field is a
-    // PresentationFramework type); these tests take the parts of the jobs below it.
+    // 015's view models run under Mono with the WPF stand-in beside the test assembly (see the README).
     [Collection("ProjectConfiguration")]
     public class ProjectModelTests
     {
+        // A new project as GuiData.NewProject makes it, with the services the program registers at its start.
+        internal static Project NewProject()
+        {
+            if (Locator.GetService<FilterLocator>() == null)
+            {
+                Locator.RegisterService<FilterLocator>(new FilterLocator());
+                Locator.RegisterService<IRepository>(new Repository());
+            }
+            var project = new Project();
+            new UserManagement(project);
+            return project;
+        }
+
+        // An item made from the module library, as a double-click on it does (RepositoryTreeView).
+        internal static IConfigurationItem FromLibrary(Func<RepositoryItem, bool> match)
+        {
+            return (IConfigurationItem)Locator.GetService<IRepository>().HardwareConfigurationItems
+                .SelectMany(node => node.GetChildren()).OfType<RepositoryItem>().First(match).NewInstance(true);
+        }
+
         [Fact]
         public void AProjectSavedAsSpfOrXmlOpensWithTheSameHashStationCrcAndToken()
         {
@@ -128,24 +148,40 @@ namespace MeldaRo.Tests.ProjectConfiguration
         }
 
         [Fact]
-        public void ATagCsvLineKeepsASemicolonInATagName()
+        public void TagNamesExportedAsCsvAndImportedBackKeepASemicolonAndAQuote()
         {
-            // ProjectRegistry.Export writes each item so, Import splits the line back (a tab separates as well).
-            string line = ProjectRegistry.ToCsvLine(7, "S1", "Input", "Door; \"left\"");
-            Assert.Equal(new[] { "7", "S1", "Input", "Door; \"left\"" }, ProjectRegistry.SplitCsvLine(line));
-            Assert.Equal(new[] { "7", "S1", "Input", "Door" }, ProjectRegistry.SplitCsvLine("7\tS1;Input;Door"));
+            // The Tags view's export and import (TagsViewHeader): the project's registry renames the items found by their id.
+            Station station = NewProject().CurrentStation;
+            station.TagName = "Door; \"left\"";
+            string file = Path.GetTempFileName();
+            try
+            {
+                Project.CurrentProject.Registry.Export(file);
+                station.TagName = "Press";
+                Project.CurrentProject.Registry.Import(file);
+                Assert.Equal("Door; \"left\"", station.TagName);
+
+                // A line written with tabs (as a spreadsheet copies it) separates as well.
+                File.WriteAllLines(file, new[] { "Id;SystemName;ElementType;TagName", station.Id + "\tS1\tStation\tGate" });
+                Project.CurrentProject.Registry.Import(file);
+                Assert.Equal("Gate", station.TagName);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
-        public void TheFrontPageAProjectWritesIsReadBackUnderTheTagProjectReads()
+        public void TheFrontPageOfAProjectIsReadBackWhenTheProjectIsOpened()
         {
-            // Project.GetConfiguration adds ReportFrontPageSettings.Configuration; Project(ProjectFile) reads the element
-            // ConfigurationFileTagNames.FrontPageSettigs. A front page without a logo keeps the blank one.
-            var settings = new ReportFrontPageSettings();
-            settings.Company.Content = "Meyer";
-            var project = new XElement("Configuration", settings.Configuration);
+            // The project file that Project.SaveProject saves (GetProjectFile), opened as GuiData.LoadProject does. A front
+            // page without a logo keeps the blank one.
+            Project project = NewProject();
+            project.ReportFrontPageSettings.Company.Content = "Meyer";
+            byte[] content = project.GetProjectFile("Press.spf").GetBinaryContent();
 
-            var read = new ReportFrontPageSettings { Configuration = project.Element(ConfigurationFileTagNames.FrontPageSettigs) };
+            var read = new Project(ProjectFile.FromBinary(content)).ReportFrontPageSettings;
             Assert.Equal("Meyer", read.Company.Content);
             Assert.False(read.HasImage);
             Assert.NotEmpty(read.Image);
@@ -175,30 +211,25 @@ namespace MeldaRo.Tests.ProjectConfiguration
         }
 
         [Fact]
-        public void ADummyModuleFileExportedAndImportedBackGivesTheSameSettings()
+        public void ADummyModuleExportedAndImportedIntoAnotherGivesTheSameSettings()
         {
-            // DummyModuleViewModel.Export and Import step by step (the view model is a ConfigurationItemBase): its
-            // GuiConfiguration and icon under the element type, compressed, then encrypted with the vendor's key and signed.
-            byte[] key = SHA256.Create().ComputeHash(ProjectCrc.Instance.Vendor);
-            var settings = new XElement("DummyModule", new XAttribute("Class", "DummyModuleViewModel"),
-                new XElement("Properties", new XAttribute("TagName", "Spare slot")),
-                new XElement("UserDocumentation", new XCData("Keep <free>")));
-            XElement export = new XElement("DummyModule", settings, new XElement("Image", "iVBORw0K"));
-            export.CompressAllElements("DummyModule");
-            export = export.Encrypt(key);
-            Assert.Empty(export.Elements());
+            // The dummy module's Export and Import buttons (DummyUserControl) on modules made from the library.
+            Station station = NewProject().CurrentStation;
+            station.AddItem(FromLibrary(item => item.IsCPU));
+            var dummy = (DummyModuleViewModel)FromLibrary(item => item.ElementType == "DummyModule");
+            station.AddItem(dummy);
+            dummy.HardwarePart = "Spare slot";
+            dummy.ArticleNumber = "4711-0815";
+            var other = (DummyModuleViewModel)FromLibrary(item => item.ElementType == "DummyModule");
+            station.AddItem(other);
 
             string file = Path.GetTempFileName();
             try
             {
-                XDocumentPortal.Save(file, new XDocument(export));
-
-                // Import: decrypt first, then decompress.
-                XElement import = XDocumentPortal.Load(file).Root.Decrypt(key);
-                import.DeCompressAllElements("DummyModule");
-                Assert.Equal("DummyModule", import.Name);
-                Assert.True(XNode.DeepEquals(settings, import.Element("DummyModule")));
-                Assert.Equal("iVBORw0K", import.Element("Image").Value);
+                dummy.Export(file);
+                other.Import(file);
+                Assert.Equal("Spare slot", other.HardwarePart);
+                Assert.Equal("4711-0815", other.ArticleNumber);
             }
             finally
             {
