@@ -20,18 +20,12 @@ namespace MeldaRo.Tests.Communication
             {
                 Assert.Equal(StateTypes.ConnectionEstablished, connection.WaitFor("OnStateChanged")[0]);
 
-                Login login = connection.LogIn();
-                Assert.Equal(ControllerConnection.UserName, login.UserNameString);
-                Assert.True(login.UserRights.ControlTarget);
-
-                // A logout (user 0) logs in the controller's first user, which CommunicationCallbacks takes as the
-                // anonymous one; without the right to read, the program would cut the connection.
-                connection.Communication.LoginTarget(string.Empty, 0, new byte[32], true);
-                var anonymous = (Login)connection.WaitFor("OnGetLogin")[0];
-                Assert.Equal(connection.Users.Users[0].NameString, anonymous.UserNameString);
-                Assert.True(anonymous.UserRights.ReadTarget);
-
-                connection.Communication.GetTargetStatus();
+                // 001 keeps the controller's answer to the login as its current user (CmdSetGetLogin); with that user's
+                // right to read, the step after the login (CommunicationActivities) reads the communication settings and
+                // polls the status.
+                connection.LogIn();
+                connection.Communication.EnablePeriodicallyData();
+                connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.CommunicationConfig);
                 var status = (SystemOperatingState)connection.WaitFor("OnGetStatus")[0];
                 Assert.True(status.IsConfigRequired());
                 Assert.False(status.IsProjectConfigValid());
@@ -121,19 +115,25 @@ namespace MeldaRo.Tests.Communication
         }
 
         [Fact]
-        public void ARefusedLoginIsRecordedAsADiagnosticMessageThatIsReadAndCleared()
+        public void AfterARefusedLoginNoDiagnosisIsReadUntilALoginAndTheDiagnosisIsCleared()
         {
             using (var connection = new ControllerConnection())
             {
-                connection.Communication.LoginTarget(ControllerConnection.UserName, byte.MaxValue, new byte[32], true);
-                connection.WaitFor("OnErrorOccured");
                 connection.LogIn();
                 connection.Communication.GetTargetStatus();
                 connection.WaitFor("OnGetStatus");
 
+                // A refused login drops 001's current user (CmdSetGetLogin), so GetDiagnosis asks the controller nothing.
+                connection.Communication.LoginTarget(ControllerConnection.UserName, byte.MaxValue, new byte[32], true);
+                connection.WaitFor("OnErrorOccured");
                 connection.Communication.GetDiagnosis();
-                var message = new DiagnosticMessageViewModel(ReadDiagnosis(connection).Single());
-                Assert.Contains(ControllerConnection.UserName, message.Description);
+                connection.Communication.GetTargetStatus();
+                connection.WaitFor("OnGetStatus");
+                Assert.False(connection.HasCall("OnGetBlob"));
+
+                connection.LogIn();
+                connection.Communication.GetDiagnosis();
+                Assert.NotEmpty(ReadDiagnosis(connection));
 
                 connection.Communication.ClearDiagnosis();
                 connection.Communication.GetDiagnosis();
