@@ -13,9 +13,8 @@ using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // Under Mono no configuration item of 015 can be created (ConfigurationItemBase holds a WPF FrameworkElement), so
-    // these tests go through the parts of the chains that run without one: the library's own item reader, and the
-    // device bytes and checksum of the station's target.
+    // These tests go through the parts of the chains below the configuration items: the library's own item reader, and
+    // the device bytes and checksum of the station's target.
     [Collection("ProjectConfiguration")]
     public class StationCompileTests
     {
@@ -114,9 +113,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
                 var own = new XElement(item);
                 own.Descendants("Item").Remove();
                 Exception error = Record.Exception(() => new RepositoryItem(own));
-                // Under Mono the class of a found name may fail to load for want of WPF (ConfigurationItemBase.myUiElement);
-                // a wrong name fails with "Could not find type".
-                if (error != null && !(error is TypeLoadException && error.Message.Contains("PresentationFramework")))
+                if (error != null)
                 {
                     failures.Add($"{(string)item.Attribute("Namespace")}.{(string)item.Attribute("Class")}: {error.Message}");
                 }

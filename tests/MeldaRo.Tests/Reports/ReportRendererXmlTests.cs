@@ -12,8 +12,8 @@ namespace MeldaRo.Tests.Reports
 {
     // ReportRendererXml needs no WPF: it runs under Mono (System.Drawing there draws with libgdiplus).
     // Chapter levels are those of IReportRenderer: 0 is a top chapter.
-    // ReportRenderer (shown, printed, PDF) is not tested here: its C1Preview document keeps WPF colours, so under Mono
-    // new ReportRenderer() already throws TypeLoadException (C1.C1Preview.Style.TextColor: no PresentationCore).
+    // ReportRenderer (shown, printed, PDF) is not tested here: its C1Preview document is laid out by WPF, which the
+    // do-nothing WPF stand-in under Mono does not do.
     public sealed class ReportRendererXmlTests : IDisposable
     {
         private readonly string myFolder = Path.Combine(Path.GetTempPath(), "MeldaRoReport" + Guid.NewGuid().ToString("N"));

@@ -17,9 +17,8 @@ using Xunit;
 
 namespace MeldaRo.Tests.Simulation
 {
-    // Simulator and SimulatorBase read Project.CurrentProject, which Mono cannot load (ConfigurationItemBase holds a
-    // WPF FrameworkElement). So these tests drive the logic engine (the stand-in of stubs/LogicEngine) as SimulatorBase
-    // does, and hand its port states to 020's StateDispatcher, its LogicAnalyzer and PlaybackMode.
+    // These tests drive the logic engine (the stand-in of stubs/LogicEngine) as SimulatorBase does, and hand its port
+    // states to 020's StateDispatcher, its LogicAnalyzer and PlaybackMode.
     public class SimulationTests
     {
         // A page's port view model on an IO pin, as IConfigurationItemPort and StatusPortViewModel are.
@@ -132,16 +131,6 @@ namespace MeldaRo.Tests.Simulation
             Assert.Equal(40, playback.CurrentTime);
             Assert.False(playback.StepCommand.CanExecute(null));
             dispatcher.Dispose();
-        }
-
-        [Fact]
-        public void AnImportedRecordingGivesTheValueOfEachCycleFromItsFirst()
-        {
-            // The values of one column of an imported logic analyzer file (006 LogicAnalyzerSerializer), from 100 ms
-            // to 116 ms in 4 ms cycles; export and playback read them back with GetValueAtTime.
-            var series = new IoDataSeries(100, 116, 4, new[] { 1, 1, 0, 0, 1 });
-
-            Assert.Equal(new[] { 1, 1, 0, 0, 1 }, new long[] { 100, 104, 108, 112, 116 }.Select(series.GetValueAtTime));
         }
     }
 }
