@@ -24,6 +24,9 @@ namespace MeldaRo.Tests.ProjectConfiguration
             if (Locator.GetService<FilterLocator>() == null)
             {
                 Locator.RegisterService<FilterLocator>(new FilterLocator());
+            }
+            if (Locator.GetService<IRepository>() == null)
+            {
                 Locator.RegisterService<IRepository>(new Repository());
             }
             var project = new Project();
