@@ -319,6 +319,10 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
 		public static void CalculateRoutingFor(IEnumerable<IConnection> iconnections)
 		{
+			if (UndoManager.Current.IsUndoExecuting)
+			{
+				return;
+			}
 			List<PortConnection> connections = iconnections.Cast<PortConnection>().ToList();
 			using (UndoManager.Current.CreateDisposableCollection())
 			{
