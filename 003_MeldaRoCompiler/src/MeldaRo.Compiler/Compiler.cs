@@ -175,7 +175,8 @@ namespace MeldaRo.Compiler
 
         /// <summary>
         /// Builds the target configuration from the analysed function blocks: numbers them from <paramref name="targetFunctionBlockIndex"/> on,
-        /// feeds their inputs, creates the output and byte mappings, the CRC and the CPU cycle time.
+        /// then feeds their inputs (so that an input fed back from a later block takes that block's new output pin), creates the output
+        /// and byte mappings, the CRC and the CPU cycle time.
         /// </summary>
         /// <param name="targetFunctionBlockIndex">The target index of the first function block.</param>
         /// <param name="resolveExternals"><c>true</c> to feed the inputs of custom function block pages from the outside.</param>
@@ -191,6 +192,10 @@ namespace MeldaRo.Compiler
                 foreach (IConfigurationItemFunctionBlock functionBlock in AnalyzeData.FunctionBlocks)
                 {
                     targetFunctionBlockIndex = BuildFunctionBlock(targetFunctionBlockIndex, resolveExternals, functionBlock);
+                }
+                foreach (IConfigurationItemFunctionBlock functionBlock in AnalyzeData.FunctionBlocks.Where(block => !(block is IConfigurationItemCustomFunctionBlock)))
+                {
+                    functionBlock.ResolveInputPorts(resolveExternals);
                 }
                 BuildOutputMappings();
                 if (createCrc)
@@ -312,7 +317,6 @@ namespace MeldaRo.Compiler
             {
                 functionBlock.FunctionBlockBase.Number = targetFunctionBlockIndex;
                 functionBlock.UpdateForTargetConfiguration();
-                functionBlock.ResolveInputPorts(resolveExternals);
                 BuildData.FunctionBlocks.Add(functionBlock);
                 targetFunctionBlockIndex += functionBlock.ConfigurationBlockCount;
             }
