@@ -8,8 +8,9 @@
  * a block is 40 bytes, its type (16 bits), for AND and OR the number of inputs (8 bits, 8 padding), the output
  * negation mask (16 bits), then its input pins of 3 bytes (index, bit + invert << 4, IO type); the n-th block
  * added writes its outputs to Temporary n (Temporary2 n - 256), as the compiler numbers them. An output mapping is
- * 6 bytes, the source pin (IO type, index, bit), then the destination pin. LOGIC_MAJOR/LOGIC_MINOR give the
- * version it reports.
+ * 6 bytes, the source pin (IO type, index, bit), then the destination pin. GetFunctionBlockExecutionTime answers a
+ * block's time from its type (the stand-in's own scale: the simplest blocks as much as the pulse generator, Cycle,
+ * bigger blocks more). LOGIC_MAJOR/LOGIC_MINOR give the version it reports.
  */
 #include <string.h>
 
@@ -174,8 +175,14 @@ EXPORT unsigned char GetPortState(int type, unsigned int number, unsigned int in
     return port != 0 && port->isActive;
 }
 
-/* The stand-in takes no time per block: only the cycle itself takes time, so every block's share of it is 0. */
+/* A block's execution time by its type, in the stand-in's own units (the device's figures are not known here): the
+ * plain boolean blocks and the pulse generator (Cycle) 10; flip-flops, timers, counters, coders, switches and the
+ * other small blocks 20; the monitors (contacts, valves, channels, selector, overrun, two-hand, fast shut-off) 30;
+ * muting, presses and speed and standstill monitoring 50; a group (Empty) and an unknown type take none. */
+static const unsigned char executionTimes[] = { 0, 10, 10, 10, 10, 10, 20, 50, 20, 20, 20, 20, 20, 20, 20, 0, 30, 30,
+    30, 30, 20, 20, 30, 30, 30, 20, 30, 20, 20, 20, 50, 50, 50, 50, 50, 50, 50, 50, 50, 50, 50 };
+
 EXPORT unsigned int GetFunctionBlockExecutionTime(int functionBlockType)
 {
-    return functionBlockType == FUNCTION_BLOCK_CYCLE ? 1 : 0;
+    return functionBlockType >= 0 && functionBlockType < (int)sizeof executionTimes ? executionTimes[functionBlockType] : 0;
 }
