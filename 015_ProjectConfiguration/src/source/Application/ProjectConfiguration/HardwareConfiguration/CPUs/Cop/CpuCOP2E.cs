@@ -20,6 +20,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
             ElementType = "CpuBase";
             StatusPorts.AddRange(StatusPortViewModel.Cop1StatusPorts);
             SetStatusPortsForIos();
+            TargetConfig.DataInput.TypeCode.ModuleType = ModuleTypes.CpuWithoutEthernet;
         }
     }
 
