@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Logic;
@@ -13,9 +14,8 @@ using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // Under Mono no configuration item of 015 can be created (ConfigurationItemBase holds a WPF FrameworkElement), so
-    // these tests go through the parts of the chains that run without one: the library's own item reader, and the
-    // device bytes and checksum of the station's target.
+    // The library's own item reader, the device bytes and checksum of the station's target, and the compiler of a
+    // station made from the module library (LibraryProject).
     [Collection("ProjectConfiguration")]
     public class StationCompileTests
     {
@@ -89,6 +89,50 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Equal(500u, read.Delay);
             Assert.Equal(0u, read.Number);
             Assert.Equal(0, read.Inputs[0].CompareTo(delay.Inputs[0]));
+        }
+
+        [Fact]
+        public void TheFeedbackLatchCompilesToTheSameBytesAndChecksumEveryTime()
+        {
+            LibraryProject.Latch("COP2-EN");
+            Func<Station, string> program = station => string.Join("|", ((MeldaRo.Compiler.Compiler)station.Compiler).OrderedFunctionBlocks
+                .Select(block => Convert.ToBase64String(SerializationHelper.BinarySerialize(block.FunctionBlockBase))));
+            string edited = program(Project.CurrentProject.CurrentStation);
+
+            // The compile of the opened project, then the station's target as the project file takes it, twice.
+            Station opened = LibraryProject.SavedAndOpened().CurrentStation;
+            Assert.Equal(edited, program(opened));
+            XElement first = opened.GuiConfiguration.Element("Target");
+            uint crc = opened.Crc;
+            Assert.Equal(edited, program(opened));
+            Assert.True(XNode.DeepEquals(first, opened.GuiConfiguration.Element("Target")));
+            Assert.Equal(crc, opened.Crc);
+            // Each input fed back takes the output pin of its block's own number.
+            var or = ((MeldaRo.Compiler.Compiler)opened.Compiler).OrderedFunctionBlocks.OfType<OrViewModel>().Single();
+            var and = ((MeldaRo.Compiler.Compiler)opened.Compiler).OrderedFunctionBlocks.OfType<AndViewModel>().Single();
+            Assert.Equal(new IoPin(IoTypes.Temporary, and.FunctionBlockBase.Number, 0), or.FunctionBlockBase.Inputs[1]);
+            Assert.Equal(new IoPin(IoTypes.Temporary, or.FunctionBlockBase.Number, 0), and.FunctionBlockBase.Inputs[0]);
+        }
+
+        [Fact]
+        public void TheCycleTimeGrowsWithTheLogic()
+        {
+            Station station = LibraryProject.NewStation("COP2-EN");
+            var compiler = (MeldaRo.Compiler.Compiler)station.Compiler;
+            LibraryProject.Add("AND");
+            double and = compiler.CpuUsage;
+            Assert.True(and > 0);
+            Assert.Equal(4, compiler.CpuCycleTime);
+
+            // A bigger block takes more time than an AND; blocks past the base cycle's share take the next multiple of it.
+            LibraryProject.Add("Standstill monitor SNS 4074");
+            Assert.True(compiler.CpuUsage > 2 * and);
+            while (compiler.CpuCycleTime == 4 && compiler.OrderedFunctionBlocks.Count < 100)
+            {
+                LibraryProject.Add("Standstill monitor SNS 4074");
+            }
+            Assert.Equal(8, compiler.CpuCycleTime);
+            Assert.True(compiler.OrderedFunctionBlocks.Count < 100);
         }
 
         [Fact]

@@ -4,9 +4,12 @@ using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Input;
-using MeldaRo.NativeMethods;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
+using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
+using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Logic;
@@ -17,9 +20,9 @@ using Xunit;
 
 namespace MeldaRo.Tests.Simulation
 {
-    // Simulator and SimulatorBase read Project.CurrentProject, which Mono cannot load (ConfigurationItemBase holds a
-    // WPF FrameworkElement). So these tests drive the logic engine (the stand-in of stubs/LogicEngine) as SimulatorBase
-    // does, and hand its port states to 020's StateDispatcher, its LogicAnalyzer and PlaybackMode.
+    // The simulation of a station made from the module library (LibraryProject) on its own logic engine (the stand-in
+    // of stubs/LogicEngine), and 020's StateDispatcher, its LogicAnalyzer and PlaybackMode.
+    [Collection("ProjectConfiguration")]
     public class SimulationTests
     {
         // A page's port view model on an IO pin, as IConfigurationItemPort and StatusPortViewModel are.
@@ -31,51 +34,44 @@ namespace MeldaRo.Tests.Simulation
         }
 
         [Fact]
-        public void AnAndOfTwoSetInputsSwitchesItsMappedOutputOnAndOneInputOffSwitchesItOff()
+        public void TheLatchHoldsInTheSimulationOnTheStationsOwnLogicEngine()
         {
-            var first = new IoPin(IoTypes.InputSdio, 1, 2);
-            var second = new IoPin(IoTypes.InputSdio, 2, 0);
-            var output = new PortViewModel { IoPin = new IoPin(IoTypes.OutputSdio, 1, 0) };
-            var otherOutput = new PortViewModel { IoPin = new IoPin(IoTypes.OutputSdio, 1, 1) };
-            var dispatcher = new StateDispatcher(new[] { output, otherOutput });
-
-            // An AND of the two inputs, mapped to SDIO output 1.0, added as SimulatorBase.Reset adds them.
-            var and = new AndConfig { Number = 0 };
-            and.Inputs[0].SetInputFeed(first);
-            and.Inputs[1].SetInputFeed(second);
-            var mapping = new OutMap { Source = new IoPin(IoTypes.Temporary, 0, 0), Destination = output.IoPin };
+            LibraryProject.Latch("COP2-ENI");
+            // The simulation of the project as it is opened.
+            Project project = LibraryProject.SavedAndOpened();
+            Station station = project.CurrentStation;
+            IConfigurationItemPortProvider[] latch = station.CurrentLogicPage.PortProviders.ToArray();
+            var compiler = (MeldaRo.Compiler.Compiler)station.Compiler;
+            // As ConnectionSettings.IsSimulating starts it.
+            var dispatcher = new StateDispatcher(station.LogicPages.SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports));
             var errors = new List<uint>();
-            LogicEngine.ErrorReportDelegate onError = (error, detail) => errors.Add(error);
-            LogicEngine.PortStateChangedDelegate onPortState = (type, number, index, isActive) =>
-                dispatcher.PortStateChanged(new StateChangedData(type, number, index, isActive));
-            using (var engine = new LogicEngine("V1"))
+            using (var simulator = new Simulator(project.SimulationSteps, station.LogicEngine, dispatcher, compiler.CpuCycleTime,
+                compiler.OrderedFunctionBlocks, compiler.OutputMappings, (error, detail) => errors.Add(error)))
             {
-                engine.Init(onError, onPortState, false);
-                engine.AddIoMapping(SerializationHelper.BinarySerialize(mapping));
-                engine.AddFunctionBlock(SerializationHelper.BinarySerialize(and));
+                station.Logic.StateDispatcher = dispatcher;
+                station.Logic.Mode = LogicPageMode.Simulation;
+                IConfigurationItemPort actuator = latch[4].InputPorts.Single();
+                // A click on a sensor on the page toggles it; two cycles carry a change through both blocks.
+                Func<int, bool> click = sensor =>
+                {
+                    station.Logic.DispatchState((ILogicConfigurationItemHardware)latch[sensor]);
+                    simulator.StepCommand.Execute(null);
+                    simulator.StepCommand.Execute(null);
+                    return actuator.IsActive;
+                };
 
-                engine.SetInput(IoTypes.InputSdio, 1, 2, true);
-                engine.Process(4);
-                Assert.False(output.IsActive);
-
-                engine.SetInput(IoTypes.InputSdio, 2, 0, true);
-                engine.Process(8);
-                Assert.True(output.IsActive);
-                Assert.False(otherOutput.IsActive);
-
-                engine.SetInput(IoTypes.InputSdio, 1, 2, false);
-                engine.Process(12);
-                Assert.False(output.IsActive);
-                engine.DeInit();
+                Assert.False(click(3));
+                Assert.True(click(2));
+                Assert.True(click(2));
+                Assert.False(click(3));
+                Assert.False(click(3));
+                Assert.True(click(2));
+                Assert.True(click(2));
+                Assert.Empty(errors);
+                station.Logic.StateDispatcher = null;
+                station.Logic.Mode = LogicPageMode.Editable;
             }
-            Assert.Empty(errors);
-            GC.KeepAlive(onError);
-            GC.KeepAlive(onPortState);
-
-            // Reset clears every port.
-            otherOutput.IsActive = true;
-            dispatcher.ResetStates();
-            Assert.False(otherOutput.IsActive);
+            dispatcher.Dispose();
         }
 
         [Fact]
