@@ -158,9 +158,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
                 var own = new XElement(item);
                 own.Descendants("Item").Remove();
                 Exception error = Record.Exception(() => new RepositoryItem(own));
-                // Under Mono the class of a found name may fail to load for want of WPF (ConfigurationItemBase.myUiElement);
-                // a wrong name fails with "Could not find type".
-                if (error != null && !(error is TypeLoadException && error.Message.Contains("PresentationFramework")))
+                if (error != null)
                 {
                     failures.Add($"{(string)item.Attribute("Namespace")}.{(string)item.Attribute("Class")}: {error.Message}");
                 }

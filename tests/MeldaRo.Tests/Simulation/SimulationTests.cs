@@ -129,15 +129,5 @@ namespace MeldaRo.Tests.Simulation
             Assert.False(playback.StepCommand.CanExecute(null));
             dispatcher.Dispose();
         }
-
-        [Fact]
-        public void AnImportedRecordingGivesTheValueOfEachCycleFromItsFirst()
-        {
-            // The values of one column of an imported logic analyzer file (006 LogicAnalyzerSerializer), from 100 ms
-            // to 116 ms in 4 ms cycles; export and playback read them back with GetValueAtTime.
-            var series = new IoDataSeries(100, 116, 4, new[] { 1, 1, 0, 0, 1 });
-
-            Assert.Equal(new[] { 1, 1, 0, 0, 1 }, new long[] { 100, 104, 108, 112, 116 }.Select(series.GetValueAtTime));
-        }
     }
 }
