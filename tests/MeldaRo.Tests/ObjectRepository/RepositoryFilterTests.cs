@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.Tools;
 using Xunit;
@@ -89,7 +90,7 @@ namespace MeldaRo.Tests.ObjectRepository
         {
             // GuiData.SetProject hands the station's rule (HardwareViewModel.CheckNumberOfConfigurationItems) to the
             // library: without a CPU only a CPU may be added, with one no second CPU.
-            Station station = ProjectModelTests.NewProject().CurrentStation;
+            Station station = LibraryProject.NewProject().CurrentStation;
             var repository = (Repository)Locator.GetService<IRepository>();
             station.ConfigurationChanged += repository.SetIsConfigurationItemAllowed;
             List<RepositoryItem> items = repository.HardwareConfigurationItems.SelectMany(node => node.GetChildren()).OfType<RepositoryItem>().ToList();
@@ -100,7 +101,7 @@ namespace MeldaRo.Tests.ObjectRepository
             Assert.True(cpu.IsSelectable);
             Assert.All(others, item => Assert.False(item.IsSelectable));
 
-            station.AddItem(ProjectModelTests.FromLibrary(item => item.IsCPU));
+            station.AddItem(LibraryProject.Item<IConfigurationItem>("1001"));
             Assert.False(cpu.IsSelectable);
             Assert.All(others, item => Assert.True(item.IsSelectable));
         }

@@ -33,9 +33,9 @@ namespace MeldaRo.Tests.ObjectRepository
         public void TheLogicTreesFilterBoxFiltersTheStationsIosAndTheLibrary()
         {
             // The CPU's status inputs and free IO slots have no name.
-            Station station = Model.NewStation("1004");
+            Station station = LibraryProject.NewStation("1004");
             ITreeViewItem[] ios = station.HardwareInputs.Concat(station.HardwareOutputs).SelectMany(group => group.Children.Prepend(group)).ToArray();
-            ITreeViewItem[] blocks = Model.Library.LogicConfigurationItems.SelectMany(node => node.Children).ToArray();
+            ITreeViewItem[] blocks = LibraryProject.Library.LogicConfigurationItems.SelectMany(node => node.Children).ToArray();
             FilterLocator filters = Locator.GetService<FilterLocator>();
 
             filters.FilterTextLogic = "zz";
@@ -49,8 +49,8 @@ namespace MeldaRo.Tests.ObjectRepository
         [Fact]
         public void TheSearchListsTheProjectsItemsItsTextHits()
         {
-            Station station = Model.NewStation("1004");
-            var and = (IConfigurationItemPortProvider)Model.Block("AND").NewInstance(true);
+            Station station = LibraryProject.NewStation("1004");
+            var and = (IConfigurationItemPortProvider)LibraryProject.Find("AND").NewInstance(true);
             station.CurrentLogicPage.AddPortProvider(and);
             Project project = Project.CurrentProject;
 
@@ -65,9 +65,9 @@ namespace MeldaRo.Tests.ObjectRepository
         [Fact]
         public void ALibraryItemDroppedOnAFavoriteIsAddedAndAFavoriteMovedThereAndBothAreUndone()
         {
-            Model.NewStation();
-            var favorites = (FavoritesRepository)Model.Library.LogicFavorites;
-            IRepositoryItem and = Model.Block("AND"), or = Model.Block("OR");
+            LibraryProject.NewStation();
+            var favorites = (FavoritesRepository)LibraryProject.Library.LogicFavorites;
+            IRepositoryItem and = LibraryProject.Find("AND"), or = LibraryProject.Find("OR");
             // The dragged block is made before the drop (making it records steps of its own).
             var dropOrOnAnd = new DropInfo { Data = new ProjectDragData((ICreatedRepositoryItem)or.NewInstance(true)), TargetItem = and };
 

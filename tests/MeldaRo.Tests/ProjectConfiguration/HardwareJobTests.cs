@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using MeldaRo.ObjectRepository;
-using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
@@ -16,43 +14,6 @@ using static MeldaRo.ProjectConfiguration.Target.Sdo.LedMonitorModule;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // 015's model as the program joins it (the WPF stand-ins beside the test assembly let it load under Mono).
-    internal static class Model
-    {
-        // The module library and the filters as the program registers them once at its start.
-        internal static Repository Library
-        {
-            get
-            {
-                if (Locator.GetService<IRepository>() == null)
-                {
-                    Locator.RegisterService<FilterLocator>(new FilterLocator());
-                    Locator.RegisterService<IRepository>(new Repository());
-                }
-                return (Repository)Locator.GetService<IRepository>();
-            }
-        }
-
-        // A new project's station; GuiData sets the library's filters again for every project.
-        internal static Station NewStation(string cpuId = null)
-        {
-            Repository library = Library;
-            var project = new Project();
-            new UserManagement(project);
-            library.AddFilter();
-            if (cpuId != null)
-            {
-                project.CurrentStation.AddItem(Item<IConfigurationItem>(cpuId));
-            }
-            return project.CurrentStation;
-        }
-
-        internal static T Item<T>(string id) => (T)Library.GetItem(id).NewInstance(true);
-
-        internal static IRepositoryItem Block(string name) =>
-            Library.LogicConfigurationItems.SelectMany(node => node.Children).OfType<IRepositoryItem>().First(item => item.Name == name);
-    }
-
     [Collection("ProjectConfiguration")]
     public class HardwareJobTests
     {
@@ -60,14 +21,14 @@ namespace MeldaRo.Tests.ProjectConfiguration
         public void ASensorAddedToAnEmptyStationBringsACpuFromTheLibraryAndAModuleIsAddedBesideIt()
         {
             // Automatic generation (on in a new project): the first CPU of the library that the sensor needs.
-            Station station = Model.NewStation();
-            var sensor = Model.Item<IConfigurationItemIoContainer>("3003");
+            Station station = LibraryProject.NewStation();
+            var sensor = LibraryProject.Item<IConfigurationItemIoContainer>("3003");
             Assert.True(station.AddItem(sensor));
             ICpuModule cpu = station.HardwareModules.CpuModule;
             Assert.Equal(1001, cpu.Factory.Id);
             Assert.Contains(sensor, cpu.IoList);
 
-            var module = Model.Item<IHardwareModule>("1101");
+            var module = LibraryProject.Item<IHardwareModule>("1101");
             Assert.True(station.AddItem(module));
             Assert.Equal(new IHardwareModule[] { cpu, module }, station.HardwareModules.Modules);
             UndoManager.Current.Undo();
@@ -77,9 +38,9 @@ namespace MeldaRo.Tests.ProjectConfiguration
         [Fact]
         public void ACop2EniGatewayIsKeptWhenTheProjectIsOpenedAndItsChoiceIsUndoneAndRedone()
         {
-            Station station = Model.NewStation();
+            Station station = LibraryProject.NewStation();
             station.AutomaticHardwareGenerationEnabled = false;
-            station.AddItem(Model.Item<IConfigurationItem>("1004"));
+            station.AddItem(LibraryProject.Item<IConfigurationItem>("1004"));
             var cpu = (CpuCOP2ENI_D_VM)station.HardwareModules.CpuModule;
             cpu.Gateway = CpuCOP2ENI_D_VM.GatewayModeV4.Profinet;
 
@@ -98,8 +59,8 @@ namespace MeldaRo.Tests.ProjectConfiguration
         [Fact]
         public void TheRangeOfABinDecodeBlockIsUndoneAndRedone()
         {
-            Station station = Model.NewStation("1004");
-            var block = (BinDecodeViewModel)Model.Block("Binary decoder").NewInstance(true);
+            Station station = LibraryProject.NewStation("1004");
+            var block = (BinDecodeViewModel)LibraryProject.Find("Binary decoder").NewInstance(true);
             station.CurrentLogicPage.AddPortProvider((IConfigurationItemPortProvider)block);
             block.Range = 2;
             UndoManager.Current.Undo();

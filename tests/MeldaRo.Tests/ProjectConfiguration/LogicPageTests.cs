@@ -1,112 +1,18 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows;
-using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
-using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
-using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
 using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // A new project with the module library, as the start project and GuiData make them, and items placed on the current
-    // page as a double-click in the library's tree does in the Logic view (RepositoryTreeView.AddItemToCurrentView).
-    internal static class LibraryProject
-    {
-        public static Repository Library => (Repository)Locator.GetService<IRepository>();
-
-        public static List<IRepositoryItem> Cpus
-        {
-            get
-            {
-                if (Locator.GetService<FilterLocator>() == null)
-                {
-                    Locator.RegisterService<FilterLocator>(new FilterLocator());
-                    Locator.RegisterService<IRepository>(new Repository());
-                }
-                return Repository.CpuTypes.Keys.ToList();
-            }
-        }
-
-        public static Station NewStation(string cpuName) => NewStation(Cpus.First(cpu => cpu.Name == cpuName));
-
-        public static Station NewStation(IRepositoryItem cpu)
-        {
-            var project = new Project();
-            new UserManagement(project);
-            Station station = project.CurrentStation;
-            station.AddItem((IConfigurationItem)cpu.NewInstance(true));
-            // The page's editor, once shown, answers where its view is scrolled to.
-            station.CurrentLogicPage.ScrollViewOffset += () => new Point(0, 0);
-            return station;
-        }
-
-        public static IConfigurationItemPortProvider Add(string name)
-        {
-            Func<IEnumerable<ITreeViewItem>, IEnumerable<ITreeViewItem>> all = null;
-            all = items => items.SelectMany(item => new[] { item }.Concat(all(item.Children ?? Enumerable.Empty<ITreeViewItem>())));
-            var item = (IConfigurationItem)all(Library.LogicConfigurationItems.Concat(Library.InputConfigurationItems).Concat(Library.OutputConfigurationItems))
-                .OfType<IRepositoryItem>().First(libraryItem => libraryItem.Name == name).NewInstance(true);
-            Station station = Project.CurrentProject.CurrentStation;
-            using (UndoManager.Current.CreateDisposableCollection())
-            {
-                if (item is IConfigurationItemIoContainer && station.AddItem(item))
-                {
-                    item = (IConfigurationItem)((IRepositoryItem)((ITreeViewItem)item).Children.Single()).NewInstance(true);
-                }
-                station.CurrentLogicPage.AddItem(item);
-            }
-            return (IConfigurationItemPortProvider)item;
-        }
-
-        // Project.SaveProject without its wait cursor, then GuiData.LoadProject.
-        public static Project SavedAndOpened()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".spf");
-            try
-            {
-                Project.CurrentProject.GetProjectFile(file).Save(file, true);
-                var project = new Project(ProjectFile.Load(file));
-                new UserManagement(project);
-                return project;
-            }
-            finally
-            {
-                File.Delete(file);
-            }
-        }
-
-        public static void Wire(IConfigurationItemPortProvider source, IConfigurationItemPortProvider sink, int input)
-        {
-            Project.CurrentProject.CurrentStation.CurrentLogicPage.AddConnection(sink.InputPorts.ElementAt(input), source.OutputPorts.First());
-        }
-
-        // F1 = OR(A, F2), F2 = AND(F1, B), F1 to the actuator; each block with the two inputs it uses (the inputs spinner).
-        public static IConfigurationItemPortProvider[] Latch(string cpuName)
-        {
-            NewStation(cpuName);
-            var or = (OrViewModel)Add("OR");
-            var and = (AndViewModel)Add("AND");
-            IConfigurationItemPortProvider a = Add("Single channel NO"), b = Add("Single channel NO"), actuator = Add("Single channel output");
-            or.VariableNumberOfInputs = 2;
-            and.VariableNumberOfInputs = 2;
-            Wire(a, or, 0);
-            Wire(and, or, 1);
-            Wire(or, and, 0);
-            Wire(b, and, 1);
-            Wire(or, actuator, 0);
-            return new IConfigurationItemPortProvider[] { or, and, a, b, actuator };
-        }
-    }
-
     [Collection("ProjectConfiguration")]
     public class LogicPageTests
     {
@@ -143,7 +49,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
         [Fact]
         public void AMovedBlockUndoneAndRedoneKeepsItsLinesAndOthersItCrosses()
         {
-            IConfigurationItemPortProvider[] latch = LibraryProject.Latch("COP2-EN");
+            IConfigurationItemPortProvider[] latch = LibraryProject.Latch("1002");
             LogicPage page = Project.CurrentProject.CurrentStation.CurrentLogicPage;
             var and = (ILogicItemWithSize)latch[1];
             Vector position = and.Position;
@@ -172,7 +78,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
         [Fact]
         public void AProjectWithPagesSavedAndOpenedBackHasItsBlocksLinesAndChecksum()
         {
-            LibraryProject.Latch("COP1");
+            LibraryProject.Latch("1001");
             Station station = Project.CurrentProject.CurrentStation;
             station.AddLogicPage();
             station.CurrentLogicPage.ScrollViewOffset += () => new Point(0, 0);

@@ -8,7 +8,6 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
-using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.Tools;
 using Xunit;
 
@@ -18,29 +17,6 @@ namespace MeldaRo.Tests.ProjectConfiguration
     [Collection("ProjectConfiguration")]
     public class ProjectModelTests
     {
-        // A new project as GuiData.NewProject makes it, with the services the program registers at its start.
-        internal static Project NewProject()
-        {
-            if (Locator.GetService<FilterLocator>() == null)
-            {
-                Locator.RegisterService<FilterLocator>(new FilterLocator());
-            }
-            if (Locator.GetService<IRepository>() == null)
-            {
-                Locator.RegisterService<IRepository>(new Repository());
-            }
-            var project = new Project();
-            new UserManagement(project);
-            return project;
-        }
-
-        // An item made from the module library, as a double-click on it does (RepositoryTreeView).
-        internal static IConfigurationItem FromLibrary(Func<RepositoryItem, bool> match)
-        {
-            return (IConfigurationItem)Locator.GetService<IRepository>().HardwareConfigurationItems
-                .SelectMany(node => node.GetChildren()).OfType<RepositoryItem>().First(match).NewInstance(true);
-        }
-
         [Fact]
         public void AProjectSavedAsSpfOrXmlOpensWithTheSameHashStationCrcAndToken()
         {
@@ -154,7 +130,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
         public void TagNamesExportedAsCsvAndImportedBackKeepASemicolonAndAQuote()
         {
             // The Tags view's export and import (TagsViewHeader): the project's registry renames the items found by their id.
-            Station station = NewProject().CurrentStation;
+            Station station = LibraryProject.NewProject().CurrentStation;
             station.TagName = "Door; \"left\"";
             string file = Path.GetTempFileName();
             try
@@ -180,7 +156,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
         {
             // The project file that Project.SaveProject saves (GetProjectFile), opened as GuiData.LoadProject does. A front
             // page without a logo keeps the blank one.
-            Project project = NewProject();
+            Project project = LibraryProject.NewProject();
             project.ReportFrontPageSettings.Company.Content = "Meyer";
             byte[] content = project.GetProjectFile("Press.spf").GetBinaryContent();
 
@@ -217,13 +193,13 @@ namespace MeldaRo.Tests.ProjectConfiguration
         public void ADummyModuleExportedAndImportedIntoAnotherGivesTheSameSettings()
         {
             // The dummy module's Export and Import buttons (DummyUserControl) on modules made from the library.
-            Station station = NewProject().CurrentStation;
-            station.AddItem(FromLibrary(item => item.IsCPU));
-            var dummy = (DummyModuleViewModel)FromLibrary(item => item.ElementType == "DummyModule");
+            Station station = LibraryProject.NewProject().CurrentStation;
+            station.AddItem(LibraryProject.Item<IConfigurationItem>("1001"));
+            var dummy = LibraryProject.Item<DummyModuleViewModel>("1104");
             station.AddItem(dummy);
             dummy.HardwarePart = "Spare slot";
             dummy.ArticleNumber = "4711-0815";
-            var other = (DummyModuleViewModel)FromLibrary(item => item.ElementType == "DummyModule");
+            var other = LibraryProject.Item<DummyModuleViewModel>("1104");
             station.AddItem(other);
 
             string file = Path.GetTempFileName();

@@ -94,7 +94,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
         [Fact]
         public void TheFeedbackLatchCompilesToTheSameBytesAndChecksumEveryTime()
         {
-            LibraryProject.Latch("COP2-EN");
+            LibraryProject.Latch("1002");
             Func<Station, string> program = station => string.Join("|", ((MeldaRo.Compiler.Compiler)station.Compiler).OrderedFunctionBlocks
                 .Select(block => Convert.ToBase64String(SerializationHelper.BinarySerialize(block.FunctionBlockBase))));
             string edited = program(Project.CurrentProject.CurrentStation);
@@ -117,7 +117,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
         [Fact]
         public void TheCycleTimeGrowsWithTheLogic()
         {
-            Station station = LibraryProject.NewStation("COP2-EN");
+            Station station = LibraryProject.NewStation("1002");
             var compiler = (MeldaRo.Compiler.Compiler)station.Compiler;
             LibraryProject.Add("AND");
             double and = compiler.CpuUsage;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
-using System.Windows.Input;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.Tests.ProjectConfiguration;
@@ -12,8 +11,6 @@ using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
-using MeldaRo.ProjectConfiguration.Target.Logic;
-using MeldaRo.Serialization;
 using MeldaRo.Simulation;
 using MeldaRo.Tools;
 using Xunit;
@@ -36,7 +33,7 @@ namespace MeldaRo.Tests.Simulation
         [Fact]
         public void TheLatchHoldsInTheSimulationOnTheStationsOwnLogicEngine()
         {
-            LibraryProject.Latch("COP2-ENI");
+            LibraryProject.Latch("2003");
             // The simulation of the project as it is opened.
             Project project = LibraryProject.SavedAndOpened();
             Station station = project.CurrentStation;
