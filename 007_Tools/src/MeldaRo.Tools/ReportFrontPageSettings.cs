@@ -120,7 +120,8 @@ namespace MeldaRo.Tools
             {
                 if (element != null)
                 {
-                    myContent = element.Value;
+                    // Reading XML turns CR LF into LF; the front page dialog splits the address on Environment.NewLine.
+                    myContent = element.Value.Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
                     myFontColor = (string)element.Attribute("FontColor") ?? myFontColor;
                     myFontSize = (int?)element.Attribute("FontSize") ?? myFontSize;
                 }
