@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -33,6 +34,19 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Equal(new IHardwareModule[] { cpu, module }, station.HardwareModules.Modules);
             UndoManager.Current.Undo();
             Assert.Equal(new IHardwareModule[] { cpu }, station.HardwareModules.Modules);
+        }
+
+        [Fact]
+        public void ACpuConversionThatRemovesAModuleLeavesOneCpuAndIsUndone()
+        {
+            // The convert CPU dialog: a COP2-ENI with a gateway module to COP1, which supports no gateway module.
+            Station station = LibraryProject.NewStation("1004");
+            station.AddItem(LibraryProject.Item<IConfigurationItem>("1201"));
+
+            new CpuConverter("1001");
+            Assert.Equal(new[] { 1001 }, station.HardwareModules.Modules.Select(module => module.Factory.Id));
+            UndoManager.Current.Undo();
+            Assert.Equal(new[] { 1004 }, station.HardwareModules.Modules.Select(module => module.Factory.Id));
         }
 
         [Fact]
