@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
@@ -6,6 +7,7 @@ using System.Windows.Ink;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.Global.Contracts;
 using MeldaRo.Gui.LogicalViews;
+using MeldaRo.Gui.NavigationAreaItems;
 using MeldaRo.Gui.Tools;
 using MeldaRo.Gui.Views.Dialog;
 using MeldaRo.ObjectRepository;
@@ -111,7 +113,9 @@ namespace MeldaRo.Gui
     /// </summary>
     internal static Boolean CommandShouldBeExecuted()
     {
-      return GuiData.Instance.Settings.Dock.CurrentView != null && GuiData.Instance.Settings.Dock.CurrentView.IsEditable;
+      DockSettings dock = GuiData.Instance.Settings.Dock;
+      NavigationAreaItem view = dock.AreaNavigationData.FirstOrDefault(item => item.ViewType == dock.FocusedViewType) ?? dock.CurrentView;
+      return view != null && view.IsEditable;
     }
 
     private static void AddToFavoritesExecuted(Object sender, ExecutedRoutedEventArgs e)

@@ -98,7 +98,7 @@ namespace MeldaRo.Gui.Views.Dialog
                 Modules = targetProjectFile.Configuration.Descendants("Host").Elements()
                     .Where(element => element.Name != "LogicPage" && element.Name != "LogicItemFactory")
                     .Select(element => element.Element("Properties"))
-                    .Select(properties => new { Name = string.IsNullOrEmpty((string)properties?.Attribute("TagName")) ? string.Format("{0}[{1}]", (string)properties?.Attribute("ElementType"), (string)properties?.Attribute("HardwareModuleId")) : (string)properties.Attribute("TagName") }).ToList()
+                    .Select(properties => new { Name = string.IsNullOrEmpty((string)properties?.Attribute("TagName")) ? string.Format("{0}[{1}]", ProjectConfiguration.ConfigurationItemBase.GetElementTypeName((string)properties?.Attribute("ElementType")), (string)properties?.Attribute("HardwareModuleId")) : (string)properties.Attribute("TagName") }).ToList()
             };
 
             var hostProjectHash = hostProject.ProjectHash;
