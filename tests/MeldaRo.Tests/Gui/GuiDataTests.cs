@@ -7,6 +7,7 @@ using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.Tests.Communication;
+using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.Tools;
 using Xceed.Wpf.AvalonDock;
 using Xceed.Wpf.AvalonDock.Layout;
@@ -20,8 +21,7 @@ namespace MeldaRo.Tests.Gui
     {
         static GuiDataTests()
         {
-            Locator.RegisterService<FilterLocator>(new FilterLocator());
-            Locator.RegisterService<IRepository>(new Repository());
+            Repository library = LibraryProject.Library;
         }
 
         [Fact]
