@@ -90,9 +90,8 @@ namespace MeldaRo.Tests.ObjectRepository
         {
             // GuiData.SetProject hands the station's rule (HardwareViewModel.CheckNumberOfConfigurationItems) to the
             // library: without a CPU only a CPU may be added, with one no second CPU.
+            Repository repository = LibraryProject.Library;
             Station station = LibraryProject.NewProject().CurrentStation;
-            var repository = (Repository)Locator.GetService<IRepository>();
-            station.ConfigurationChanged += repository.SetIsConfigurationItemAllowed;
             List<RepositoryItem> items = repository.HardwareConfigurationItems.SelectMany(node => node.GetChildren()).OfType<RepositoryItem>().ToList();
             RepositoryItem cpu = items.First(item => item.IsCPU);
             RepositoryItem[] others = items.Where(item => new[] { "IoModuleSdio", "GatewayProfibus", "DummyModule" }.Contains(item.ElementType)).ToArray();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using MeldaRo.Gui;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
@@ -43,14 +44,12 @@ namespace MeldaRo.Tests.ProjectConfiguration
             }
         }
 
-        // A new project as GuiData.NewProject makes it; GuiData sets the library's filters again for every project.
+        // A new project, made the program's project by GuiData (its users, the library's filters and rules).
         public static Project NewProject()
         {
             Repository library = Library;
-            var project = new Project();
-            new UserManagement(project);
-            library.AddFilter();
-            return project;
+            GuiData.Instance.NewProject();
+            return GuiData.Instance.Project;
         }
 
         // A new project's station, with the CPU of this library id.
@@ -95,16 +94,15 @@ namespace MeldaRo.Tests.ProjectConfiguration
             return (IConfigurationItemPortProvider)item;
         }
 
-        // Project.SaveProject without its wait cursor, then GuiData.LoadProject.
+        // Project.SaveProject without its wait cursor, then GuiData.LoadProject, which makes it the program's project.
         public static Project SavedAndOpened()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".spf");
             try
             {
                 Project.CurrentProject.GetProjectFile(file).Save(file, true);
-                var project = new Project(ProjectFile.Load(file));
-                new UserManagement(project);
-                return project;
+                GuiData.Instance.LoadProject(ProjectFile.Load(file));
+                return GuiData.Instance.Project;
             }
             finally
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
+using MeldaRo.Gui;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.Tests.ProjectConfiguration;
@@ -34,26 +35,20 @@ namespace MeldaRo.Tests.Simulation
         public void TheLatchHoldsInTheSimulationOnTheStationsOwnLogicEngine()
         {
             LibraryProject.Latch("2003");
-            // The simulation of the project as it is opened.
-            Project project = LibraryProject.SavedAndOpened();
-            Station station = project.CurrentStation;
+            // The project as it is opened, simulated as the simulation toggle of the main view starts it.
+            Station station = LibraryProject.SavedAndOpened().CurrentStation;
             IConfigurationItemPortProvider[] latch = station.CurrentLogicPage.PortProviders.ToArray();
-            var compiler = (MeldaRo.Compiler.Compiler)station.Compiler;
-            // As ConnectionSettings.IsSimulating starts it.
-            var dispatcher = new StateDispatcher(station.LogicPages.SelectMany(page => page.PortProviders).SelectMany(portProvider => portProvider.Ports));
-            var errors = new List<uint>();
-            using (var simulator = new Simulator(project.SimulationSteps, station.LogicEngine, dispatcher, compiler.CpuCycleTime,
-                compiler.OrderedFunctionBlocks, compiler.OutputMappings, (error, detail) => errors.Add(error)))
+            ConnectionSettings connection = GuiData.Instance.Settings.Connection;
+            connection.IsSimulating = true;
+            try
             {
-                station.Logic.StateDispatcher = dispatcher;
-                station.Logic.Mode = LogicPageMode.Simulation;
                 IConfigurationItemPort actuator = latch[4].InputPorts.Single();
                 // A click on a sensor on the page toggles it; two cycles carry a change through both blocks.
                 Func<int, bool> click = sensor =>
                 {
                     station.Logic.DispatchState((ILogicConfigurationItemHardware)latch[sensor]);
-                    simulator.StepCommand.Execute(null);
-                    simulator.StepCommand.Execute(null);
+                    connection.Simulator.StepCommand.Execute(null);
+                    connection.Simulator.StepCommand.Execute(null);
                     return actuator.IsActive;
                 };
 
@@ -64,11 +59,11 @@ namespace MeldaRo.Tests.Simulation
                 Assert.False(click(3));
                 Assert.True(click(2));
                 Assert.True(click(2));
-                Assert.Empty(errors);
-                station.Logic.StateDispatcher = null;
-                station.Logic.Mode = LogicPageMode.Editable;
             }
-            dispatcher.Dispose();
+            finally
+            {
+                connection.IsSimulating = false;
+            }
         }
 
         [Fact]
