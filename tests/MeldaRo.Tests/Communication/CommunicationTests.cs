@@ -42,19 +42,6 @@ namespace MeldaRo.Tests.Communication
         }
 
         [Fact]
-        public void AWrongPasswordIsRefusedAndTheConnectionStaysUsable()
-        {
-            using (var connection = new ControllerConnection())
-            {
-                connection.Communication.LoginTarget(ControllerConnection.UserName, byte.MaxValue, new byte[32], true);
-                Assert.Equal(ErrorTypes.InvalidPassword, connection.WaitFor("OnErrorOccured")[0]);
-                Assert.False(connection.HasCall("OnGetLogin"));
-
-                Assert.Equal(ControllerConnection.UserName, connection.LogIn().UserNameString);
-            }
-        }
-
-        [Fact]
         public void WithoutAControllerTheConnectionFailsAndEnds()
         {
             using (var connection = new ControllerConnection(withController: false))
@@ -117,7 +104,7 @@ namespace MeldaRo.Tests.Communication
         }
 
         [Fact]
-        public void AfterARefusedLoginNoDiagnosisIsReadUntilALoginAndTheDiagnosisIsCleared()
+        public void AWrongPasswordIsRefusedAndNoDiagnosisIsReadUntilALoginAndTheDiagnosisIsCleared()
         {
             using (var connection = new ControllerConnection())
             {
@@ -127,7 +114,8 @@ namespace MeldaRo.Tests.Communication
 
                 // A refused login drops 001's current user (CmdSetGetLogin), so GetDiagnosis asks the controller nothing.
                 connection.Communication.LoginTarget(ControllerConnection.UserName, byte.MaxValue, new byte[32], true);
-                connection.WaitFor("OnErrorOccured");
+                Assert.Equal(ErrorTypes.InvalidPassword, connection.WaitFor("OnErrorOccured")[0]);
+                Assert.False(connection.HasCall("OnGetLogin"));
                 connection.Communication.GetDiagnosis();
                 connection.Communication.GetTargetStatus();
                 connection.WaitFor("OnGetStatus");

@@ -40,16 +40,13 @@ namespace MeldaRo.Tests.Communication
             if (withController)
             {
                 Communication.Initiate();
-                Users = (TargetUsersData)WaitFor("OnGetTargetUsersData")[0];
+                WaitFor("OnGetTargetUsersData");
             }
         }
 
         public MeldaRo.Communication.CommunicationLayer.Communication Communication { get; }
 
         public Controller Controller { get; }
-
-        /// <summary>Gets the users that the controller reported when the connection was initiated.</summary>
-        public TargetUsersData Users { get; }
 
         public void Dispose()
         {
