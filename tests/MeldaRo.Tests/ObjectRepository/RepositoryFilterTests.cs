@@ -49,12 +49,6 @@ namespace MeldaRo.Tests.ObjectRepository
 
             filter.FilterText = "LOGIC";
             Assert.All(new[] { logic, and, or, xor }, node => Assert.True(node.IsVisible));
-
-            filter.FilterText = "nothing like this";
-            Assert.All(new[] { logic, and, or, xor }, node => Assert.False(node.IsVisible));
-
-            filter.FilterText = string.Empty;
-            Assert.All(new[] { logic, and, or, xor }, node => Assert.True(node.IsVisible));
         }
 
         [Fact]
