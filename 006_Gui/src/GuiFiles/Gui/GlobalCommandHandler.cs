@@ -114,7 +114,8 @@ namespace MeldaRo.Gui
     internal static Boolean CommandShouldBeExecuted()
     {
       DockSettings dock = GuiData.Instance.Settings.Dock;
-      NavigationAreaItem view = dock.AreaNavigationData.FirstOrDefault(item => item.ViewType == dock.FocusedViewType) ?? dock.CurrentView;
+      ViewType focused = dock.FocusedViewType;
+      NavigationAreaItem view = dock.AreaNavigationData.FirstOrDefault(item => item.ViewType == focused) ?? dock.CurrentView;
       return view != null && view.IsEditable;
     }
 
