@@ -4,11 +4,9 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
-using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.Tests.ProjectConfiguration;
-using MeldaRo.Tools;
 using Xunit;
 
 namespace MeldaRo.Tests.ObjectRepository

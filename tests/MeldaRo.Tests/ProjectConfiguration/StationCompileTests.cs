@@ -10,7 +10,6 @@ using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
-using MeldaRo.ProjectConfiguration.Target.Logic;
 using MeldaRo.Serialization;
 using Xunit;
 

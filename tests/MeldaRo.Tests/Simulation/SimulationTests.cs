@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
 using MeldaRo.Gui;
 using MeldaRo.ProjectConfiguration;
-using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
