@@ -24,6 +24,7 @@ using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
+using Xceed.Wpf.AvalonDock.Layout;
 
 namespace MeldaRo.Gui
 {
@@ -113,9 +114,10 @@ namespace MeldaRo.Gui
     /// </summary>
     internal static Boolean CommandShouldBeExecuted()
     {
+      // Where a document is active, the view that owns it; else, a tree's pane too, the current view.
       DockSettings dock = GuiData.Instance.Settings.Dock;
       ViewType focused = dock.FocusedViewType;
-      NavigationAreaItem view = dock.AreaNavigationData.FirstOrDefault(item => item.ViewType == focused) ?? dock.CurrentView;
+      NavigationAreaItem view = (dock.DockManager?.Layout.ActiveContent is LayoutDocument ? dock.AreaNavigationData.FirstOrDefault(item => item.ViewType == focused) : null) ?? dock.CurrentView;
       return view != null && view.IsEditable;
     }
 
