@@ -22,7 +22,7 @@ namespace MeldaRo.Tests.Gui
         }
 
         [Fact]
-        public void ANewProjectTakesThePagesOfTheGoneStationOutOfTheDocumentPane()
+        public void ANewProjectTakesThePagesOfTheGoneStationOutOfTheDocumentPanes()
         {
             // The dock without windows: the panes are added after the stand-in's manager has laid out its (empty) panel.
             var root = new LayoutRoot { RootPanel = new LayoutPanel() };
@@ -31,6 +31,8 @@ namespace MeldaRo.Tests.Gui
             root.RootPanel.Children.Add(new LayoutDocumentPane());
             LogicPage page = GuiData.Instance.Project.CurrentStation.LogicPages[0];
             dock.EnsureDocumentIsOpen(new LogicPageLayoutDocument(null, page) { ContentId = "2_" + page.Id });
+            // A page the user dragged into a second document pane.
+            root.RootPanel.Children.Add(new LayoutDocumentPane { Children = { new LogicPageLayoutDocument(null, page) { ContentId = "1_" + page.Id } } });
 
             GuiData.Instance.NewProject();
 

@@ -216,10 +216,10 @@ namespace MeldaRo.Gui
             }
             if (goneStation != null)
             {
-                // The gone station's pages leave the pane without Close(), whose OnDocumentClosed looks them up in the new station.
+                // The gone station's pages leave their panes without Close(), whose OnDocumentClosed looks them up in the new station.
                 foreach (LogicPageLayoutDocument document in FindContent<LogicPageLayoutDocument>(null))
                 {
-                    DocumentPane.RemoveChild(document);
+                    ((LayoutDocumentPane)document.Parent).RemoveChild(document);
                 }
             }
             foreach (Station station in new[] { goneStation, newStation }.Where(station => station != null))
