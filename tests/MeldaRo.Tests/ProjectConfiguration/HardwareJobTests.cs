@@ -62,6 +62,10 @@ namespace MeldaRo.Tests.ProjectConfiguration
             var openedCpu = (CpuCOP2ENI_D_VM)opened.CurrentStation.HardwareModules.CpuModule;
             Assert.Equal(CpuCOP2ENI_D_VM.GatewayModeV4.Profinet, openedCpu.Gateway);
             Assert.NotNull(openedCpu.GatewayViewModel);
+            // A sensor placed with automatic generation on keeps the gateway that the opened station needs.
+            opened.CurrentStation.AutomaticHardwareGenerationEnabled = true;
+            Assert.True(opened.CurrentStation.AddItem(LibraryProject.Item<IConfigurationItem>("3003")));
+            Assert.Equal(CpuCOP2ENI_D_VM.GatewayModeV4.Profinet, openedCpu.Gateway);
 
             openedCpu.Gateway = CpuCOP2ENI_D_VM.GatewayModeV4.Modbus;
             UndoManager.Current.Undo();

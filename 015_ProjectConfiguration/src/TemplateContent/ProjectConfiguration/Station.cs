@@ -385,6 +385,7 @@ namespace MeldaRo.ProjectConfiguration
                     throw new MeldaRoException("Cannot find element {0}", "Host");
                 }
 
+                SyncCapabilities();
                 CurrentLogicPage = LogicPages[0];
                 TreeIcon = "StationOverview";
             }
