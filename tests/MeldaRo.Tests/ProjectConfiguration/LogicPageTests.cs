@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Xml.Linq;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -24,8 +25,9 @@ namespace MeldaRo.Tests.ProjectConfiguration
             foreach (IRepositoryItem cpu in LibraryProject.Cpus)
             {
                 Station station = LibraryProject.NewStation(cpu);
-                var and = (AndViewModel)LibraryProject.Add("AND");
+                // The OR is placed before the AND that feeds it: the compiler runs the AND first.
                 var or = (OrViewModel)LibraryProject.Add("OR");
+                var and = (AndViewModel)LibraryProject.Add("AND");
                 IConfigurationItemPortProvider first = LibraryProject.Add("Single channel NO"), second = LibraryProject.Add("Single channel NO");
                 IConfigurationItemPortProvider actuator = LibraryProject.Add("Single channel output");
                 and.VariableNumberOfInputs = 2;
@@ -85,12 +87,15 @@ namespace MeldaRo.Tests.ProjectConfiguration
             LibraryProject.Add("NOT");
             Func<Station, IEnumerable<string>> blocks = of => ((MeldaRo.Compiler.Compiler)of.Compiler).OrderedFunctionBlocks.Select(block => block.GetType().Name);
             string[] order = blocks(station).ToArray();
+            XElement routes = station.LogicPages[0].GuiConfiguration.Element("Paths");
             Project opened = LibraryProject.SavedAndOpened();
 
             Station read = opened.CurrentStation;
             Assert.Equal(station.Crc, read.Crc);
             Assert.Equal(new[] { 5, 1 }, read.LogicPages.Select(page => page.PortProviders.Count()));
             Assert.Equal(5, Lines(read.LogicPages[0]).Count(line => line.SubConnections.Any()));
+            // The pieces of the lines drawn on the page keep the routes they were saved with.
+            Assert.True(XNode.DeepEquals(routes, read.LogicPages[0].GuiConfiguration.Element("Paths")));
             Assert.Equal(order, blocks(read));
         }
     }
