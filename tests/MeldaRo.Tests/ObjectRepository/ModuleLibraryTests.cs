@@ -4,39 +4,40 @@ using System.Linq;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Resources;
+using MeldaRo.Tests.ProjectConfiguration;
 using Xunit;
 
 namespace MeldaRo.Tests.ObjectRepository
 {
+    // The module library as the start project loads it (Repository, registered by LibraryProject.Library).
+    [Collection("ProjectConfiguration")]
     public class ModuleLibraryTests
     {
-        private static XDocument Load(string name)
-        {
-            using (Stream stream = typeof(Repository).Assembly.GetManifestResourceStream("MeldaRo.ObjectRepository.Resources." + name))
-            {
-                Assert.NotNull(stream);
-                return XDocument.Load(stream);
-            }
-        }
-
         [Fact]
-        public void TheEmbeddedLibraryHasTheSectionsTheLoaderReadsWithUniqueIdsAndATextForEveryHeader()
+        public void TheLoadedLibraryHoldsEveryItemOfItsFilesOnceWithATextForEveryHeader()
         {
-            XDocument hardware = Load("HardwareRepository.xml");
-            XDocument logic = Load("LogicRepository.xml");
-            var sections = new[] { "HardwareRepository", "InputRepository", "OutputRepository" }.Select(name => hardware.Root.Element(name))
-                .Concat(new[] { logic.Root.Element("FunctionBlocks") }).ToList();
-            Assert.All(sections, section => Assert.NotEmpty(section.Elements()));
+            Repository library = LibraryProject.Library;
+            var sections = new[] { library.HardwareConfigurationItems, library.InputConfigurationItems, library.OutputConfigurationItems, library.LogicConfigurationItems };
+            Assert.All(sections, section => Assert.NotEmpty(section));
+            List<RepositoryTreeItem> nodes = sections.SelectMany(section => section).Cast<RepositoryTreeItem>().ToList();
+            List<RepositoryTreeItem> items = nodes.SelectMany(node => node.Children)
+                .SelectMany(child => child is RepositoryItemContainer container ? container.Items.Cast<object>() : new[] { child }).Cast<RepositoryTreeItem>().ToList();
 
-            List<XElement> items = sections.SelectMany(section => section.Descendants("Item")).ToList();
-            Assert.All(items, item => Assert.All(new[] { "Id", "Namespace", "Class" }, name => Assert.NotNull(item.Attribute(name))));
-            // Repository items share one id registry, so an id may be used once in both files.
-            Assert.Equal(items.Count, items.Select(item => (int)item.Attribute("Id")).Distinct().Count());
+            // The loader stops at the first item whose class it cannot find (an IO nested in an item fails the item), so
+            // each item of the files is in the tree once; an id the files use twice would be there twice.
+            IEnumerable<int> ids = new[] { "HardwareRepository.xml", "LogicRepository.xml" }.SelectMany(name =>
+            {
+                using (Stream stream = typeof(Repository).Assembly.GetManifestResourceStream("MeldaRo.ObjectRepository.Resources." + name))
+                {
+                    return XDocument.Load(stream).Descendants("Item").Where(item => !item.Ancestors("Item").Any()).Select(item => (int)item.Attribute("Id")).ToList();
+                }
+            });
+            Assert.Equal(ids.Distinct().OrderBy(id => id), items.Select(item => item.Id).OrderBy(id => id));
 
-            IEnumerable<string> keys = sections.SelectMany(section => section.Descendants())
-                .SelectMany(element => new[] { (string)element.Attribute("ElementType"), (string)element.Attribute("Addendum") })
-                .Where(key => key != null);
-            Assert.All(keys, key => Assert.False(string.IsNullOrEmpty(Resource.ResourceManager.GetString("Repository" + key)), key));
+            // Each header and addendum takes its text from the library's resources (the header falls back to the bare key,
+            // the addendum is null without a text).
+            Assert.All(nodes.Concat(items), item => Assert.Equal(Resource.ResourceManager.GetString("Repository" + item.ElementType), item.Header));
+            Assert.All(items, item => Assert.NotNull(item.Addendum));
         }
     }
 }

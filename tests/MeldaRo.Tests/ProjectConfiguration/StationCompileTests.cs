@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using MeldaRo.ObjectRepository;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
@@ -15,8 +12,8 @@ using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // The library's own item reader, the device bytes and checksum of the station's target, and the compiler of a
-    // station made from the module library (LibraryProject).
+    // The device bytes and checksum of the station's target, and the compiler of a station made from the module
+    // library (LibraryProject).
     [Collection("ProjectConfiguration")]
     public class StationCompileTests
     {
@@ -79,37 +76,6 @@ namespace MeldaRo.Tests.ProjectConfiguration
             }
             Assert.Equal(8, compiler.CpuCycleTime);
             Assert.True(compiler.OrderedFunctionBlocks.Count < 100);
-        }
-
-        [Fact]
-        public void EveryItemOfTheModuleLibraryNamesAConfigurationItemClassOfProjectConfiguration()
-        {
-            // The library as the start project loads it (MeldaRo/App.xaml.cs); its loader logs and drops a failing item,
-            // so each item is read again on its own by the library's RepositoryItem, which looks its class up.
-            Repository library = LibraryProject.Library;
-            XElement[] items = new[] { "HardwareRepository.xml", "LogicRepository.xml" }
-                .SelectMany(name =>
-                {
-                    using (Stream stream = typeof(Repository).Assembly.GetManifestResourceStream("MeldaRo.ObjectRepository.Resources." + name))
-                    {
-                        return XDocument.Load(stream).Descendants("Item").ToList();
-                    }
-                }).ToArray();
-            Assert.True(items.Length > 80);
-
-            var failures = new List<string>();
-            foreach (XElement item in items)
-            {
-                // Nested items (the IOs of a container) are read before the item's own class: each has its own turn.
-                var own = new XElement(item);
-                own.Descendants("Item").Remove();
-                Exception error = Record.Exception(() => new RepositoryItem(own));
-                if (error != null)
-                {
-                    failures.Add($"{(string)item.Attribute("Namespace")}.{(string)item.Attribute("Class")}: {error.Message}");
-                }
-            }
-            Assert.Empty(failures);
         }
     }
 }
