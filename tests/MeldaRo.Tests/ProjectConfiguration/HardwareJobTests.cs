@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
@@ -7,6 +8,7 @@ using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
 using MeldaRo.Tools;
 using MeldaRo.Tools.Undo;
@@ -47,6 +49,31 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Equal(new[] { 1001 }, station.HardwareModules.Modules.Select(module => module.Factory.Id));
             UndoManager.Current.Undo();
             Assert.Equal(new[] { 1004 }, station.HardwareModules.Modules.Select(module => module.Factory.Id));
+        }
+
+        [Fact]
+        public void AnIoOrAModuleDeletedWithItsWiredSensorComesBackWithItsBlockAndLineOnUndoAndGoesAgainOnRedo()
+        {
+            // The Hardware view's Delete (Project.RemoveItem) of the sensor's IO, then of the CPU it sits on (the only module).
+            Station station = LibraryProject.NewStation("1004");
+            station.AutomaticHardwareGenerationEnabled = false;
+            IConfigurationItemPortProvider sensor = LibraryProject.Add("Single channel NO"), actuator = LibraryProject.Add("Single channel output");
+            LibraryProject.Wire(sensor, actuator, 0);
+            LogicPage page = station.CurrentLogicPage;
+            var compiler = (MeldaRo.Compiler.Compiler)station.Compiler;
+
+            foreach (ITreeViewItem item in new ITreeViewItem[] { ((IConfigurationItemIo)sensor.Factory).IoContainer, station.HardwareModules.CpuModule })
+            {
+                Project.CurrentProject.RemoveItem(item);
+                UndoManager.Current.Undo();
+                Assert.Contains(sensor, page.PortProviders);
+                Assert.True(compiler.Result);
+                Assert.Equal(sensor.OutputPorts.First().IoPin, compiler.OutputMappings.Single().Source.IoPin);
+                UndoManager.Current.Redo();
+                Assert.DoesNotContain(sensor, page.PortProviders);
+                Assert.Empty(page.ConfigurationItemsLogic.OfType<PortConnection>());
+                UndoManager.Current.Undo();
+            }
         }
 
         [Fact]

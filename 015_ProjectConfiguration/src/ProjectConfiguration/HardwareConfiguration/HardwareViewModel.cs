@@ -283,7 +283,11 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
             if (undoable)
             {
-                UndoManager.Current.AddItem(new CompileableUndoItem(AddItem, RemoveItem, item, item, removeItemEventArgs, removeItemEventArgs));
+                using (UndoManager.Current.CreateDisposableCollection())
+                {
+                    RemoveItem(item, removeItemEventArgs);
+                    UndoManager.Current.AddItem(new CompileableUndoItem(AddItem, RemoveItem, item, item, removeItemEventArgs, removeItemEventArgs), false);
+                }
             }
             else
             {

@@ -890,7 +890,11 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 			AddItemEventArgs addItemEventArgs = new AddItemEventArgs { Indexes = target.HardwarePortProviders.Select(configurationItemIoHardware => configurationItemIoHardware.ModulePosition).ToList(), ModuleIndex = HardwareModuleId };
 			if (canBeReverted)
 			{
-				UndoManager.Current.AddItem(new CompileableUndoItem(AddItemOnConreteModule, RemoveItemOnConreteModule, target, target, addItemEventArgs, addItemEventArgs));
+				using (UndoManager.Current.CreateDisposableCollection())
+				{
+					RemoveContainerAndPortProviders(target, addItemEventArgs);
+					UndoManager.Current.AddItem(new CompileableUndoItem(AddItemOnConreteModule, RemoveItemOnConreteModule, target, target, addItemEventArgs, addItemEventArgs), false);
+				}
 			}
 			else
 			{
