@@ -71,15 +71,17 @@ namespace MeldaRo.Tests.ObjectRepository
             // The dragged block is made before the drop (making it records steps of its own).
             var dropOrOnAnd = new DropInfo { Data = new ProjectDragData((ICreatedRepositoryItem)or.NewInstance(true)), TargetItem = and };
 
+            // The new favorite takes the target's place, as the drag shows it; dropped again, it moves there.
             favorites.AddFavorite(and);
             favorites.Dropped(dropOrOnAnd);
-            Assert.Equal(new ITreeViewItem[] { and, or }, favorites);
-            favorites.Dropped(dropOrOnAnd);
             Assert.Equal(new ITreeViewItem[] { or, and }, favorites);
+            favorites.Dropped(dropOrOnAnd);
+            Assert.Equal(new ITreeViewItem[] { and, or }, favorites);
 
             UndoManager.Current.Undo();
-            Assert.Equal(new ITreeViewItem[] { and, or }, favorites);
+            Assert.Equal(new ITreeViewItem[] { or, and }, favorites);
             UndoManager.Current.Undo();
+            Assert.Equal(new ITreeViewItem[] { and }, favorites);
             UndoManager.Current.Undo();
             Assert.Empty(favorites);
         }

@@ -95,7 +95,8 @@ namespace MeldaRo.ObjectRepository
 				if (!Contains(item) &&
 					CanElementBeAdded(data.ConfigurationItem))
 				{
-					AddFavorite(item);
+					UndoManager.Current.AddItem(
+						new UndoItem(DeleteUndo, MoveFavoritesUndo, item, item, null, new EventArgs<int>(target != null ? IndexOf(target) : Count)), true);
 				}
 			}
 		}
