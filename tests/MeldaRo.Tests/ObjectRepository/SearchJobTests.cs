@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Windows;
 using MeldaRo.Gui.Interfaces.DragDrop;
+using MeldaRo.Gui.Tools.DragDrop.SpecificHandlers;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
@@ -27,6 +29,19 @@ namespace MeldaRo.Tests.ObjectRepository
             public int InsertIndex { get; set; }
             public object TargetItem { get; set; }
             public UIElement VisualTarget { get; set; }
+        }
+
+        // What the drag and drop hands to the drag source of the library's tree.
+        private sealed class DragInfo : IDragInfo
+        {
+            public object Data { get; set; }
+            public DragDropEffects Effects { get; set; }
+            public Point DragStartPosition { get; set; }
+            public Point DragAdornerPosition { get; set; }
+            public AdornerOrientation DragAdornerOrientation { get; set; }
+            public IEnumerable SourceItems { get; set; }
+            public UIElement VisualSource { get; set; }
+            public UIElement VisualSourceItem { get; set; }
         }
 
         [Fact]
@@ -60,6 +75,26 @@ namespace MeldaRo.Tests.ObjectRepository
             Assert.Equal(new ITreeViewItem[] { and }, project.SearchHits);
             project.FilterText = string.Empty;
             Assert.Equal(project.Registry.Items, project.SearchHits);
+        }
+
+        [Fact]
+        public void AModuleDraggedFromTheLibraryOntoTheHardwareViewIsOneUndoStepAndACancelledDragRecordsNone()
+        {
+            // The library tree's drag (RepositoryItemDragHandler) of a gateway module, first let go where nothing takes it,
+            // then dropped onto the Hardware view; the step before both is the CPU's add.
+            Station station = LibraryProject.NewStation("1004");
+            var drag = new DragInfo { SourceItems = new[] { LibraryProject.Library.GetItem("1201") } };
+            RepositoryItemDragHandler.Instance.StartDrag(drag);
+            RepositoryItemDragHandler.Instance.Dropped(drag);
+            RepositoryItemDragHandler.Instance.StartDrag(drag);
+            station.HardwareModules.Dropped(new DropInfo { Data = drag.Data });
+            RepositoryItemDragHandler.Instance.Dropped(drag);
+            Assert.Equal(2, station.Modules.Count);
+
+            UndoManager.Current.Undo();
+            Assert.Single(station.Modules);
+            UndoManager.Current.Undo();
+            Assert.Empty(station.Modules);
         }
 
         [Fact]

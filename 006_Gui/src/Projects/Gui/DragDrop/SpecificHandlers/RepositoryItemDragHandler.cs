@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using MeldaRo.Gui.Interfaces.DragDrop;
 using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.Tools.Undo;
 
 namespace MeldaRo.Gui.Tools.DragDrop.SpecificHandlers
 {
@@ -18,7 +19,11 @@ namespace MeldaRo.Gui.Tools.DragDrop.SpecificHandlers
             var repositoryItem = dragInfo.SourceItems.OfType<IRepositoryItem>().FirstOrDefault();
             if (repositoryItem != null)
             {
+                // The item is made aside from the project's undo list: only its drop records a step (with what it adds).
+                UndoManager undoManager = UndoManager.Current;
+                UndoManager.Current = new UndoManager();
                 dragInfo.Data = new ProjectDragData(repositoryItem.NewInstance(true));
+                UndoManager.Current = undoManager;
                 dragInfo.Effects = DragDropEffects.Copy | DragDropEffects.Move;
             }
         }
