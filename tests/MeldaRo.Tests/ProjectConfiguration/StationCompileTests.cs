@@ -103,6 +103,8 @@ namespace MeldaRo.Tests.ProjectConfiguration
                 // Nested items (the IOs of a container) are read before the item's own class: each has its own turn.
                 var own = new XElement(item);
                 own.Descendants("Item").Remove();
+                // Its id is left to the library's own item, which the id registry (weakly) holds and projects are opened with.
+                own.SetAttributeValue("Id", IdRegistry.UndefinedId);
                 Exception error = Record.Exception(() => new RepositoryItem(own));
                 if (error != null)
                 {
