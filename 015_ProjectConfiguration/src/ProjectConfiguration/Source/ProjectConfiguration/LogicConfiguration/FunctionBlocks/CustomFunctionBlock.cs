@@ -128,6 +128,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
             {
                 CustomFunctionBlockFactory.AddConfigurationItemLogic(this);
             }
+            GroupLogicPage?.Compiler.OnCompilerChanged(isInitialRun: true);
         }
 
         public override void RemovedFromLogicPage()

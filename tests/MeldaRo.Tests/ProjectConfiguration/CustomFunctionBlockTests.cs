@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using MeldaRo.Gui;
+using MeldaRo.ObjectRepository.Interfaces;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
+using MeldaRo.ProjectConfiguration.Interfaces.Logic;
+using MeldaRo.ProjectConfiguration.LogicConfiguration;
+using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
+using MeldaRo.ProjectConfiguration.Target.Sdo;
+using MeldaRo.Serialization;
+using MeldaRo.Tools.Undo;
+using Xunit;
+
+namespace MeldaRo.Tests.ProjectConfiguration
+{
+    // Custom function blocks of a station made from the module library (LibraryProject): saved into a library of the
+    // project and placed from it, compiled into the station's program and simulated on the station's own logic engine.
+    [Collection("ProjectConfiguration")]
+    public class CustomFunctionBlockTests
+    {
+        // An OR of two sensors (its output to an actuator) grouped and saved into a new library, as the Logic view's
+        // "Group" and "Save as custom function block" commands do, then placed from that library on the page as a
+        // double-click in the library's tree does (the item's NewInstance added to the page in one undo step).
+        private static CustomFunctionBlock PlacedFromLibrary()
+        {
+            Station station = LibraryProject.NewStation("1002");
+            var or = (OrViewModel)LibraryProject.Add("OR");
+            or.VariableNumberOfInputs = 2;
+            LibraryProject.Wire(LibraryProject.Add("Single channel NO"), or, 0);
+            LibraryProject.Wire(LibraryProject.Add("Single channel NO"), or, 1);
+            LibraryProject.Wire(or, LibraryProject.Add("Single channel output"), 0);
+            station.CurrentLogicPage.SelectedItems.Add(or);
+            station.CurrentLogicPage.CommandHandler.GroupExecuted("Either");
+            ProjectLibraries libraries = Project.CurrentProject.ProjectLibraries;
+            libraries.CreateNewFunctionBlockLibrary("Blocks");
+            GroupLogicPage group = station.LogicPages.OfType<GroupLogicPage>().Single();
+            group.SaveAsNewCustomFunctionBlock(new LanguageTagNames(), group.TreeIcon, libraries.CustomFunctionBlockLibraries.Single());
+
+            var placed = (CustomFunctionBlock)((IRepositoryItem)libraries.CustomFunctionBlockLibraries.Single().Factories.Single()).NewInstance(true);
+            using (UndoManager.Current.CreateDisposableCollection())
+            {
+                station.CurrentLogicPage.AddItem(placed);
+            }
+            return placed;
+        }
+
+        // The actuator after each click on a sensor of the page, as the simulation toggle and a click run it (SimulationTests).
+        private static bool[] Simulated(Station station, IConfigurationItemPortProvider actuator, params IConfigurationItemPortProvider[] clicks)
+        {
+            ConnectionSettings connection = GuiData.Instance.Settings.Connection;
+            connection.IsSimulating = true;
+            try
+            {
+                return clicks.Select(sensor =>
+                {
+                    station.Logic.DispatchState((ILogicConfigurationItemHardware)sensor);
+                    connection.Simulator.StepCommand.Execute(null);
+                    connection.Simulator.StepCommand.Execute(null);
+                    return actuator.InputPorts.Single().IsActive;
+                }).ToArray();
+            }
+            finally
+            {
+                connection.IsSimulating = false;
+            }
+        }
+
+        private static string Program(Station station) => string.Join("|", ((MeldaRo.Compiler.Compiler)station.Compiler).OrderedFunctionBlocks
+            .Select(block => Convert.ToBase64String(SerializationHelper.BinarySerialize(block.FunctionBlockBase))));
+
+        [Fact]
+        public void ACustomFunctionBlockPlacedFromItsLibraryIsInTheDeviceProgramAndKeepsItsChecksumAfterOpening()
+        {
+            CustomFunctionBlock placed = PlacedFromLibrary();
+            IConfigurationItemPortProvider c = LibraryProject.Add("Single channel NO"), d = LibraryProject.Add("Single channel NO");
+            IConfigurationItemPortProvider actuator = LibraryProject.Add("Single channel output");
+            LibraryProject.Wire(c, placed, 0);
+            LibraryProject.Wire(d, placed, 1);
+            LibraryProject.Wire(placed, actuator, 0);
+
+            // The block's OR is in the station's program, fed by C and D, and the actuator takes its output.
+            Station station = Project.CurrentProject.CurrentStation;
+            var compiler = (MeldaRo.Compiler.Compiler)station.Compiler;
+            IConfigurationItemFunctionBlock or = Assert.Single(placed.OrderedFunctionBlocks);
+            Assert.Contains(or, compiler.OrderedFunctionBlocks);
+            Assert.Equal(new[] { c.OutputPorts.First().IoPin, d.OutputPorts.First().IoPin }, or.FunctionBlockBase.Inputs.Take(2));
+            Assert.Equal(or.OutputPorts.First().IoPin, compiler.OutputMappings.Single(mapping => ReferenceEquals(mapping.Sink, actuator.InputPorts.Single())).Source.IoPin);
+            Assert.Equal(new[] { true, false, true, false }, Simulated(station, actuator, c, c, d, d));
+
+            // Verified on the station (the token it gives for the checksum), saved and opened: the same program and
+            // checksum, so opening does not repair the target data and keeps the token.
+            station.UpdateTargetCrc();
+            uint crc = station.Crc, check = crc ^ 0xFF0000FF;
+            string program = Program(station);
+            var token = new VerifiedToken();
+            token.FromBase64String(Convert.ToBase64String(BitConverter.GetBytes(check).Concat(BitConverter.GetBytes(crc + check)).Concat(new byte[4]).ToArray()));
+            Project.CurrentProject.AcceptVerifiedToken(token);
+            Project opened = LibraryProject.SavedAndOpened();
+            Assert.Equal(program, Program(opened.CurrentStation));
+            Assert.True(opened.IsVerified);
+            opened.CurrentStation.UpdateTargetCrc();
+            Assert.Equal(crc, opened.CurrentStation.Crc);
+        }
+    }
+}
