@@ -189,6 +189,13 @@ namespace MeldaRo.Compiler
             try
             {
                 BuildData.GatewayManager.BuildGatewayRoutingAndByteMappings();
+                if (AnalyzeData.FunctionBlocks.Any(block => block is IConfigurationItemCustomFunctionBlock))
+                {
+                    // A custom function block's inputs are fed while it is built: a first build numbers every block, so that
+                    // an input fed back from a later block takes that block's new pin in the build that counts.
+                    AnalyzeData.FunctionBlocks.Aggregate(targetFunctionBlockIndex, (index, functionBlock) => BuildFunctionBlock(index, resolveExternals, functionBlock));
+                    BuildData.BeginBuild(createCrc);
+                }
                 foreach (IConfigurationItemFunctionBlock functionBlock in AnalyzeData.FunctionBlocks)
                 {
                     targetFunctionBlockIndex = BuildFunctionBlock(targetFunctionBlockIndex, resolveExternals, functionBlock);

@@ -8,6 +8,8 @@ using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
+using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
+using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.Serialization;
 using MeldaRo.Tools.Undo;
@@ -102,6 +104,48 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.True(opened.IsVerified);
             opened.CurrentStation.UpdateTargetCrc();
             Assert.Equal(crc, opened.CurrentStation.Crc);
+        }
+
+        // The latch through the placed block, found by its wires: its OR takes C and the AND's output, the AND takes the OR's
+        // output and D. The OR's input fed back takes the AND's output pin, and the actuator holds while D is on.
+        private static void AssertTheLatchHolds(Station station)
+        {
+            var and = station.CurrentLogicPage.PortProviders.OfType<AndViewModel>().Single();
+            Func<IConfigurationItemPort, IConfigurationItemPortProvider> wiredTo = port => port.ConfigurationItemPorts.Single().PortProvider;
+            var placed = (CustomFunctionBlock)wiredTo(and.InputPorts.First());
+            IConfigurationItemPortProvider c = wiredTo(placed.InputPorts.First()), d = wiredTo(and.InputPorts.ElementAt(1));
+            IConfigurationItemPortProvider actuator = placed.OutputPorts.First().ConfigurationItemPorts.Select(port => port.PortProvider).Single(item => item != and);
+            IConfigurationItemFunctionBlock or = placed.OrderedFunctionBlocks.Single();
+            Assert.Equal(new IoPin(IoTypes.Temporary, and.FunctionBlockBase.Number, 0), or.FunctionBlockBase.Inputs[1]);
+            Assert.Equal(new[] { false, true, true, false }, Simulated(station, actuator, d, c, c, d));
+        }
+
+        [Fact]
+        public void ALatchThroughACustomFunctionBlockHoldsAfterADeleteRenumbersTheBlocksAfterUndoRedoAndAfterOpening()
+        {
+            CustomFunctionBlock placed = PlacedFromLibrary();
+            var and = (AndViewModel)LibraryProject.Add("AND");
+            IConfigurationItemPortProvider c = LibraryProject.Add("Single channel NO"), d = LibraryProject.Add("Single channel NO");
+            IConfigurationItemPortProvider actuator = LibraryProject.Add("Single channel output");
+            and.VariableNumberOfInputs = 2;
+            LibraryProject.Wire(c, placed, 0);
+            LibraryProject.Wire(placed, and, 0);
+            LibraryProject.Wire(and, placed, 1);
+            LibraryProject.Wire(d, and, 1);
+            LibraryProject.Wire(placed, actuator, 0);
+            Station station = Project.CurrentProject.CurrentStation;
+            AssertTheLatchHolds(station);
+
+            // The grouped block before it deleted with the page's Delete command: the blocks after it take new numbers.
+            station.CurrentLogicPage.SelectedItems.Clear();
+            station.CurrentLogicPage.SelectedItems.Add(station.CurrentLogicPage.PortProviders.OfType<CustomFunctionBlock>().Single(block => block != placed));
+            station.CurrentLogicPage.CommandHandler.DeleteExecuted(null);
+            AssertTheLatchHolds(station);
+            UndoManager.Current.Undo();
+            AssertTheLatchHolds(station);
+            UndoManager.Current.Redo();
+            AssertTheLatchHolds(station);
+            AssertTheLatchHolds(LibraryProject.SavedAndOpened().CurrentStation);
         }
     }
 }
