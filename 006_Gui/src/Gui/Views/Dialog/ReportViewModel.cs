@@ -223,7 +223,7 @@ namespace MeldaRo.Gui.Views.Dialog
                     ReportChapterEntry logicChapter = stationChapter.AddChapter(Resource.GuiConfigurationLogic, true);
                     foreach (LogicPage page in station.LogicPages)
                     {
-                        AddTable(logicChapter.AddChapter(page.Name), page.ConfigurationItemsLogic, Resource.GuiType, Resource.GuiTagName);
+                        AddTable(logicChapter.AddChapter(page.Name), page.PortProviders.Cast<ITreeViewItem>(), Resource.GuiType, Resource.GuiTagName);
                     }
                 }
             }
