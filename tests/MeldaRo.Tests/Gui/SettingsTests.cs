@@ -1,0 +1,66 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.Tools;
+using Xunit;
+
+namespace MeldaRo.Tests.Gui
+{
+    // The user settings of the settings panel (MainMenuSettingsPanel): 007's UserConfiguration, kept in the registry
+    // (Mono keeps it in files of its own). Each test puts back what it changed.
+    public class SettingsTests
+    {
+        [Fact]
+        public void TheChosenLanguageIsKeptForTheNextStart()
+        {
+            // The language dialog puts the language chosen from its list into the user settings
+            // (LanguageSelectionDialog.OnSaveClick); the program writes them to the registry at its exit (App.OnExit),
+            // and at its next start UserConfiguration reads them there (its constructor), whose language App takes.
+            UserConfiguration settings = UserConfiguration.Instance;
+            CultureInfo before = settings.CultureInfo;
+            CultureInfo chosen = LanguagesViewModel.SupportedLanguages.Select(language => language.CultureInfo).First(culture => !culture.Equals(before));
+            try
+            {
+                settings.CultureInfo = chosen;
+                settings.SaveRegistry();
+                Assert.Equal(chosen, ((UserConfiguration)Activator.CreateInstance(typeof(UserConfiguration), true)).CultureInfo);
+            }
+            finally
+            {
+                settings.CultureInfo = before;
+                settings.SaveRegistry();
+            }
+        }
+
+        [Fact]
+        public void TheUserSettingsAreExportedAndImportedAndATamperedFileIsRefused()
+        {
+            // The panel's export and import buttons; the fixed station addresses of the connection header are one of the settings.
+            UserConfiguration settings = UserConfiguration.Instance;
+            var addresses = settings.ConfiguredStationIps.ToList();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                settings.ConfiguredStationIps.Add(new UserConfiguration.StationIp { Name = "Press", Ip = "127.0.0.1" });
+                settings.Export(file);
+                settings.ConfiguredStationIps.Clear();
+                settings.Import(file);
+                Assert.Equal("Press 127.0.0.1", string.Join(" ", settings.ConfiguredStationIps.Select(station => station.Name + " " + station.Ip).Skip(addresses.Count)));
+
+                // A file changed after its export no longer matches its signature: it is refused and changes nothing.
+                File.WriteAllText(file, File.ReadAllText(file).Replace("\"Press\"", "\"Saw\""));
+                settings.ConfiguredStationIps.Clear();
+                Assert.Equal(ErrorTypes.SignatureError, Assert.Throws<MeldaRoError>(() => settings.Import(file)).ErrorType);
+                Assert.Empty(settings.ConfiguredStationIps);
+            }
+            finally
+            {
+                settings.ConfiguredStationIps.Clear();
+                settings.ConfiguredStationIps.AddRange(addresses);
+                File.Delete(file);
+            }
+        }
+    }
+}
