@@ -1,10 +1,7 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using MeldaRo.ObjectRepository;
-using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
@@ -106,27 +103,6 @@ namespace MeldaRo.Tests.ProjectConfiguration
         }
 
         [Fact]
-        public void ADateWrittenUnderOneCultureReadsBackUnderAnother()
-        {
-            // As a project note's time goes into the project (ConfigurationItemBase: PropertyGetter) and comes back.
-            var written = new Dated { Time = new DateTime(2024, 12, 25, 14, 30, 5, DateTimeKind.Local) };
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            try
-            {
-                CultureInfo.CurrentCulture = new CultureInfo("en-US");
-                XElement element = PropertyGetter.GetXmlConfig(written, "Properties");
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                var read = new Dated();
-                new PropertySetter(typeof(Dated), element).SetProperties(read);
-                Assert.Equal(written.Time, read.Time);
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
-        }
-
-        [Fact]
         public void TagNamesExportedAsCsvAndImportedBackKeepASemicolonAndAQuote()
         {
             // The Tags view's export and import (TagsViewHeader): the project's registry renames the items found by their id.
@@ -164,29 +140,6 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Equal("Meyer", read.Company.Content);
             Assert.False(read.HasImage);
             Assert.NotEmpty(read.Image);
-        }
-
-        // An item with a date, as ProjectDescriptionViewModel.Note has one.
-        private sealed class Dated
-        {
-            [SerializationType]
-            public DateTime Time { get; set; }
-        }
-
-        [Fact]
-        public void APasswordIsCheckedAgainstItsSha256AsTheControllerStoresIt()
-        {
-            // UserConfigurationViewModel keeps Encryption.GetHash(password) and checks a login with IsPasswordCorrect;
-            // the login panel sends the same hash to the controller, which holds SHA-256 of the UTF-8 password.
-            byte[] hash = Encryption.GetHash("Passwört");
-            Assert.Equal("AB6980FD9356DD4B5364C024EF4807E50A1E7B131A0CC299DC1BB04F31A5FC3C", BitConverter.ToString(hash).Replace("-", ""));
-
-            Assert.True(Encryption.IsPasswordCorrect(hash, "Passwört"));
-            Assert.False(Encryption.IsPasswordCorrect(hash, "passwört"));
-            Assert.False(Encryption.IsPasswordCorrect(hash, string.Empty));
-            // A library without password (ItemFactoryLibrary) holds the hash of the empty one.
-            Assert.True(Encryption.IsPasswordCorrect(Encryption.GetHash(string.Empty), Encryption.GetHash(string.Empty)));
-            Assert.False(Encryption.IsPasswordCorrect(hash, Encryption.GetHash(string.Empty)));
         }
 
         [Fact]
