@@ -106,15 +106,16 @@ namespace MeldaRo.Tests.ProjectConfiguration
         public void TagNamesExportedAsCsvAndImportedBackKeepASemicolonAndAQuote()
         {
             // The Tags view's export and import (TagsViewHeader): the project's registry renames the items found by their id.
+            // A tag that ends in a quote is written as 1/2""" (a doubled quote, then the closing one).
             Station station = LibraryProject.NewProject().CurrentStation;
-            station.TagName = "Door; \"left\"";
+            station.TagName = "Valve; 1/2\"";
             string file = Path.GetTempFileName();
             try
             {
                 Project.CurrentProject.Registry.Export(file);
                 station.TagName = "Press";
                 Project.CurrentProject.Registry.Import(file);
-                Assert.Equal("Door; \"left\"", station.TagName);
+                Assert.Equal("Valve; 1/2\"", station.TagName);
 
                 // A line written with tabs (as a spreadsheet copies it) separates as well.
                 File.WriteAllLines(file, new[] { "Id;SystemName;ElementType;TagName", station.Id + "\tS1\tStation\tGate" });
