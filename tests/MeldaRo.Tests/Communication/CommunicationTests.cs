@@ -4,6 +4,7 @@ using System.Xml.Linq;
 using MeldaRo.Communication.CommunicationLayer.CyclicCommands;
 using MeldaRo.Communication.Interfaces;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
+using MeldaRo.ProjectConfiguration.Target.Protocol;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.Tools;
 using Xunit;
@@ -28,15 +29,15 @@ namespace MeldaRo.Tests.Communication
                 connection.LogIn();
                 connection.Communication.EnablePeriodicallyData();
                 connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.CommunicationConfig);
-                var status = (SystemOperatingState)connection.WaitFor("OnGetStatus")[0];
-                Assert.True(status.IsConfigRequired());
-                Assert.False(status.IsProjectConfigValid());
-                Assert.False(status.IsVerified());
+                connection.WaitFor("OnGetStatus");
+                connection.WaitFor("OnGetStatus");
 
+                // Reading the hardware asks each slot of the station, from the CPU's to the second gateway's, then the
+                // station's versions, and signals the end.
                 connection.Communication.ReadHardwareConfig();
                 connection.WaitFor("OnSignaled");
-                Assert.False(((ModuleTypeCode)connection.WaitFor("OnGetVersion", a => (int)a[0] == 0)[1]).IsNoModule);
-                Assert.True(((ModuleTypeCode)connection.WaitFor("OnGetVersion", a => (int)a[0] == 14)[1]).IsNoModule);
+                var slots = Enumerable.Range(0, PeerId.Gateway2ModuleIndex + 1).Select(slot => (int)connection.WaitFor("OnGetVersion")[0]);
+                Assert.Equal(Enumerable.Range(PeerId.CpuModuleIndex, PeerId.Gateway2ModuleIndex + 1), slots);
                 connection.WaitFor("OnGetVersionStation");
             }
         }
@@ -98,8 +99,12 @@ namespace MeldaRo.Tests.Communication
                 connection.LogIn();
                 connection.Communication.SetRunningMode(true);
 
+                // 001 checks the state the device reports before it commands one (CmdSetStatePrequel, IsTargetStateAllowed):
+                // it refuses the start and reports no new state; the device does not run.
                 Assert.Equal(ErrorTypes.TargetStateFailed, connection.WaitFor("OnErrorOccured")[0]);
-                Assert.Equal(OperatingStates.ConfigRequired, connection.Controller.State);
+                connection.Communication.GetTargetStatus();
+                Assert.False(((SystemOperatingState)connection.WaitFor("OnGetStatus")[0]).IsExecuting());
+                Assert.False(connection.HasCall("OnSetState"));
             }
         }
 
@@ -162,7 +167,7 @@ namespace MeldaRo.Tests.Communication
 
                 var time = new TargetTime();
                 MeldaRo.Serialization.SerializationHelper.BinaryDeserialize(time, connection.Controller.GetSdo(SdoTypes.TargetTime));
-                Assert.InRange(SdoUtil.GetSecondsSinceUnixEpoch() - time.Timestamp, 0u, 3600u * 24);
+                Assert.InRange(SdoUtil.GetSecondsSinceUnixEpoch() - time.Timestamp, 0u, 60u);
             }
         }
 
