@@ -109,7 +109,7 @@ namespace MeldaRo.Tests.Communication
         public void OnGetStatus(SystemOperatingState operatingState) => Record(nameof(OnGetStatus), operatingState);
         public void OnGetTargetUsersData(TargetUsersData targetUsersData) => Record(nameof(OnGetTargetUsersData), targetUsersData);
         public void OnGetVerifyConfiguration(VerifyConfiguration verifyConfiguration) => Record(nameof(OnGetVerifyConfiguration), verifyConfiguration);
-        public void OnGetVersion(int moduleIndex, ModuleTypeCode moduleTypeCode, SerialNumber serialNumber, ModuleVersionCode moduleVersionCode, HardwareVersionAndSoftwareCrc hardwareVersionAndSoftwareCrc) => Record(nameof(OnGetVersion), moduleIndex, moduleTypeCode, moduleVersionCode);
+        public void OnGetVersion(int moduleIndex, ModuleTypeCode moduleTypeCode, SerialNumber serialNumber, ModuleVersionCode moduleVersionCode, HardwareVersionAndSoftwareCrc hardwareVersionAndSoftwareCrc) => Record(nameof(OnGetVersion), moduleIndex, moduleTypeCode, serialNumber, moduleVersionCode, hardwareVersionAndSoftwareCrc);
         public void OnGetVersionStation(ModuleVersionCodeExtended moduleVersionCodeExtended, SdCardInfo sdCardInfo) => Record(nameof(OnGetVersionStation), moduleVersionCodeExtended, sdCardInfo);
         public void OnLedMonitorUpdated(LedMonitorStation ledMonitor) => Record(nameof(OnLedMonitorUpdated));
         public void OnSdoReceived(TimeSpan time) { }
