@@ -1,11 +1,21 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows;
 using System.Xml.Linq;
 using MeldaRo.Communication.CommunicationLayer.CyclicCommands;
 using MeldaRo.Communication.Interfaces;
+using MeldaRo.Global.Contracts;
+using MeldaRo.Global.Contracts.GUI.Extensions;
+using MeldaRo.Gui;
+using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Protocol;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
+using MeldaRo.ProjectConfiguration.Target.User;
+using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.Tools;
 using Xunit;
 
@@ -195,6 +205,93 @@ namespace MeldaRo.Tests.Communication
             }
         }
 
+        [Fact]
+        public void TheDiagnosisListHoldsEachMessageOnceThoughEveryReadSendsTheWholeList()
+        {
+            // E11: the Diagnosis view lists, and its header exports as CSV, the station's DiagnosticMessages, to which
+            // CommunicationCallbacks adds each message line of every read; the controller sends all its messages each time.
+            Station station = LibraryProject.NewStation();
+            using (var connection = new ControllerConnection())
+            {
+                connection.LogIn();
+                connection.Communication.LoadProjectToTarget(new byte[] { 1 });
+                connection.WaitFor("OnSetState");
+                connection.Communication.GetTargetStatus();
+                connection.WaitFor("OnGetStatus");
+                connection.Communication.GetDiagnosis();
+                string[] first = ReadDiagnosis(connection);
+                connection.Communication.SetRunningMode(true);
+                connection.WaitFor("OnSetState");
+                connection.Communication.GetDiagnosis();
+                string[] second = ReadDiagnosis(connection);
+
+                foreach (string line in first.Concat(second))
+                {
+                    station.DiagnosticMessages.AddMessage(new DiagnosticMessageViewModel(line));
+                }
+                Assert.True(first.Length < second.Length);
+                Assert.Equal(second.Length, station.DiagnosticMessages.Messages.Count);
+            }
+        }
+
+        [Fact]
+        public void TheNetworkConfigurationIsSentAndReadBack()
+        {
+            // E13: the station's properties edit its NetworkConfiguration; the Send button (Station.SendStationCommand,
+            // after the user's Yes) writes it to the device as YAML, and a read, which CommunicationCallbacks hands to
+            // Station.SetNetworkConfiguration, fills a station's properties with it.
+            Station station = LibraryProject.NewStation();
+            NetworkConfiguration network = station.NetworkConfiguration;
+            network.DeviceName = "press-7";
+            network.UseDhcp = true;
+            network.IpAddress = "192.168.10.7";
+            network.SntpServerName = "time.example";
+            using (new Answer(MessageBoxResult.Yes))
+            using (var connection = new ControllerConnection())
+            {
+                connection.LogIn();
+                station.Communication = connection.Communication;
+                network.SendStationConfiguration.Execute(null);
+
+                Station other = LibraryProject.NewStation();
+                connection.Communication.GetCommunicationConfigFromTarget();
+                other.SetNetworkConfiguration(Encoding.UTF8.GetString((byte[])connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.CommunicationConfig)[1]));
+                NetworkConfiguration read = other.NetworkConfiguration;
+                Assert.Equal(new object[] { "press-7", true, "192.168.10.7", "time.example" }, new object[] { read.DeviceName, read.UseDhcp, read.IpAddress, read.SntpServerName });
+            }
+        }
+
+        [Fact]
+        public void TheServiceResetReadsTheDevicesProjectAndLeavesTheDeviceEmpty()
+        {
+            // E14: ResetStationDialog, a WPF window that is its own connection's feedback, logs in as the service user (by
+            // its id, with the hash of the typed password), checks the state (CommunicationUtil.PrepareTargetTask), reads
+            // the device's project to save it and loads an empty one. The test makes the dialog's calls in its order.
+            Project project = LibraryProject.NewProject();
+            using (var connection = new ControllerConnection())
+            {
+                connection.LogIn();
+                connection.Communication.LoadProjectToTarget(project.GetProjectFile(GuiData.Instance.CurrentFileName).GetBinaryContent());
+                connection.WaitFor("OnSetState");
+                connection.Controller.AddUser(UserId.BribeliaService, "service", ControllerConnection.PasswordHash, new UserRights { ReadTarget = true, WriteTarget = true, ControlTarget = true });
+
+                connection.Communication.LoginTarget("service", UserId.BribeliaService, Encryption.GetHash("secret"), false);
+                connection.WaitFor("OnGetLogin");
+                connection.Communication.GetTargetStatus();
+                object status = connection.WaitFor("OnGetStatus")[0];
+                MethodInfo prepareTargetTask = typeof(GuiData).Assembly.GetType("MeldaRo.Gui.Communication.CommunicationUtil").GetMethod("PrepareTargetTask", BindingFlags.Static | BindingFlags.NonPublic);
+                Assert.True((bool)prepareTargetTask.Invoke(null, new[] { connection.Communication, status, false, "reset" }));
+                connection.Communication.GetTargetConfig();
+                var saved = ProjectFile.FromBinary((byte[])connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.ProjectConfig)[1]);
+                Assert.Equal(project.ProjectHash, saved.Hash);
+
+                connection.Communication.LoadProjectToTarget(new byte[0]);
+                connection.WaitFor("OnSetState");
+                connection.Communication.GetTargetStatus();
+                Assert.False(((SystemOperatingState)connection.WaitFor("OnGetStatus")[0]).IsProjectConfigValid());
+            }
+        }
+
         private static string[] ReadDiagnosis(ControllerConnection connection)
         {
             var blob = (byte[])connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.DiagnosisDataFull)[1];
@@ -205,6 +302,37 @@ namespace MeldaRo.Tests.Communication
         private static bool SpinWaitFor(System.Func<bool> condition)
         {
             return System.Threading.SpinWait.SpinUntil(condition, 10000);
+        }
+
+        // The program's message boxes (IDialogFactory) answering the same while it lives; the one before comes back after.
+        private sealed class Answer : IDialogFactory, System.IDisposable
+        {
+            private static readonly Dictionary<System.Type, object> Services = (Dictionary<System.Type, object>)typeof(Locator).GetField("myServices", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            private readonly IDialogFactory myFormer = Locator.GetService<IDialogFactory>();
+            private readonly MessageBoxResult myResult;
+
+            public Answer(MessageBoxResult result)
+            {
+                myResult = result;
+                Services[typeof(IDialogFactory)] = this;
+            }
+
+            public void Dispose()
+            {
+                Services.Remove(typeof(IDialogFactory));
+                if (myFormer != null)
+                {
+                    Services[typeof(IDialogFactory)] = myFormer;
+                }
+            }
+
+            public MessageBoxResult ShowMsgBox(string message, string title, MessageBoxButton messageBoxButton, MessageBoxImage messageBoxImage, string details, MessageBoxResult defaultButton) => myResult;
+            public IItemFactory CreateNewIoElement(IItemFactoryLibrary library) => throw new System.NotSupportedException();
+            public string RequestPassword() => throw new System.NotSupportedException();
+            public string RequestPasswordChange(string currentHash) => throw new System.NotSupportedException();
+            public string SaveFileDialog(string filter, string defaltFilename) => throw new System.NotSupportedException();
+            public ICustomFBDialogResult ShowCustomFbDialog(object cfb) => throw new System.NotSupportedException();
+            public void ShowHardwareStatus(object module) => throw new System.NotSupportedException();
         }
     }
 }
