@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -6,11 +5,8 @@ using System.Windows;
 using System.Xml.Linq;
 using MeldaRo.Communication.CommunicationLayer.CyclicCommands;
 using MeldaRo.Communication.Interfaces;
-using MeldaRo.Global.Contracts;
-using MeldaRo.Global.Contracts.GUI.Extensions;
 using MeldaRo.Gui;
 using MeldaRo.ProjectConfiguration;
-using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Protocol;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
@@ -246,7 +242,7 @@ namespace MeldaRo.Tests.Communication
             network.UseDhcp = true;
             network.IpAddress = "192.168.10.7";
             network.SntpServerName = "time.example";
-            using (new Answer(MessageBoxResult.Yes))
+            using (Dialogs.Answering(MessageBoxResult.Yes))
             using (var connection = new ControllerConnection())
             {
                 connection.LogIn();
@@ -302,37 +298,6 @@ namespace MeldaRo.Tests.Communication
         private static bool SpinWaitFor(System.Func<bool> condition)
         {
             return System.Threading.SpinWait.SpinUntil(condition, 10000);
-        }
-
-        // The program's message boxes (IDialogFactory) answering the same while it lives; the one before comes back after.
-        private sealed class Answer : IDialogFactory, System.IDisposable
-        {
-            private static readonly Dictionary<System.Type, object> Services = (Dictionary<System.Type, object>)typeof(Locator).GetField("myServices", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            private readonly IDialogFactory myFormer = Locator.GetService<IDialogFactory>();
-            private readonly MessageBoxResult myResult;
-
-            public Answer(MessageBoxResult result)
-            {
-                myResult = result;
-                Services[typeof(IDialogFactory)] = this;
-            }
-
-            public void Dispose()
-            {
-                Services.Remove(typeof(IDialogFactory));
-                if (myFormer != null)
-                {
-                    Services[typeof(IDialogFactory)] = myFormer;
-                }
-            }
-
-            public MessageBoxResult ShowMsgBox(string message, string title, MessageBoxButton messageBoxButton, MessageBoxImage messageBoxImage, string details, MessageBoxResult defaultButton) => myResult;
-            public IItemFactory CreateNewIoElement(IItemFactoryLibrary library) => throw new System.NotSupportedException();
-            public string RequestPassword() => throw new System.NotSupportedException();
-            public string RequestPasswordChange(string currentHash) => throw new System.NotSupportedException();
-            public string SaveFileDialog(string filter, string defaltFilename) => throw new System.NotSupportedException();
-            public ICustomFBDialogResult ShowCustomFbDialog(object cfb) => throw new System.NotSupportedException();
-            public void ShowHardwareStatus(object module) => throw new System.NotSupportedException();
         }
     }
 }

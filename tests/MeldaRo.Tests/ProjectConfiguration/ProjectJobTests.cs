@@ -7,8 +7,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using MeldaRo.Global.Contracts;
-using MeldaRo.Global.Contracts.GUI.Extensions;
 using MeldaRo.Gui;
 using MeldaRo.Gui.Interfaces;
 using MeldaRo.ObjectRepository.Interfaces;
@@ -214,56 +212,13 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Project.CurrentProject.ProjectLibraries.CustomFunctionBlockLibraries.OfType<ItemFactoryLibrary>().Single().Version = 0.5;
 
             // GuiData.LoadProject asks through the program's dialog service, which shows the question and gives the answer.
-            Dialogs dialogs = Dialogs.Registered;
-            try
+            foreach (MessageBoxResult answer in new[] { MessageBoxResult.No, MessageBoxResult.Yes })
             {
-                foreach (MessageBoxResult answer in new[] { MessageBoxResult.No, MessageBoxResult.Yes })
+                using (Dialogs.Answering(answer))
                 {
-                    dialogs.Answer = answer;
                     Assert.Equal(answer == MessageBoxResult.No, LibraryProject.SavedAndOpened().ProjectLibraries.IsOutDated);
                 }
             }
-            finally
-            {
-                dialogs.Answer = MessageBoxResult.None;
-            }
-        }
-
-        // The dialog service that the start project registers (006's GuiDialogs), answering the question as the user would;
-        // with the status message distributor, which the upgrade reports its progress to.
-        private sealed class Dialogs : IDialogFactory
-        {
-            public MessageBoxResult Answer { get; set; }
-
-            public static Dialogs Registered
-            {
-                get
-                {
-                    if (Locator.GetService<IStatusMessageDistributor>() == null)
-                    {
-                        Locator.RegisterService<IStatusMessageDistributor>(new StatusMessageDistributor());
-                    }
-                    if (Locator.GetService<IDialogFactory>() == null)
-                    {
-                        Locator.RegisterService<IDialogFactory>(new Dialogs());
-                    }
-                    return (Dialogs)Locator.GetService<IDialogFactory>();
-                }
-            }
-
-            public MessageBoxResult ShowMsgBox(string message, string title, MessageBoxButton messageBoxButton, MessageBoxImage messageBoxImage, string details, MessageBoxResult defaultButton) => Answer;
-
-            public IItemFactory CreateNewIoElement(IItemFactoryLibrary library) => throw new NotSupportedException();
-
-            public string RequestPassword() => throw new NotSupportedException();
-
-            public string RequestPasswordChange(string currentHash) => throw new NotSupportedException();
-
-            public string SaveFileDialog(string filter, string defaltFilename) => throw new NotSupportedException();
-
-            public ICustomFBDialogResult ShowCustomFbDialog(object cfb) => throw new NotSupportedException();
-
-            public void ShowHardwareStatus(object module) => throw new NotSupportedException();
         }
     }
 }
