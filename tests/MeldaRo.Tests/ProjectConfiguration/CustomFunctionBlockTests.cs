@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using MeldaRo.Gui;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
-using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
@@ -48,27 +46,6 @@ namespace MeldaRo.Tests.ProjectConfiguration
             return placed;
         }
 
-        // The actuator after each click on a sensor of the page, as the simulation toggle and a click run it (SimulationTests).
-        private static bool[] Simulated(Station station, IConfigurationItemPortProvider actuator, params IConfigurationItemPortProvider[] clicks)
-        {
-            ConnectionSettings connection = GuiData.Instance.Settings.Connection;
-            connection.IsSimulating = true;
-            try
-            {
-                return clicks.Select(sensor =>
-                {
-                    station.Logic.DispatchState((ILogicConfigurationItemHardware)sensor);
-                    connection.Simulator.StepCommand.Execute(null);
-                    connection.Simulator.StepCommand.Execute(null);
-                    return actuator.InputPorts.Single().IsActive;
-                }).ToArray();
-            }
-            finally
-            {
-                connection.IsSimulating = false;
-            }
-        }
-
         private static string Program(Station station) => string.Join("|", ((MeldaRo.Compiler.Compiler)station.Compiler).OrderedFunctionBlocks
             .Select(block => Convert.ToBase64String(SerializationHelper.BinarySerialize(block.FunctionBlockBase))));
 
@@ -89,7 +66,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Contains(or, compiler.OrderedFunctionBlocks);
             Assert.Equal(new[] { c.OutputPorts.First().IoPin, d.OutputPorts.First().IoPin }, or.FunctionBlockBase.Inputs.Take(2));
             Assert.Equal(or.OutputPorts.First().IoPin, compiler.OutputMappings.Single(mapping => ReferenceEquals(mapping.Sink, actuator.InputPorts.Single())).Source.IoPin);
-            Assert.Equal(new[] { true, false, true, false }, Simulated(station, actuator, c, c, d, d));
+            Assert.Equal(new[] { true, false, true, false }, LibraryProject.Simulated(station, actuator, c, c, d, d));
 
             // Verified on the station (the token it gives for the checksum), saved and opened: the same program and
             // checksum, so opening does not repair the target data and keeps the token.
@@ -117,7 +94,7 @@ namespace MeldaRo.Tests.ProjectConfiguration
             IConfigurationItemPortProvider actuator = placed.OutputPorts.First().ConfigurationItemPorts.Select(port => port.PortProvider).Single(item => item != and);
             IConfigurationItemFunctionBlock or = placed.OrderedFunctionBlocks.Single();
             Assert.Equal(new IoPin(IoTypes.Temporary, and.FunctionBlockBase.Number, 0), or.FunctionBlockBase.Inputs[1]);
-            Assert.Equal(new[] { false, true, true, false }, Simulated(station, actuator, d, c, c, d));
+            Assert.Equal(new[] { false, true, true, false }, LibraryProject.Simulated(station, actuator, d, c, c, d));
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using MeldaRo.Gui;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
@@ -113,6 +114,27 @@ namespace MeldaRo.Tests.ProjectConfiguration
         public static void Wire(IConfigurationItemPortProvider source, IConfigurationItemPortProvider sink, int input)
         {
             Project.CurrentProject.CurrentStation.CurrentLogicPage.AddConnection(sink.InputPorts.ElementAt(input), source.OutputPorts.First());
+        }
+
+        // The actuator after each click on a sensor of the page, as the simulation toggle and a click run it.
+        public static bool[] Simulated(Station station, IConfigurationItemPortProvider actuator, params IConfigurationItemPortProvider[] clicks)
+        {
+            ConnectionSettings connection = GuiData.Instance.Settings.Connection;
+            connection.IsSimulating = true;
+            try
+            {
+                return clicks.Select(sensor =>
+                {
+                    station.Logic.DispatchState((ILogicConfigurationItemHardware)sensor);
+                    connection.Simulator.StepCommand.Execute(null);
+                    connection.Simulator.StepCommand.Execute(null);
+                    return actuator.InputPorts.Single().IsActive;
+                }).ToArray();
+            }
+            finally
+            {
+                connection.IsSimulating = false;
+            }
         }
 
         // F1 = OR(A, F2), F2 = AND(F1, B), F1 to the actuator; each block with the two inputs it uses (the inputs spinner).

@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
-using MeldaRo.Gui;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -36,32 +34,9 @@ namespace MeldaRo.Tests.Simulation
             // The project as it is opened, simulated as the simulation toggle of the main view starts it.
             Station station = LibraryProject.SavedAndOpened().CurrentStation;
             IConfigurationItemPortProvider[] latch = station.CurrentLogicPage.PortProviders.ToArray();
-            ConnectionSettings connection = GuiData.Instance.Settings.Connection;
-            connection.IsSimulating = true;
-            try
-            {
-                IConfigurationItemPort actuator = latch[4].InputPorts.Single();
-                // A click on a sensor on the page toggles it; two cycles carry a change through both blocks.
-                Func<int, bool> click = sensor =>
-                {
-                    station.Logic.DispatchState((ILogicConfigurationItemHardware)latch[sensor]);
-                    connection.Simulator.StepCommand.Execute(null);
-                    connection.Simulator.StepCommand.Execute(null);
-                    return actuator.IsActive;
-                };
-
-                Assert.False(click(3));
-                Assert.True(click(2));
-                Assert.True(click(2));
-                Assert.False(click(3));
-                Assert.False(click(3));
-                Assert.True(click(2));
-                Assert.True(click(2));
-            }
-            finally
-            {
-                connection.IsSimulating = false;
-            }
+            // A click on a sensor on the page toggles it; two cycles carry a change through both blocks.
+            Assert.Equal(new[] { false, true, true, false, false, true, true },
+                LibraryProject.Simulated(station, latch[4], latch[3], latch[2], latch[2], latch[3], latch[3], latch[2], latch[2]));
         }
 
         [Fact]
