@@ -39,6 +39,7 @@ namespace MeldaRo
             Locator.RegisterService<IDialogFactory>(dialogs);
             MeldaRoError.ShowEvent += (error, details) => dialogs.ShowMsgBox(error.Description, error.Category, MessageBoxButton.OK,
                 error.Severity == MeldaRoError.Severities.Warning ? MessageBoxImage.Warning : MessageBoxImage.Error, details ?? string.Empty);
+            MeldaRoErrorCollection.ShowEvent += errors => errors.ForEach(error => error.Show());
             MsgBox.ShowMessage = true;
             var repository = new Repository();
             Locator.RegisterService<IRepository>(repository);

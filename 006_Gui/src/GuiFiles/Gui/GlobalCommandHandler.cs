@@ -165,6 +165,11 @@ namespace MeldaRo.Gui
         var repItem = item as IRepositoryItem;
         e.CanExecute = GuiData.Instance.Repository.CanDelete(repItem);
       }
+      else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Diagnosis)
+      {
+        // The device's diagnosis is erased while connected, where no view is editable.
+        e.CanExecute = GuiData.Instance.UserManagement.CurrentUser.EraseDiagnostic;
+      }
       else
       {
         if (CommandShouldBeExecuted())
@@ -181,10 +186,6 @@ namespace MeldaRo.Gui
             {
               e.CanExecute = (gatewayItem.IsUsed || gatewayItem.IsReserved);
             }
-          }
-          else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Diagnosis)
-          {
-            e.CanExecute = GuiData.Instance.UserManagement.CurrentUser.EraseDiagnostic;
           }
           else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Documents)
           {

@@ -35,12 +35,6 @@ namespace MeldaRo.Gui.NavigationAreaItems
 
 		#region Overridden Methods
 
-		/// <summary>While connected, a user who may erase the device's diagnosis can delete it here (GlobalCommandHandler).</summary>
-		internal override bool CheckIsEditable()
-		{
-			return GuiData.Instance.UserManagement.CurrentUser.EraseDiagnostic || base.CheckIsEditable();
-		}
-
 		internal override bool CheckIsEnabled()
 		{
 			return GuiData.Instance.UserManagement.CurrentUser.ReadDiagnostic;

@@ -42,7 +42,7 @@ namespace MeldaRo.ProjectConfiguration
             Project.CurrentProject?.ResetVerifiedToken();
         }
 
-        /// <summary>Carries out <paramref name="action"/> (which sets the property to the new value) and records it.</summary>
+        /// <summary>Carries out <paramref name="action"/> (which sets the property to the new value) and records it as one step.</summary>
         protected void AddToUndoManager<T>(string propertyName, T oldValue, T newValue, Action action)
         {
             if (Equals(oldValue, newValue))
@@ -50,8 +50,12 @@ namespace MeldaRo.ProjectConfiguration
                 return;
             }
 
-            action();
-            UndoManager.Current.AddItem(new UndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action()), false);
+            // What the action records itself (the names that follow this one) is part of the same step.
+            using (UndoManager.Current.CreateDisposableCollection())
+            {
+                action();
+                UndoManager.Current.AddItem(new UndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action()), false);
+            }
         }
 
         protected void AddToUndoManager<T>(T oldValue, T newValue, Action action, [CallerMemberName] string propertyName = null)
@@ -70,8 +74,12 @@ namespace MeldaRo.ProjectConfiguration
                 return;
             }
 
-            action();
-            UndoManager.Current.AddItem(new CompileableUndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action(), compiler: compiler), false);
+            // What the action records itself (the names that follow this one) is part of the same step.
+            using (UndoManager.Current.CreateDisposableCollection())
+            {
+                action();
+                UndoManager.Current.AddItem(new CompileableUndoItem((s, e) => SetPropertyValue(propertyName, oldValue), (s, e) => action(), compiler: compiler), false);
+            }
         }
 
         protected void AddToUndoManagerAndCompile<T>(T oldValue, T newValue, Action action, [CallerMemberName] string propertyName = null)

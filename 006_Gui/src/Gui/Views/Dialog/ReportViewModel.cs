@@ -13,6 +13,7 @@ namespace MeldaRo.Gui.Views.Dialog
     using MeldaRo.Gui.ViewModels;
     using MeldaRo.ObjectRepository.Interfaces;
     using MeldaRo.ProjectConfiguration;
+    using MeldaRo.ProjectConfiguration.Interfaces;
     using MeldaRo.ProjectConfiguration.LogicConfiguration;
     using MeldaRo.ReportGenerator.Interfaces;
     using MeldaRo.ReportGeneratorRenderer;
@@ -216,7 +217,7 @@ namespace MeldaRo.Gui.Views.Dialog
             {
                 ReportChapterEntry stationChapter = root.AddChapter(station.TagName, true);
                 AddTable(stationChapter.AddChapter(Resource.GuiHardwareAnchorable), station.Modules, Resource.GuiModuleName, Resource.GuiTagName);
-                AddTable(stationChapter.AddChapter(Resource.GuiTagsView), station.HardwareInputs.Concat(station.HardwareOutputs), Resource.GuiIoTag, Resource.GuiTagName);
+                AddTable(stationChapter.AddChapter(Resource.GuiTagsView), station.HardwareInputs.Concat(station.HardwareOutputs).GetAllChildren().OfType<IIoHardware>(), Resource.GuiIoTag, Resource.GuiTagName);
                 AddTable(stationChapter.AddChapter(Resource.GuiGatewayAnchorable), station.Gateways, Resource.GuiConfigurationGateway, Resource.GuiTagName);
                 if (Configuration.Logic)
                 {

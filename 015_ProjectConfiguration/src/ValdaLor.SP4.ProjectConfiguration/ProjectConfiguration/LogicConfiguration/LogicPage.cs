@@ -399,21 +399,22 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
 		public void AddConnection(IConfigurationItemPort sink, IConfigurationItemPort source)
 		{
-			PortConnection portConnection;
-			if (sink is IConfigurationItemInputPort && source is IConfigurationItemOutputPort)
-			{
-				portConnection = new PortConnection((OutputPort)source, (InputPort)sink);
-			}
-			else
-			{
-				if (!(source is IConfigurationItemInputPort) || !(sink is IConfigurationItemOutputPort))
-				{
-					throw new MeldaRoException("A Connection must be between an InputPort and an OutputPort");
-				}
-				portConnection = new PortConnection((OutputPort)sink, (InputPort)source);
-			}
+			// Making the connection records too (its tree icon): one step with its adding.
 			using (UndoManager.Current.CreateDisposableCollection())
 			{
+				PortConnection portConnection;
+				if (sink is IConfigurationItemInputPort && source is IConfigurationItemOutputPort)
+				{
+					portConnection = new PortConnection((OutputPort)source, (InputPort)sink);
+				}
+				else
+				{
+					if (!(source is IConfigurationItemInputPort) || !(sink is IConfigurationItemOutputPort))
+					{
+						throw new MeldaRoException("A Connection must be between an InputPort and an OutputPort");
+					}
+					portConnection = new PortConnection((OutputPort)sink, (InputPort)source);
+				}
 				portConnection.Add(this);
 				CalculateRoutingFor(new IConnection[1]
 				{

@@ -591,6 +591,8 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 			IConfigurationItemIoContainer configurationItem = (IConfigurationItemIoContainer)sender;
 
 			AddIoHardwareListAtIndex(configurationItem.HardwarePortProviders.Cast<IIoHardware>(), ((AddItemEventArgs)eventArgs).Indexes);
+			// The container's name takes the module's tags and IO positions only now that its IOs are on the module.
+			configurationItem.UpdateName();
 			
 			ProjectRegistry.Register(configurationItem);
 
@@ -751,6 +753,22 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs
 
 			myLogger.Warn("Failed to add configuration item");
 			return success;
+		}
+
+		/// <summary>The names of the IO containers follow the module's name, as its IO items do.</summary>
+		public override void UpdateName()
+		{
+			base.UpdateName();
+			// The base constructor names the module before this one makes the containers.
+			if (myInputsContainer == null)
+			{
+				return;
+			}
+
+			foreach (IConfigurationItemIoContainer item in IoList)
+			{
+				item.UpdateName();
+			}
 		}
 
 		public override void AddHardwareModule()

@@ -255,6 +255,9 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
         private IList<IConfigurationItemLogic> Copy(IList<IConfigurationItemLogic> logicItems)
         {
             IList<IConfigurationItemLogic> copyItemsThatCanBeCopied = GetItemsThatCanBeCopied(logicItems);
+            // The copies are made aside from the project's undo list: only their paste records a step.
+            UndoManager undoManager = UndoManager.Current;
+            UndoManager.Current = new UndoManager();
 
             List<IConfigurationItemLogic> copies = new List<IConfigurationItemLogic>();
             Dictionary<IPortProvider, IPortProvider> sourceToCopy = new Dictionary<IPortProvider, IPortProvider>();
@@ -286,6 +289,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 copies.Add(new PortConnection(sourceToCopy[sourceProvider].Outputs[sourceIndex],
                         sourceToCopy[sinkProvider].Inputs[sinkIndex]));
             }
+            UndoManager.Current = undoManager;
             return copies;
         }
 
