@@ -47,9 +47,10 @@ namespace MeldaRo.Stubs.Controller
         private ForceCommand[] myForceCommands = new ForceCommand[0];
         private bool myIsVerified;
 
-        public Controller(int port = 3900)
+        /// <summary>Listens on <paramref name="address"/> (a loopback address, 127.0.0.1 by default) and <paramref name="port"/>.</summary>
+        public Controller(int port = 3900, IPAddress address = null)
         {
-            myListener = new TcpListener(IPAddress.Loopback, port);
+            myListener = new TcpListener(address ?? IPAddress.Loopback, port);
             State = OperatingStates.ConfigRequired;
             for (int module = 0; module <= PeerId.Gateway2ModuleIndex; module++)
             {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -15,9 +17,12 @@ using Xunit;
 
 namespace MeldaRo.Tests.Communication
 {
-    /// <summary>The tool's Communication connected to the controller stand-in on 127.0.0.1 (port 3900, which StreamFactory fixes).</summary>
+    /// <summary>The tool's Communication connected to the controller stand-in on port 3900, which StreamFactory fixes.</summary>
     internal sealed class ControllerConnection : ICommunicationLayerFeedback, IDisposable
     {
+        /// <summary>A loopback address of this test process's own (127.x.y.z from its id), so that two test runs at once don't clash.</summary>
+        public static readonly string Address = "127." + string.Join(".", new[] { 16, 8, 0 }.Select(shift => (Process.GetCurrentProcess().Id >> shift) & 255));
+
         public const byte UserId = 3;
         public const string UserName = "Service";
         public static readonly byte[] PasswordHash = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("secret"));
@@ -30,12 +35,12 @@ namespace MeldaRo.Tests.Communication
             StreamFactory.EthernetReceiveTimeout = 5000;
             if (withController)
             {
-                Controller = new Controller();
+                Controller = new Controller(address: IPAddress.Parse(Address));
                 Controller.AddUser(UserId, UserName, PasswordHash, new UserRights { ReadTarget = true, WriteTarget = true, ControlTarget = true, ReadDiagnostic = true, Force = true });
                 Controller.Start();
             }
 
-            var station = new StationCommunicationInfo { CommunicationType = CommunicationTypes.Ethernet, IpAddress = "127.0.0.1", StationId = PeerId.ClassTypes.ElravelProStationId1 };
+            var station = new StationCommunicationInfo { CommunicationType = CommunicationTypes.Ethernet, IpAddress = Address, StationId = PeerId.ClassTypes.ElravelProStationId1 };
             Communication = new MeldaRo.Communication.CommunicationLayer.Communication(station, this);
             if (withController)
             {

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.Tools;
+using Microsoft.Win32;
 using Xunit;
 
 namespace MeldaRo.Tests.Gui
@@ -21,6 +23,10 @@ namespace MeldaRo.Tests.Gui
             UserConfiguration settings = UserConfiguration.Instance;
             CultureInfo before = settings.CultureInfo;
             CultureInfo chosen = LanguagesViewModel.SupportedLanguages.Select(language => language.CultureInfo).First(culture => !culture.Equals(before));
+            // The save writes every setting: the registry is put back as the test found it, values and subkeys.
+            const string Key = @"SOFTWARE\Bribelia Electric GmbH\meldaRo6\Settings";
+            var found = new List<Tuple<string, string, object, RegistryValueKind>>();
+            Visit(Key, (key, path) => found.AddRange(key.GetValueNames().Select(name => Tuple.Create(path, name, key.GetValue(name), key.GetValueKind(name)))));
             try
             {
                 settings.CultureInfo = chosen;
@@ -30,7 +36,14 @@ namespace MeldaRo.Tests.Gui
             finally
             {
                 settings.CultureInfo = before;
-                settings.SaveRegistry();
+                Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+                foreach (var value in found)
+                {
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(value.Item1))
+                    {
+                        key.SetValue(value.Item2, value.Item3, value.Item4);
+                    }
+                }
             }
         }
 
@@ -60,6 +73,19 @@ namespace MeldaRo.Tests.Gui
                 settings.ConfiguredStationIps.Clear();
                 settings.ConfiguredStationIps.AddRange(addresses);
                 File.Delete(file);
+            }
+        }
+
+        /// <summary>Runs <paramref name="action"/> on the key and each of its subkeys.</summary>
+        private static void Visit(string path, Action<RegistryKey, string> action)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(path))
+            {
+                if (key != null)
+                {
+                    action(key, path);
+                    key.GetSubKeyNames().ToList().ForEach(name => Visit(path + "\\" + name, action));
+                }
             }
         }
     }
