@@ -1,11 +1,14 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces;
+using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.Interfaces.Logic;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks;
@@ -76,6 +79,35 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Equal(moved, routes());
             Assert.Equal(5, page.GuiConfiguration.Element("Connections").Elements().Count());
         }
+
+        [Fact]
+        public void AModuleRenameTheInputsSpinnerAWireAndAPasteAreOneUndoStepEachAndACopyNone()
+        {
+            // Each edit is one Ctrl+Z: what it records itself (names that follow the module's, the new line's icon, the
+            // copies' settings) is part of its step, and the copy is made aside from the undo list (LogicPageCommandHandler).
+            IConfigurationItemPortProvider[] latch = LibraryProject.Latch("1004");
+            Station station = Project.CurrentProject.CurrentStation;
+            var gateway = LibraryProject.Item<IConfigurationItem>("1201");
+            station.AddItem(gateway);
+            var and = (AndViewModel)latch[1];
+            LogicPage page = station.CurrentLogicPage;
+            page.SelectedItems.Add(and);
+            var edits = new Action[]
+            {
+                () => gateway.TagName = "Bus", () => and.VariableNumberOfInputs = 3, () => LibraryProject.Wire(latch[2], and, 2),
+                page.CommandHandler.CopyExecuted, () => page.CommandHandler.PasteExecuted(new Vector(0, 400), false),
+            };
+            Assert.Equal(new[] { 1, 1, 1, 0, 1 }, edits.Select(edit =>
+            {
+                int before = UndoSteps();
+                edit();
+                return UndoSteps() - before;
+            }));
+            Assert.Equal(2, page.PortProviders.OfType<AndViewModel>().Count());
+        }
+
+        private static int UndoSteps() =>
+            ((ICollection)typeof(UndoManager).GetField("myUndoItems", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UndoManager.Current)).Count;
 
         [Fact]
         public void AProjectWithPagesSavedAndOpenedBackHasItsBlocksLinesAndChecksum()

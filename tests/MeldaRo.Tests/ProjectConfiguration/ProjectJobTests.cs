@@ -183,6 +183,10 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Station station = LibraryProject.NewStation("1004");
             var sensor = LibraryProject.Item<IConfigurationItemIoContainer>("3003");
             station.AddItem(sensor);
+            // The placed IO is named with its module's tags (the default schema), and follows the module's rename.
+            Assert.Equal("Dual channel NO.COP2-ENI[0].I1/I2 COP2-ENI[0].Dual channel NO", sensor.Name + " " + ((ConfigurationItemBase)sensor).SystemName);
+            ((IConfigurationItem)station.HardwareModules.CpuModule).TagName = "Main";
+            Assert.Equal("Dual channel NO.Main.I1/I2", sensor.Name);
             var gateway = LibraryProject.Item<GatewayProfibusViewModel>("1201");
             station.AddItem(gateway);
             IGatewayDataBit bit = gateway.InputDataBlocks.DataBits.First();

@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using MeldaRo.Gui;
+using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.Tests.ProjectConfiguration;
 using Xunit;
 
@@ -20,6 +22,7 @@ namespace MeldaRo.Tests.Reports
             // (ReportViewModel.Build, which the view's refresh runs with the printable renderer).
             LibraryProject.Latch("2003");
             Station station = Project.CurrentProject.CurrentStation;
+            ((ITreeViewItem)station.HardwareOutputs.GetAllChildren().OfType<IIoHardware>().Single()).TagName = "Lamp";
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
             try
             {
@@ -31,6 +34,10 @@ namespace MeldaRo.Tests.Reports
                 XElement chapter = body.Elements("Title").Single();
                 Assert.Equal(station.TagName, (string)chapter.Attribute("Title"));
                 Assert.Equal(new[] { "Hardware", "Tags", "Gateways", "Logic" }, chapter.Elements("Title").Select(title => (string)title.Attribute("Title")));
+                // The Tags chapter lists each placed IO with its tag.
+                Assert.Equal(
+                    new[] { "Single channel NO|", "Single channel NO|", "Single channel output|Lamp" },
+                    chapter.Elements("Title").ElementAt(1).Element("Table").Elements("Row").Select(row => string.Join("|", row.Elements("Column").Select(column => column.Value))));
                 // The logic chapter has a chapter of the page, whose table lists its blocks and IOs.
                 XElement page = chapter.Elements("Title").Last().Elements("Title").Single();
                 Assert.Equal(station.LogicPages.Single().Name, (string)page.Attribute("Title"));
