@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.Tools;
 using Microsoft.Win32;
@@ -23,25 +24,41 @@ namespace MeldaRo.Tests.Gui
             UserConfiguration settings = UserConfiguration.Instance;
             CultureInfo before = settings.CultureInfo;
             CultureInfo chosen = LanguagesViewModel.SupportedLanguages.Select(language => language.CultureInfo).First(culture => !culture.Equals(before));
-            // The save writes every setting: the registry is put back as the test found it, values and subkeys.
-            const string Key = @"SOFTWARE\Bribelia Electric GmbH\meldaRo6\Settings";
-            var found = new List<Tuple<string, string, object, RegistryValueKind>>();
-            Visit(Key, (key, path) => found.AddRange(key.GetValueNames().Select(name => Tuple.Create(path, name, key.GetValue(name), key.GetValueKind(name)))));
-            try
+            // Another test run on this machine uses the same key: one at a time, behind a lock on a file of the temp folder.
+            using (FileStream registryLock = File.Open(Path.Combine(Path.GetTempPath(), "MeldaRo.Tests.Settings.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
-                settings.CultureInfo = chosen;
-                settings.SaveRegistry();
-                Assert.Equal(chosen, ((UserConfiguration)Activator.CreateInstance(typeof(UserConfiguration), true)).CultureInfo);
-            }
-            finally
-            {
-                settings.CultureInfo = before;
-                Registry.CurrentUser.DeleteSubKeyTree(Key, false);
-                foreach (var value in found)
+                for (DateTime deadline = DateTime.Now.AddMinutes(1); ; Thread.Sleep(100))
                 {
-                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(value.Item1))
+                    try
                     {
-                        key.SetValue(value.Item2, value.Item3, value.Item4);
+                        registryLock.Lock(0, 1);
+                        break;
+                    }
+                    catch (IOException) when (DateTime.Now < deadline)
+                    {
+                    }
+                }
+
+                // The save writes every setting: the registry is put back as the test found it, values and subkeys.
+                const string Key = @"SOFTWARE\Bribelia Electric GmbH\meldaRo6\Settings";
+                var found = new List<Tuple<string, string, object, RegistryValueKind>>();
+                Visit(Key, (key, path) => found.AddRange(key.GetValueNames().Select(name => Tuple.Create(path, name, key.GetValue(name), key.GetValueKind(name)))));
+                try
+                {
+                    settings.CultureInfo = chosen;
+                    settings.SaveRegistry();
+                    Assert.Equal(chosen, ((UserConfiguration)Activator.CreateInstance(typeof(UserConfiguration), true)).CultureInfo);
+                }
+                finally
+                {
+                    settings.CultureInfo = before;
+                    Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+                    foreach (var value in found)
+                    {
+                        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(value.Item1))
+                        {
+                            key.SetValue(value.Item2, value.Item3, value.Item4);
+                        }
                     }
                 }
             }
