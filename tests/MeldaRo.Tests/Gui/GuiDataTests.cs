@@ -1,11 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.IO.Ports;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using MeldaRo.Gui;
+using MeldaRo.Gui.Communication;
 using MeldaRo.Gui.NavigationAreaItems;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ProjectConfiguration.LogicConfiguration;
 using MeldaRo.Tests.Communication;
 using MeldaRo.Tests.ProjectConfiguration;
+using MeldaRo.Tools;
 using Xceed.Wpf.AvalonDock;
 using Xceed.Wpf.AvalonDock.Layout;
 using Xunit;
@@ -37,6 +43,46 @@ namespace MeldaRo.Tests.Gui
             GuiData.Instance.NewProject();
 
             Assert.Empty(dock.FindContent<LogicPageLayoutDocument>(null));
+        }
+
+        [Fact]
+        public void TheStationListHoldsEachUsbPortAndTheFixedAddressesAsTheUserEditsThem()
+        {
+            // The connection header's edit button: the dialog's OK puts the edited addresses into the user settings
+            // (ConfigurableStationIpDialog.OnOK), then the header searches the stations again (HeaderConnectionView.OnRefreshClick).
+            UserConfiguration settings = UserConfiguration.Instance;
+            List<UserConfiguration.StationIp> before = settings.ConfiguredStationIps;
+            CommunicationManager manager = GuiData.Instance.CommunicationManager;
+            var finished = new AutoResetEvent(false);
+            EventHandler onFinished = (sender, args) => finished.Set();
+            Func<UserConfiguration.StationIp[], IEnumerable<string>> edited = addresses =>
+            {
+                settings.ConfiguredStationIps = addresses.ToList();
+                // The busy window, which needs WPF, is kept closed; the search hides it when it ends.
+                using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
+                {
+                    Assert.True(manager.UpdateAvailableStationsAsync(false));
+                    Assert.True(finished.WaitOne(10000));
+                }
+                return manager.AvailableStations.Select(station => station.CommunicationType + " " + station.DisplayText.Trim()).ToArray();
+            };
+            // A new project's station has no network address, which the list would add after the fixed ones.
+            LibraryProject.NewProject();
+            manager.OnAsyncUpdateFinished += onFinished;
+            try
+            {
+                // A station on each serial port of the PC (none on some machines), then one for each fixed address.
+                string[] ports = SerialPort.GetPortNames().Select(port => "Usb " + port + " | " + port).ToArray();
+                var press = new UserConfiguration.StationIp { Name = "Press", Ip = "10.0.0.1" };
+                var saw = new UserConfiguration.StationIp { Name = "Saw", Ip = "10.0.0.2" };
+                Assert.Equal(ports.Concat(new[] { "Ethernet Press | 10.0.0.1", "Ethernet Saw | 10.0.0.2" }), edited(new[] { press, saw }));
+                Assert.Equal(ports.Concat(new[] { "Ethernet Saw | 10.0.0.2" }), edited(new[] { saw }));
+            }
+            finally
+            {
+                manager.OnAsyncUpdateFinished -= onFinished;
+                settings.ConfiguredStationIps = before;
+            }
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using MeldaRo.Gui;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
+using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways;
 using MeldaRo.ProjectConfiguration.Interfaces;
@@ -12,11 +13,13 @@ using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.ProjectConfiguration.IoConfiguration;
 using MeldaRo.ProjectConfiguration.IoConfiguration.ConfigurableIos;
 using MeldaRo.Tools;
+using MeldaRo.Tools.Undo;
 using Xunit;
 
 namespace MeldaRo.Tests.ProjectConfiguration
 {
-    // The files of the Hardware and Gateway views: custom IO libraries and a gateway's data mapping.
+    // The files of the Hardware and Gateway views: custom IO libraries, a gateway's data mapping, and what the project file
+    // keeps of a module.
     [Collection("ProjectConfiguration")]
     public sealed class HardwareFileTests : IDisposable
     {
@@ -59,6 +62,26 @@ namespace MeldaRo.Tests.ProjectConfiguration
             var input = (ConfigurationItemInputHardware)type.NewInstance(true);
             Assert.Equal(ConfigurationItemInputHardware.InputModes.DualChannelEquivalentChainedNC, input.InputMode);
             Assert.Equal(500u, ((IIoDualInputHardware)input).SyncTime);
+        }
+
+        [Fact]
+        public void AModulesChangedTreeIconIsUndoneAndKeptWithItsDocumentationWhenTheProjectIsSavedAndOpened()
+        {
+            // A dummy module in the Hardware view; in its property view the icon button's list, bound to TreeIcon
+            // (ChangeIconButton), and the documentation dialog's OK (UserDocumentationDialog).
+            Station station = LibraryProject.NewStation("1001");
+            var dummy = LibraryProject.Item<DummyModuleViewModel>("1104");
+            station.AddItem(dummy);
+            string icon = dummy.TreeIcon;
+            dummy.TreeIcon = "HardwareSAORS1";
+            UndoManager.Current.Undo();
+            Assert.Equal(icon, dummy.TreeIcon);
+            UndoManager.Current.Redo();
+            dummy.UserDocumentation = @"{\rtf1 Spare slot for the press}";
+
+            var opened = (DummyModuleViewModel)LibraryProject.SavedAndOpened().CurrentStation.HardwareModules.Modules.Last();
+            Assert.Equal("HardwareSAORS1", opened.TreeIcon);
+            Assert.Equal(@"{\rtf1 Spare slot for the press}", opened.UserDocumentation);
         }
 
         [Fact]

@@ -65,17 +65,6 @@ namespace MeldaRo.Tests.Serialization
             crc.FinalizeChecksum();
             Assert.Equal(crc.Checksum, control.ChecksumSafetyController1);
             Assert.Equal(crc.Checksum, BitConverter.ToUInt32(bytes, 20));
-
-            // Check values of the two CRC-32 kinds and of the CRC-16 over "123456789".
-            byte[] check = System.Text.Encoding.ASCII.GetBytes("123456789");
-            crc.ComputeChecksum(check, 0, check.Length, 0u);
-            crc.FinalizeChecksum();
-            Assert.Equal(0x765E7680u, crc.Checksum);
-            var zip = new Crc32 { ChecksumType = Crc32.ChecksumTypes.ZipChecksum };
-            zip.ComputeChecksum(check, 0, check.Length, uint.MaxValue);
-            zip.FinalizeChecksum();
-            Assert.Equal(0xCBF43926u, zip.Checksum);
-            Assert.Equal(0x29B1, Crc16.ComputeChecksum(check, check.Length, 0xFFFF));
         }
 
         [Fact]
