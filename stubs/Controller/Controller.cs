@@ -5,7 +5,7 @@
 // and blobs (a written project blob can be read back), online data and LEDs from the forced inputs and the run state,
 // diagnostic messages of its own events (state changes, refused logins, verify), target time. Frames, SDOs and
 // checksums are the project's own classes (ProtocolFrame of 001, SDO classes of 017, serializer and Crc16 of 019,
-// ProjectFile of 007).
+// ProjectFile of 007). The versions it reports: a CPU COP2-EN in slot 0, an SDIO module in slot 1, the other slots empty.
 // Run: Controller.exe [port]   (user 1 "admin", password "admin", and the service user 127 "service", password
 // "service", each as SHA-256 of its UTF-8 bytes)
 
@@ -56,7 +56,9 @@ namespace MeldaRo.Stubs.Controller
             {
                 var typeCode = module == 0
                     ? new ModuleTypeCode { ModuleType = ModuleTypes.CpuWithEthernet }
-                    : new ModuleTypeCode { DeviceName = ModuleTypeCode.PlatformTypes.Dummy, SafetyCategory = ModuleTypeCode.SafetyCategories.NoSil };
+                    : module == 1
+                        ? new ModuleTypeCode { ModuleType = ModuleTypes.Xtio }
+                        : new ModuleTypeCode { DeviceName = ModuleTypeCode.PlatformTypes.Dummy, SafetyCategory = ModuleTypeCode.SafetyCategories.NoSil };
                 Store(SdoTypes.ModuleTypeCode, module, typeCode);
                 Store(SdoTypes.SerialNumber, module, new SerialNumber());
                 Store(SdoTypes.ModuleVersionCode, module, new ModuleVersionCode { ModuleMajorVersion = (byte)(module == 0 ? 5 : 0) });

@@ -51,8 +51,14 @@ namespace MeldaRo.Tests.Communication
         public void DownloadSendsTheCurrentProjectsFile()
         {
             // E4: Download in the project choice (and the download command) runs DoActivityLoadProjectToTarget, which
-            // checks the device's last status and sends the file of the current project.
+            // checks the device's last status and sends the file of the current project: its name, hash and verified
+            // token, which E3's comparison on the next connect rests on.
             Station station = LibraryProject.NewStation("1001");
+            // A project verified on the device carries the token the device wrote into it (checks of the CRC, a time).
+            var token = new VerifiedToken();
+            uint check = 0x12345678u ^ 0xFF0000FF;
+            token.FromBase64String(Convert.ToBase64String(new[] { check, 0x12345678u + check, 1u }.SelectMany(BitConverter.GetBytes).ToArray()));
+            GuiData.Instance.Project.AcceptVerifiedToken(token);
             using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
             using (var connection = new ControllerConnection())
             {
@@ -66,7 +72,10 @@ namespace MeldaRo.Tests.Communication
                 // Its busy window, which needs WPF, stays closed.
                 GuiData.Instance.Settings.TargetBusyIndicator.Hide();
                 connection.WaitFor("OnSetState");
-                Assert.Equal(GuiData.Instance.Project.ProjectHash, ProjectFile.FromBinary(connection.Controller.GetSdo(SdoTypes.ProjectConfig)).Hash);
+                ProjectFile sent = ProjectFile.FromBinary(connection.Controller.GetSdo(SdoTypes.ProjectConfig));
+                Assert.Equal(GuiData.Instance.Project.ProjectHash, sent.Hash);
+                Assert.Equal(GuiData.Instance.CurrentFileName, sent.Filename);
+                Assert.Equal(0x12345678u, sent.VerifiedToken.Crc);
             }
         }
 
@@ -87,10 +96,9 @@ namespace MeldaRo.Tests.Communication
 
                 var scan = (HardwareScan)Activities.GetProperty("HardwareScan").GetValue(activities);
                 GuiData.Instance.NewProject(scan, addModules: false);
-                // A module of the library in each slot where the device has one, the CPU one for the type it reported.
+                // The library's module for each module the stand-in reports: the CPU (COP2-EN) in slot 0, an SDIO in slot 1.
                 Station station = GuiData.Instance.Project.CurrentStation;
-                Assert.Equal(Enumerable.Range(0, scan.Modules.Length).Where(slot => !scan.Modules[slot].TypeCode.IsNoModule), station.Modules.Select(module => module.HardwareModuleId));
-                Assert.Contains(station.HardwareModules.CpuModule.Factory, LibraryProject.Library.GetItems(scan.Modules[PeerId.CpuModuleIndex].TypeCode.ModuleType));
+                Assert.Equal(new[] { "0 1002", "1 1101" }, station.Modules.Select(module => module.HardwareModuleId + " " + module.Factory.Id));
             }
         }
 
