@@ -1,11 +1,15 @@
+using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Windows;
 using System.Xml.Linq;
 using MeldaRo.Communication.CommunicationLayer.CyclicCommands;
 using MeldaRo.Communication.Interfaces;
 using MeldaRo.Gui;
+using MeldaRo.Gui.Communication;
+using MeldaRo.Gui.Views.Dialog;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Protocol;
@@ -205,28 +209,28 @@ namespace MeldaRo.Tests.Communication
         public void TheDiagnosisListHoldsEachMessageOnceThoughEveryReadSendsTheWholeList()
         {
             // E11: the Diagnosis view lists, and its header exports as CSV, the station's DiagnosticMessages, to which
-            // CommunicationCallbacks adds each message line of every read; the controller sends all its messages each time.
+            // CommunicationCallbacks.OnGetBlob adds each message line of every read; the controller sends all its messages
+            // each time.
             Station station = LibraryProject.NewStation();
+            object activities = Activator.CreateInstance(typeof(GuiData).Assembly.GetType("MeldaRo.Gui.Communication.CommunicationActivities"), true);
+            object callbacks = Activator.CreateInstance(typeof(GuiData).Assembly.GetType("MeldaRo.Gui.Communication.CommunicationCallbacks"), activities, GuiData.Instance.CurrentCommunication);
             using (var connection = new ControllerConnection())
             {
                 connection.LogIn();
+                // The connection's view model goes on with the current station, as after a connect.
+                typeof(CommunicationViewModel).GetMethod("TakeCurrentStation", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GuiData.Instance.CurrentCommunication, new object[] { connection.Communication });
                 connection.Communication.LoadProjectToTarget(new byte[] { 1 });
                 connection.WaitFor("OnSetState");
                 connection.Communication.GetTargetStatus();
                 connection.WaitFor("OnGetStatus");
                 connection.Communication.GetDiagnosis();
-                string[] first = ReadDiagnosis(connection);
+                RunDispatched(callbacks, "OnGetBlob", connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.DiagnosisDataFull));
                 connection.Communication.SetRunningMode(true);
                 connection.WaitFor("OnSetState");
                 connection.Communication.GetDiagnosis();
-                string[] second = ReadDiagnosis(connection);
+                RunDispatched(callbacks, "OnGetBlob", connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.DiagnosisDataFull));
 
-                foreach (string line in first.Concat(second))
-                {
-                    station.DiagnosticMessages.AddMessage(new DiagnosticMessageViewModel(line));
-                }
-                Assert.True(first.Length < second.Length);
-                Assert.Equal(second.Length, station.DiagnosticMessages.Messages.Count);
+                Assert.Equal(new[] { "Operating state ConfigRequired -> Idle", "Operating state Idle -> Executing" }, station.DiagnosticMessages.Messages.Select(message => message.Data.Description));
             }
         }
 
@@ -261,31 +265,48 @@ namespace MeldaRo.Tests.Communication
         public void TheServiceResetReadsTheDevicesProjectAndLeavesTheDeviceEmpty()
         {
             // E14: ResetStationDialog, a WPF window that is its own connection's feedback, logs in as the service user (by
-            // its id, with the hash of the typed password), checks the state (CommunicationUtil.PrepareTargetTask), reads
-            // the device's project to save it and loads an empty one. The test makes the dialog's calls in its order.
+            // its id, with the hash of the password typed in its PasswordBox); on the login it asks the status, on the status
+            // it checks the state (CommunicationUtil.PrepareTargetTask) and reads the device's project, which it saves (its
+            // WinForms file dialog, which Mono can't make, fails there) and then loads an empty one. The window can't be
+            // made here: the test makes its object without it and hands it the device's answers.
             Project project = LibraryProject.NewProject();
+            var dialog = (ResetStationDialog)FormatterServices.GetUninitializedObject(typeof(ResetStationDialog));
             using (var connection = new ControllerConnection())
             {
                 connection.LogIn();
                 connection.Communication.LoadProjectToTarget(project.GetProjectFile(GuiData.Instance.CurrentFileName).GetBinaryContent());
                 connection.WaitFor("OnSetState");
                 connection.Controller.AddUser(UserId.BribeliaService, "service", ControllerConnection.PasswordHash, new UserRights { ReadTarget = true, WriteTarget = true, ControlTarget = true });
+                typeof(ResetStationDialog).GetField("myCommunication", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, connection.Communication);
 
                 connection.Communication.LoginTarget("service", UserId.BribeliaService, Encryption.GetHash("secret"), false);
-                connection.WaitFor("OnGetLogin");
-                connection.Communication.GetTargetStatus();
-                object status = connection.WaitFor("OnGetStatus")[0];
-                MethodInfo prepareTargetTask = typeof(GuiData).Assembly.GetType("MeldaRo.Gui.Communication.CommunicationUtil").GetMethod("PrepareTargetTask", BindingFlags.Static | BindingFlags.NonPublic);
-                Assert.True((bool)prepareTargetTask.Invoke(null, new[] { connection.Communication, status, false, "reset" }));
-                connection.Communication.GetTargetConfig();
-                var saved = ProjectFile.FromBinary((byte[])connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.ProjectConfig)[1]);
-                Assert.Equal(project.ProjectHash, saved.Hash);
+                dialog.OnGetLogin((Login)connection.WaitFor("OnGetLogin")[0]);
+                RunDispatched(dialog, "OnGetStatus", connection.WaitFor("OnGetStatus"));
+                object[] read = connection.WaitFor("OnGetBlob", a => (SdoTypes)a[0] == SdoTypes.ProjectConfig);
+                Assert.Equal(project.ProjectHash, ProjectFile.FromBinary((byte[])read[1]).Hash);
+                RunDispatched(dialog, "OnGetBlob", read);
 
-                connection.Communication.LoadProjectToTarget(new byte[0]);
                 connection.WaitFor("OnSetState");
                 connection.Communication.GetTargetStatus();
                 Assert.False(((SystemOperatingState)connection.WaitFor("OnGetStatus")[0]).IsProjectConfigValid());
             }
+        }
+
+        // Runs what a callback of the program hands to the WPF dispatcher (Application.Current.Dispatcher, which the WPF
+        // stand-in lacks) as the dispatcher would: the method that the compiler makes of the callback's lambda, on the
+        // callback's object and arguments.
+        private static void RunDispatched(object feedback, string callback, object[] arguments)
+        {
+            Func<MethodInfo, bool> isLambda = method => method.Name.StartsWith("<" + callback + ">");
+            Type closure = feedback.GetType().GetNestedTypes(BindingFlags.NonPublic).Single(type => type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic).Any(isLambda));
+            object lambda = Activator.CreateInstance(closure);
+            closure.GetField("<>4__this").SetValue(lambda, feedback);
+            ParameterInfo[] parameters = feedback.GetType().GetMethod(callback).GetParameters();
+            for (int index = 0; index < parameters.Length; index++)
+            {
+                closure.GetField(parameters[index].Name)?.SetValue(lambda, arguments[index]);
+            }
+            closure.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic).Single(isLambda).Invoke(lambda, null);
         }
 
         private static string[] ReadDiagnosis(ControllerConnection connection)
