@@ -387,6 +387,13 @@ namespace MeldaRo.Stubs.Controller
         }
 
         /// <summary>Verifies or unverifies the stored project: the verified state and the token in the stored project file.</summary>
+        /// <summary>The verified token that the controller writes into the project for the checksum it verified, as Base64.</summary>
+        public static string VerifiedTokenText(uint crc, uint timestamp)
+        {
+            uint check = crc ^ 0xFF0000FF;
+            return Convert.ToBase64String(BitConverter.GetBytes(check).Concat(BitConverter.GetBytes(crc + check)).Concat(BitConverter.GetBytes(timestamp)).ToArray());
+        }
+
         private void SetVerified(VerifyConfiguration verify)
         {
             myIsVerified = verify.IsVerified;
@@ -399,9 +406,7 @@ namespace MeldaRo.Stubs.Controller
 
             if (verify.IsVerified)
             {
-                uint check = verify.CrcTarget ^ 0xFF0000FF;
-                var token = BitConverter.GetBytes(check).Concat(BitConverter.GetBytes(verify.CrcTarget + check)).Concat(BitConverter.GetBytes(verify.Timestamp));
-                project.VerifiedToken.FromBase64String(Convert.ToBase64String(token.ToArray()));
+                project.VerifiedToken.FromBase64String(VerifiedTokenText(verify.CrcTarget, verify.Timestamp));
             }
             else
             {

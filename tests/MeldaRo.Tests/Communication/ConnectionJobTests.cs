@@ -7,6 +7,7 @@ using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Protocol;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.ProjectConfiguration.Target.User;
+using MeldaRo.Stubs.Controller;
 using MeldaRo.Tests.ProjectConfiguration;
 using MeldaRo.Tools;
 using Xunit;
@@ -56,8 +57,7 @@ namespace MeldaRo.Tests.Communication
             Station station = LibraryProject.NewStation("1001");
             // A project verified on the device carries the token the device wrote into it (checks of the CRC, a time).
             var token = new VerifiedToken();
-            uint check = 0x12345678u ^ 0xFF0000FF;
-            token.FromBase64String(Convert.ToBase64String(new[] { check, 0x12345678u + check, 1u }.SelectMany(BitConverter.GetBytes).ToArray()));
+            token.FromBase64String(Controller.VerifiedTokenText(0x12345678u, 1));
             GuiData.Instance.Project.AcceptVerifiedToken(token);
             using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
             using (var connection = new ControllerConnection())

@@ -10,6 +10,7 @@ using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
 using MeldaRo.ProjectConfiguration.Target.Sdo;
 using MeldaRo.Serialization;
+using MeldaRo.Stubs.Controller;
 using MeldaRo.Tools.Undo;
 using Xunit;
 
@@ -71,10 +72,10 @@ namespace MeldaRo.Tests.ProjectConfiguration
             // Verified on the station (the token it gives for the checksum), saved and opened: the same program and
             // checksum, so opening does not repair the target data and keeps the token.
             station.UpdateTargetCrc();
-            uint crc = station.Crc, check = crc ^ 0xFF0000FF;
+            uint crc = station.Crc;
             string program = Program(station);
             var token = new VerifiedToken();
-            token.FromBase64String(Convert.ToBase64String(BitConverter.GetBytes(check).Concat(BitConverter.GetBytes(crc + check)).Concat(new byte[4]).ToArray()));
+            token.FromBase64String(Controller.VerifiedTokenText(crc, 0));
             Project.CurrentProject.AcceptVerifiedToken(token);
             Project opened = LibraryProject.SavedAndOpened();
             Assert.Equal(program, Program(opened.CurrentStation));
