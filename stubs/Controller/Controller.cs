@@ -386,7 +386,6 @@ namespace MeldaRo.Stubs.Controller
             }
         }
 
-        /// <summary>Verifies or unverifies the stored project: the verified state and the token in the stored project file.</summary>
         /// <summary>The verified token that the controller writes into the project for the checksum it verified, as Base64.</summary>
         public static string VerifiedTokenText(uint crc, uint timestamp)
         {
@@ -394,6 +393,7 @@ namespace MeldaRo.Stubs.Controller
             return Convert.ToBase64String(BitConverter.GetBytes(check).Concat(BitConverter.GetBytes(crc + check)).Concat(BitConverter.GetBytes(timestamp)).ToArray());
         }
 
+        /// <summary>Verifies or unverifies the stored project: the verified state and the token in the stored project file.</summary>
         private void SetVerified(VerifyConfiguration verify)
         {
             myIsVerified = verify.IsVerified;

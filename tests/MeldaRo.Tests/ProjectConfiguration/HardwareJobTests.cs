@@ -39,13 +39,15 @@ namespace MeldaRo.Tests.ProjectConfiguration
         }
 
         [Fact]
-        public void ACpuConversionThatRemovesAModuleLeavesOneCpuAndIsUndone()
+        public void ACpuConversionThatRemovesAModuleLeavesOneCpuLogsTheMovedIoAtItsNewPlaceAndIsUndone()
         {
-            // The convert CPU dialog: a COP2-ENI with a gateway module to COP1, which supports no gateway module.
+            // The convert CPU dialog: a COP2-ENI with a gateway module and a sensor to COP1, which supports no gateway module.
             Station station = LibraryProject.NewStation("1004");
             station.AddItem(LibraryProject.Item<IConfigurationItem>("1201"));
+            LibraryProject.Add("Dual channel NC");
 
-            new CpuConverter("1001");
+            // The log that the dialog shows and saves names the moved IO with the new CPU and its place in the station.
+            Assert.Contains("Dual channel NC.COP1[0].I1/I2 transferred", new CpuConverter("1001").Log.ToString());
             Assert.Equal(new[] { 1001 }, station.HardwareModules.Modules.Select(module => module.Factory.Id));
             UndoManager.Current.Undo();
             Assert.Equal(new[] { 1004 }, station.HardwareModules.Modules.Select(module => module.Factory.Id));

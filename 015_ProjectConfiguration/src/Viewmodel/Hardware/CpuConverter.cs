@@ -45,6 +45,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
             if (myCpu == null)
                 return;
+            myCpu.HardwareModuleId = myCurrentCpu.HardwareModuleId;
 
             Log.BeginChapter(Resource.ConfigurationConvertCpuHeader, $"{myCurrentCpu.Header} ({myCurrentCpu.Version})", $"{myCpu.Header} ({myCpu.Version})");
             RemoveUnsupportedModules();
