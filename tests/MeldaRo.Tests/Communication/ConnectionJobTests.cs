@@ -52,13 +52,9 @@ namespace MeldaRo.Tests.Communication
         public void DownloadSendsTheCurrentProjectsFile()
         {
             // E4: Download in the project choice (and the download command) runs DoActivityLoadProjectToTarget, which
-            // checks the device's last status and sends the file of the current project: its name, hash and verified
-            // token, which E3's comparison on the next connect rests on.
+            // checks the device's last status (no question while the device is unverified) and sends the file of the
+            // current project: its name, hash and verified token, which E3's comparison on the next connect rests on.
             Station station = LibraryProject.NewStation("1001");
-            // A project verified on the device carries the token the device wrote into it (checks of the CRC, a time).
-            var token = new VerifiedToken();
-            token.FromBase64String(Controller.VerifiedTokenText(0x12345678u, 1));
-            GuiData.Instance.Project.AcceptVerifiedToken(token);
             using (GuiData.Instance.Settings.TargetBusyIndicator.CreateSuppressor())
             using (var connection = new ControllerConnection())
             {
@@ -68,12 +64,26 @@ namespace MeldaRo.Tests.Communication
                 connection.Communication.GetTargetStatus();
                 Pass(connection, activities, "OnGetStatus");
 
-                Call(activities, "DoActivityLoadProjectToTarget");
-                // Its busy window, which needs WPF, stays closed.
-                GuiData.Instance.Settings.TargetBusyIndicator.Hide();
-                connection.WaitFor("OnSetState");
-                ProjectFile sent = ProjectFile.FromBinary(connection.Controller.GetSdo(SdoTypes.ProjectConfig));
-                Assert.Equal(GuiData.Instance.Project.ProjectHash, sent.Hash);
+                // First the unverified project, then the same project verified on the device: it carries the token the
+                // device wrote into it (checks of the CRC, a time).
+                ProjectFile sent = null;
+                foreach (bool verified in new[] { false, true })
+                {
+                    if (verified)
+                    {
+                        var token = new VerifiedToken();
+                        token.FromBase64String(Controller.VerifiedTokenText(0x12345678u, 1));
+                        GuiData.Instance.Project.AcceptVerifiedToken(token);
+                    }
+
+                    Call(activities, "DoActivityLoadProjectToTarget");
+                    // Its busy window, which needs WPF, stays closed.
+                    GuiData.Instance.Settings.TargetBusyIndicator.Hide();
+                    connection.WaitFor("OnSetState");
+                    sent = ProjectFile.FromBinary(connection.Controller.GetSdo(SdoTypes.ProjectConfig));
+                    Assert.Equal(GuiData.Instance.Project.ProjectHash, sent.Hash);
+                }
+
                 Assert.Equal(GuiData.Instance.CurrentFileName, sent.Filename);
                 Assert.Equal(0x12345678u, sent.VerifiedToken.Crc);
             }
