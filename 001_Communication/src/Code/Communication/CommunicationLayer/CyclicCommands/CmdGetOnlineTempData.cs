@@ -21,6 +21,7 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
             : base(communicationData)
 		{
             this.SdoCommitter.Add(SdoContainerFactory.CreateReadBlob(communicationData.Information.StationId, SdoTypes.OnlineDataTempVector, 600));
+            this.SdoCommitter.Add(SdoContainerFactory.CreateReadBlob(communicationData.Information.StationId, SdoTypes.OnlineData, 516));
 		}
 
 		#endregion
