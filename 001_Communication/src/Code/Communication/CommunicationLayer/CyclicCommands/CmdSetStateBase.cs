@@ -74,9 +74,6 @@ namespace MeldaRo.Communication.CommunicationLayer.CyclicCommands
 			bool result = false;
 			SystemOperatingState state = this.SdoCommitter.Get<SystemOperatingState>(SdoTypes.SystemOperatingState);
 
-			// recalculate the check-sum to find out weather the data were corrupted or not
-			SerializationHelper.BinarySerialize(state);
-
 			if (this.IsOperatingStateValid())
 			{
 				Logger.Info("Status data is valid.");
