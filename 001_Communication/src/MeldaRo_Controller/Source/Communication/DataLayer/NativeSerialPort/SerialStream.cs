@@ -54,7 +54,8 @@ namespace MeldaRo.Communication.DataLayer.NativeSerialPort
 		public override int Read(byte[] buffer, int offset, int count)
 		{
 			uint numBytesRead;
-			if (!SerialNativeMethods.ReadFile(this.myHandle, buffer, (uint)count, out numBytesRead, IntPtr.Zero))
+			byte[] target = offset == 0 ? buffer : new byte[count];
+			if (!SerialNativeMethods.ReadFile(this.myHandle, target, (uint)count, out numBytesRead, IntPtr.Zero))
 			{
 				throw new IOException(string.Format("ReadFile() failed with error code: 0x{0:x08}", SerialNativeMethods.GetLastError()));
 			}
@@ -62,6 +63,11 @@ namespace MeldaRo.Communication.DataLayer.NativeSerialPort
 			if (numBytesRead == 0)
 			{
 				throw new TimeoutException("Read Timeout from serial port");
+			}
+
+			if (target != buffer)
+			{
+				Buffer.BlockCopy(target, 0, buffer, offset, (int)numBytesRead);
 			}
 
 			return (int)numBytesRead;
@@ -79,7 +85,13 @@ namespace MeldaRo.Communication.DataLayer.NativeSerialPort
 		public override void Write(byte[] buffer, int offset, int count)
 		{
 			uint numBytesWritten;
-			if (!SerialNativeMethods.WriteFile(this.myHandle, buffer, (uint)count, out numBytesWritten, IntPtr.Zero))
+			byte[] source = offset == 0 ? buffer : new byte[count];
+			if (source != buffer)
+			{
+				Buffer.BlockCopy(buffer, offset, source, 0, count);
+			}
+
+			if (!SerialNativeMethods.WriteFile(this.myHandle, source, (uint)count, out numBytesWritten, IntPtr.Zero))
 			{
 				throw new IOException(string.Format("WriteFile() failed with error code: 0x{0:x08}", SerialNativeMethods.GetLastError()));
 			}
