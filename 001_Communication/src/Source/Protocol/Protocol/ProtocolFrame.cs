@@ -67,6 +67,15 @@ namespace MeldaRo.Communication.Protocol
                     result = ErrorTypes.CorruptFrameHeader;
                 }
 
+                if (result.IsOk() && data.Length < 14 + userDataSize)
+                {
+                    result = ErrorTypes.CorruptFrameHeader;
+                    Logger.Error(
+                        "The byte stream has not enough bytes for user data and checksum, bytes = {0}, user data size = {1}!",
+                        data.Length,
+                        userDataSize);
+                }
+
                 if (result.IsOk())
                 {
                     // User data shall contain at least 1 byte + 2 bytes for the command field inside PLEAK header
