@@ -29,7 +29,7 @@ namespace MeldaRo.Communication.CommunicationLayer
 
          if (!myForceValues.ContainsKey(hash))
          {
-            myForceValues[hash] = new ForceCommand { Address = ioType, BitPosition = (byte)bitPosition, Index = (ushort)(byte)index };
+            myForceValues[hash] = new ForceCommand { Address = ioType, BitPosition = (byte)bitPosition, Index = (ushort)index };
          }
 
          return myForceValues[hash];
