@@ -33,6 +33,7 @@ namespace MeldaRo.Gui.GatewayViews
 				new PropertyMetadata(null));
 
 		private IGateway myGateway;
+		private CollectionChangedExtensionMethods.CollectionSynchronizer<IGatewayView> myGatewayViewsSynchronizer;
 
 		public double ZoomedWidth
 		{
@@ -91,10 +92,16 @@ namespace MeldaRo.Gui.GatewayViews
 			DependencyPropertyChangedEventArgs  e)
 		{
 			this.TabItems.Clear();
+			if (this.myGateway != null)
+			{
+				this.myGateway.PropertyChanged -= this.GatewayOnPropertyChanged;
+				this.myGatewayViewsSynchronizer.Stop();
+			}
+
 			this.myGateway = this.DataContext as IGateway;
 			if (this.myGateway != null)
 			{
-				this.myGateway.GatewayViews.OnUpdateCollection(
+				this.myGatewayViewsSynchronizer = this.myGateway.GatewayViews.OnUpdateCollection(
 					view =>
 						{
 							var tabItem = new C1TabItem
