@@ -49,6 +49,7 @@ namespace MeldaRo.Gui.TreeViews
             UpdateEnabledState();
             ProjectChanged();
 
+            GuiData.Instance.ProjectChanged += ProjectChanged;
             GuiData.Instance.ProjectChanged += UpdateEnabledState;
 
             myToolBar.DataContext = this;
