@@ -25,7 +25,7 @@ namespace MeldaRo.Gui.UserControls
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            ((Note)e.NewValue).EditTextEvent += EditText;
+            if (e.NewValue is Note) ((Note)e.NewValue).EditTextEvent += EditText;
         }
 
         private void OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
