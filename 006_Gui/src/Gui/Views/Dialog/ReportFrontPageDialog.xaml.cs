@@ -107,9 +107,9 @@ namespace MeldaRo.Gui.Views.Dialog
       myCompanyStyle.SelectedFontSize = settings.Company.FontSize;
 
       string[] addressLines = settings.Address.Content.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
-      for (int i = 0; i < addressLines.Length && i < myAddressTextBoxes.Length; i++)
+      for (int i = 0; i < myAddressTextBoxes.Length; i++)
       {
-        myAddressTextBoxes[i].Text = addressLines[i];
+        myAddressTextBoxes[i].Text = i < addressLines.Length ? addressLines[i] : string.Empty;
       }
 
       myAddressStyle.SelectedFontColor = settings.Address.FontColor;
