@@ -294,7 +294,7 @@ namespace MeldaRo.Gui
             Project.CurrentProject.RemoveItem(item);
             if (!(item is ConfigurableConfigurationItem))
             {
-              Project.CurrentProject.CurrentStation.CurrentLogicPage.CommandHandler.DeleteExecuted(item);
+              Project.CurrentProject.CurrentStation.CurrentLogicPage?.CommandHandler.DeleteExecuted(item);
             }
           }
           else if (GuiData.Instance.Settings.Dock.FocusedViewType == ViewType.Logic)
