@@ -27,6 +27,7 @@ namespace MeldaRo.Gui
         private bool myForceMode;
         private Simulator mySimulator;
         private StateDispatcher myLiveDispatcher;
+        private Station myLiveStation;
 
         internal ConnectionSettings(CommunicationViewModel communication)
         {
@@ -126,6 +127,7 @@ namespace MeldaRo.Gui
             if (isConnected)
             {
                 LiveDataAnalyser.Instance.Reset();
+                myLiveStation = station;
                 myLiveDispatcher = CreateStateDispatcher(station, station.Modules.SelectMany(module => module.StatusPorts));
                 myLiveDispatcher.ResetStates();
                 station.Logic.Mode = LogicPageMode.LiveActive;
@@ -134,7 +136,8 @@ namespace MeldaRo.Gui
             else if (myLiveDispatcher != null)
             {
                 LiveDataAnalyser.Instance.PortStateChanged -= OnLivePortStateChanged;
-                station.Logic.Mode = LogicPageMode.Editable;
+                myLiveStation.Logic.Mode = LogicPageMode.Editable;
+                myLiveStation = null;
                 myLiveDispatcher.Dispose();
                 myLiveDispatcher = null;
             }
