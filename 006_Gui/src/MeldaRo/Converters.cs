@@ -103,6 +103,10 @@ namespace MeldaRo.Gui.MainViews
 	{
 		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
+			if (!values.OfType<BaseType>().Any() || !values.OfType<UserConfigurationViewModel>().Any() || !values.OfType<bool>().Any())
+			{
+				return Visibility.Collapsed;
+			}
 			BaseType type = values.OfType<BaseType>().First();
 			UserConfigurationViewModel user = values.OfType<UserConfigurationViewModel>().First();
 			bool visible = values.OfType<bool>().First() && user.IsBaseTypeEditable(type);
