@@ -71,7 +71,7 @@ namespace MeldaRo.Gui.Views.Dialog
         private void CancelButtonPressed(object sender, RoutedEventArgs e)
         {
             // If not logged in then the system is only connnected for getting information and therefore needs to be closed for allowing another connection monitor
-            if(GuiData.Instance.Project.CurrentStation.Communication != null)
+            if(!(GuiData.Instance.UserManagement.IsLoggedIn && GuiData.Instance.CurrentCommunication.CanTargetExecuteCommands) && GuiData.Instance.Project.CurrentStation.Communication != null)
                 GuiData.Instance.Project.CurrentStation.Communication.Dispose();
             OnClosed();
         }
