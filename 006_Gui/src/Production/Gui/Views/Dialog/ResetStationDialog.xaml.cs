@@ -108,7 +108,18 @@ namespace MeldaRo.Gui.Views.Dialog
 
                                         if (System.Windows.Forms.DialogResult.OK == result)
                                         {
-                                            projectFile.Save(fileDialog.FileName, true);
+                                            try
+                                            {
+                                                projectFile.Save(fileDialog.FileName, true);
+                                            }
+                                            catch (Exception e)
+                                            {
+                                                Logger.Error("Saving the target configuration as project file failed, \"{0}\".", e.Message);
+                                                GuiData.Instance.Settings.TargetBusyIndicator.Hide();
+                                                MsgBox.Show(e.Message, Resource.GuiStationReset, MessageBoxButton.OK, MessageBoxImage.Error);
+                                                this.myCommunication.Terminate();
+                                                break;
+                                            }
                                         }
                                     }
                                     catch (Exception e)
