@@ -27,6 +27,7 @@ namespace MeldaRo.Gui.Tools.Converters
                     var originalBinding = originalFrameworkElement.GetBindingExpression(UIElement.OpacityProperty);
                     var originalOpacity = originalFrameworkElement.Opacity;
                     originalFrameworkElement.Opacity = 1;
+                    var opacityElement = originalFrameworkElement;
                     var isLogicView = false;
                     if (parameter != null && bool.Parse((string) parameter))
                     {
@@ -63,11 +64,11 @@ namespace MeldaRo.Gui.Tools.Converters
 
                     if (originalBinding != null)
                     {
-                        originalFrameworkElement.SetBinding(UIElement.OpacityProperty, originalBinding.ParentBinding);
+                        opacityElement.SetBinding(UIElement.OpacityProperty, originalBinding.ParentBinding);
                     }
                     else
                     {
-                        originalFrameworkElement.Opacity = originalOpacity;
+                        opacityElement.Opacity = originalOpacity;
                     }
 
                     originalFrameworkElement.Arrange(new Rect((Point) originalOffset, new Size(originalWidth, originalHeight)));
