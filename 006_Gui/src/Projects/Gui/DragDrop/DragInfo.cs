@@ -23,7 +23,7 @@ namespace MeldaRo.Gui.Tools.DragDrop
             var itemsControl = visualSource as ItemsControl;
             if (itemsControl != null && e.OriginalSource is DependencyObject)
             {
-                var container = (e.OriginalSource as FrameworkElement).GetItemContainer(itemsControl);
+                var container = ((DependencyObject)e.OriginalSource).GetFrameworkElement().GetItemContainer(itemsControl);
                 if (container != null)
                 {
                     VisualSourceItem = container;

@@ -27,7 +27,7 @@ namespace MeldaRo.Gui.Tools.DragDrop
             }
 
             InsertIndex = itemsControl.Items.Count;
-            var container = (e.OriginalSource as FrameworkElement).GetItemContainer(itemsControl);
+            var container = (e.OriginalSource as DependencyObject).GetFrameworkElement().GetItemContainer(itemsControl);
             if (container != null)
             {
                 var owner = ItemsControl.ItemsControlFromItemContainer(container);

@@ -43,6 +43,15 @@ namespace MeldaRo.Gui.Tools.DragDrop.Utilities
             return null;
         }
 
+        public static FrameworkElement GetFrameworkElement(this DependencyObject source)
+        {
+            while (source != null && !(source is FrameworkElement))
+            {
+                source = LogicalTreeHelper.GetParent(source);
+            }
+            return (FrameworkElement)source;
+        }
+
         public static FrameworkElement GetItemContainer(this FrameworkElement element, ItemsControl itemsControl)
         {
             while (element != null && element != itemsControl && ItemsControl.ItemsControlFromItemContainer(element) == null)
