@@ -51,7 +51,10 @@ namespace MeldaRo.Gui.NavigationAreaItems
 
 		protected override void OnClosing(CancelEventArgs args)
 		{
-			myLogicPage.PropertyChanged -= LogicPagePropertyChanged;
+			if (myLogicPage != null)
+			{
+				myLogicPage.PropertyChanged -= LogicPagePropertyChanged;
+			}
 			PropertyChanged -= LogicPageLayoutDocumentPropertyChanged;
 
 			base.OnClosing(args);
