@@ -74,9 +74,12 @@ namespace MeldaRo.Gui.Views.Dialog
             Logger.Info("Save project in file: {0}", filename);
           }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-          filename = string.Empty;
+          Logger.Error(ex, "Saving project in file {0} failed", filename);
+          MsgBox.Show(ex.Message, MeldaRo.Gui.Resources.Resource.GuiLanguageChangedHeader, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+          Close();
+          return;
         }
 
         System.Windows.Application.Current.Exit += (s, e1) => Process.Start(System.Windows.Application.ResourceAssembly.Location, string.Format("\"{0}\"", filename.Replace(".spf", ".SETDIRTYFLAG.spf")));
