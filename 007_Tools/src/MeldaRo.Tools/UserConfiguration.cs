@@ -825,7 +825,7 @@ namespace MeldaRo.Tools
       try
       {
         string culture = objKey.GetValue<string>(LanguageKey);
-        if (!string.IsNullOrEmpty(culture))
+        if (!string.IsNullOrEmpty(culture) && CultureInfo.GetCultures(System.Globalization.CultureTypes.AllCultures).Any(known => known.Name == culture))
         {
           CultureInfo = new CultureInfo(culture);
         } else if (!Thread.CurrentThread.CurrentUICulture.Parent.Equals(CultureInfo.InvariantCulture))
@@ -913,6 +913,8 @@ namespace MeldaRo.Tools
       catch (Exception objError)
       {
         Logger.Error(objError, "Could not read registry.\n Original Message: {0}", objError.Message);
+        RecentProjects = RecentProjects ?? new ObservableCollection<FileWrapper>();
+        ConfiguredStationIps = ConfiguredStationIps ?? new List<StationIp>();
       }
       finally
       {

@@ -48,6 +48,15 @@ namespace MeldaRo.Tests.Gui
                     settings.CultureInfo = chosen;
                     settings.SaveRegistry();
                     Assert.Equal(chosen, ((UserConfiguration)Activator.CreateInstance(typeof(UserConfiguration), true)).CultureInfo);
+
+                    // A stored language that no culture has: the settings start with their lists and are saved at the exit.
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Key))
+                    {
+                        key.SetValue("Language", "xx-Unknown");
+                    }
+                    var started = (UserConfiguration)Activator.CreateInstance(typeof(UserConfiguration), true);
+                    Assert.NotNull(started.RecentProjects);
+                    started.SaveRegistry();
                 }
                 finally
                 {
