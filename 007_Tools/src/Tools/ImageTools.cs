@@ -27,7 +27,7 @@ namespace MeldaRo.Tools
                     Frames = { BitmapFrame.Create(image) }
                 };
                 enc.Save(ms);
-                buffer = ms.GetBuffer();
+                buffer = ms.ToArray();
             }
             return buffer;
         }
