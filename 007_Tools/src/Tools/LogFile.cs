@@ -90,7 +90,7 @@ namespace MeldaRo.Tools
                 Warn("{0} Warnings were detected:", myWarnings.Count);
                 foreach (var str in list)
                 {
-                    Warn("  " + str);
+                    Warn("  {0}", str);
                 }
                 AddEmptyLine();
             }
