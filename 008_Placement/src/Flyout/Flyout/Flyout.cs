@@ -639,7 +639,9 @@ namespace DORTELIN.Flyout
 
             //Public-Flag aktualisieren
             isOpenInternal = false;
+            int savedShowCounter = showCounter;
             IsOpen = false;
+            showCounter = savedShowCounter;
             timer.Tick += new EventHandler(DelayCloseTimerTick);
             //die Animation dauert 0,5 Sekunden (Look Up XAML) und darum gelten diese 500ms      
 
