@@ -43,7 +43,7 @@ namespace DORTELIN.Flyout.Placement
         y = flyout.PlacementMargin;
       }
 
-      if (flyoutItem.EastIndicator != null)
+      if (flyoutItem.WestIndicator != null)
       {
         double targetCenter = pointOfTarget.Y + receiverDelta;
         double itemCenter = y + donatorDelta;
