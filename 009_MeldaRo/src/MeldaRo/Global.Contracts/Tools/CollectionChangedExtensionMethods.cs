@@ -9,11 +9,13 @@ namespace MeldaRo.Tools
     {
         public static CollectionSynchronizer<T> OnUpdateCollection<T>( this ICollectionChanged<T> collection, Action<T> add = null, Action<T> remove = null, bool start = true )
         {
+            var tracked = new List<T>();
             NotifyCollectionChangedEventHandler eventHandler = ( sender, args ) =>
             {
                 switch ( args.Action )
                 {
                     case NotifyCollectionChangedAction.Add:
+                        foreach ( T item in args.NewItems ) tracked.Add( item );
                         if ( add != null )
                         {
                             foreach ( T item in args.NewItems )
@@ -23,6 +25,7 @@ namespace MeldaRo.Tools
                         }
                         break;
                     case NotifyCollectionChangedAction.Remove:
+                        foreach ( T item in args.OldItems ) tracked.Remove( item );
                         if ( remove != null )
                         {
                             foreach ( T item in args.OldItems )
@@ -32,6 +35,8 @@ namespace MeldaRo.Tools
                         }
                         break;
                     case NotifyCollectionChangedAction.Replace:
+                        foreach ( T item in args.OldItems ) tracked.Remove( item );
+                        foreach ( T item in args.NewItems ) tracked.Add( item );
                         if ( remove != null )
                         {
                             foreach ( T item in args.OldItems )
@@ -42,6 +47,25 @@ namespace MeldaRo.Tools
                         if ( add != null )
                         {
                             foreach ( T item in args.NewItems )
+                            {
+                                add.Invoke( item );
+                            }
+                        }
+                        break;
+                    case NotifyCollectionChangedAction.Reset:
+                        T[] cleared = tracked.ToArray();
+                        tracked.Clear();
+                        if ( remove != null )
+                        {
+                            foreach ( T item in cleared )
+                            {
+                                remove.Invoke( item );
+                            }
+                        }
+                        foreach ( T item in collection )
+                        {
+                            tracked.Add( item );
+                            if ( add != null )
                             {
                                 add.Invoke( item );
                             }
