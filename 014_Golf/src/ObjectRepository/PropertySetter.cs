@@ -47,7 +47,7 @@ namespace MeldaRo.ObjectRepository
                 myPropertyInfoInfo = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if(myPropertyInfoInfo != null)
                 {
-                    if(null != myPropertyInfoInfo.PropertyType.GetInterface(typeof(ITreeViewItem).ToString()))
+                    if(typeof(ITreeViewItem).IsAssignableFrom(myPropertyInfoInfo.PropertyType))
                     {
                         myValue = IdRegistry.GetRegisteredItem(value);
                     }
