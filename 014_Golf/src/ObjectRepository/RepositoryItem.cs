@@ -75,7 +75,7 @@ namespace MeldaRo.ObjectRepository
                 Addendum = string.Empty;
             }
 
-            var argsElements = element.Descendants("Item").ToList();
+            var argsElements = element.Elements("Item").ToList();
             if (argsElements.Any())
             {
                 myArgsFactory = new RepositoryItemCollectionFactory(this, argsElements);
