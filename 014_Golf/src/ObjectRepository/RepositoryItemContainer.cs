@@ -18,7 +18,7 @@ namespace MeldaRo.ObjectRepository
             Items = new List<IRepositoryItem>();
 
             int defaultId = -1;
-            foreach (var item in element.Descendants("Item").ToList())
+            foreach (var item in element.Elements("Item").ToList())
             {
                 var defaultAttribute = item.Attribute("IsDefault");
 
@@ -28,7 +28,7 @@ namespace MeldaRo.ObjectRepository
                 }
             }
 
-            IEnumerable<RepositoryItem> repoItems = element.Descendants("Item").Select(item => new RepositoryItem(item));
+            IEnumerable<RepositoryItem> repoItems = element.Elements("Item").Select(item => new RepositoryItem(item));
             foreach (var repositoryItem in repoItems)
             {
                 if(string.IsNullOrEmpty(repositoryItem.HelpResourceName))
