@@ -121,6 +121,12 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.NotEqual("Door", gateway.Inputs.DataBytes[5].TagName);
             gateway.Import(myFile + ".spg", false, true);
             Assert.Equal("Door closed", gateway.Inputs.DataBytes[5].DataBits[3].TagName);
+
+            // Delete in the Gateway view, then undo: the byte gets its bits' names back.
+            ((GatewayDataByte)gateway.Inputs.DataBytes[5]).Remove();
+            Assert.Equal(string.Empty, gateway.Inputs.DataBytes[5].DataBits[3].TagName);
+            UndoManager.Current.Undo();
+            Assert.Equal("Door closed", gateway.Inputs.DataBytes[5].DataBits[3].TagName);
         }
     }
 }

@@ -436,7 +436,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
                 {
                     ReservedByte = ReservedByte,
                     TagName = TagName,
-                    DataBitTagNames = DataBits.Select(databit => databit.TagName)
+                    DataBitTagNames = DataBits.Select(databit => databit.TagName).ToList()
                 };
 
                 UndoManager.Current.AddItem(
