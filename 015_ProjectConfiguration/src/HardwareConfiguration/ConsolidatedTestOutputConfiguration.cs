@@ -74,7 +74,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
         public bool Check()
         {
             bool success = true;
-            Array.ForEach(myTestConfigurations, element => success &= element.Check());
+            Array.ForEach(myTestConfigurations ?? new Element[0], element => success &= element.Check());
             return success;
         }
 
@@ -102,7 +102,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration
 
         public void PrepareCheck()
         {
-            Array.ForEach(myTestConfigurations, element => element.PrepareCheck());
+            Array.ForEach(myTestConfigurations ?? new Element[0], element => element.PrepareCheck());
         }
     }
 }
