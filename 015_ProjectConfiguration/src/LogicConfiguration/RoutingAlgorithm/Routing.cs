@@ -424,6 +424,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.RoutingAlgorithm
           pathNode.Cost -= 42;
           pathNode.WasReleased();
         }
+        myConnections.Remove(connection);
       }
     }
 
