@@ -14,6 +14,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
     public sealed class HardwareDataByteFactory : ConfigurationItemBase, IGatewayDataByteFactory, ICreatedRepositoryItem
     {
         private readonly int myEndIndex;
+        private readonly int myNumberOfBits;
         private readonly IHardwareModuleWithIos myHardwareModule;
         private readonly int myStartIndex;
 
@@ -24,6 +25,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             ElementType = "HardwareDataByte";
             IsInput = isInput;
             myStartIndex = startIndex;
+            myNumberOfBits = numberOfBits;
             DataBits = new IGatewayDataBit[8];
             for (var index = 0; index < 8; index++)
             {
@@ -143,6 +145,7 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
                     var hardwareDataBit = ((HardwareDataBit)DataBits[ioContainer.ModulePosition % 8]);
                     hardwareDataBit.HardwareItem = ioHardware;
                     hardwareDataBit.IsErrorFlag = false;
+                    hardwareDataBit.IsDisabled = ioContainer.ModulePosition % 8 >= myNumberOfBits;
 
                     if (ioHardware != null && ioHardware.IsDualChannel)
                     {
