@@ -170,7 +170,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 MeldaRoError.Throw(ErrorTypes.GroupTooManyInputConnectionsError);
             }
 
-            if (connections.Outputs.Select(connection => connection.Sink).Distinct().Count() > 8)
+            if (connections.Outputs.Select(connection => connection.Source).Distinct().Count() > 8)
             {
                 MeldaRoError.Throw(ErrorTypes.GroupTooManyOutputConnectionsError);
             }
@@ -250,8 +250,8 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
                 foreach (var conn in jumpLabelConnections)
                 {
                     var jumpLabelSource = (conn.Source.PortProvider as IConfigurationItemJumpLabelSink).JumpLabelSource;
-                    var foundFB = jumpLabelSource.InputPorts.FirstOrDefault().ConfigurationItemPorts.FirstOrDefault()
-                        .PortProvider as IConfigurationItemFunctionBlock;
+                    var foundFB = jumpLabelSource.InputPorts.FirstOrDefault()?.ConfigurationItemPorts.FirstOrDefault()
+                        ?.PortProvider as IConfigurationItemFunctionBlock;
                     if(foundFB != null && foundFB.FunctionBlockIndex <= minimumFunctionBlockIndex &&
                         foundFB.FunctionBlockIndex >= maximumFunctionBlockIndex)
                     {
