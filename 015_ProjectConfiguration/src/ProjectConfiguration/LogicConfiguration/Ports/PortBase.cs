@@ -145,7 +145,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.Ports
             {
                 if (!value)
                 {
-                    if (IoPin.IoType != IoTypes.Invalid)
+                    if (IoPin != null && IoPin.IoType != IoTypes.Invalid)
                     {
                         IoPin.IoType = IoTypes.Invalid;
                         RemovePort();
@@ -154,7 +154,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.Ports
                 }
                 else
                 {
-                    if (IoPin.IoType != ((IConfigurationItemPortProvider) myPortProvider).IoType)
+                    if (IoPin != null && IoPin.IoType != ((IConfigurationItemPortProvider) myPortProvider).IoType)
                     {
                         IoPin.IoType = ((IConfigurationItemPortProvider) myPortProvider).IoType;
                         OnPropertyAndProjectCrcChanged();
