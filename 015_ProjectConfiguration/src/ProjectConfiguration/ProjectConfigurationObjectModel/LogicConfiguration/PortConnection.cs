@@ -110,7 +110,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                 var connections = mySubConnections.ToList();
                 PortSubConnection subConnection =
-                    connections.First(c => c.IsEndConnection && c.Points[0].Point.AboutEquals((Point)Source.Position - Position));
+                    connections.FirstOrDefault(c => c.IsEndConnection && c.Points[0].Point.AboutEquals((Point)Source.Position - Position));
                 while (subConnection != null)
                 {
                     paths.Add(new XElement("Id", subConnection.Id));
@@ -546,8 +546,10 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                         if (newSubConnection != null)
                         {
+                            var indexMap = new Dictionary<PortConnection, int>();
                             foreach (PortConnection connection in connectionsToMerge)
                             {
+                                indexMap.Add(connection, connection.mySubConnections.IndexOf(otherSubConnection));
                                 connection.RemoveSubConnection(otherSubConnection);
                                 connection.RemoveSubConnection(newSubConnection);
                             }
@@ -559,7 +561,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                             foreach (PortConnection connection in connectionsToMerge)
                             {
-                                connection.AddSubConnection(mergedSubConnection, index);
+                                connection.AddSubConnection(mergedSubConnection, indexMap[connection]);
                             }
                         }
                     }
