@@ -134,7 +134,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration.FunctionBlocks
         public override void RemovedFromLogicPage()
         {
             base.RemovedFromLogicPage();
-            GroupLogicPage.RemoveLogicPageUndo(this, null);
+            GroupLogicPage?.RemoveLogicPageUndo(this, null);
             var logicItemFactory = Factory as ILogicItemFactory;
             if (logicItemFactory != null)
             {
