@@ -55,7 +55,7 @@ namespace MeldaRo.ProjectConfiguration
             {
                 if (!line.StartsWith("#"))
                 {
-                    string[] entry = line.Split(':');
+                    string[] entry = line.Split(new[] { ':' }, 2);
 
                     if (entry.Length == 2)
                     {
