@@ -215,7 +215,7 @@ namespace MeldaRo.ProjectConfiguration
                 if (simulationSteps != null)
                 {
                     SimulationSteps.Clear();
-                    foreach (var step in simulationSteps.Value.Split(',').Select(int.Parse))
+                    foreach (var step in simulationSteps.Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse))
                     {
                         SimulationSteps.Add(step);
                     }
