@@ -40,7 +40,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
             : this()
         {
             Name = originalPage.Name;
-            myLogicPageConfiguration = originalPage.GetTemplateConfiguration();
+            LogicPageConfiguration = originalPage.GetTemplateConfiguration();
             Crc = originalPage.Crc;
         }
 
@@ -321,7 +321,10 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                 CustomLogicPage.Compiler.OnCompilerChanged(false);
 
-                myLogicPageConfiguration = CustomLogicPage.GetTemplateConfiguration();
+                myFunctionBlocks.Clear();
+                LogicPageConfiguration = CustomLogicPage.GetTemplateConfiguration();
+                myUsedInputs = null;
+                myUsedOutputs = null;
                 Crc = CustomLogicPage.Crc;
 
                 foreach (CustomFunctionBlock child in children)
