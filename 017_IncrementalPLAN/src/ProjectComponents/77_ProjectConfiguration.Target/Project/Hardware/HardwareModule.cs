@@ -16,7 +16,7 @@ namespace MeldaRo.ProjectConfiguration.Target.Hardware
 
 		public override string ToString()
 		{
-			return string.Format("device-name = {0}, module-type = {1}, module-version = {2}.{3}, gateway: {4}", TypeCode.DeviceName, TypeCode.ModuleType, VersionCode.ModuleMajorVersion, VersionCode.ModuleMinorVersion, GatewayDefaultConfig != null ? "yes" : "no");
+			return string.Format("device-name = {0}, module-type = {1}, module-version = {2}.{3}, gateway: {4}", TypeCode?.DeviceName, TypeCode?.ModuleType, VersionCode?.ModuleMajorVersion, VersionCode?.ModuleMinorVersion, GatewayDefaultConfig != null ? "yes" : "no");
 		}
 	}
 }
