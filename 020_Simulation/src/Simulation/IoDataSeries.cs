@@ -178,7 +178,7 @@ namespace MeldaRo.Simulation
         {
             lock (myLockObject)
             {
-                while (ValuesX.Peek() < stepsToRemove)
+                while (ValuesX.Count > 0 && ValuesX.Peek() < stepsToRemove)
                 {
                     ValuesX.Dequeue();
                     ValuesY.Dequeue();

@@ -92,6 +92,10 @@ namespace MeldaRo.Tests.Simulation
             playback.StartCommand.Execute(null);
             Assert.Equal(40, playback.CurrentTime);
             Assert.False(playback.StepCommand.CanExecute(null));
+
+            // A long recording drops its oldest steps; a port that changed before all of them keeps no point.
+            series.RemoveTimeSteps(analyzer.LastTime + 1);
+            Assert.Empty(series.ValuesX);
             dispatcher.Dispose();
         }
     }
