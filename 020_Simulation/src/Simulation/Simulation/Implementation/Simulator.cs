@@ -173,6 +173,7 @@ namespace MeldaRo.Simulation
 			this.ThreadState = ThreadStates.End;
 			if ( wasPaused )
 			{
+				this.myThreadRunSemaphore.WaitOne( 0 );
 				this.myThreadRunSemaphore.Release();
 			}
 
@@ -262,6 +263,7 @@ namespace MeldaRo.Simulation
 			{
 				this.ThreadState = ThreadStates.Running;
 
+				this.myThreadRunSemaphore.WaitOne( 0 );
 				this.myThreadRunSemaphore.Release();
 			}
 		}
