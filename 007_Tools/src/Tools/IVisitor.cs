@@ -1,7 +1,0 @@
-namespace MeldaRo.Tools
-{
-    public interface IVisitor
-    {
-        void UpdateFilter();
-    }
-}
