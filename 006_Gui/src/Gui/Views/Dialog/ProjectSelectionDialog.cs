@@ -41,7 +41,7 @@ namespace MeldaRo.Gui.Views.Dialog
 
             if (this.CanDownload)
             {
-                // #264 Changes to the CPU need to be considered in the Construction Level Number
+                // Changes to the CPU need to be considered in the Construction Level Number
                 // From the controllers construction level number we need to get the corresponding CPU version and compare it with the host
                 if (string.IsNullOrEmpty(hardwareScan.VersionCodeExtended.ConstructionLevel.MajorVersion))
                 {
@@ -135,7 +135,7 @@ namespace MeldaRo.Gui.Views.Dialog
                 }
                 else
                 {
-                    // #264 Changes to the CPU need to be considered in the Construction Level Number
+                    // Changes to the CPU need to be considered in the Construction Level Number
                     // From the controllers construction level number we need to get the corresponding CPU version and compare it with the host
                     bool isCompatible = false;
                     string targetCpuVersion;
