@@ -174,7 +174,7 @@ namespace DORTELIN.XControls
         [CategoryAttribute("DORTELIN XListBox Properties")]
         public object Header
         {
-            get { return (object)GetValue(HeaderProperty); }
+            get { return GetValue(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
         }
 

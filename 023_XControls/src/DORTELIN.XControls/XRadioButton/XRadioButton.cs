@@ -163,7 +163,7 @@ namespace DORTELIN.XControls
         [CategoryAttribute("DORTELIN XRadioButton Properties")]
         public object Icon
         {
-            get { return (object)GetValue(IconProperty); }
+            get { return GetValue(IconProperty); }
             set { SetValue(IconProperty, value); }
         }
 
@@ -185,7 +185,7 @@ namespace DORTELIN.XControls
         [CategoryAttribute("DORTELIN XRadioButton Properties")]
         public object IconChecked
         {
-            get { return (object)GetValue(IconCheckedProperty); }
+            get { return GetValue(IconCheckedProperty); }
             set { SetValue(IconCheckedProperty, value); }
         }
 
@@ -208,7 +208,7 @@ namespace DORTELIN.XControls
         [CategoryAttribute("DORTELIN XRadioButton Properties")]
         public object SubContent
         {
-            get { return (object)GetValue(SubContentProperty); }
+            get { return GetValue(SubContentProperty); }
             set { SetValue(SubContentProperty, value); }
         }
 

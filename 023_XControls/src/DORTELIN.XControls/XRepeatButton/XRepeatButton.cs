@@ -164,7 +164,7 @@ namespace DORTELIN.XControls
         [CategoryAttribute("DORTELIN XRepeatButton Properties")]
         public object Icon
         {
-            get { return (object)GetValue(IconProperty); }
+            get { return GetValue(IconProperty); }
             set { SetValue(IconProperty, value); }
         }
 
@@ -187,7 +187,7 @@ namespace DORTELIN.XControls
         [CategoryAttribute("DORTELIN XRepeatButton Properties")]
         public object SubContent
         {
-            get { return (object)GetValue(SubContentProperty); }
+            get { return GetValue(SubContentProperty); }
             set { SetValue(SubContentProperty, value); }
         }
 
