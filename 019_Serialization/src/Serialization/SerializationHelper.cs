@@ -54,8 +54,7 @@ namespace MeldaRo.Serialization
             string tagName = attr.XmlTagname;
 
             var data = BinarySerialize(obj);
-            var output = new XElement((XName)tagName, (object)Convert.ToBase64String(data));
-            return output;
+            return new XElement(tagName, Convert.ToBase64String(data));
         }
     }
 }
