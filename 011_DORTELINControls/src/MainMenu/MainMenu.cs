@@ -441,9 +441,9 @@ namespace MainMenu
 
         protected static void OnIsOpenChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            MainMenu hbc = source as MainMenu;
-            (source as MainMenu).RaiseEvent(new RoutedEventArgs((bool)e.NewValue ? MainMenu.OpenedEvent : MainMenu.ClosedEvent));
-            hbc.UpdateClickHandler((bool)e.NewValue);
+            MainMenu mainMenu = source as MainMenu;
+            mainMenu.RaiseEvent(new RoutedEventArgs((bool)e.NewValue ? MainMenu.OpenedEvent : MainMenu.ClosedEvent));
+            mainMenu.UpdateClickHandler((bool)e.NewValue);
         }
 
         private void UpdateClickHandler(bool newValue)
