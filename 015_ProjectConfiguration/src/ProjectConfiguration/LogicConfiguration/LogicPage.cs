@@ -131,9 +131,9 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 				}
 				guiConfiguration.Add(connections);
 				XElement notes = new XElement("Notes");
-				foreach (Note item2 in ConfigurationItemsLogic.OfType<Note>())
+				foreach (Note note in ConfigurationItemsLogic.OfType<Note>())
 				{
-					notes.Add(item2.GuiConfiguration);
+					notes.Add(note.GuiConfiguration);
 				}
 				guiConfiguration.Add(notes);
 				return guiConfiguration;
@@ -210,19 +210,19 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 		{
 			get
 			{
-				int num = 0;
+				int count = 0;
 				foreach (IConfigurationItemFunctionBlock item in PortProviders.OfType<IConfigurationItemFunctionBlock>())
 				{
 					if (item is CustomFunctionBlock)
 					{
-						num += ((CustomFunctionBlock)item).NumberOfInternalFunctionBlocks;
+						count += ((CustomFunctionBlock)item).NumberOfInternalFunctionBlocks;
 					}
 					else
 					{
-						num += (int)item.ConfigurationBlockCount;
+						count += (int)item.ConfigurationBlockCount;
 					}
 				}
-				return num;
+				return count;
 			}
 		}
 
@@ -287,11 +287,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 			GroupConnections groupConnections = new GroupConnections(items.Keys);
 			var list = groupConnections.Internal.Select((IConnection connection) =>
 			{
-				ILogicItemWithSize key = (ILogicItemWithSize)connection.Sink.PortProvider;
-				Vector item = (items.ContainsKey(key) ? (((IConfigurationItemLogic)key).Position - items[key]) : new Vector(double.MaxValue, double.MaxValue));
-				ILogicItemWithSize key2 = (ILogicItemWithSize)connection.Source.PortProvider;
-				Vector item2 = (items.ContainsKey(key2) ? (((IConfigurationItemLogic)key2).Position - items[key2]) : new Vector(double.MinValue, double.MinValue));
-				return new { SinkOffset = item, SourceOffset = item2, Connection = connection };
+				ILogicItemWithSize sink = (ILogicItemWithSize)connection.Sink.PortProvider;
+				Vector sinkOffset = (items.ContainsKey(sink) ? (((IConfigurationItemLogic)sink).Position - items[sink]) : new Vector(double.MaxValue, double.MaxValue));
+				ILogicItemWithSize source = (ILogicItemWithSize)connection.Source.PortProvider;
+				Vector sourceOffset = (items.ContainsKey(source) ? (((IConfigurationItemLogic)source).Position - items[source]) : new Vector(double.MinValue, double.MinValue));
+				return new { SinkOffset = sinkOffset, SourceOffset = sourceOffset, Connection = connection };
 			})
 				.Where(connection => connection.SinkOffset.AboutEquals(connection.SourceOffset, 0.1))
 				.ToList();
@@ -491,24 +491,24 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 			{
 				return;
 			}
-			double num;
+			double edge;
 			LogicEditorViewModel.SearchMode searchMode;
 			switch (moveDirection)
 			{
 				case MoveDirection.Up:
-					num = items.Min((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.Y);
+					edge = items.Min((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.Y);
 					searchMode = LogicEditorViewModel.SearchMode.Bottom;
 					break;
 				case MoveDirection.Down:
-					num = items.Max((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.Y + item.Size.Height);
+					edge = items.Max((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.Y + item.Size.Height);
 					searchMode = LogicEditorViewModel.SearchMode.Top;
 					break;
 				case MoveDirection.Left:
-					num = items.Min((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.X);
+					edge = items.Min((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.X);
 					searchMode = LogicEditorViewModel.SearchMode.Right;
 					break;
 				case MoveDirection.Right:
-					num = items.Max((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.X + item.Size.Width);
+					edge = items.Max((ILogicItemWithSize item) => ((IConfigurationItemLogic)item).Position.X + item.Size.Width);
 					searchMode = LogicEditorViewModel.SearchMode.Left;
 					break;
 				default:
@@ -528,25 +528,25 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 					switch (moveDirection)
 					{
 						case MoveDirection.Up:
-							position.Y = num;
+							position.Y = edge;
 							break;
 						case MoveDirection.Down:
-							position.Y = num - item.Size.Height;
+							position.Y = edge - item.Size.Height;
 							break;
 						case MoveDirection.Left:
-							position.X = num;
+							position.X = edge;
 							break;
 						case MoveDirection.Right:
-							position.X = num - item.Size.Width;
+							position.X = edge - item.Size.Width;
 							break;
 					}
-					bool flag = IsItemIntersected(item, position);
-					if (flag)
+					bool isIntersected = IsItemIntersected(item, position);
+					if (isIntersected)
 					{
 						position = GetLegalGridPositionForItem(position, item, searchMode);
-						flag = IsItemIntersected(item, position);
+						isIntersected = IsItemIntersected(item, position);
 					}
-					if (!flag)
+					if (!isIntersected)
 					{
 						SetPortProviderPosition(item, position);
 					}
@@ -562,11 +562,11 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 			{
 				item.GroupLogicPage.Compiler.OnCompilerChanged(isInitialRun: true);
 			}
-			foreach (PortSubConnection item2 in ConfigurationItemsLogic.OfType<PortSubConnection>().ToList())
+			foreach (PortSubConnection subConnection in ConfigurationItemsLogic.OfType<PortSubConnection>().ToList())
 			{
-				if (item2.Connections.Count == 0)
+				if (subConnection.Connections.Count == 0)
 				{
-					item2.Remove();
+					subConnection.Remove();
 					Logger.Warn("GuiConnection removed because it was not used in any Connection");
 				}
 			}
@@ -612,13 +612,13 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 							position.X += nextMultipleOfGridInterval;
 							break;
 					}
-					bool flag = IsItemIntersected(item, position);
-					if (flag && findAlternatePosition)
+					bool isIntersected = IsItemIntersected(item, position);
+					if (isIntersected && findAlternatePosition)
 					{
 						position = GetLegalGridPositionForItem(position, item, LogicEditorViewModel.SearchMode.All);
-						flag = IsItemIntersected(item, position);
+						isIntersected = IsItemIntersected(item, position);
 					}
-					if (!flag)
+					if (!isIntersected)
 					{
 						dictionary.Add(item, ((IConfigurationItemLogic)item).Position);
 						SetPortProviderPosition(item, position);
@@ -652,17 +652,17 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 			}
 			using (UndoManager.Current.CreateDisposableCollection())
 			{
-				foreach (IConnection item2 in list.Distinct().OfType<IConnection>())
+				foreach (IConnection connection in list.Distinct().OfType<IConnection>())
 				{
-					item2.Remove();
+					connection.Remove();
 				}
-				foreach (IConfigurationItemPortProvider item3 in list.Distinct().OfType<IConfigurationItemPortProvider>())
+				foreach (IConfigurationItemPortProvider portProvider in list.Distinct().OfType<IConfigurationItemPortProvider>())
 				{
-					RemovePortProvider(item3);
+					RemovePortProvider(portProvider);
 				}
-				foreach (Note item4 in list.Distinct().OfType<Note>())
+				foreach (Note note in list.Distinct().OfType<Note>())
 				{
-					RemoveNote(item4);
+					RemoveNote(note);
 				}
 			}
 		}
@@ -768,33 +768,33 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 		{
 			if (!(Math.Abs(height - item.Size.Height) < 1.0))
 			{
-				double height2 = item.Size.Height;
-				UndoManager.Current.AddItem(ResizeFunctionBlockUndo, ResizeFunctionBlockUndo, item, item, new Vector(item.Size.Width, height2), new Vector(item.Size.Width, height));
-				if (Project.CurrentProject.IsInitialized && PortProviders.Contains(item) && IsItemIntersected(item, item.Position) && height > height2)
+				double oldHeight = item.Size.Height;
+				UndoManager.Current.AddItem(ResizeFunctionBlockUndo, ResizeFunctionBlockUndo, item, item, new Vector(item.Size.Width, oldHeight), new Vector(item.Size.Width, height));
+				if (Project.CurrentProject.IsInitialized && PortProviders.Contains(item) && IsItemIntersected(item, item.Position) && height > oldHeight)
 				{
-					double num = item.Position.Y + height2;
-					int multipleOfGridInterval = LogicEditorViewModel.GetMultipleOfGridInterval(item.Position.Y + item.Size.Height - num);
+					double oldBottom = item.Position.Y + oldHeight;
+					int multipleOfGridInterval = LogicEditorViewModel.GetMultipleOfGridInterval(item.Position.Y + item.Size.Height - oldBottom);
 					List<IPortProvider> list = new List<IPortProvider>();
-					foreach (IPortProvider item2 in PortProviders.Where((IPortProvider a) => a != item))
+					foreach (IPortProvider portProvider in PortProviders.Where((IPortProvider a) => a != item))
 					{
-						Rect rect = LogicEditorViewModel.CalculateBoundingBox(item2);
-						if (num > rect.Top)
+						Rect rect = LogicEditorViewModel.CalculateBoundingBox(portProvider);
+						if (oldBottom > rect.Top)
 						{
 							continue;
 						}
-						list.Add(item2);
+						list.Add(portProvider);
 						Vector position;
 						if (rect.Bottom + multipleOfGridInterval <= Height)
 						{
-							position = new Vector(item2.Position.X, item2.Position.Y + multipleOfGridInterval);
+							position = new Vector(portProvider.Position.X, portProvider.Position.Y + multipleOfGridInterval);
 						}
 						else
 						{
-							item2.IsDragged = true;
-							position = GetLegalGridPositionForItem(item2.Position, item2, LogicEditorViewModel.SearchMode.All);
-							item2.IsDragged = false;
+							portProvider.IsDragged = true;
+							position = GetLegalGridPositionForItem(portProvider.Position, portProvider, LogicEditorViewModel.SearchMode.All);
+							portProvider.IsDragged = false;
 						}
-						SetPortProviderPosition(item2, position);
+						SetPortProviderPosition(portProvider, position);
 					}
 					CalculateRoutingFor((from port in list.SelectMany((IPortProvider portProvider) => portProvider.Ports)
 						from connection in port.Connections
