@@ -132,21 +132,21 @@ namespace MeldaRo.Compiler
 
         internal static void UpdateForTargetConfiguration(this IConfigurationItemFunctionBlock functionBlock)
         {
-            int num = 0;
-            int num2 = 0;
+            int outputMask = 0;
+            int negateOutputMask = 0;
             foreach (IConfigurationItemOutputPort outputPort in functionBlock.OutputPorts)
             {
                 if (outputPort.IsEnabled)
                 {
-                    num += 1 << (int)outputPort.Index;
+                    outputMask += 1 << (int)outputPort.Index;
                 }
                 if (outputPort.IsInverted)
                 {
-                    num2 += 1 << (int)outputPort.Index;
+                    negateOutputMask += 1 << (int)outputPort.Index;
                 }
             }
-            functionBlock.OutputMask = (uint)num;
-            functionBlock.NegateOuputMask = (uint)num2;
+            functionBlock.OutputMask = (uint)outputMask;
+            functionBlock.NegateOuputMask = (uint)negateOutputMask;
             functionBlock.SetOutputIoPinNumber();
         }
     }

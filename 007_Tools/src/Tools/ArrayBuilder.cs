@@ -36,7 +36,7 @@ namespace MeldaRo.Tools
 
         public bool AddArray(byte[] array, int range)
         {
-            bool flag = false;
+            bool added = false;
             long count = this.Data.Length - myOffset;
             if (array != null)
             {
@@ -48,10 +48,10 @@ namespace MeldaRo.Tools
                 {
                     Buffer.BlockCopy(array, 0, this.Data, (int) myOffset, range);
                     myOffset += (uint)range;
-                    flag = true;
+                    added = true;
                 }
             }
-            return flag;
+            return added;
         }
     }
 }
