@@ -601,14 +601,14 @@ namespace MeldaRo.ObjectRepository
                     {
                         if (child is IRepositoryItemContainer)
                         {
-                            var containerito = child as IRepositoryItemContainer;
+                            var container = child as IRepositoryItemContainer;
 
-                            if (containerito.Items == null || containerito.Items.Count <= 0)
+                            if (container.Items == null || container.Items.Count <= 0)
                             {
                                 continue;
                             }
 
-                            var matchingItem = containerito.Items.Where(n => n.LegacyId.Equals(Convert.ToInt32(legacyID))).FirstOrDefault();
+                            var matchingItem = container.Items.Where(n => n.LegacyId.Equals(Convert.ToInt32(legacyID))).FirstOrDefault();
 
                             if (matchingItem == null)
                             {
