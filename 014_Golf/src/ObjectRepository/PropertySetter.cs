@@ -38,22 +38,22 @@ namespace MeldaRo.ObjectRepository
         private sealed class SetterInfo
         {
             [CanBeNull]
-            private readonly PropertyInfo myPropertyInfoInfo;
+            private readonly PropertyInfo myPropertyInfo;
             [NotNull]
             private readonly object myValue;
 
             public SetterInfo([NotNull] Type type, [NotNull] string name, [NotNull] string value)
             {
-                myPropertyInfoInfo = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if(myPropertyInfoInfo != null)
+                myPropertyInfo = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if(myPropertyInfo != null)
                 {
-                    if(typeof(ITreeViewItem).IsAssignableFrom(myPropertyInfoInfo.PropertyType))
+                    if(typeof(ITreeViewItem).IsAssignableFrom(myPropertyInfo.PropertyType))
                     {
                         myValue = IdRegistry.GetRegisteredItem(value);
                     }
                     else
                     {
-                        switch(myPropertyInfoInfo.PropertyType.Name)
+                        switch(myPropertyInfo.PropertyType.Name)
                         {
                             case "UInt16":
                                 myValue = UInt16.Parse(value);
@@ -89,13 +89,13 @@ namespace MeldaRo.ObjectRepository
                                 myValue = DateTime.Parse(value);
                                 break;
                             default:
-                                if(myPropertyInfoInfo.PropertyType.IsEnum)
+                                if(myPropertyInfo.PropertyType.IsEnum)
                                 {
-                                    myValue = Enum.Parse(myPropertyInfoInfo.PropertyType, value);
+                                    myValue = Enum.Parse(myPropertyInfo.PropertyType, value);
                                 }
                                 else
                                 {
-                                    throw new MeldaRoException("Invalid type {0} for property: {1}", myPropertyInfoInfo.PropertyType.Name, myPropertyInfoInfo.Name);
+                                    throw new MeldaRoException("Invalid type {0} for property: {1}", myPropertyInfo.PropertyType.Name, myPropertyInfo.Name);
                                 }
                                 break;
                         }
@@ -112,17 +112,17 @@ namespace MeldaRo.ObjectRepository
 
             public void SetValue([NotNull] object theObject, bool omitTreeIconChanges)
             {
-                if(myPropertyInfoInfo != null)
+                if(myPropertyInfo != null)
                 {
-                    if(myPropertyInfoInfo.Name.Equals("ElementType") && !string.IsNullOrEmpty(myPropertyInfoInfo.GetValue(theObject, null) as string))
+                    if(myPropertyInfo.Name.Equals("ElementType") && !string.IsNullOrEmpty(myPropertyInfo.GetValue(theObject, null) as string))
                     {
                         return;
                     }
-                    if(myPropertyInfoInfo.Name.Equals("TreeIcon") && omitTreeIconChanges)
+                    if(myPropertyInfo.Name.Equals("TreeIcon") && omitTreeIconChanges)
                     {
                         return;
                     }
-                    myPropertyInfoInfo.SetValue(theObject, myValue, null);
+                    myPropertyInfo.SetValue(theObject, myValue, null);
                 }
             }
         }
