@@ -19,8 +19,8 @@ namespace MeldaRo.Localization {
                 }
             }
             myPrefix = assemblyName.Substring( prefixIndex );
-            string assEmblyName = string.Format( "MeldaRo.{0}.Resources.Resource", assemblyName );
-            myResourceManager = new ResourceManager( assEmblyName, assembly );
+            string resourceBaseName = string.Format( "MeldaRo.{0}.Resources.Resource", assemblyName );
+            myResourceManager = new ResourceManager( resourceBaseName, assembly );
         }
 
         public string GetString( string name ) {
