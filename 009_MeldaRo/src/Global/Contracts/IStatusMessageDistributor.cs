@@ -22,7 +22,7 @@ namespace MeldaRo.Global.Contracts
         /// <summary>
         /// Stellt eine Message auf der Statusbar dar.
         /// </summary>
-        void DistributeMessage( string Mmessage, StatusMessageSeverity severity, StatusMessageImportance importance, TimeSpan minVisibleTime );
+        void DistributeMessage( string message, StatusMessageSeverity severity, StatusMessageImportance importance, TimeSpan minVisibleTime );
 
         void DistributeMessage(string message, StatusMessageSeverity severity = StatusMessageSeverity.Info, StatusMessageImportance importance = StatusMessageImportance.Normal);
     }
