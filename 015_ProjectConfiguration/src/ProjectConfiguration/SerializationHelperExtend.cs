@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
+using MeldaRo.ProjectConfiguration.Target;
 using MeldaRo.ProjectConfiguration.Target.FunctionBlock;
 using MeldaRo.ProjectConfiguration.Target.Gateway;
 using MeldaRo.ProjectConfiguration.Target.Hardware;
@@ -38,33 +39,33 @@ namespace MeldaRo.ProjectConfiguration
             {
                 CpuModuleV2Config cpuModuleV2Config = (CpuModuleV2Config)obj;
 
-                XElement tmpElement = value.Element("S50");
+                XElement tmpElement = value.Element(ConfigurationFileTagNames.CpuModuleDataInput);
                 SerializationHelper.XmlDeserialize(cpuModuleV2Config.DataInput, tmpElement);
 
-                tmpElement = value.Element("S51");
+                tmpElement = value.Element(ConfigurationFileTagNames.CpuModuleDataOutput);
                 SerializationHelper.XmlDeserialize(cpuModuleV2Config.DataOutput, tmpElement);
 
-                tmpElement = value.Element("S52");
+                tmpElement = value.Element(ConfigurationFileTagNames.CpuModuleDataFastShutOff);
                 SerializationHelper.XmlDeserialize(cpuModuleV2Config.DataFastShutOff, tmpElement);
             }
             else if (obj is IoModuleV2Config)
             {
                 IoModuleV2Config ioModuleV2Config = (IoModuleV2Config)obj;
 
-                XElement tmpElement = value.Element("S4");
+                XElement tmpElement = value.Element(ConfigurationFileTagNames.IoModuleData1);
                 SerializationHelper.XmlDeserialize(ioModuleV2Config.Data1, tmpElement);
 
-                tmpElement = value.Element("S98");
+                tmpElement = value.Element(ConfigurationFileTagNames.IoModuleData2);
                 SerializationHelper.XmlDeserialize(ioModuleV2Config.Data2, tmpElement);
 
-                tmpElement = value.Element("S5");
+                tmpElement = value.Element(ConfigurationFileTagNames.IoModuleCrc);
                 SerializationHelper.XmlDeserialize(ioModuleV2Config.Crc, tmpElement);
             }
             else if (obj is IoModuleUnsafeConfig)
             {
                 IoModuleUnsafeConfig ioModuleUnsafeConfig = (IoModuleUnsafeConfig)obj;
 
-                XElement tmpElement = value.Element("S4");
+                XElement tmpElement = value.Element(ConfigurationFileTagNames.IoModuleData1);
                 SerializationHelper.XmlDeserialize(ioModuleUnsafeConfig.Data1, tmpElement);
             }
             else if (obj is GatewayCanConfig)
@@ -220,13 +221,13 @@ namespace MeldaRo.ProjectConfiguration
             GatewayBase<TGatewayData> gateway = obj as GatewayBase<TGatewayData>;
             if (gateway != null)
             {
-                XElement element = value.Element("G4");
+                XElement element = value.Element(ConfigurationFileTagNames.GatewayData1);
                 SerializationHelper.XmlDeserialize(gateway.Data1, element);
 
-                string tagName = "G97";
+                string tagName = ConfigurationFileTagNames.GatewayDataEthernet;
                 if (gateway.Data2.GetType().BaseType == typeof(GatewayDeviceConfig))
                 {
-                    tagName = "G98";
+                    tagName = ConfigurationFileTagNames.GatewayData2;
                 }
                 XElement element1 = value.Elements().FirstOrDefault(a => a.Name == tagName);
                 if (element1 != null)
@@ -251,7 +252,7 @@ namespace MeldaRo.ProjectConfiguration
             GatewayBase<TGatewayData, TGatewayData1> gateway = obj as GatewayBase<TGatewayData, TGatewayData1>;
             if (gateway != null)
             {
-                XElement element = value.Element("G95");
+                XElement element = value.Element(ConfigurationFileTagNames.GatewayDeviceName);
                 SerializationHelper.XmlDeserialize(gateway.Data3, element);
             }
         }
@@ -275,7 +276,7 @@ namespace MeldaRo.ProjectConfiguration
                 obj as GatewayBase<TGatewayData, TGatewayData1, TGatewayData2>;
             if (gateway != null)
             {
-                XElement element = value.Element("G96");
+                XElement element = value.Element(ConfigurationFileTagNames.GatewayTagName);
                 SerializationHelper.XmlDeserialize(gateway.Data4, element);
             }
         }
