@@ -119,6 +119,7 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                 NumerOfFunctionBLocks = children.Count;
 
+                myFunctionBlocks.Clear();
                 foreach (var element in children)
                 {
                     var id = element.Element("Properties").Attribute("Factory").Value;
@@ -321,7 +322,6 @@ namespace MeldaRo.ProjectConfiguration.LogicConfiguration
 
                 CustomLogicPage.Compiler.OnCompilerChanged(false);
 
-                myFunctionBlocks.Clear();
                 LogicPageConfiguration = CustomLogicPage.GetTemplateConfiguration();
                 myUsedInputs = null;
                 myUsedOutputs = null;
