@@ -95,7 +95,7 @@ namespace MeldaRo.ObjectRepository
 			{
 				throw new MeldaRoException("Registry does not contain key {0}", id.ToString());
 			}
-			return Registry[id] == null ? null : (ITreeViewItem) Registry[id].Target;
+			return (ITreeViewItem) Registry[id]?.Target;
 		}
 
 		public static bool IsIdReference(int id)
@@ -123,7 +123,7 @@ namespace MeldaRo.ObjectRepository
 				{
 					duplicateId.Id = GetNextId();
 				}
-				if (Registry.ContainsKey(item.Id) && Registry[item.Id] != null && Registry[item.Id].Target == item)
+				if (Registry.ContainsKey(item.Id) && Registry[item.Id]?.Target == item)
 				{
 					Registry.Remove(item.Id);
 				}
