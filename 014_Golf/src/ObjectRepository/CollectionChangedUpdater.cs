@@ -17,9 +17,9 @@ namespace MeldaRo.ObjectRepository
 
 		public CollectionChangedUpdater(ICollectionChanged<T> collection, Action<T> add = null, Action<T> remove = null)
 		{
-			myInitialSynchronizer = collection.OnUpdateCollection(OnAdded1, OnRemoved1, true).Init();
 			myAdded = add;
 			myRemoved = remove;
+			myInitialSynchronizer = collection.OnUpdateCollection(OnAdded1, OnRemoved1, true).Init();
 		}
 
 		public void Stop()

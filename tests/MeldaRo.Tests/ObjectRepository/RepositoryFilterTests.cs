@@ -4,9 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
+using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
 using MeldaRo.Tests.ProjectConfiguration;
+using MeldaRo.Tools;
 using Xunit;
 
 namespace MeldaRo.Tests.ObjectRepository
@@ -75,6 +77,17 @@ namespace MeldaRo.Tests.ObjectRepository
             cpu.CurrentCpuId = 1001;
             cpu.IsEnabled = false;
             Assert.True(canOpen.IsVisible);
+        }
+
+        [Fact]
+        public void AnUpdaterOverAFilledCollectionReportsTheItemsItAlreadyHoldsWithTheirChildren()
+        {
+            // As IsGenericVisibleVisitor.AddObservableCollection hands it a collection that may hold items already.
+            RepositoryNode and = Node("And");
+            RepositoryNode logic = Node("Logic", null, and);
+            var added = new List<ITreeViewItem>();
+            new CollectionChangedUpdater<ITreeViewItem>(new ObservableCollectionEx<ITreeViewItem> { logic }, added.Add);
+            Assert.Equal(new ITreeViewItem[] { and, logic }, added);
         }
 
         [Fact]
