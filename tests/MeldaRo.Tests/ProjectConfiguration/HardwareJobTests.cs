@@ -1,9 +1,11 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using MeldaRo.ObjectRepository.Interfaces;
 using MeldaRo.ProjectConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.CPUs;
+using MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways;
 using MeldaRo.ProjectConfiguration.HardwareConfiguration.LedViewModels;
 using MeldaRo.ProjectConfiguration.Interfaces;
 using MeldaRo.ProjectConfiguration.Interfaces.Configuration;
@@ -36,6 +38,19 @@ namespace MeldaRo.Tests.ProjectConfiguration
             Assert.Equal(new IHardwareModule[] { cpu, module }, station.HardwareModules.Modules);
             UndoManager.Current.Undo();
             Assert.Equal(new IHardwareModule[] { cpu }, station.HardwareModules.Modules);
+        }
+
+        [Fact]
+        public void TheModuleStateBytesMapTheStatusBitsOfTheModulesAStationHoldsAlready()
+        {
+            // A status byte made for a station with modules maps them as the station's own byte maps a module added later.
+            Station station = LibraryProject.NewStation("1001");
+            var module = LibraryProject.Item<IHardwareModule>("1101");
+            Assert.True(station.AddItem(module));
+            var inputs = new StatusDataByteFactory(station, StatusDataByteFactory.ByteNumber.Byte1, StatusDataByteFactory.ModuleState.Input);
+            Func<StatusDataByteFactory, object[]> mapped = factory => factory.DataBits.Select(bit => (object)((HardwareDataBit)bit).HardwareItem).ToArray();
+            Assert.Contains(module.ModuleInputState, mapped(station.ModuleStates[0]));
+            Assert.Equal(mapped(station.ModuleStates[0]), mapped(inputs));
         }
 
         [Fact]

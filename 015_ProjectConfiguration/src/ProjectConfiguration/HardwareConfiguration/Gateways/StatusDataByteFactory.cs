@@ -31,9 +31,6 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
             
             myModuleState = moduleState;
 
-            station.Modules.OnUpdateCollection(AddModule, RemoveModule).Init();
-            station.Gateways.OnUpdateCollection(AddModule, RemoveModule).Init();
-
             if (myModuleState == ModuleState.Input)
             {
                 if (byteNumber == ByteNumber.Byte1)
@@ -60,6 +57,9 @@ namespace MeldaRo.ProjectConfiguration.HardwareConfiguration.Gateways
                     myTargetCpuStatusByteIndex = 15;
                 }
             }
+
+            station.Modules.OnUpdateCollection(AddModule, RemoveModule).Init();
+            station.Gateways.OnUpdateCollection(AddModule, RemoveModule).Init();
         }
 
         public enum ModuleState
