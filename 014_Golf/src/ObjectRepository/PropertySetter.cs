@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Reflection;
 using System.Xml.Linq;
@@ -71,7 +72,7 @@ namespace MeldaRo.ObjectRepository
                                 myValue = Int64.Parse(value);
                                 break;
                             case "Double":
-                                myValue = Double.Parse(value);
+                                myValue = Double.Parse(value, CultureInfo.InvariantCulture);
                                 break;
                             case "String":
                                 myValue = value;
@@ -86,7 +87,7 @@ namespace MeldaRo.ObjectRepository
                                 myValue = Size.Parse(value);
                                 break;
                             case "DateTime":
-                                myValue = DateTime.Parse(value);
+                                myValue = DateTime.Parse(value, CultureInfo.InvariantCulture);
                                 break;
                             default:
                                 if(myPropertyInfo.PropertyType.IsEnum)

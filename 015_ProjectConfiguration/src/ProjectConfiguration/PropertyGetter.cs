@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Windows;
 using System.Xml.Linq;
 using MeldaRo.ObjectRepository;
 using MeldaRo.ObjectRepository.Interfaces;
@@ -34,11 +33,10 @@ namespace MeldaRo.ProjectConfiguration
 
                 if (value != null)
                 {
-                    // Vector and Size are parsed in the invariant culture, the numbers in the current one; a date is
-                    // written round-trip ("o"), which DateTime.Parse reads back under every culture.
-                    string text = value is Vector || value is Size
-                        ? ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture)
-                        : value is DateTime ? ((DateTime)value).ToString("o", CultureInfo.InvariantCulture) : value.ToString();
+                    // Written in the invariant culture, in which PropertySetter parses; a date round-trip ("o").
+                    string text = value is DateTime
+                        ? ((DateTime)value).ToString("o", CultureInfo.InvariantCulture)
+                        : value is IFormattable ? ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture) : value.ToString();
                     element.Add(new XAttribute(property.Name, text));
                 }
             }
