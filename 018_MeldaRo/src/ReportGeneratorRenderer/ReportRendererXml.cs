@@ -4,6 +4,7 @@ namespace MeldaRo.ReportGeneratorRenderer
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.IO;
+    using System.Linq;
     using System.Xml.Linq;
 
     using MeldaRo.ReportGenerator;
@@ -185,6 +186,11 @@ namespace MeldaRo.ReportGeneratorRenderer
             }
 
             headlines += table.Headlines.Count;
+
+            foreach (var headline in table.Headlines)
+            {
+                tableElement.Add(new XElement("Row", headline.Cells.Take(columns).Select(cell => new XElement("Column", cell.Text))));
+            }
 
             for (var j = headlines; j < rows; j++)
             {

@@ -34,15 +34,15 @@ namespace MeldaRo.Tests.Reports
                 XElement chapter = body.Elements("Title").Single();
                 Assert.Equal(station.TagName, (string)chapter.Attribute("Title"));
                 Assert.Equal(new[] { "Hardware", "Tags", "Gateways", "Logic" }, chapter.Elements("Title").Select(title => (string)title.Attribute("Title")));
-                // The Tags chapter lists each placed IO with its tag.
+                // The Tags chapter lists each placed IO with its tag, below the headline.
                 Assert.Equal(
-                    new[] { "Single channel NO|", "Single channel NO|", "Single channel output|Lamp" },
+                    new[] { "Tag|Tag Name", "Single channel NO|", "Single channel NO|", "Single channel output|Lamp" },
                     chapter.Elements("Title").ElementAt(1).Element("Table").Elements("Row").Select(row => string.Join("|", row.Elements("Column").Select(column => column.Value))));
                 // The logic chapter has a chapter of the page, whose table lists its blocks and IOs.
                 XElement page = chapter.Elements("Title").Last().Elements("Title").Single();
                 Assert.Equal(station.LogicPages.Single().Name, (string)page.Attribute("Title"));
                 Assert.Equal(
-                    new[] { "OR", "AND", "Single channel NO", "Single channel NO", "Single channel output" },
+                    new[] { "Type", "OR", "AND", "Single channel NO", "Single channel NO", "Single channel output" },
                     page.Element("Table").Elements("Row").Select(row => row.Elements("Column").First().Value));
             }
             finally

@@ -111,8 +111,10 @@ namespace MeldaRo.Tests.Reports
 
             XElement body = XDocument.Load(file).Root.Element("Body");
             Assert.Equal(new[] { "Image", "Table" }, body.Elements().Select(e => e.Name.LocalName));
-            XElement row = body.Element("Table").Elements("Row").Single();
-            Assert.Equal("Emergency stop", row.Elements("Column").First().Value);
+            Assert.Equal(
+                new[] { "Name|Symbol", "Emergency stop|" },
+                body.Element("Table").Elements("Row").Select(each => string.Join("|", each.Elements("Column").Select(c => c.Value))));
+            XElement row = body.Element("Table").Elements("Row").Last();
             Assert.Equal("Image0001.png", (string)row.Elements("Column").Last().Element("HasPicture").Attribute("Name"));
             using (var saved = new Bitmap(Path.Combine(myFolder, "Image0001.png")))
             {
