@@ -4,7 +4,6 @@ namespace MeldaRo.ReportGeneratorRenderer
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.IO;
-    using System.Linq;
     using System.Xml.Linq;
 
     using MeldaRo.ReportGenerator;
@@ -187,23 +186,19 @@ namespace MeldaRo.ReportGeneratorRenderer
 
             headlines += table.Headlines.Count;
 
-            foreach (var headline in table.Headlines)
+            for (var j = 0; j < rows; j++)
             {
-                tableElement.Add(new XElement("Row", headline.Cells.Take(columns).Select(cell => new XElement("Column", cell.Text))));
-            }
-
-            for (var j = headlines; j < rows; j++)
-            {
+                var tableRow = j < headlines ? table.Headlines[j] : table.Rows[j - headlines];
                 var row = new XElement("Row");
 
-                for (var i = 0; i < columns && i < table.Rows[j - headlines].Cells.Length; i++)
+                for (var i = 0; i < columns && i < tableRow.Cells.Length; i++)
                 {
-                    var column = new XElement("Column", table.Rows[j - headlines].Cells[i].Text);
+                    var column = new XElement("Column", tableRow.Cells[i].Text);
 
-                    if (table.Rows[j - headlines].Cells[i].Image != null)
+                    if (tableRow.Cells[i].Image != null)
                     {
                         column.Add(new XElement("HasPicture", new XAttribute("Name", PictureFileName(this.myNumberOfPictures))));
-                        this.myImages.Add(table.Rows[j - headlines].Cells[i].Image);
+                        this.myImages.Add(tableRow.Cells[i].Image);
                         this.myNumberOfPictures++;
                     }
 
